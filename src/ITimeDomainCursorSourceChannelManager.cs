@@ -1,0 +1,28 @@
+namespace NationalInstruments.InstrumentFramework
+{
+    /// <summary>
+    /// Manages a list of channels with cursor source information, powered in this instance by a time-domain (real/complex) source.
+    /// </summary>
+    public interface ITimeDomainCursorSourceChannelManager :
+        ICursorSourceChannelManager
+    {
+        /// <summary>
+        /// Gets the channel's value at a point in time.
+        /// </summary>
+        /// <param name="cursorIdentifier">Cursor identifier.</param>
+        /// <param name="timeSinceTrigger">Time since trigger.</param>
+        /// <param name="yAxisUnits">Whether to render results in decibels or voltage.</param>
+        /// <returns>Value at time for the source provided by the cursor.</returns>
+        double GetChannelValueAtTime(
+            CursorIdentifier cursorIdentifier,
+            double timeSinceTrigger,
+            Units yAxisUnits);
+
+        /// <summary>
+        /// Gets the channel's vertical positioning information.
+        /// </summary>
+        /// <param name="cursorIdentifier">Cursor identifier.</param>
+        /// <returns>Vertical positioning information for the source provided by the cursor.</returns>
+        ChannelVerticalInformation GetChannelVerticalInformation(CursorIdentifier cursorIdentifier);
+    }
+}

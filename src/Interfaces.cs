@@ -1,0 +1,978 @@
+using NationalInstruments;
+using NationalInstruments.Controls.Primitives;
+using NationalInstruments.DataManagement;
+using NationalInstruments.DataManagement.Design;
+using NationalInstruments.InstrumentFramework.Controls;
+using NationalInstruments.InstrumentFramework.Controls.Menu;
+using NationalInstruments.InstrumentFramework.Converters;
+using NationalInstruments.InstrumentFramework.Plugins;
+using NationalInstruments.InstrumentFramework.ViewModelExtensions;
+using NationalInstruments.PlatformFramework;
+using NationalInstruments.SourceModel;
+using NationalInstruments.Shell;
+using NationalInstruments.SystemDesigner;
+using NationalInstruments.SystemManagement;
+using Newtonsoft.Json.Linq;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Collections.Concurrent;
+using NationalInstruments.InstrumentFramework.Controls.PinoutViewer;
+using NationalInstruments.InstrumentFramework.Controls.SettingsPanel;
+using NationalInstruments.SCT;
+using NationalInstruments.Semiconductor.Specifications;
+using NationalInstruments.InstrumentFramework.Controls.HardwarePanel;
+using NationalInstruments.InstrumentFramework.Converters.Plugin;
+
+namespace NationalInstruments.InstrumentFramework
+{
+    public interface IPinoutAttribute : IAttribute, IAttributeExchange, IViewModelAttributeFactory, IUpdateActionFactory, IPinoutViewModelAttributeFactory
+    {
+        IHelpSource CurrentValue { get; set; }
+        /// <summary>
+        /// The `new` modifier hides the inherited Duplicate so that callers get an IPinoutAttribute
+        /// back without a cast. An implementation has to return the same object from both the
+        /// inherited and the hiding Duplicate.
+        /// </summary>
+        new IPinoutAttribute Duplicate();
+    }
+
+    public interface IPinoutViewModelAttributeFactory
+    {
+        /// <summary>
+        /// Each typed factory pairs an editable creator with a read-only creator that takes the
+        /// same arguments, so callers can switch between them without changing what they pass.
+        /// </summary>
+        IPinoutViewModelAttribute CreatePinoutViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name);
+        IPinoutViewModelAttribute CreateReadOnlyPinoutViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name);
+    }
+
+    public interface IPinoutViewModelAttribute : IViewModelAttribute
+    {
+        IHelpSource CurrentValue { get; set; }
+    }
+
+    public interface IPersistenceItemViewModel : INotifyPropertyChanged
+    {
+        void UpdatePersistence(PersistenceMode persistenceMode, Boolean isPaused);
+    }
+
+    public interface IPlotThicknessViewModelAttribute : IViewModelAttribute
+    {
+        Int32 CurrentValue { get; set; }
+    }
+
+    public interface IPlotThicknessViewModelAttributeFactory
+    {
+        IPlotThicknessViewModelAttribute CreatePlotThicknessViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name);
+        IPlotThicknessViewModelAttribute CreateReadOnlyPlotThicknessViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name);
+    }
+
+    public interface IPlotVisibilityItemViewModel : INotifyPropertyChanged
+    {
+        String Alias { get; }
+        String Name { get; }
+        Boolean IsPlotItemVisible { get; }
+        String PlotColor { get; }
+        IBooleanViewModelAttribute PlotVisible { get; }
+        String PlotVisibilityGroupLabel { get; }
+        Boolean EnabledInPlotVisibilityList { get; }
+        PlotType PlotType { get; }
+    }
+
+    /// <summary>
+    /// This combines measurement formatting with configuration exchange, so a formatter's state,
+    /// including Units, takes part in import and export.
+    /// </summary>
+    public interface INumericValueFormatter : IMeasurementValueFormatter, IConfigurationExchange
+    {
+        IUnits Units { get; set; }
+
+        /// <summary>
+        /// The value passed in and the Double returned are separate, so callers should use the
+        /// return value and not assume the argument was changed.
+        /// </summary>
+        Double UpdateUnit(Double value);
+
+        /// <summary>
+        /// Copies the contents of the other formatter into this one
+        /// </summary>
+        /// <param name="other">The formatter from which to copy</param>
+        void DeepCopy(INumericValueFormatter other);
+
+        /// <summary>
+        /// Duplicates this formatter
+        /// </summary>
+        INumericValueFormatter Duplicate();
+    }
+
+    /// <summary>
+    /// Notifications are IEquatable, so whatever an implementation treats as identity decides how
+    /// duplicate postings compare.
+    /// </summary>
+    public interface INotification : IEquatable<INotification>
+    {
+        String Title { get; }
+        String Description { get; }
+        Int32 Code { get; }
+        Guid Guid { get; }
+        NotificationAnnouncementType AnnouncementType { get; }
+        IReadOnlyCollection<INotificationAction> Actions { get; }
+        DateTime PostedAt { get; }
+        NotificationType NotificationType { get; }
+        /// <summary>
+        /// When this is true, Close is not what dismissing the notification is meant to do.
+        /// </summary>
+        Boolean ExitApplicationInsteadOfClose { get; }
+        NotificationIdentifier Identifier { get; }
+        Exception Exception { get; }
+        void Close();
+    }
+
+    public interface INotificationAction
+    {
+        String Description { get; }
+        Action Action { get; }
+        /// <summary>
+        /// When this is true, running the action is expected to dismiss a modal dialog as well.
+        /// </summary>
+        Boolean DismissModalDialog { get; }
+    }
+
+    public interface IPinMapService
+    {
+        IPinMap PinMap { get; }
+
+        /// <summary>
+        /// This is a plain EventHandler with no arguments. Handlers have to read PinMap and the
+        /// other properties again to see the new state.
+        /// </summary>
+        event EventHandler ActivePinMapChanged;
+
+        Boolean IsActive { get; }
+        Boolean FileIsValid { get; }
+        Boolean FileExists { get; }
+        String FullFilePath { get; }
+        Boolean ContainsSystemPins { get; }
+        IEnumerable<String> Devices { get; }
+        IEnumerable<Int32> Sites { get; }
+        IEnumerable<IConnection> Connections { get; }
+        /// <summary>
+        /// The outer key is a string source and the inner key is an Int32 site, so a lookup takes a
+        /// source first and then a site. Each entry holds a list, because one source and site can
+        /// map to several connections.
+        /// </summary>
+        IReadOnlyDictionary<String, IReadOnlyDictionary<Int32, IReadOnlyList<IConnection>>> ConnectionsBySourceAndSite { get; }
+
+        /// <summary>
+        /// This can be awaited before reading the properties above; the members do not show whether
+        /// they are valid earlier.
+        /// </summary>
+        Task WaitForLoadedAsync();
+    }
+
+    public interface IPollTimerObserver
+    {
+        /// <summary>
+        /// Called when the poll timer is ready to create poll work items.
+        /// </summary>
+        /// <param name="timer">The timer.</param>
+        /// <returns>The poll work items.</returns>
+        IReadOnlyList<WorkItem> OnCreatePollWorkItems(IPollTimer timer);
+
+        /// <summary>
+        /// Called when the poll timer is canceled.
+        /// </summary>
+        /// <param name="timer">The timer.</param>
+        void OnCancel(IPollTimer timer);
+
+        /// <summary>
+        /// Called when the poll timer has an exception to report.
+        /// </summary>
+        /// <param name="timer">The timer.</param>
+        /// <param name="exception">The exception.</param>
+        void OnException(IPollTimer timer, AggregateException exception);
+    }
+
+    public interface IPollTimer
+    {
+        IPollTimerObserver Observer { get; set; }
+        IRunModeInformation RunModeInformation { get; set; }
+        void Start();
+        void Stop();
+        /// <summary>
+        /// The interval is a Double with no unit stated in the signature. Callers have to match the
+        /// unit that implementations expect.
+        /// </summary>
+        void SetInterval(Double interval);
+    }
+
+    public interface IPollingInstrumentOperations<TMementoType, TDriverOperationsType> :
+        ITriggeredInstrumentOperations<TMementoType, TDriverOperationsType>
+        where TMementoType : class, IInstrumentMemento
+        where TDriverOperationsType : class, IDriverOperations
+    {
+        /// <summary>
+        /// This is queried per memento, so the poll interval can depend on the current instrument
+        /// configuration.
+        /// </summary>
+        Double GetPollInterval(TMementoType instrumentMemento);
+    }
+
+    public interface IProvideAttributesCausingAveragingReset
+    {
+        IEnumerable<IAttribute> CollectAttributesCausingAveragingReset();
+    }
+
+    public interface IProvideAttributesCausingPersistenceClear
+    {
+        IEnumerable<IAttribute> CollectAttributesCausingPersistenceClear();
+    }
+
+    public interface IRange
+    {
+        Double Minimum { get; }
+        Double Maximum { get; }
+        IUnits Units { get; }
+        Boolean AutoRange { get; }
+        String Description { get; }
+    }
+
+    public interface IReferenceAttribute<TValueType> : IAttribute, IAttributeExchange, IViewModelAttributeFactory, IUpdateActionFactory
+    {
+        /// <summary>
+        /// Reference-typed values are compared and copied through these methods instead of by
+        /// assignment. DeepCopyValue takes the other value's contents into this attribute.
+        /// </summary>
+        Boolean EqualsValue(TValueType otherValue);
+        void DeepCopyValue(TValueType otherValue);
+    }
+
+    public interface IRegistry
+    {
+        /// <summary>
+        /// This follows the Try pattern. When it returns false, `result` is not meant to be used.
+        /// </summary>
+        Boolean TryReadStringValue(Microsoft.Win32.RegistryHive hive, Microsoft.Win32.RegistryView view, String keyPath, String valueName, out String result);
+    }
+
+    public interface IRelativeWaveformAttribute<TSampleType> : IReferenceAttribute<RelativeWaveform<TSampleType>>
+    {
+        RelativeWaveform<TSampleType> CurrentValue { get; }
+        AcquisitionMode AcquisitionMode { get; }
+        void ClearWaveform();
+        /// <summary>
+        /// A single call replaces the timing metadata and the samples together, so they can never
+        /// be set out of step. UpdateTimeOffset changes only the offset.
+        /// </summary>
+        void UpdateWaveform(Double startTime, Double timeOffset, Double sampleInterval, AcquisitionMode acquisitionMode, TSampleType[] samples);
+        void UpdateTimeOffset(Double timeOffset);
+        /// <summary>
+        /// This maps a time in seconds onto a sample index, using the timing values from the last
+        /// update.
+        /// </summary>
+        Int32 GetIndexAtTimeInSeconds(Double seconds);
+    }
+
+    public interface IRunModeInformationStrategy
+    {
+        Boolean ShouldStop { get; }
+    }
+    /// <summary>
+    /// This mirrors IRunModeInformationStrategy's member, but the two interfaces are unrelated
+    /// types, so one cannot be passed where the other is expected.
+    /// </summary>
+    public interface IRunModeInformation
+    {
+        Boolean ShouldStop { get; }
+    }
+
+    public interface ISelfCalibrationObserver
+    {
+        ISystemModelContent DeviceModelContent { get; }
+        void OnSelfCalibrationComplete(DeploymentResult selfCalibrationResult);
+    }
+
+    public interface ISessionParameters
+    {
+        /// <summary>
+        /// Gets the session identifier of a value type such as Int64 or Guid.
+        /// </summary>
+        /// <typeparam name="TValueType">The value type of the identifier</typeparam>
+        TValueType GetSessionIdentifier<TValueType>();
+    }
+
+    public interface ISessionTypeInformation
+    {
+        /// <summary>
+        /// Determines if the driver should start with the Auto Launch to Monitor Mode behavior.
+        /// </summary>
+        /// <param name="serverIdentifier">The MeasurementServer from which this model.</param>
+        /// <param name="activeDevices">The devices that are active.</param>
+        /// <param name="deviceIdToSessionInfoCache">The Device Id to Session Info Cache. This is an optional parameter.</param>
+        /// <returns>True if Auto Launch To Monitor is required.</returns>
+        Boolean ShouldAutoLaunchToMonitorMode(GrpcDeviceServerIdentifier serverIdentifier, IEnumerable<String> activeDevices, DeviceIdToSessionInfoCache deviceIdToSessionInfoCache = null);
+
+        /// <summary>
+        /// Determines if the hardware at the global level is currently reserved by this device.
+        /// </summary>
+        /// <param name="serverIdentifier">The MeasurementServer from which this model.</param>
+        /// <param name="activeDevices">The devices that are active.</param>
+        /// <param name="deviceIdToSessionInfoCache">The Device Id to Session Info Cache. This is an optional parameter.</param>
+        Boolean IsAtleastOneHardwareSessionReservedByThisTask(GrpcDeviceServerIdentifier serverIdentifier, IEnumerable<String> activeDevices, DeviceIdToSessionInfoCache deviceIdToSessionInfoCache = null);
+
+        /// <summary>
+        /// Determines if at least one high-priority session is reserved by this model instance.
+        /// </summary>
+        /// <param name="serverIdentifier">The MeasurementServer from which this model instance uses reservations.</param>
+        /// <param name="activeDevices">The devices that are active.</param>
+        /// <param name="deviceIdToSessionInfoCache">The Device Id to Session Info Cache. This is an optional parameter.</param>
+        Boolean IsAtLeastOneHighPrioritySessionReservedByThisTask(GrpcDeviceServerIdentifier serverIdentifier, IEnumerable<String> activeDevices, DeviceIdToSessionInfoCache deviceIdToSessionInfoCache = null);
+
+        /// <summary>
+        /// Determines if the device is currently reserved by this model instance.
+        /// </summary>
+        /// <param name="serverIdentifier">The MeasurementServer from which this model instance uses reservations.</param>
+        /// <param name="resourceName">The hardware resource to check.</param>
+        /// <param name="deviceIdToSessionInfoCache">The Device Id to Session Info Cache. This is an optional parameter.</param>
+        Boolean IsHardwareSessionReservedForSourceInCurrentTask(GrpcDeviceServerIdentifier serverIdentifier, String resourceName, DeviceIdToSessionInfoCache deviceIdToSessionInfoCache = null);
+
+        /// <summary>
+        /// Determines if the device is currently reserved by any task.
+        /// </summary>
+        /// <param name="serverIdentifier">The MeasurementServer from which this model instance uses reservations.</param>
+        /// <param name="resourceName">The hardware resource to check.</param>
+        /// <param name="deviceIdToSessionInfoCache">The Device Id to Session Info Cache. This is an optional parameter.</param>
+        Boolean IsHardwareSessionReservedForSource(GrpcDeviceServerIdentifier serverIdentifier, String resourceName, DeviceIdToSessionInfoCache deviceIdToSessionInfoCache = null);
+
+        /// <summary>
+        /// Determines if a hardware resource has high-priority sessions in use.
+        /// </summary>
+        /// <param name="serverIdentifier">The MeasurementServer from which this model instance uses reservations.</param>
+        /// <param name="resourceName">The hardware resource to check.</param>
+        /// <param name="deviceIdToSessionInfoCache">The Device Id to Session Info Cache. This is an optional parameter.</param>
+        Boolean DoesHighPrioritySessionExistForSource(GrpcDeviceServerIdentifier serverIdentifier, String resourceName, DeviceIdToSessionInfoCache deviceIdToSessionInfoCache = null);
+
+        /// <summary>
+        /// Determines if a hardware resource has calibration sessions in use.
+        /// </summary>
+        /// <param name="serverIdentifier">The MeasurementServer from which this model instance uses reservations.</param>
+        /// <param name="activeDevices">The devices that are active.</param>
+        /// <param name="deviceIdToSessionInfoCache">The Device Id to Session Info Cache. This is an optional parameter.</param>
+        Boolean DoesCalibrationSessionsExistForAnyDevices(GrpcDeviceServerIdentifier serverIdentifier, IEnumerable<String> activeDevices, DeviceIdToSessionInfoCache deviceIdToSessionInfoCache = null);
+
+        /// <summary>
+        /// Returns the Session Type that should be used for this Driver based on its usage.
+        /// This logic is designed to used during the FGV ConfigOnly pass to determine the Session Type.
+        /// </summary>
+        /// <param name="instrumentMemento">Instrument Memento of the Module driver.</param>
+        /// <param name="updateInformation">The Update information related to the module driver.</param>  
+        /// <returns>Session Type for the model</returns>
+        SessionType GetPreferredSessionTypeForInstrument(IInstrumentMemento instrumentMemento, IUpdateInformation updateInformation);
+    }
+
+    public interface ISettingsPanelViewModelAttributeBuilder : IViewModelAttributeBuilder
+    {
+        /// <summary>
+        /// Starts a new section with the specified title.  Returns an object that when disposed creates a new section.
+        /// </summary>
+        IDisposable AddSection(String title);
+
+        /// <summary>
+        /// Starts a new section with the specified title containing a context menu.  Returns an object that when disposed creates a new section.
+        /// </summary>
+        IDisposable AddSection(String title, ContextMenuService contextMenuService);
+
+        /// <summary>
+        /// Starts a new section with the specified title containing custom header controls.  Returns an object that when disposed creates a new section.
+        /// </summary>
+        [Obsolete("Use an overload that takes a VisualFactory instead.")]
+        IDisposable AddSection(String title, FrameworkElement headerControls);
+
+        /// <summary>
+        /// Starts a new section with the specified title containing custom header controls.  Returns an object that when disposed creates a new section.
+        /// </summary>
+        IDisposable AddSection(String title, VisualFactory headerControlsFactory);
+
+        /// <summary>
+        /// Starts a new section with the specified title containing custom header controls and a context menu.  Returns an object that when disposed creates a new section.
+        /// </summary>
+        [Obsolete("Use an overload that takes a VisualFactory instead.")]
+        IDisposable AddSection(String title, FrameworkElement headerControls, ContextMenuService contextMenuService);
+
+        /// <summary>
+        /// Starts a new section with the specified title containing custom header controls and a context menu.  Returns an object that when disposed creates a new section.
+        /// </summary>
+        IDisposable AddSection(String title, VisualFactory headerControlsFactory, ContextMenuService contextMenuService);
+
+        /// <summary>
+        /// Starts a new section with the specified title and tier two information.  Returns an object that when disposed creates a new section.
+        /// </summary>
+        IDisposable AddSection(String title, ISettingsPanelGroupTierTwoInformation settingsPanelGroupTierTwoInformation);
+
+        /// <summary>
+        /// Starts a new section with the specified title and tier two information.  Returns an object that when disposed creates a new section.
+        /// </summary>
+        [Obsolete("Use an overload that takes a VisualFactory instead.")]
+        IDisposable AddSection(String title, ISettingsPanelGroupTierTwoInformation settingsPanelGroupTierTwoInformation, FrameworkElement headerControls);
+
+        /// <summary>
+        /// Starts a new section with the specified title and tier two information.  Returns an object that when disposed creates a new section.
+        /// </summary>
+        IDisposable AddSection(String title, ISettingsPanelGroupTierTwoInformation settingsPanelGroupTierTwoInformation, VisualFactory headerControlsFactory);
+
+        /// <summary>
+        /// Starts a new section with the specified title and tier two information.  Returns an object that when disposed creates a new section.
+        /// </summary>
+        [Obsolete("Use an overload that takes a VisualFactory instead.")]
+        IDisposable AddSection(String title, ISettingsPanelGroupTierTwoInformation settingsPanelGroupTierTwoInformation, FrameworkElement headerControls, ContextMenuService contextMenuService);
+
+        /// <summary>
+        /// Starts a new section with the specified title and tier two information.  Returns an object that when disposed creates a new section.
+        /// </summary>
+        IDisposable AddSection(String title, ISettingsPanelGroupTierTwoInformation settingsPanelGroupTierTwoInformation, VisualFactory headerControlsFactory, ContextMenuService contextMenuService);
+
+        /// <summary>
+        /// Adds a custom section to the panel.  The custom visual should be bound to a view model that implements ISettingsPanelCustomSectionViewModel.
+        /// </summary>
+        [Obsolete("Use an overload that takes a VisualFactory instead.")]
+        void AddCustomSection(String title, FrameworkElement customVisual, Boolean hasTopSeparator);
+
+        /// <summary>
+        /// Adds a custom section to the panel.  The custom visual should be bound to a view model that implements ISettingsPanelCustomSectionViewModel.
+        /// </summary>
+        void AddCustomSection(String title, VisualFactory customVisualFactory, Boolean hasTopSeparator);
+
+        /// <summary>
+        /// Adds a custom section to the panel.  The custom visual should be bound to a view model that implements ISettingsPanelCustomSectionViewModel.
+        /// </summary>
+        [Obsolete("Use an overload that takes a VisualFactory instead.")]
+        void AddCustomSection(String title, FrameworkElement customVisual, FrameworkElement headerControls, Boolean hasTopSeparator);
+
+        /// <summary>
+        /// Adds a custom section to the panel.  The custom visual should be bound to a view model that implements ISettingsPanelCustomSectionViewModel.
+        /// </summary>
+        void AddCustomSection(String title, VisualFactory customVisualFactory, VisualFactory headerControlsFactory, Boolean hasTopSeparator);
+
+        /// <summary>
+        /// Adds a custom section to the panel.  The custom visual should be bound to a view model that implements ISettingsPanelCustomSectionViewModel.
+        /// </summary>
+        [Obsolete("Use an overload that takes a VisualFactory instead.")]
+        void AddCustomSection(String title, FrameworkElement customVisual, ISettingsPanelGroupTierTwoInformation settingsPanelGroupTierTwoInformation, Boolean hasTopSeparator);
+
+        /// <summary>
+        /// Adds a custom section to the panel.  The custom visual should be bound to a view model that implements ISettingsPanelCustomSectionViewModel.
+        /// </summary>
+        void AddCustomSection(String title, VisualFactory customVisualFactory, ISettingsPanelGroupTierTwoInformation settingsPanelGroupTierTwoInformation, Boolean hasTopSeparator);
+
+        /// <summary>
+        /// Adds a custom section to the panel.  The custom visual should be bound to a view model that implements ISettingsPanelCustomSectionViewModel.
+        /// </summary>
+        [Obsolete("Use an overload that takes a VisualFactory instead.")]
+        void AddCustomSection(String title, FrameworkElement customVisual, ISettingsPanelGroupTierTwoInformation settingsPanelGroupTierTwoInformation, FrameworkElement headerControls, Boolean hasTopSeparator);
+
+        /// <summary>
+        /// Adds a custom section to the panel.  The custom visual should be bound to a view model that implements ISettingsPanelCustomSectionViewModel.
+        /// </summary>
+        void AddCustomSection(String title, VisualFactory customVisualFactory, ISettingsPanelGroupTierTwoInformation settingsPanelGroupTierTwoInformation, VisualFactory headerControlsFactory, Boolean hasTopSeparator);
+
+        /// <summary>
+        /// Starts a new block in the current section.  Returns an object that when disposed creates a new block.
+        /// </summary>
+        IDisposable AddBlock(Boolean showSeparator);
+
+        /// <summary>
+        /// Starts a new block in the current section.  Returns an object that when disposed creates a new block.
+        /// </summary>
+        IDisposable AddBlock(Boolean showSeparator, String bannerColor);
+
+        /// <summary>
+        /// Starts a new block in the current section.  Returns an object that when disposed creates a new block.
+        /// </summary>
+        IDisposable AddBlock(Boolean showSeparator, String bannerColor, ContextMenuService contextMenuService);
+
+        /// <summary>
+        /// Adds a custom block to the panel.  The custom visual should be bound to a view model that implements ISettingsPanelCustomBlockViewModel.
+        /// </summary>
+        [Obsolete("Use an overload that takes a VisualFactory instead.")]
+        void AddCustomBlock(Boolean showSeparator, FrameworkElement customVisual);
+
+        /// <summary>
+        /// Adds a custom block to the panel.  The custom visual should be bound to a view model that implements ISettingsPanelCustomBlockViewModel.
+        /// </summary>
+        void AddCustomBlock(Boolean showSeparator, VisualFactory customVisualFactory);
+
+        /// <summary>
+        /// Adds a custom block to the panel.  The custom visual should be bound to a view model that implements ISettingsPanelCustomBlockViewModel.
+        /// </summary>
+        [Obsolete("Use an overload that takes a VisualFactory instead.")]
+        void AddCustomBlock(Boolean showSeparator, FrameworkElement customVisual, String bannerColor);
+
+        /// <summary>
+        /// Adds a custom block to the panel.  The custom visual should be bound to a view model that implements ISettingsPanelCustomBlockViewModel.
+        /// </summary>
+        void AddCustomBlock(Boolean showSeparator, VisualFactory customVisualFactory, String bannerColor);
+
+        /// <summary>
+        /// Starts a new row in the current block.  Returns an object that when disposed creates a new row.
+        /// </summary>
+        IDisposable AddRow();
+
+        /// <summary>
+        /// Starts a new row in the current block.  Returns an object that when disposed creates a new row.
+        /// </summary>
+        IDisposable AddRow(ContextMenuService contextMenuService);
+
+        /// <summary>
+        /// Starts a new row in the current block.  Returns an object that when disposed creates a new row.
+        /// </summary>
+        IDisposable AddRow(SettingsPanelRowLayoutInformation rowLayoutInformation);
+
+        /// <summary>
+        /// Starts a new row in the current block.  Returns an object that when disposed creates a new row.
+        /// </summary>
+        IDisposable AddRow(SettingsPanelRowLayoutInformation rowLayoutInformation, ContextMenuService contextMenuService);
+
+        /// <summary>
+        /// Starts a new row in the current block.  Returns an object that when disposed creates a new row.
+        /// </summary>
+        IDisposable AddRow(SettingsPanelRowLayoutInformation rowLayoutInformation, ISettingsPanelGroupTierTwoInformation settingsPanelGroupTierTwoInformation);
+
+        /// <summary>
+        /// Starts a new row in the current block.  Returns an object that when disposed creates a new row.
+        /// </summary>
+        IDisposable AddRow(SettingsPanelRowLayoutInformation rowLayoutInformation, ISettingsPanelGroupTierTwoInformation settingsPanelGroupTierTwoInformation, ContextMenuService contextMenuService);
+
+        /// <summary>
+        /// Adds a custom row to the panel.  The custom visual should be bound to a view model that implements ISettingsPanelCustomRowViewModel.
+        /// </summary>
+        [Obsolete("Use an overload that takes a VisualFactory instead.")]
+        void AddCustomRow(FrameworkElement customVisual);
+
+        /// <summary>
+        /// Adds a custom row to the panel.  The custom visual should be bound to a view model that implements ISettingsPanelCustomRowViewModel.
+        /// </summary>
+        void AddCustomRow(VisualFactory customVisualFactory);
+
+        /// <summary>
+        /// The caller passes isFirstSubheaderInSection explicitly; the builder does not work it
+        /// out. helpSource is optional and defaults to null.
+        /// </summary>
+        void AddSubheaderRow(String title, Boolean isFirstSubheaderInSection, IHelpSource helpSource = null);
+        void AddSubheaderRow(String title, String badgeText, Boolean isFirstSubheaderInSection, IHelpSource helpSource = null);
+        void AddSubheaderError(String title, Boolean isFirstSubheaderInSection, IHelpSource helpSource = null);
+        void AddSubheaderError(String title, String badgeText, Boolean isFirstSubheaderInSection, IHelpSource helpSource = null);
+    }
+
+    public interface ISettingsPanelGroupTierTwoInformation
+    {
+        String TierTwoIdentifier { get; }
+        String TierTwoItemIdentifier { get; }
+        IHelpSource HelpSource { get; }
+    }
+
+    public interface ISettingsPanelGroupViewModelAttribute : IInstrumentPanelsGroupViewModelAttribute
+    {
+        ISettingsPanelGroupTierTwoInformation SettingsPanelGroupTierTwoInformation { get; }
+    }
+
+    public interface ISettingsPanelRowGroupViewModelAttribute : ISettingsPanelGroupViewModelAttribute
+    {
+        SettingsPanelRowLayoutInformation RowLayoutInformation { get; }
+    }
+
+    public interface ISettingsPanelSectionGroupViewModelAttribute : ISettingsPanelGroupViewModelAttribute
+    {
+        [Obsolete("Use HeaderControlsFactory instead.")]
+        FrameworkElement HeaderControls { get; }
+        VisualFactory HeaderControlsFactory { get; }
+        Boolean HasTopSeparator { get; }
+    }
+
+    public interface ISettingsPanelBlockGroupViewModelAttribute : ISettingsPanelGroupViewModelAttribute
+    {
+        String BannerColor { get; }
+        Boolean ShowSeparator { get; }
+    }
+
+    public interface ISoftwareLimitAttributes
+    {
+        IBooleanAttribute SoftwareLimitsEnabled { get; }
+        IDoubleAttribute SoftwareLimitLow { get; }
+        IDoubleAttribute SoftwareLimitHigh { get; }
+        IEnumerable<IAttribute> CollectSynchronizedChannelAttributes();
+        /// <summary>
+        /// The caller supplies the keys, so the same implementation can read and write software
+        /// limits under different names. The `export` flag selects the direction of the exchange.
+        /// </summary>
+        void ExchangeConfigurationForSoftwareLimits(IConfigurationLexicon lexicon, JContainer container, Boolean export, String softwareLimitLowKey, String softwareLimitHighKey);
+        void ExchangeConfigurationForSoftwareLimitsEnabled(IConfigurationLexicon lexicon, JContainer container, Boolean export, String softwareLimitsEnabledKey);
+        void UpdateSoftwareLimitsMonitorMode(IInstrumentMemento instrumentMemento, Double softwareLimitMinimum, Double softwareLimitMaximum);
+        /// <summary>
+        /// Both bounds are passed by ref and are adjusted in place. Callers should pass copies if
+        /// they need to keep the original range.
+        /// </summary>
+        void GetEffectiveMinAndMaxBasedOnSoftwareLimits(ref Double rangeMinimum, ref Double rangeMaximum);
+    }
+
+    public interface ISourceCapabilities
+    {
+        String DeviceName { get; }
+        String Source { get; }
+        UInt32 SlotNumber { get; }
+        IEnumerable<String> SupportedFunctions { get; }
+        IEnumerable<IKeyedEnumValueInformation> SupportedUIInformation { get; }
+        Boolean IsSourceInUse { get; }
+        void UpdateSource(String source);
+    }
+
+    /// <summary>
+    /// Provides information on which source drivers support a given function group
+    /// with all of the descriptors provided by source drivers.
+    /// </summary>
+    public interface ISourceInformation
+    {
+        String Source { get; }
+        String ReferringAlias { get;}
+        String ReferringFunction { get;}
+        ReadOnlyDictionary<String, IEnumValueInformation> SupportedFunctionInformationPairs { get; }
+        ISourceCapabilities SourceCapabilities { get; }
+        void UpdateSource(String source);
+    }
+
+    public interface IStatisticsValueSourceRangeProvider
+    {
+        Double RangeValueForSorting { get; }
+        String RangeDisplayString { get; }
+        IViewModelAttribute RangeViewModelAttribute { get; }
+    }
+
+    public interface IStringAttribute : IAttribute, IAttributeExchange, IViewModelAttributeFactory, IUpdateActionFactory, IStringViewModelAttributeFactory, IColorViewModelAttributeFactory
+    {
+        String CurrentValue { get; set; }
+        new IStringAttribute Duplicate();
+    }
+
+    /// <summary>
+    /// A string parser interface for parsing a string for a specific data type and returns a list.
+    /// </summary>
+    /// <typeparam name="T">The data of type to parse</typeparam>
+    public interface IStringParser<out T> where T : struct
+    {
+        /// <summary>
+        /// Parses a string for any of its specific data type and provides a list.
+        /// </summary>
+        /// <param name="stringToParse">Data that will be parsed</param>
+        /// <returns>A list indicating data that is parsed</returns>
+        IEnumerable<T[]> Parse(string stringToParse);
+    }
+
+    public interface IStringViewModelAttributeFactory
+    {
+        IStringViewModelAttribute CreateStringViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name, ViewModelAttributeUtility.CanApplyStringDelegate canApplyDelegate = null, StringControlType controlType = StringControlType.TextBox);
+        IStringViewModelAttribute CreateStringViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name, ViewModelAttributeUtility.CanApplyStringDelegate canApplyDelegate, StringControlType controlType, ViewModelAttributeOptions viewModelAttributeOptions);
+        IStringViewModelAttribute CreateStringViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, ViewModelAttributeUtility.CanApplyStringDelegate canApplyDelegate = null);
+
+        IStringViewModelAttribute CreateReadOnlyStringViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name, StringControlType controlType = StringControlType.TextBox);
+        IStringViewModelAttribute CreateReadOnlyStringViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name, StringControlType controlType, ViewModelAttributeOptions viewModelAttributeOptions);
+        IStringViewModelAttribute CreateReadOnlyStringViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy);
+    }
+
+    public interface IStringViewModelAttribute : IViewModelAttribute
+    {
+        String CurrentValue { get; set; }
+        FontStyle FontStyle { get; }
+        StringControlType ControlType { get; }
+        Boolean CanApplyValue(String value);
+    }
+
+    /// <summary>
+    /// This filter is internal, so it is only visible inside this assembly.
+    /// </summary>
+    internal interface ISupportedDevicesFilter
+    {
+        IEnumerable<IDeviceDescriptor> IdentifySupportedDevices(IReadOnlyList<ISystemModelContent> candidateItems);
+    }
+
+    /// <summary>
+    /// TEventType is contravariant, so an implementation for a broader event type can be used where
+    /// a narrower one is expected.
+    /// </summary>
+    public interface ISynchronizationOperations<in TEventType>
+    {
+        void ConfigureEventExport(
+            SourceIdentificationInformation sourceIdInfo,
+            TEventType eventName,
+            String destinationTerminal);
+
+        /// <summary>
+        /// The destination terminal is returned through an out parameter rather than a return
+        /// value.
+        /// </summary>
+        void QueryExportedEvent(
+            SourceIdentificationInformation sourceIdInfo,
+            TEventType eventName,
+            out String destinationTerminal);
+    }
+
+    public interface ITask
+    {
+        String TaskName { get; }
+        String InstrumentName { get; }
+        String DriverName { get; }
+        String Configuration { get; }
+        String DeviceList { get; }
+        Boolean IsStopped { get; }
+        Boolean FirstOpen { get; }
+
+        IEnumerable<DeviceIdentifier> StartupDevices { get; }
+    }
+
+    public interface ITaskNameProvider
+    {
+        String TaskName { get; }
+    }
+
+    public interface ITerminalsInformation
+    {
+        IReadOnlyCollection<string> GetAvailableTerminals();
+        IReadOnlyCollection<string> GetTerminalsForDevices(IEnumerable<string> deviceNames);
+    }
+
+    public interface ITestStandAttributeDisplayInformationSource
+    {
+        IEnumerable<IAttributeDisplayInformation> CollectAttributesForTestStandExport();
+    }
+
+    public interface ITierTwoGroupViewModelAttribute : IInstrumentPanelsGroupViewModelAttribute
+    {
+        System.Windows.GridLength CustomVisualRowHeight { get; }
+    }
+
+    public interface ITierTwoViewModelAttributeBuilder : IViewModelAttributeBuilder
+    {
+        /// <summary>
+        /// Starts a new group with the specified label text.  Returns an object that when disposed creates a new section.
+        /// </summary>
+        IDisposable AddGroup(String labelText);
+
+        /// <summary>
+        /// Adds a custom group to the panel.  The custom visual should be bound to a view model that implements ITierTwoCustomGroupViewModel.
+        /// </summary>
+        [Obsolete("Use an overload that takes a VisualFactory instead.")]
+        void AddCustomGroup(String labelText, FrameworkElement customVisual);
+
+        /// <summary>
+        /// Adds a custom group to the panel.  The custom visual should be bound to a view model that implements ITierTwoCustomGroupViewModel.
+        /// </summary>
+        void AddCustomGroup(String labelText, VisualFactory customVisualFactory);
+
+        /// <summary>
+        /// Adds a custom item containing a custom visual to the panel.  The items will automatically occupy their own group.  The custom visual should be bound to a view model that implements ITierTwoCustomItemViewModel.
+        /// </summary>
+        [Obsolete("Use an overload that takes a VisualFactory instead.")]
+        void AddCustomItem(FrameworkElement customVisual, GridLength customVisualRowHeight);
+
+        /// <summary>
+        /// Adds a custom item containing a custom visual to the panel.  The items will automatically occupy their own group.  The custom visual should be bound to a view model that implements ITierTwoCustomItemViewModel.
+        /// </summary>
+        void AddCustomItem(VisualFactory customVisualFactory, GridLength customVisualRowHeight);
+
+        /// <summary>
+        /// Unlike AddGroup, this returns nothing, so a heading opens no scope.
+        /// </summary>
+        void AddHeading(String labelText);
+    }
+
+    public interface ITimeDomainChannel : IChannel, IAttributeSource, IComparable<IChannel>, IComparable, IZIndexProvider
+    {
+        IDoubleAttribute VerticalPosition { get; }
+        IDoubleAttribute VerticalOffset { get; }
+        IEnumAttribute<Double> YUnitsPerDiv { get; }
+        IEnumAttribute<DisplayMode> DisplayMode { get; }
+        IDoubleRelativeWaveformAttribute RawData { get; }
+        IDoubleRelativeWaveformAttribute Waveform { get; }
+        IDoubleRelativeWaveformAttribute ThumbnailWaveform { get; }
+        Double VerticalRangeValue { get; }
+        String ChannelNumber { get; }
+        /// <summary>
+        /// The time is measured in seconds from the trigger position, and the caller chooses the
+        /// y-axis units for the returned value.
+        /// </summary>
+        Double GetValueAtTime(Double secondsSinceTriggerPosition, Units yAxisUnits);
+        void ClearWaveformAndMeasurements();
+    }
+
+    public interface ITimestampAttribute : IAttribute, IAttributeExchange, IViewModelAttributeFactory, IUpdateActionFactory, ITimestampViewModelAttributeFactory
+    {
+        PrecisionDateTime CurrentValue { get; set; }
+        String FormattedValue { get; }
+        new ITimestampAttribute Duplicate();
+    }
+
+    public interface ITimestampViewModelAttributeFactory
+    {
+        ITimestampViewModelAttribute CreateTimestampViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name);
+    }
+
+    public interface ITimestampViewModelAttribute : IViewModelAttribute
+    {
+        PrecisionDateTime CurrentValue { get; set; }
+    }
+
+    public interface ITimestampValueFormatter : IConfigurationExchange
+    {
+        TimestampFormat TimestampFormat { get; set; }
+        String BuildFormatString(PrecisionDateTime value, ValuePresenterArgs args);
+        void DeepCopy(ITimestampValueFormatter other);
+    }
+
+    public interface ITriggeredInstrumentOperations<TMementoType, TDriverOperationsType> :
+        IInstrumentOperations<TMementoType, TDriverOperationsType>
+        where TMementoType : class, IInstrumentMemento
+        where TDriverOperationsType : class, IDriverOperations
+    {
+        // Rapid update of ranges after a queued command
+        void UpdateImmediateAttributes(TMementoType instrumentMemento, IEnumerable<IAttribute> changedImmediateDriverAttributes);
+
+        // Called repeatedly during acquisition
+        void Execute(TMementoType instrumentMemento);
+
+        // Called when the user requests the instrument to stop without finishing
+        void Cancel();
+    }
+
+    public interface IUndoRedo
+    {
+        Boolean CanUndo { get; }
+        Boolean CanRedo { get; }
+        void Undo();
+        void Redo();
+        /// <summary>
+        /// The caller supplies both the redo and the undo action. The undo stack holds no way to
+        /// reverse a change by itself.
+        /// </summary>
+        void AddToUndoStack(IAttributeUpdateStrategy attributeUpdateStrategy, IAttribute modelAttribute, IUpdateAction redoAction, IUpdateAction undoAction);
+        void ClearStacks();
+    }
+
+    public interface IUnifiedDeviceDiscoveryObserver
+    {
+        void OnAddDevices(IReadOnlyList<IDeviceDescriptor> addedDevices);
+        void OnRemoveDevices(IReadOnlyList<IDeviceDescriptor> removedDevices);
+        /// <summary>
+        /// The three lists are parallel. Entries at the same index describe one rename, so the
+        /// lists must have equal lengths.
+        /// </summary>
+        void OnRenameDevices(IReadOnlyList<IDeviceDescriptor> renamedDevices, IReadOnlyList<String> originalNames, IReadOnlyList<String> newNames);
+        void OnUpdateDevices(IReadOnlyList<IDeviceDescriptor> updatedDevices);
+    }
+
+    /// <summary>
+    /// Equality is declared against the concrete Units type, not against IUnits.
+    /// </summary>
+    public interface IUnits : IConfigurationExchange, IEquatable<Units>
+    {
+        String Units { get; }
+        String BaseUnits { get; }
+        String FormattedUnits { get; }
+        String UnitsLabel { get; }
+        IEnumerable<MetricPrefix> SupportedEntryPrefixes { get; }
+        Boolean HasUnits { get; }
+        /// <summary>
+        /// ValueMultiplier is a plain factor with no unit attached. Whether callers multiply or
+        /// divide by it depends on how it is used.
+        /// </summary>
+        Double ValueMultiplier { get; }
+
+        /// <summary>
+        /// Copies the contents of the other IUnits into this one
+        /// </summary>
+        /// <param name="other">The units from which to copy</param>
+        void DeepCopy(IUnits other);
+
+        /// <summary>
+        /// Duplicates this units object
+        /// </summary>
+        IUnits Duplicate();
+
+        void UpdateSupportedEntryPrefixes(IEnumerable<MetricPrefix> supportedEntryPrefixes);
+    }
+
+    public interface IUpdateAction
+    {
+        Action Action { get; }
+        UpdateBehavior UpdateBehavior { get; }
+    }
+
+    public interface IUpdateActionFactory
+    {
+        /// <summary>
+        /// The value is taken as an Object, so type mismatches are found only when the action runs.
+        /// The completion callback is passed through to the created action.
+        /// </summary>
+        IUpdateAction CreateUpdateAction(Object value, Action completion);
+        IUpdateAction CreateRestoreValueUpdateAction(Action completion);
+    }
+
+    public interface IUpdateInformation
+    {
+        IReadOnlyCollection<IAttribute> ChangedDriverAttributes { get; }
+        Boolean ConfigurationCleared { get; }
+        Boolean IsVisitingStartedState { get; }
+
+        IReadOnlyCollection<IChannel> AddedChannels { get; }
+        IReadOnlyCollection<IChannel> RemovedChannels { get; }
+
+        IReadOnlyCollection<String> AddedChannelSources { get; }
+        IReadOnlyCollection<String> RemovedChannelSources { get; }
+
+        UpdateBehavior UpdateBehaviorFlags { get; }
+
+        InstrumentState FromState { get; }
+        IReadOnlyDictionary<IAttributeSourceManager, IEnumerable<IAttributeSource>> RemovedAttributeSources { get; }
+        IReadOnlyDictionary<IAttributeSourceManager, IEnumerable<IAttributeSource>> AddedAttributeSources { get;  }
+    }
+
+    /// <summary>
+    /// This is the base contract for every view-model attribute here. The typed CurrentValue
+    /// members on derived interfaces sit beside CurrentValueAsObject, so both views of a value have
+    /// to stay in step.
+    /// </summary>
+    public interface IViewModelAttribute : INotifyPropertyChanged, IViewModelAttributeActionListProvider
+    {
+        String Name { get; }
+        Boolean Available { get; }
+        IHelpSource HelpSource { get; }
+        AttributeAccess Access { get; }
+        Boolean IsCellInlineEditable { get; }
+        Boolean ParticipatesInMultiselect { get; set; }
+        Boolean Pending { get; }
+        Boolean LiveUpdate { get; set; }
+        IGroupViewModelAttribute Parent { get; }
+        String FullyQualifiedName { get; }
+        String ColumnGroupingName { get; set; }
+        /// <summary>
+        /// This is the untyped view of the value. ValueType gives the runtime type that a value
+        /// assigned here is expected to have.
+        /// </summary>
+        Object CurrentValueAsObject { get; set; }
+        Type ValueType { get; }
+        Double ColumnWeight { get; set; }
+        Boolean ShowInTable { get; set; }
+        String DisplayString { get; }
+        ViewModelAttributeOptions ViewModelAttributeOptions { get; }
+        /// <summary>
+        /// This returns an enumerable rather than a single attribute, so one view-model attribute
+        /// can stand for several model attributes.
+        /// </summary>
+        IEnumerable<IAttribute> GetModelAttributes();
+    }
+}
