@@ -384,6 +384,48 @@ namespace NationalInstruments.InstrumentFramework.Resources {
             }
         }
         
+        public static string ChannelSelectorAllChannelsText {
+            get {
+                return ResourceManager.GetString("ChannelSelectorAllChannelsText", resourceCulture);
+            }
+        }
+        
+        public static string ChannelSelectorAllCommandLabel {
+            get {
+                return ResourceManager.GetString("ChannelSelectorAllCommandLabel", resourceCulture);
+            }
+        }
+        
+        public static string ChannelSelectorChannelsFilterInformation {
+            get {
+                return ResourceManager.GetString("ChannelSelectorChannelsFilterInformation", resourceCulture);
+            }
+        }
+        
+        public static string ChannelSelectorChannelsInformation {
+            get {
+                return ResourceManager.GetString("ChannelSelectorChannelsInformation", resourceCulture);
+            }
+        }
+        
+        public static string ChannelSelectorDevicesModulesInformation {
+            get {
+                return ResourceManager.GetString("ChannelSelectorDevicesModulesInformation", resourceCulture);
+            }
+        }
+        
+        public static string ChannelSelectorDialogTitle {
+            get {
+                return ResourceManager.GetString("ChannelSelectorDialogTitle", resourceCulture);
+            }
+        }
+        
+        public static string ChannelSelectorNoneCommandLabel {
+            get {
+                return ResourceManager.GetString("ChannelSelectorNoneCommandLabel", resourceCulture);
+            }
+        }
+        
         public static string ChannelShort {
             get {
                 return ResourceManager.GetString("ChannelShort", resourceCulture);
@@ -1647,6 +1689,18 @@ namespace NationalInstruments.InstrumentFramework.Resources {
         public static string Mega {
             get {
                 return ResourceManager.GetString("Mega", resourceCulture);
+            }
+        }
+        
+        public static string MergeScriptDataLabel {
+            get {
+                return ResourceManager.GetString("MergeScriptDataLabel", resourceCulture);
+            }
+        }
+        
+        public static string MergeScriptTaskLabel {
+            get {
+                return ResourceManager.GetString("MergeScriptTaskLabel", resourceCulture);
             }
         }
         
