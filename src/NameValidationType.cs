@@ -1,0 +1,11 @@
+namespace NationalInstruments.InstrumentFramework
+{
+    /// <summary>
+    /// What kind of name an <see cref="INameValidator"/> checks.
+    /// </summary>
+    public enum NameValidationType
+    {
+        Device,
+        Channel
+    }
+}
