@@ -3,7 +3,7 @@ using System.Linq;
 using global::Grpc.Core;
 using global::Grpc.Net.Client;
 using NationalInstruments.Grpc.Device;
-using NationalInstruments.Grpc.Device.SessionUtilities;
+using static NationalInstruments.Grpc.Device.SessionUtilities;
 
 namespace NationalInstruments.InstrumentFramework.Internal
 {

@@ -4,7 +4,7 @@ using Grpc.Core;
 using Grpc.Net.Client;
 
 using NationalInstruments.Grpc.Device;
-using NationalInstruments.Grpc.Device.SessionUtilities;
+using static NationalInstruments.Grpc.Device.SessionUtilities;
 
 namespace NationalInstruments.InstrumentFramework.Internal
 {

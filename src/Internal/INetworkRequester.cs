@@ -1,4 +1,4 @@
-using NationalInstruments.Grpc.Device.SessionUtilities;
+using static NationalInstruments.Grpc.Device.SessionUtilities;
 using NationalInstruments.Grpc.Device;
 using System.Net;
 using System.Threading.Tasks;

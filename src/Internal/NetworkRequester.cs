@@ -3,7 +3,7 @@ using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using NationalInstruments.Grpc.Device;
-using NationalInstruments.Grpc.Device.SessionUtilities;
+using static NationalInstruments.Grpc.Device.SessionUtilities;
 
 namespace NationalInstruments.InstrumentFramework.Internal
 {
