@@ -107,7 +107,7 @@ namespace NationalInstruments.InstrumentFramework
         /// </summary>
         /// <param name="devicePairs">The device IDs to be relinked; behavior is equivalent to simultaneously moving to the current settings page and disconnecting and connecting the device.</param>
         /// <remarks>This method results in a series of remove device events that are collectively applied atomically, followed by a series of add device events. As a result, no add nor remove events are applied in the period between.</remarks>
-        void RelinkDevices(IEnumerable<(DeviceIdentifier existingDeviceID, DeviceIdentifier audoDetectedDeviceID)> devicePairs);
+        void RelinkDevices(IEnumerable<(DeviceIdentifier oldDeviceIdentifier, DeviceIdentifier newDeviceIdentifier)> devicePairs);
 
         /// <summary>
         /// Remove channels in the manager.

@@ -33,6 +33,326 @@ using NationalInstruments.InstrumentFramework.Converters.Plugin;
 
 namespace NationalInstruments.InstrumentFramework
 {
+    /// <summary>
+    /// An instrument: the memento of its settings, its devices and channels, and the state machine that
+    /// applies the settings to the hardware and runs it. The host and the view models work through it.
+    /// </summary>
+    public interface IInstrument : NationalInstruments.Core.IQueryService
+    {
+        /// <summary>
+        /// The settings of the instrument and its channels.
+        /// </summary>
+        IInstrumentMemento Memento { get; }
+
+        /// <summary>
+        /// The devices the instrument can use.
+        /// </summary>
+        IDeviceManager DeviceManager { get; }
+
+        /// <summary>
+        /// The devices the instrument was configured with, as saved.
+        /// </summary>
+        DeviceListInformation DeviceListInformation { get; }
+
+        /// <summary>
+        /// The notifications the instrument shows.
+        /// </summary>
+        IInstrumentNotificationCollection NotificationCollection { get; }
+
+        /// <summary>
+        /// The queue of channels waiting to be placed in the driver sessions.
+        /// </summary>
+        IChannelQueueManager ChannelQueueManager { get; }
+
+        /// <summary>
+        /// The host's definition that the instrument belongs to.
+        /// </summary>
+        Definition Definition { get; }
+
+        /// <summary>
+        /// The views the instrument can be shown in.
+        /// </summary>
+        NationalInstruments.Composition.ViewType SupportedViewTypes { get; }
+
+        /// <summary>
+        /// Whether the instrument can be started now.
+        /// </summary>
+        bool CanStartInstrument { get; }
+
+        /// <summary>
+        /// Whether the instrument can be stopped now.
+        /// </summary>
+        bool CanStopInstrument { get; }
+
+        /// <summary>
+        /// Whether the instrument is stopped.
+        /// </summary>
+        bool IsStopped { get; }
+
+        /// <summary>
+        /// Whether the instrument can go on after its last error.
+        /// </summary>
+        bool InRecoverableState { get; }
+
+        /// <summary>
+        /// Whether any of the instrument's devices is missing or in demo mode.
+        /// </summary>
+        bool IsAnyDeviceOffline { get; }
+
+        /// <summary>
+        /// Whether the instrument starts again after its monitor mode changes.
+        /// </summary>
+        bool ShouldStartAfterMonitorModeChange { get; }
+
+        /// <summary>
+        /// Whether the host shows the target selector for the instrument.
+        /// </summary>
+        bool ShowTargetSelector { get; }
+
+        /// <summary>
+        /// Whether the instrument supports monitoring a program being debugged.
+        /// </summary>
+        bool SupportsDebugMonitorMode { get; }
+
+        /// <summary>
+        /// Whether the configuration is exchanged with the driver in monitor mode.
+        /// </summary>
+        bool SupportsExchangeConfigurationInMonitorMode { get; }
+
+        /// <summary>
+        /// Whether the run state is saved with the configuration.
+        /// </summary>
+        bool SupportsSavingRunState { get; }
+
+        /// <summary>
+        /// Whether the instrument's devices can be self-calibrated from the host.
+        /// </summary>
+        bool SupportsSelfCalibrationInMax { get; }
+
+        /// <summary>
+        /// Whether the instrument is being edited for a TestStand step.
+        /// </summary>
+        bool TestStandEditModeInProgress { get; set; }
+
+        /// <summary>
+        /// What the instrument does about sessions that another program opened.
+        /// </summary>
+        ExternalSessionOverride ExternalSessionOverride { get; }
+
+        /// <summary>
+        /// What the instrument found out about sessions that another program opened.
+        /// </summary>
+        ExternalSessionStatus ExternalSessionStatus { get; }
+
+        /// <summary>
+        /// Adds an observer of attribute changes.
+        /// </summary>
+        void AddAttributeObserver(IInstrumentAttributeObserver attributeObserver);
+
+        /// <summary>
+        /// Removes an observer of attribute changes.
+        /// </summary>
+        void RemoveAttributeObserver(IInstrumentAttributeObserver attributeObserver);
+
+        /// <summary>
+        /// Adds an observer of the channel collection.
+        /// </summary>
+        void AddChannelCollectionObserver(IChannelCollectionObserver channelCollectionObserver);
+
+        /// <summary>
+        /// Removes an observer of the channel collection.
+        /// </summary>
+        void RemoveChannelCollectionObserver(IChannelCollectionObserver channelCollectionObserver);
+
+        /// <summary>
+        /// Adds an observer of the instrument's state.
+        /// </summary>
+        void AddStateObserver(IInstrumentStateObserver stateObserver);
+
+        /// <summary>
+        /// Removes an observer of the instrument's state.
+        /// </summary>
+        void RemoveStateObserver(IInstrumentStateObserver stateObserver);
+
+        /// <summary>
+        /// Starts the instrument.
+        /// </summary>
+        void StartInstrument();
+
+        /// <summary>
+        /// Stops the instrument if it may be stopped.
+        /// </summary>
+        void StopInstrument();
+
+        /// <summary>
+        /// Stops the instrument whatever its state.
+        /// </summary>
+        void StopInstrumentUnconditionally();
+
+        /// <summary>
+        /// Starts a self-calibration of the instrument's devices and reports to the observer.
+        /// </summary>
+        void StartSelfCalibration(ISelfCalibrationObserver selfCalibrationObserver);
+
+        /// <summary>
+        /// Applies the update action to the hardware with the action's update behavior.
+        /// </summary>
+        void UpdateHardwareWithAction(IUpdateAction updateAction);
+
+        /// <summary>
+        /// Adds the instrument's current data to the data items of a data capture.
+        /// </summary>
+        void CollectDataForDataCapture(IList<IDataItem> dataItems);
+
+        /// <summary>
+        /// Removes the devices from the instrument.
+        /// </summary>
+        void RemoveDevices(IEnumerable<DeviceIdentificationInformation> devicesToRemove);
+
+        /// <summary>
+        /// Moves the instrument from each old device to its new device.
+        /// </summary>
+        void RelinkDevices(IEnumerable<(DeviceIdentifier oldDevice, DeviceIdentifier newDevice)> devicePairs);
+
+        /// <summary>
+        /// Tells the instrument that its monitor mode changed.
+        /// </summary>
+        void OnMonitorModeChanged(object sender, MonitorMode newMonitorMode);
+
+        /// <summary>
+        /// Tells the instrument that its connection status changed.
+        /// </summary>
+        void OnConnectionStatusChanged(object sender, ConnectionStatus newStatus);
+
+        /// <summary>
+        /// Tells the instrument that the site chosen in the site filter changed.
+        /// </summary>
+        void OnSiteFilterSettingsChanged(object sender, int chosenSite);
+    }
+
+    /// <summary>
+    /// Hears about changes of an instrument's attributes.
+    /// </summary>
+    public interface IInstrumentAttributeObserver
+    {
+        /// <summary>
+        /// Called with the attributes of the instrument that changed.
+        /// </summary>
+        void OnChangeAttributes(IInstrument instrument, IReadOnlyCollection<IAttribute> attributes);
+    }
+
+    /// <summary>
+    /// A plug-in's factory of instruments, exported with <see cref="ExportInstrumentFactoryAttribute"/>.
+    /// </summary>
+    public interface IInstrumentFactory
+    {
+        /// <summary>
+        /// Creates the instrument; null if it cannot be created.
+        /// </summary>
+        IInstrument CreateInstrument(InstrumentConstructorParameters parameters);
+    }
+
+    /// <summary>
+    /// The metadata of an instrument factory, given by <see cref="ExportInstrumentFactoryAttribute"/>.
+    /// </summary>
+    public interface IInstrumentFactoryInformation
+    {
+        /// <summary>The name of the instrument.</summary>
+        string InstrumentName { get; }
+
+        /// <summary>Whether the instrument supports the unified layout.</summary>
+        bool SupportsUnifiedLayout { get; }
+
+        /// <summary>The localized name of the instrument.</summary>
+        string LocalizedName { get; }
+
+        /// <summary>The description of the instrument.</summary>
+        string Description { get; }
+
+        /// <summary>The signal type of the instrument.</summary>
+        string SignalType { get; }
+
+        /// <summary>The assembly type of the image resources.</summary>
+        Type? ImageResourceAssemblyType { get; }
+
+        /// <summary>The small icon resource path.</summary>
+        string IconSmallResourcePath { get; }
+
+        /// <summary>The large icon resource path.</summary>
+        string IconLargeResourcePath { get; }
+
+        /// <summary>Whether the instrument has input channels.</summary>
+        bool HasInputChannels { get; }
+
+        /// <summary>Whether the instrument has output channels.</summary>
+        bool HasOutputChannels { get; }
+
+        /// <summary>The weight that orders the instruments in lists.</summary>
+        double Weight { get; }
+
+        /// <summary>The panel presentations the instrument supports.</summary>
+        PanelPresentation SupportedPanelPresentations { get; }
+
+        /// <summary>The expansion the instrument supports.</summary>
+        ExpansionSupportType ExpansionSupport { get; }
+
+        /// <summary>Whether usage logging is on for the instrument.</summary>
+        bool EnableUsageLogger { get; }
+    }
+
+    /// <summary>
+    /// What error translators ask of an instrument.
+    /// </summary>
+    public interface IInstrumentInformation
+    {
+        /// <summary>
+        /// Gets the alias of the channel with the internal name; empty if there is no such channel.
+        /// </summary>
+        string GetChannelAlias(string internalChannelName);
+    }
+
+    /// <summary>
+    /// Creates instruments from the plug-ins' instrument and driver factories.
+    /// </summary>
+    public interface IInstrumentManager
+    {
+        /// <summary>
+        /// The instrument factories of the plug-ins, with their metadata.
+        /// </summary>
+        IEnumerable<Lazy<IInstrumentFactory, IInstrumentFactoryInformation>> InstrumentFactories { get; }
+
+        /// <summary>
+        /// The driver factories of the plug-ins, with their metadata.
+        /// </summary>
+        IEnumerable<Lazy<IDriverFactory, IDriverFactoryInformation>> DriverFactories { get; }
+
+        /// <summary>
+        /// Gets the instrument factory for the named instrument.
+        /// </summary>
+        IInstrumentFactory FactoryForInstrument(string instrumentName);
+
+        /// <summary>
+        /// Whether a plug-in makes the named instrument.
+        /// </summary>
+        bool IsInstrument(string instrumentName);
+
+        /// <summary>
+        /// Creates an instrument and reports it to the parameters' observer.
+        /// </summary>
+        void CreateInstrument(InstrumentManagerCreateParameters parameters);
+    }
+
+    /// <summary>
+    /// Checks names that users give to devices and channels.
+    /// </summary>
+    public interface INameValidator
+    {
+        /// <summary>
+        /// Checks the name as a name of the given kind.
+        /// </summary>
+        NameValidationResult ValidateName(string name, NameValidationType nameValidationType);
+    }
+
     public interface IPinoutAttribute : IAttribute, IAttributeExchange, IViewModelAttributeFactory, IUpdateActionFactory, IPinoutViewModelAttributeFactory
     {
         IHelpSource CurrentValue { get; set; }
