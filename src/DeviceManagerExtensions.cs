@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using NationalInstruments.InstrumentFramework.Internal;
-using NationalInstruments.SCT;
 
 namespace NationalInstruments.InstrumentFramework
 {

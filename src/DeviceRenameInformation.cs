@@ -1,6 +1,4 @@
 using NationalInstruments.DataManagement.Design;
-using NationalInstruments.Design;
-using NationalInstruments.SCT;
 using NationalInstruments.SourceModel;
 
 namespace NationalInstruments.InstrumentFramework

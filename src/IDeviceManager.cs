@@ -1,4 +1,3 @@
-using NationalInstruments.InstrumentFramework.DeviceDiscovery;
 using System;
 using System.Collections.Generic;
 using System.Linq;

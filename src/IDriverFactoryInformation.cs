@@ -1,4 +1,3 @@
-using NationalInstruments.Isolation;
 using System.Collections.Generic;
 
 namespace NationalInstruments.InstrumentFramework

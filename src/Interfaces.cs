@@ -6,11 +6,8 @@ using NationalInstruments.InstrumentFramework.Controls;
 using NationalInstruments.InstrumentFramework.Controls.Menu;
 using NationalInstruments.InstrumentFramework.Converters;
 using NationalInstruments.InstrumentFramework.Plugins;
-using NationalInstruments.InstrumentFramework.ViewModelExtensions;
-using NationalInstruments.PlatformFramework;
 using NationalInstruments.SourceModel;
 using NationalInstruments.Shell;
-using NationalInstruments.SystemDesigner;
 using NationalInstruments.SystemManagement;
 using Newtonsoft.Json.Linq;
 using System;
@@ -24,12 +21,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Collections.Concurrent;
-using NationalInstruments.InstrumentFramework.Controls.PinoutViewer;
-using NationalInstruments.InstrumentFramework.Controls.SettingsPanel;
-using NationalInstruments.SCT;
 using NationalInstruments.Semiconductor.Specifications;
-using NationalInstruments.InstrumentFramework.Controls.HardwarePanel;
-using NationalInstruments.InstrumentFramework.Converters.Plugin;
 
 namespace NationalInstruments.InstrumentFramework
 {

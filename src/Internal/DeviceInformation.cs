@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using NationalInstruments.Semiconductor.Specifications.Arbitrary;
 
 namespace NationalInstruments.InstrumentFramework.Internal
 {

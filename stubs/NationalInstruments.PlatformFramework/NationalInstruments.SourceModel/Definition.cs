@@ -1,0 +1,14 @@
+// Stand-in for NationalInstruments.SourceModel.Definition of the maker's source model: a plain stand-in.
+using NationalInstruments.Composition;
+
+namespace NationalInstruments.SourceModel
+{
+    /// <summary>
+    /// A document's definition in the host, such as the instrument panel an instrument belongs to.
+    /// </summary>
+    public class Definition
+    {
+        /// <summary>The composition host of the document.</summary>
+        public ICompositionHost Host { get; set; }
+    }
+}
