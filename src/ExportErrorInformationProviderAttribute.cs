@@ -27,5 +27,10 @@ namespace NationalInstruments.InstrumentFramework
         {
             get;
         }
+
+        /// <summary>
+        /// Gets the default priority; this export names no other.
+        /// </summary>
+        public double Priority => ExportGenericErrorInformationProviderAttribute.DefaultPriority;
     }
 }

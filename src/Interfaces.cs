@@ -33,6 +33,113 @@ using NationalInstruments.InstrumentFramework.Converters.Plugin;
 
 namespace NationalInstruments.InstrumentFramework
 {
+    /// <summary>
+    /// The text shown to the user for an error.
+    /// </summary>
+    public interface IErrorInformation
+    {
+        String Title { get; }
+        String ShortDescription { get; }
+        String LongDescription { get; }
+        Int32 Code { get; }
+    }
+
+    /// <summary>
+    /// Describes the exceptions it recognizes; exported with [ExportGenericErrorInformationProvider] or
+    /// [ExportDriverSpecificErrorInformationProvider].
+    /// </summary>
+    public interface IErrorInformationProvider
+    {
+        NotificationIdentifier NotificationIdentifier { get; }
+        Boolean CanProvideErrorInformation(Exception error);
+        String GetShortDescription(Exception error);
+        String GetLongDescription(Exception error);
+        Int32 GetErrorCode(Exception error);
+    }
+
+    /// <summary>
+    /// The MEF metadata of an error information provider. A provider exported without a driver name is generic.
+    /// </summary>
+    [System.ComponentModel.Composition.MetadataViewImplementation(typeof(ErrorInformationProviderMetaData))]
+    public interface IErrorInformationProviderMetaData
+    {
+        [DefaultValue("")]
+        String DriverName { get; }
+        [DefaultValue(ExportGenericErrorInformationProviderAttribute.DefaultPriority)]
+        Double Priority { get; }
+    }
+
+    /// <summary>
+    /// Picks the notification identifier and the translation of the exceptions it can translate.
+    /// </summary>
+    public interface IExceptionTranslator
+    {
+        TranslateErrorDelegate ErrorDelegate { get; }
+        Boolean CanTranslate(Exception error);
+        NotificationIdentifier NotificationIdentifier(Exception error);
+    }
+
+    /// <summary>
+    /// Where the help of an item is found.
+    /// </summary>
+    public interface IHelpSource
+    {
+        String Domain { get; }
+        String Identifier { get; }
+        ISystemModelContent SystemModelContent { get; }
+        void UpdateIdentifier(String identifier);
+    }
+
+    /// <summary>
+    /// Decides how an instrument reports and recovers from the errors of its work.
+    /// </summary>
+    public interface IInstrumentErrorStrategy
+    {
+        /// <summary>
+        /// Reports the error; returns true when the instrument was stopped to recover.
+        /// </summary>
+        Boolean HandleInstrumentWithError(IInstrument instrument, AggregateException error);
+        Boolean UpdateInstrumentErrorHandler(IInstrument instrument);
+        void PreviewUpdateInstrumentWithAction(UpdateBehavior updateBehaviorFlags);
+    }
+
+    /// <summary>
+    /// What an error translation may ask of the instrument.
+    /// </summary>
+    public interface IInstrumentInformation
+    {
+        String GetChannelAlias(String internalChannelName);
+    }
+
+    /// <summary>
+    /// The notifications of an instrument, of which the first or last error is the current one.
+    /// </summary>
+    public interface IInstrumentNotificationCollection
+    {
+        IInstrumentNotificationCollectionObserver Observer { get; }
+        NotificationType NotificationType { get; }
+        String NotificationDescription { get; }
+        String NotificationTitle { get; }
+        void AddInstrumentNotificationCollectionObserver(IInstrumentNotificationCollectionObserver observer);
+        void RemoveInstrumentNotificationCollectionObserver(IInstrumentNotificationCollectionObserver observer);
+        void Add(INotification newNotification);
+        Boolean Contains(INotification notification);
+        void Clear();
+        void Remove(INotification notification);
+        void Remove(NotificationIdentifier identifier);
+        void RemoveAndAdd(NotificationIdentifier identifierToRemove, INotification notificationToAdd);
+        void RemoveCurrentNotification();
+        void ShowMessage(String title, String message);
+    }
+
+    public interface IInstrumentNotificationCollectionObserver
+    {
+        void OnUpdateNotifications(IInstrumentNotificationCollection collection, IReadOnlyCollection<INotification> allNotifications, IReadOnlyCollection<INotification> removedNotifications);
+        void OnAddNotification(IInstrumentNotificationCollection collection, INotification notification, IReadOnlyCollection<INotification> allNotifications);
+        void OnError(IInstrumentNotificationCollection collection, Exception exception, String message);
+        void OnShowMessage(String title, String message);
+    }
+
     public interface IPinoutAttribute : IAttribute, IAttributeExchange, IViewModelAttributeFactory, IUpdateActionFactory, IPinoutViewModelAttributeFactory
     {
         IHelpSource CurrentValue { get; set; }

@@ -1,5 +1,4 @@
 using System;
-using NationalInstruments.SourceModel;
 
 namespace NationalInstruments.InstrumentFramework
 {
