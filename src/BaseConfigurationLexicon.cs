@@ -4,10 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using NationalInstruments.InstrumentFramework.Plugins.ExecutionEngine;
 using NationalInstruments.InstrumentFramework.Resources;
-using NationalInstruments.InstrumentFramework.Serialization.Json;
-using IConfigurationLexicon = NationalInstruments.InstrumentFramework.Plugins.ExecutionEngine.IConfigurationLexicon;
 
 namespace NationalInstruments.InstrumentFramework
 {

@@ -33,6 +33,170 @@ using NationalInstruments.InstrumentFramework.Converters.Plugin;
 
 namespace NationalInstruments.InstrumentFramework
 {
+    /// <summary>
+    /// An attribute that keeps the value asked for and holds a value coerced into its current range or supported
+    /// values beside it.
+    /// </summary>
+    public interface ICoercibleAttribute<TValueType>
+    {
+        /// <summary>
+        /// The value the desired value was coerced to.
+        /// </summary>
+        TValueType CoercedValue { get; }
+
+        /// <summary>
+        /// Coerces the desired value again, after the value, range or supported values changed.
+        /// </summary>
+        void UpdateCoercedValue();
+    }
+
+    public interface IEnumViewModelAttribute : IViewModelAttribute
+    {
+        String CurrentValueAsString { get; }
+        Boolean AcceptsUserInput { get; }
+        IEnumerable<IEnumValueInformation> SupportedValuesAndInformation { get; }
+        String State { get; }
+        EnumControlType ControlType { get; }
+    }
+
+    public interface IEnumViewModelAttributeFactory
+    {
+        IEnumViewModelAttribute CreateEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy);
+        IEnumViewModelAttribute CreateEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name, EnumControlType controlType);
+        IEnumViewModelAttribute CreateEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name, EnumControlType controlType, ViewModelAttributeOptions viewModelAttributeOptions);
+        IEnumViewModelAttribute CreateEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name, EnumControlType controlType, IEnumViewModelAttributeStrategy strategy);
+        IEnumViewModelAttribute CreateEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name, EnumControlType controlType, IEnumViewModelAttributeStrategy strategy, ViewModelAttributeOptions viewModelAttributeOptions);
+        IEnumViewModelAttribute CreateReadOnlyEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy);
+        IEnumViewModelAttribute CreateReadOnlyEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name);
+        IEnumViewModelAttribute CreateReadOnlyEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name, ViewModelAttributeOptions viewModelAttributeOptions);
+    }
+
+    /// <summary>
+    /// Maps the values of an attribute to the choices of an enum view-model attribute and back.
+    /// </summary>
+    public interface IEnumViewModelAttributeStrategy : IUpdateActionFactory
+    {
+        String CurrentValueAsString { get; }
+        AttributeStateNotification State { get; }
+        IEnumerable<IEnumValueInformation> SupportedValuesAndInformation { get; }
+    }
+
+    public interface IFilePathAttribute : IStringAttribute
+    {
+        Boolean IsPathValid { get; }
+        Boolean IsContentValid { get; }
+        String FileName { get; }
+        void UpdateFilePathInformationAttribute(Boolean isPathValid, Boolean isContentValid);
+    }
+
+    /// <summary>
+    /// A view-model attribute that groups others; Children holds them in display order.
+    /// </summary>
+    public interface IGroupViewModelAttribute : IViewModelAttribute
+    {
+        IEnumerable<IViewModelAttribute> Children { get; set; }
+        Boolean IsDefault { get; }
+        Boolean IsDocumentation { get; }
+    }
+
+    public interface IIntegerAttribute : IAttribute, IIntegerViewModelAttributeFactory
+    {
+        Int64 CurrentValue { get; set; }
+        Int64 Minimum { get; }
+        Int64 Maximum { get; }
+        Int64 Interval { get; set; }
+        IUnits Units { get; set; }
+        INumericValueFormatter ValueFormatter { get; }
+        String FormattedValueWithUnits { get; }
+        String FormattedUnits { get; }
+        void UpdateRangeAndValue(Int64 value, Int64 minimum, Int64 maximum, IUnits units);
+        void UpdateRange(Int64 minimum, Int64 maximum, IUnits units);
+        void CoerceAndUpdateValue(Int64 value);
+        void UpdateIntervalBasedOnCurrentValue();
+        IIntegerAttribute Duplicate();
+    }
+
+    public interface IIntegerViewModelAttribute : IViewModelAttribute
+    {
+        Nullable<Int64> CurrentValue { get; set; }
+        String FormattedUnits { get; }
+        Int64 Minimum { get; }
+        Int64 Maximum { get; }
+        Int64 Interval { get; }
+        String FormattedValueWithUnits { get; }
+        INumericValueFormatter ValueFormatter { get; }
+    }
+
+    public interface IIntegerViewModelAttributeFactory
+    {
+        IIntegerViewModelAttribute CreateIntegerViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy);
+        IIntegerViewModelAttribute CreateIntegerViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name);
+        IIntegerViewModelAttribute CreateIntegerViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name, ViewModelAttributeOptions viewModelAttributeOptions);
+        IIntegerViewModelAttribute CreateReadOnlyIntegerViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy);
+        IIntegerViewModelAttribute CreateReadOnlyIntegerViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name);
+        IIntegerViewModelAttribute CreateReadOnlyIntegerViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name, ViewModelAttributeOptions viewModelAttributeOptions);
+    }
+
+    /// <summary>
+    /// An enum value information with a key that stays the same whatever text the value shows.
+    /// </summary>
+    public interface IKeyedEnumValueInformation : IEnumValueInformation, IEquatable<IKeyedEnumValueInformation>
+    {
+        String Key { get; set; }
+    }
+
+    public interface IKeyedEnumViewModelAttribute : IViewModelAttribute
+    {
+        String CurrentValueKeyString { get; set; }
+        IEnumerable<IKeyedEnumValueInformation> SupportedKeyedValuesAndInformation { get; }
+    }
+
+    public interface IKeyedEnumViewModelAttributeFactory
+    {
+        IKeyedEnumViewModelAttribute CreateKeyedEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy);
+        IKeyedEnumViewModelAttribute CreateKeyedEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name);
+        IKeyedEnumViewModelAttribute CreateReadOnlyKeyedEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy);
+        IKeyedEnumViewModelAttribute CreateReadOnlyKeyedEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name);
+    }
+
+    /// <summary>
+    /// The keys and versions of a JSON format: the canonical version written, and the versions it can read.
+    /// </summary>
+    public interface ILexicon
+    {
+        Int32 CanonicalVersion { get; }
+        IEnumerable<CompatibleLexiconVersion> CompatibleVersions { get; }
+        Int32 Version { get; }
+        Double ApplicationVersion { get; }
+        String FormatVersion { get; }
+        String ApplicationFormatVersion { get; }
+        Int32 GetFormatVersionFromJson(JContainer container);
+    }
+
+    /// <summary>
+    /// A set of attributes that the framework synchronizes between the user's model and the driver.
+    /// </summary>
+    public interface IMemento
+    {
+        IReadOnlyCollection<IAttribute> SynchronizedAttributes { get; }
+    }
+
+    /// <summary>
+    /// Actions registered per model attribute, run when the attributes change.
+    /// </summary>
+    public interface IModelAttributeActionList
+    {
+        NotifyPropertyChangedDelegate NotifyPropertyChanged { get; set; }
+        void NotifyAllAttributeObservers();
+        void NotifyChangedAttributeObservers(IReadOnlyCollection<IAttribute> changedAttributes);
+        void Add(IAttribute attribute, Action action);
+        void Add(IViewModelAttributeActionList attributeActionList);
+        void Add<T>(IAttribute attribute, System.Linq.Expressions.Expression<Func<T>> expression);
+        void AddMany(IAttribute attribute, params String[] propertyNames);
+        void Remove(IAttribute attribute);
+        void Clear();
+    }
+
     public interface IPinoutAttribute : IAttribute, IAttributeExchange, IViewModelAttributeFactory, IUpdateActionFactory, IPinoutViewModelAttributeFactory
     {
         IHelpSource CurrentValue { get; set; }
@@ -974,5 +1138,27 @@ namespace NationalInstruments.InstrumentFramework
         /// can stand for several model attributes.
         /// </summary>
         IEnumerable<IAttribute> GetModelAttributes();
+    }
+
+    /// <summary>
+    /// Actions registered per view-model attribute, run when its model attributes change.
+    /// </summary>
+    public interface IViewModelAttributeActionList : IModelAttributeActionList
+    {
+        void Add(IViewModelAttribute attribute, Action action);
+        void Add<T>(IViewModelAttribute attribute, System.Linq.Expressions.Expression<Func<T>> expression);
+        void AddMany(IViewModelAttribute attribute, params String[] propertyNames);
+        void Remove(IViewModelAttribute attribute);
+    }
+
+    public interface IViewModelAttributeActionListProvider
+    {
+        IEnumerable<IViewModelAttributeActionList> CreateViewModelAttributeActionLists();
+        IEnumerable<IViewModelAttributeActionList> CreateThrottledViewModelAttributeActionLists();
+    }
+
+    public interface IViewModelAttributeFactory
+    {
+        IViewModelAttribute CreateViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent);
     }
 }

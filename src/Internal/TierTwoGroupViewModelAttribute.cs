@@ -3,7 +3,7 @@ using System.Windows;
 
 namespace NationalInstruments.InstrumentFramework.Internal
 {
-    internal sealed class TierTwoGroupViewModelAttribute : InstrumentPanelsGroupViewModelAttribute, ITierTwoGroupViewModelAttribute
+    internal class TierTwoGroupViewModelAttribute : InstrumentPanelsGroupViewModelAttribute, ITierTwoGroupViewModelAttribute
     {
         /// <summary>
         /// The default row height is one star, so the custom visual fills the remaining space.

@@ -1,9 +1,11 @@
 namespace NationalInstruments.InstrumentFramework.Internal
 {
     /// <summary>
-    /// Adds no members of its own. All behavior comes from BaseConfigurationLexicon.
+    /// Adds no keys of its own: formatters belong to no instrument category. All other behavior comes from
+    /// BaseConfigurationLexicon.
     /// </summary>
     internal sealed class ValueFormatterLexicon : BaseConfigurationLexicon
     {
+        public override string InstrumentCategory => string.Empty;
     }
 }

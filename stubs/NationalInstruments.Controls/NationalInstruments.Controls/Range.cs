@@ -1,0 +1,42 @@
+// Stand-in for NationalInstruments.Controls.Range and Range<T> of the maker's controls assembly.
+namespace NationalInstruments.Controls
+{
+    /// <summary>
+    /// A range from a minimum to a maximum.
+    /// </summary>
+    public struct Range<T>
+    {
+        /// <summary>
+        /// Creates the range.
+        /// </summary>
+        public Range(T minimum, T maximum)
+        {
+            Minimum = minimum;
+            Maximum = maximum;
+        }
+
+        /// <summary>
+        /// Gets the minimum.
+        /// </summary>
+        public T Minimum { get; }
+
+        /// <summary>
+        /// Gets the maximum.
+        /// </summary>
+        public T Maximum { get; }
+    }
+
+    /// <summary>
+    /// Creates ranges.
+    /// </summary>
+    public static class Range
+    {
+        /// <summary>
+        /// Creates the range from <paramref name="minimum"/> to <paramref name="maximum"/>.
+        /// </summary>
+        public static Range<T> Create<T>(T minimum, T maximum)
+        {
+            return new Range<T>(minimum, maximum);
+        }
+    }
+}

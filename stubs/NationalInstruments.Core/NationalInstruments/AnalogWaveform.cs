@@ -1,0 +1,102 @@
+// Stand-in for NationalInstruments.AnalogWaveform<T> of the maker's common data types.
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace NationalInstruments
+{
+    /// <summary>
+    /// Samples over time, with a channel name, a unit and extended properties.
+    /// </summary>
+    public sealed class AnalogWaveform<T> : Waveform<T>
+    {
+        /// <summary>
+        /// Creates a waveform of <paramref name="sampleCount"/> default samples.
+        /// </summary>
+        public AnalogWaveform(int sampleCount) : this(new T[sampleCount])
+        {
+        }
+
+        private AnalogWaveform(T[] samples) : base(samples)
+        {
+            Samples = new SampleCollection(this);
+        }
+
+        /// <summary>
+        /// Gets the properties that travel with the waveform, such as its unit in a file.
+        /// </summary>
+        public IDictionary<string, object> ExtendedProperties { get; } = new Dictionary<string, object>();
+
+        /// <summary>
+        /// Gets the samples.
+        /// </summary>
+        public SampleCollection Samples { get; }
+
+        /// <summary>
+        /// Creates a waveform over a copy of the samples.
+        /// </summary>
+        public static AnalogWaveform<T> FromArray1D(T[] samples) => new AnalogWaveform<T>((T[])samples.Clone());
+
+        /// <summary>
+        /// Creates a writable copy of the waveform.
+        /// </summary>
+        public AnalogWaveform<T> Clone()
+        {
+            var clone = FromArray1D(SampleArray);
+            clone.CopyPropertiesFrom(this);
+            foreach (var property in ExtendedProperties)
+            {
+                clone.ExtendedProperties[property.Key] = property.Value;
+            }
+
+            return clone;
+        }
+
+        /// <summary>
+        /// The samples of a waveform.
+        /// </summary>
+        public sealed class SampleCollection : IReadOnlyList<AnalogWaveformSample<T>>
+        {
+            private readonly AnalogWaveform<T> _waveform;
+
+            internal SampleCollection(AnalogWaveform<T> waveform)
+            {
+                _waveform = waveform;
+            }
+
+            /// <summary>
+            /// Gets the sample at the index.
+            /// </summary>
+            public AnalogWaveformSample<T> this[int index] => new AnalogWaveformSample<T>(_waveform.SampleArray[index]);
+
+            /// <summary>
+            /// Gets the number of samples.
+            /// </summary>
+            public int Count => _waveform.SampleCount;
+
+            /// <inheritdoc />
+            public IEnumerator<AnalogWaveformSample<T>> GetEnumerator() => Enumerable.Range(0, Count).Select(i => this[i]).GetEnumerator();
+
+            IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+        }
+    }
+
+    /// <summary>
+    /// One sample of an analog waveform.
+    /// </summary>
+    public readonly struct AnalogWaveformSample<T>
+    {
+        /// <summary>
+        /// Creates the sample.
+        /// </summary>
+        public AnalogWaveformSample(T value)
+        {
+            Value = value;
+        }
+
+        /// <summary>
+        /// Gets the value of the sample.
+        /// </summary>
+        public T Value { get; }
+    }
+}
