@@ -26,6 +26,128 @@ using NationalInstruments.Semiconductor.Specifications;
 namespace NationalInstruments.InstrumentFramework
 {
     /// <summary>
+    /// An attribute that keeps the value asked for and holds a value coerced into its current range or supported
+    /// values beside it.
+    /// </summary>
+    public interface ICoercibleAttribute<TValueType>
+    {
+        /// <summary>
+        /// The value the desired value was coerced to.
+        /// </summary>
+        TValueType CoercedValue { get; }
+
+        /// <summary>
+        /// Coerces the desired value again, after the value, range or supported values changed.
+        /// </summary>
+        void UpdateCoercedValue();
+    }
+
+    public interface IEnumViewModelAttribute : IViewModelAttribute
+    {
+        String CurrentValueAsString { get; }
+        Boolean AcceptsUserInput { get; }
+        IEnumerable<IEnumValueInformation> SupportedValuesAndInformation { get; }
+        String State { get; }
+        EnumControlType ControlType { get; }
+    }
+
+    public interface IEnumViewModelAttributeFactory
+    {
+        IEnumViewModelAttribute CreateEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy);
+        IEnumViewModelAttribute CreateEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name, EnumControlType controlType);
+        IEnumViewModelAttribute CreateEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name, EnumControlType controlType, ViewModelAttributeOptions viewModelAttributeOptions);
+        IEnumViewModelAttribute CreateEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name, EnumControlType controlType, IEnumViewModelAttributeStrategy strategy);
+        IEnumViewModelAttribute CreateEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name, EnumControlType controlType, IEnumViewModelAttributeStrategy strategy, ViewModelAttributeOptions viewModelAttributeOptions);
+        IEnumViewModelAttribute CreateReadOnlyEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy);
+        IEnumViewModelAttribute CreateReadOnlyEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name);
+        IEnumViewModelAttribute CreateReadOnlyEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name, ViewModelAttributeOptions viewModelAttributeOptions);
+    }
+
+    /// <summary>
+    /// Maps the values of an attribute to the choices of an enum view-model attribute and back.
+    /// </summary>
+    public interface IEnumViewModelAttributeStrategy : IUpdateActionFactory
+    {
+        String CurrentValueAsString { get; }
+        AttributeStateNotification State { get; }
+        IEnumerable<IEnumValueInformation> SupportedValuesAndInformation { get; }
+    }
+
+    /// <summary>
+    /// The text shown to the user for an error.
+    /// </summary>
+    public interface IErrorInformation
+    {
+        String Title { get; }
+        String ShortDescription { get; }
+        String LongDescription { get; }
+        Int32 Code { get; }
+    }
+
+    /// <summary>
+    /// Describes the exceptions it recognizes; exported with [ExportGenericErrorInformationProvider] or
+    /// [ExportDriverSpecificErrorInformationProvider].
+    /// </summary>
+    public interface IErrorInformationProvider
+    {
+        NotificationIdentifier NotificationIdentifier { get; }
+        Boolean CanProvideErrorInformation(Exception error);
+        String GetShortDescription(Exception error);
+        String GetLongDescription(Exception error);
+        Int32 GetErrorCode(Exception error);
+    }
+
+    /// <summary>
+    /// The MEF metadata of an error information provider. A provider exported without a driver name is generic.
+    /// </summary>
+    [System.ComponentModel.Composition.MetadataViewImplementation(typeof(ErrorInformationProviderMetaData))]
+    public interface IErrorInformationProviderMetaData
+    {
+        [DefaultValue("")]
+        String DriverName { get; }
+        [DefaultValue(ExportGenericErrorInformationProviderAttribute.DefaultPriority)]
+        Double Priority { get; }
+    }
+
+    /// <summary>
+    /// Picks the notification identifier and the translation of the exceptions it can translate.
+    /// </summary>
+    public interface IExceptionTranslator
+    {
+        TranslateErrorDelegate ErrorDelegate { get; }
+        Boolean CanTranslate(Exception error);
+        NotificationIdentifier NotificationIdentifier(Exception error);
+    }
+
+    public interface IFilePathAttribute : IStringAttribute
+    {
+        Boolean IsPathValid { get; }
+        Boolean IsContentValid { get; }
+        String FileName { get; }
+        void UpdateFilePathInformationAttribute(Boolean isPathValid, Boolean isContentValid);
+    }
+
+    /// <summary>
+    /// A view-model attribute that groups others; Children holds them in display order.
+    /// </summary>
+    public interface IGroupViewModelAttribute : IViewModelAttribute
+    {
+        IEnumerable<IViewModelAttribute> Children { get; set; }
+        Boolean IsDefault { get; }
+        Boolean IsDocumentation { get; }
+    }
+
+    /// <summary>
+    /// Where the help of an item is found.
+    /// </summary>
+    public interface IHelpSource
+    {
+        String Domain { get; }
+        String Identifier { get; }
+        ISystemModelContent SystemModelContent { get; }
+        void UpdateIdentifier(String identifier);
+    }
+
     /// An instrument: the memento of its settings, its devices and channels, and the state machine that
     /// applies the settings to the hardware and runs it. The host and the view models work through it.
     /// </summary>
@@ -234,6 +356,19 @@ namespace NationalInstruments.InstrumentFramework
     }
 
     /// <summary>
+    /// Decides how an instrument reports and recovers from the errors of its work.
+    /// </summary>
+    public interface IInstrumentErrorStrategy
+    {
+        /// <summary>
+        /// Reports the error; returns true when the instrument was stopped to recover.
+        /// </summary>
+        Boolean HandleInstrumentWithError(IInstrument instrument, AggregateException error);
+        Boolean UpdateInstrumentErrorHandler(IInstrument instrument);
+        void PreviewUpdateInstrumentWithAction(UpdateBehavior updateBehaviorFlags);
+    }
+
+    /// <summary>
     /// A plug-in's factory of instruments, exported with <see cref="ExportInstrumentFactoryAttribute"/>.
     /// </summary>
     public interface IInstrumentFactory
@@ -293,14 +428,11 @@ namespace NationalInstruments.InstrumentFramework
     }
 
     /// <summary>
-    /// What error translators ask of an instrument.
+    /// What an error translation may ask of the instrument.
     /// </summary>
     public interface IInstrumentInformation
     {
-        /// <summary>
-        /// Gets the alias of the channel with the internal name; empty if there is no such channel.
-        /// </summary>
-        string GetChannelAlias(string internalChannelName);
+        String GetChannelAlias(String internalChannelName);
     }
 
     /// <summary>
@@ -332,6 +464,133 @@ namespace NationalInstruments.InstrumentFramework
         /// Creates an instrument and reports it to the parameters' observer.
         /// </summary>
         void CreateInstrument(InstrumentManagerCreateParameters parameters);
+    }
+
+    /// <summary>
+    /// The notifications of an instrument, of which the first or last error is the current one.
+    /// </summary>
+    public interface IInstrumentNotificationCollection
+    {
+        IInstrumentNotificationCollectionObserver Observer { get; }
+        NotificationType NotificationType { get; }
+        String NotificationDescription { get; }
+        String NotificationTitle { get; }
+        void AddInstrumentNotificationCollectionObserver(IInstrumentNotificationCollectionObserver observer);
+        void RemoveInstrumentNotificationCollectionObserver(IInstrumentNotificationCollectionObserver observer);
+        void Add(INotification newNotification);
+        Boolean Contains(INotification notification);
+        void Clear();
+        void Remove(INotification notification);
+        void Remove(NotificationIdentifier identifier);
+        void RemoveAndAdd(NotificationIdentifier identifierToRemove, INotification notificationToAdd);
+        void RemoveCurrentNotification();
+        void ShowMessage(String title, String message);
+    }
+
+    public interface IInstrumentNotificationCollectionObserver
+    {
+        void OnUpdateNotifications(IInstrumentNotificationCollection collection, IReadOnlyCollection<INotification> allNotifications, IReadOnlyCollection<INotification> removedNotifications);
+        void OnAddNotification(IInstrumentNotificationCollection collection, INotification notification, IReadOnlyCollection<INotification> allNotifications);
+        void OnError(IInstrumentNotificationCollection collection, Exception exception, String message);
+        void OnShowMessage(String title, String message);
+    }
+
+    public interface IIntegerAttribute : IAttribute, IIntegerViewModelAttributeFactory
+    {
+        Int64 CurrentValue { get; set; }
+        Int64 Minimum { get; }
+        Int64 Maximum { get; }
+        Int64 Interval { get; set; }
+        IUnits Units { get; set; }
+        INumericValueFormatter ValueFormatter { get; }
+        String FormattedValueWithUnits { get; }
+        String FormattedUnits { get; }
+        void UpdateRangeAndValue(Int64 value, Int64 minimum, Int64 maximum, IUnits units);
+        void UpdateRange(Int64 minimum, Int64 maximum, IUnits units);
+        void CoerceAndUpdateValue(Int64 value);
+        void UpdateIntervalBasedOnCurrentValue();
+        IIntegerAttribute Duplicate();
+    }
+
+    public interface IIntegerViewModelAttribute : IViewModelAttribute
+    {
+        Nullable<Int64> CurrentValue { get; set; }
+        String FormattedUnits { get; }
+        Int64 Minimum { get; }
+        Int64 Maximum { get; }
+        Int64 Interval { get; }
+        String FormattedValueWithUnits { get; }
+        INumericValueFormatter ValueFormatter { get; }
+    }
+
+    public interface IIntegerViewModelAttributeFactory
+    {
+        IIntegerViewModelAttribute CreateIntegerViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy);
+        IIntegerViewModelAttribute CreateIntegerViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name);
+        IIntegerViewModelAttribute CreateIntegerViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name, ViewModelAttributeOptions viewModelAttributeOptions);
+        IIntegerViewModelAttribute CreateReadOnlyIntegerViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy);
+        IIntegerViewModelAttribute CreateReadOnlyIntegerViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name);
+        IIntegerViewModelAttribute CreateReadOnlyIntegerViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name, ViewModelAttributeOptions viewModelAttributeOptions);
+    }
+
+    /// <summary>
+    /// An enum value information with a key that stays the same whatever text the value shows.
+    /// </summary>
+    public interface IKeyedEnumValueInformation : IEnumValueInformation, IEquatable<IKeyedEnumValueInformation>
+    {
+        String Key { get; set; }
+    }
+
+    public interface IKeyedEnumViewModelAttribute : IViewModelAttribute
+    {
+        String CurrentValueKeyString { get; set; }
+        IEnumerable<IKeyedEnumValueInformation> SupportedKeyedValuesAndInformation { get; }
+    }
+
+    public interface IKeyedEnumViewModelAttributeFactory
+    {
+        IKeyedEnumViewModelAttribute CreateKeyedEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy);
+        IKeyedEnumViewModelAttribute CreateKeyedEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name);
+        IKeyedEnumViewModelAttribute CreateReadOnlyKeyedEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy);
+        IKeyedEnumViewModelAttribute CreateReadOnlyKeyedEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name);
+    }
+
+    /// <summary>
+    /// The keys and versions of a JSON format: the canonical version written, and the versions it can read.
+    /// </summary>
+    public interface ILexicon
+    {
+        Int32 CanonicalVersion { get; }
+        IEnumerable<CompatibleLexiconVersion> CompatibleVersions { get; }
+        Int32 Version { get; }
+        Double ApplicationVersion { get; }
+        String FormatVersion { get; }
+        String ApplicationFormatVersion { get; }
+        Int32 GetFormatVersionFromJson(JContainer container);
+    }
+
+    /// <summary>
+    /// A set of attributes that the framework synchronizes between the user's model and the driver.
+    /// </summary>
+    public interface IMemento
+    {
+        IReadOnlyCollection<IAttribute> SynchronizedAttributes { get; }
+    }
+
+    /// <summary>
+    /// Actions registered per model attribute, run when the attributes change.
+    /// </summary>
+    public interface IModelAttributeActionList
+    {
+        NotifyPropertyChangedDelegate NotifyPropertyChanged { get; set; }
+        void NotifyAllAttributeObservers();
+        void NotifyChangedAttributeObservers(IReadOnlyCollection<IAttribute> changedAttributes);
+        void Add(IAttribute attribute, Action action);
+        void Add(IViewModelAttributeActionList attributeActionList);
+        void Add<T>(IAttribute attribute, System.Linq.Expressions.Expression<Func<T>> expression);
+        void AddMany(IAttribute attribute, params String[] propertyNames);
+        void Remove(IAttribute attribute);
+        void Clear();
     }
 
     /// <summary>
@@ -1286,5 +1545,27 @@ namespace NationalInstruments.InstrumentFramework
         /// can stand for several model attributes.
         /// </summary>
         IEnumerable<IAttribute> GetModelAttributes();
+    }
+
+    /// <summary>
+    /// Actions registered per view-model attribute, run when its model attributes change.
+    /// </summary>
+    public interface IViewModelAttributeActionList : IModelAttributeActionList
+    {
+        void Add(IViewModelAttribute attribute, Action action);
+        void Add<T>(IViewModelAttribute attribute, System.Linq.Expressions.Expression<Func<T>> expression);
+        void AddMany(IViewModelAttribute attribute, params String[] propertyNames);
+        void Remove(IViewModelAttribute attribute);
+    }
+
+    public interface IViewModelAttributeActionListProvider
+    {
+        IEnumerable<IViewModelAttributeActionList> CreateViewModelAttributeActionLists();
+        IEnumerable<IViewModelAttributeActionList> CreateThrottledViewModelAttributeActionLists();
+    }
+
+    public interface IViewModelAttributeFactory
+    {
+        IViewModelAttribute CreateViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent);
     }
 }
