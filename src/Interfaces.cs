@@ -6,6 +6,7 @@ using NationalInstruments.InstrumentFramework.Controls;
 using NationalInstruments.InstrumentFramework.Controls.Menu;
 using NationalInstruments.InstrumentFramework.Converters;
 using NationalInstruments.InstrumentFramework.Plugins;
+using NationalInstruments.PlatformFramework;
 using NationalInstruments.SourceModel;
 using NationalInstruments.Shell;
 using NationalInstruments.SystemManagement;
