@@ -13,8 +13,8 @@ namespace NationalInstruments.InstrumentFramework
     /// </summary>
     [SuppressMessage(
         "csharpsquid",
-        Justification = "Class is actually abstract as it implements the abstract members required to defined a base data item.",
-        Id = SonarRules.DefineEmptyNonAbstractParentClass)]
+        SonarRules.DefineEmptyNonAbstractParentClass,
+        Justification = "Class is actually abstract as it implements the abstract members required to defined a base data item.")]
     public abstract class BaseDataItem : IDataItem
     {
         /// <inheritDoc />

@@ -33,6 +33,22 @@ using NationalInstruments.InstrumentFramework.Converters.Plugin;
 
 namespace NationalInstruments.InstrumentFramework
 {
+    /// <summary>
+    /// Collects data items from instruments and hands them to the data capture work providers.
+    /// </summary>
+    public interface IDataCapture
+    {
+        /// <summary>
+        /// Gets the data items collected for the instrument, or an empty list.
+        /// </summary>
+        IList<IDataItem> GetDataItemsForInstrument(IInstrument instrument);
+
+        /// <summary>
+        /// Collects the data items of the instruments and writes them through the work providers.
+        /// </summary>
+        Task CaptureDataAsync(IEnumerable<IInstrument> hostedInstruments);
+    }
+
     public interface IPinoutAttribute : IAttribute, IAttributeExchange, IViewModelAttributeFactory, IUpdateActionFactory, IPinoutViewModelAttributeFactory
     {
         IHelpSource CurrentValue { get; set; }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using NationalInstruments.Semiconductor.Attributes;
 
 namespace NationalInstruments.InstrumentFramework
 {

@@ -6,8 +6,6 @@ using System.Text.RegularExpressions;
 using NationalInstruments.Core;
 using NationalInstruments.InstrumentFramework.DataCapture.Internal;
 using NationalInstruments.InstrumentFramework.Resources;
-using NationalInstruments.InstrumentFramework.Plugin.SCT;
-using NationalInstruments.InstrumentFramework.SystemAbstractionTypes;
 using NationalInstruments.Core.IO;
 using NationalInstruments.Composition;
 

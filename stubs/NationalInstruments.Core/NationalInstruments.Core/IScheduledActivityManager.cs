@@ -36,6 +36,9 @@ namespace NationalInstruments.Core
         /// <summary>Runs an activity in the background.</summary>
         Task RunBackgroundActivityAsync(string name, Func<Task> activity);
 
+        /// <summary>Runs a synchronous activity in the background.</summary>
+        Task RunBackgroundActivityAsync(string name, Action activity);
+
         /// <summary>Runs an activity in the background and returns its result.</summary>
         Task<T> RunBackgroundActivityAsync<T>(string name, Func<Task<T>> activity);
     }

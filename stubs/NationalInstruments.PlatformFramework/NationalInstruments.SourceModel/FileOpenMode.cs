@@ -1,0 +1,15 @@
+// Stand-in for NationalInstruments.SourceModel.FileOpenMode of the maker's source model assembly.
+namespace NationalInstruments.SourceModel
+{
+    /// <summary>
+    /// How a file is opened.
+    /// </summary>
+    public enum FileOpenMode
+    {
+        /// <summary>Opens the file for reading and writing, creating it if it does not exist.</summary>
+        OpenOrCreate,
+
+        /// <summary>Creates the file, replacing any file at the path.</summary>
+        CreateOrReplace
+    }
+}
