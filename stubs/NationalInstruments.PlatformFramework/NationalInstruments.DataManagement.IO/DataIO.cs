@@ -1,10 +1,11 @@
-// Stand-in for the data-IO provider, session, DataIOHelper and DynamicCluster of the maker's NationalInstruments.DataManagement.IO assembly: writes through the TDMS stand-in.
+// Stand-in for the data-IO provider, session and DataIOHelper of the maker's NationalInstruments.DataManagement.IO assembly: writes through the TDMS stand-in.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.IO;
 using System.Linq;
 using NationalInstruments.DataTypes;
+using NationalInstruments.DataValues;
 using NationalInstruments.SourceModel;
 using NationalInstruments.Tdms;
 
@@ -48,27 +49,6 @@ namespace NationalInstruments.DataManagement.IO
     {
         /// <summary>Gets the provider that writes TDMS files.</summary>
         public IDataIOProvider DefaultIOProvider { get; } = new TdmsDataIOProvider();
-    }
-
-    /// <summary>
-    /// Named values of several types, written as one data item.
-    /// </summary>
-    public sealed class DynamicCluster
-    {
-        /// <summary>
-        /// Initializes a new instance of the <see cref="DynamicCluster"/> class.
-        /// </summary>
-        public DynamicCluster(string[] names, object[] values)
-        {
-            Names = names;
-            Values = values;
-        }
-
-        /// <summary>Gets the element names.</summary>
-        public string[] Names { get; }
-
-        /// <summary>Gets the element values.</summary>
-        public object[] Values { get; }
     }
 
     /// <summary>
