@@ -48,7 +48,7 @@ namespace NationalInstruments.InstrumentFramework
                 UnitsFactory.CreateIntegerUnits(Units.None),
                 minimum: 0,
                 maximum: long.MaxValue,
-                initialValue: 0);
+                value: 0);
 
             Mean = AttributeFactory.CreateDoubleAttribute(
                 AttributeAccessBehavior.AlwaysReadOnly,
@@ -106,7 +106,7 @@ namespace NationalInstruments.InstrumentFramework
                 units: units.Duplicate(),
                 minimum: double.NegativeInfinity,
                 maximum: double.PositiveInfinity,
-                initialValue: double.NaN);
+                value: double.NaN);
 
             SumSquares = AttributeFactory.CreateDoubleAttribute(
                 AttributeAccessBehavior.AlwaysReadOnly,
@@ -115,7 +115,7 @@ namespace NationalInstruments.InstrumentFramework
                 units: units.Duplicate(),
                 minimum: 0,
                 maximum: double.PositiveInfinity,
-                initialValue: double.NaN);
+                value: double.NaN);
         }
 
         /// <summary>
