@@ -50,6 +50,21 @@ namespace NationalInstruments.InstrumentFramework
         void UpdateCoercedValue();
     }
 
+    /// Collects data items from instruments and hands them to the data capture work providers.
+    /// </summary>
+    public interface IDataCapture
+    {
+        /// <summary>
+        /// Gets the data items collected for the instrument, or an empty list.
+        /// </summary>
+        IList<IDataItem> GetDataItemsForInstrument(IInstrument instrument);
+
+        /// <summary>
+        /// Collects the data items of the instruments and writes them through the work providers.
+        /// </summary>
+        Task CaptureDataAsync(IEnumerable<IInstrument> hostedInstruments);
+    }
+
     public interface IEnumViewModelAttribute : IViewModelAttribute
     {
         String CurrentValueAsString { get; }
