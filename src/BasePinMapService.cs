@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using NationalInstruments.Common;
 using NationalInstruments.InstrumentFramework.TestStandIntegration;
 using NationalInstruments.Semiconductor.Specifications;
 

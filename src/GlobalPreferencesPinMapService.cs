@@ -40,7 +40,7 @@ namespace NationalInstruments.InstrumentFramework
 
         private IEnumerable<int> _sites = Enumerable.Empty<int>();
 
-        private IEnumerable<IInstrument> _instruments = Enumerable.Empty<IInstrument>();
+        private IEnumerable<Semiconductor.Specifications.IInstrument> _instruments = Enumerable.Empty<Semiconductor.Specifications.IInstrument>();
 
         private IEnumerable<IConnection> _connections = Enumerable.Empty<IConnection>();
 
@@ -51,6 +51,9 @@ namespace NationalInstruments.InstrumentFramework
 
         /// <inheritdoc/>
         public override bool FileIsValid => IsActive && TryParse(PinSiteAwarePreferences.FilePath, false);
+
+        /// <inheritdoc/>
+        public override bool FileExists => IsActive && Core.IO.LongPathFile.Exists(PinSiteAwarePreferences.FilePath);
 
         /// <inheritdoc/>
         public override IPinMap PinMap => _pinMap;
@@ -205,7 +208,7 @@ namespace NationalInstruments.InstrumentFramework
         private void InvalidateCache()
         {
             _sites = Enumerable.Empty<int>();
-            _instruments = Enumerable.Empty<IInstrument>();
+            _instruments = Enumerable.Empty<Semiconductor.Specifications.IInstrument>();
             _connections = Enumerable.Empty<IConnection>();
             _containsSystemPins = false;
             _pinMapFullFilePath = string.Empty;

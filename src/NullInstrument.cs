@@ -101,6 +101,8 @@ namespace NationalInstruments.InstrumentFramework
 
         public bool TestStandEditModeInProgress { get; set; }
 
+        public object SynchronizationOperationsObject => this;
+
         public bool IsAnyDeviceOffline => false;
 
         public ExternalSessionOverride ExternalSessionOverride => ExternalSessionOverride.Never;

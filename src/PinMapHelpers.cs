@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Microsoft.WindowsAPICodePack.Shell;
-using NationalInstruments.DataManagement;
 using NationalInstruments.Semiconductor.Specifications;
 
 namespace NationalInstruments.InstrumentFramework

@@ -44,7 +44,7 @@ namespace NationalInstruments.InstrumentFramework
         private PrecisionDateTime lastModifiedTimeStamp = PrecisionDateTime.Now;
         private string pinMapFullFilePath = string.Empty;
         private IEnumerable<int> sites = Enumerable.Empty<int>();
-        private IEnumerable<IInstrument> instruments = Enumerable.Empty<IInstrument>();
+        private IEnumerable<Semiconductor.Specifications.IInstrument> instruments = Enumerable.Empty<Semiconductor.Specifications.IInstrument>();
         private IEnumerable<IConnection> connections = Enumerable.Empty<IConnection>();
         private IReadOnlyDictionary<string, List<string>> channelGroups = new Dictionary<string, List<string>>();
 
@@ -178,18 +178,18 @@ namespace NationalInstruments.InstrumentFramework
         internal void InvalidateCache()
         {
             sites = Enumerable.Empty<int>();
-            instruments = Enumerable.Empty<IInstrument>();
+            instruments = Enumerable.Empty<Semiconductor.Specifications.IInstrument>();
             connections = Enumerable.Empty<IConnection>();
             containsSystemPins = false;
             pinMapFullFilePath = string.Empty;
             cacheExists = false;
         }
 
-        private static IReadOnlyDictionary<string, List<string>> GetChannelGroups(IEnumerable<IInstrument> instruments)
+        private static IReadOnlyDictionary<string, List<string>> GetChannelGroups(IEnumerable<Semiconductor.Specifications.IInstrument> instruments)
         {
             var result = new Dictionary<string, List<string>>();
 
-            foreach (IInstrument instrument in instruments)
+            foreach (Semiconductor.Specifications.IInstrument instrument in instruments)
             {
                 if (instrument is NIDCPowerInstrument dcpowerInstrument)
                 {

@@ -32,6 +32,16 @@ public sealed class PinSiteAwarePreferences : IAttributeUpdater
     public static string DefaultPinMapFilePath => PreferencesHelper.GetPreference(typeof(PinSiteAwarePreferences), DefaultPinMapFullFilePathKey, string.Empty);
 
     /// <summary>
+    /// Gets the pin map file that the pin-site-aware view uses.
+    /// </summary>
+    public static string FilePath => DefaultPinMapFilePath;
+
+    /// <summary>
+    /// Gets whether the pin-site-aware view is enabled, that is whether a pin map file is chosen.
+    /// </summary>
+    public static bool IsPinSiteAwareViewEnabled => !string.IsNullOrEmpty(FilePath);
+
+    /// <summary>
     /// Gets the DefaultPinMapFullFilePath attribute.
     /// </summary>
     public IStringAttribute DefaultPinMapFullFilePath { get; }

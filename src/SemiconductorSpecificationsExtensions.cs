@@ -13,7 +13,7 @@ namespace NationalInstruments.InstrumentFramework
         /// </summary>
         /// <param name="instrument">The instrument.</param>
         /// <returns>Name of the instrument associated resource aka device name.</returns>
-        public static string GetResourceName(this IInstrument instrument)
+        public static string GetResourceName(this Semiconductor.Specifications.IInstrument instrument)
         {
             // Only the first resource is used. An instrument with no resources yields an empty
             // string, not null.

@@ -40,5 +40,11 @@ namespace NationalInstruments.InstrumentFramework.Internal
             // Returns a shared immutable empty dictionary, so callers cannot add to it.
             return ImmutableDictionary<string, IEnumerable<string>>.Empty;
         }
+
+        /// <inheritdoc cref="ITestStandIntegrationOperations.CollectActiveSessionInformation"/>
+        public IEnumerable<ITestStandActiveSessionInformation> CollectActiveSessionInformation()
+        {
+            return Enumerable.Empty<ITestStandActiveSessionInformation>();
+        }
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using NationalInstruments.InstrumentFramework.Converters;
 using NationalInstruments.InstrumentFramework.Resources;
-using NationalInstruments.InstrumentFramework.Device;
 using NationalInstruments.Semiconductor.Specifications;
 
 namespace NationalInstruments.InstrumentFramework.TestStandIntegration
@@ -181,6 +180,14 @@ namespace NationalInstruments.InstrumentFramework.TestStandIntegration
         protected virtual IEnumerable<TestStandDriverConfiguration> OnCollectDriverConfigurations(TestStandPinCentricExportParameters parameters, IReadOnlyDictionary<string, IEnumerable<string>> pinsToExportByChannelSource)
         {
             return DriverOperations.TestStandDriverOperations.CollectDriverConfigurations(parameters, pinsToExportByChannelSource);
+        }
+
+        /// <summary>
+        /// Collects the active instrument sessions from the driver operations.
+        /// </summary>
+        public IEnumerable<ITestStandActiveSessionInformation> CollectActiveSessionInformation()
+        {
+            return DriverOperations.TestStandDriverOperations.CollectActiveSessionInformation();
         }
 
         #endregion

@@ -141,6 +141,12 @@ namespace NationalInstruments.InstrumentFramework.TestStandIntegration
         public IReadOnlyDictionary<string, IEnumerable<string>> GetPinsToExportByChannelSource(TestStandPinCentricExportParameters parameters) =>
             ImmutableDictionary<string, IEnumerable<string>>.Empty;
 
+        /// <summary>
+        /// Custom panels have no driver sessions, so there are no active sessions.
+        /// </summary>
+        public IEnumerable<ITestStandActiveSessionInformation> CollectActiveSessionInformation() =>
+            Enumerable.Empty<ITestStandActiveSessionInformation>();
+
         public delegate string CreateRuntimeConfigurationDelegate();
     }
 }

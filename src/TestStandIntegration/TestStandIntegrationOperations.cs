@@ -60,6 +60,11 @@ namespace NationalInstruments.InstrumentFramework.TestStandIntegration
         /// </summary>
         /// <param name="parameters">The pin centric export parameters.</param>
         IReadOnlyDictionary<string, IEnumerable<string>> GetPinsToExportByChannelSource(TestStandPinCentricExportParameters parameters);
+
+        /// <summary>
+        /// Collects information about the active instrument sessions.
+        /// </summary>
+        IEnumerable<ITestStandActiveSessionInformation> CollectActiveSessionInformation();
     }
 
     /// <summary>
@@ -76,5 +81,22 @@ namespace NationalInstruments.InstrumentFramework.TestStandIntegration
         /// Gets or sets whether a TestStand edit is in progress.
         /// </summary>
         bool TestStandEditModeInProgress { get; set; }
+
+        /// <summary>
+        /// Gets the object to lock on while the sessions are collected for an export.
+        /// </summary>
+        object SynchronizationOperationsObject { get; }
+
+        /// <summary>
+        /// Collects the export information of the sessions, given the active sessions.
+        /// </summary>
+        /// <param name="activeSessionInformations">The active instrument sessions.</param>
+        IEnumerable<ITestStandSessionExportInformation> CollectTestStandSessionExportInformation(IEnumerable<ITestStandActiveSessionInformation> activeSessionInformations);
+
+        /// <summary>
+        /// Collects the attributes to export for the given channel sources.
+        /// </summary>
+        /// <param name="sourceNames">The sources of the channels of the session.</param>
+        IReadOnlyCollection<IAttributeDisplayInformation> CollectAttributesForTestStandExport(IEnumerable<string> sourceNames);
     }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using NationalInstruments.InstrumentFramework.TestStandIntegration.Internal;
 
 namespace NationalInstruments.InstrumentFramework.TestStandIntegration

@@ -1,3 +1,5 @@
+using System.Linq;
+
 namespace NationalInstruments.InstrumentFramework.TestStandIntegration.Internal
 {
     /// <summary>

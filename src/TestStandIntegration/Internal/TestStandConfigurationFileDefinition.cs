@@ -11,7 +11,7 @@ namespace NationalInstruments.InstrumentFramework.TestStandIntegration.Internal
     /// <summary>
     /// Defines file containing session exports configurations that TestStand plugin can read.
     /// </summary>
-    internal sealed class TestStandConfigurationFileDefinition : ITestStandConfigurationFileDefinition, IConfigurationFileDefinition
+    internal sealed class TestStandConfigurationFileDefinition : IConfigurationFileDefinition
     {
         // This version is used to specify the overall format version of the exported files
         private static readonly Version _fileDefinitionCanonicalVersion = new Version(1, 1, 0, 0);

@@ -1,3 +1,5 @@
+using System;
+
 namespace NationalInstruments.InstrumentFramework.TestStandIntegration.Internal
 {
     internal sealed class TestStandVersionInformation
