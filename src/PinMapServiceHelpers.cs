@@ -15,7 +15,7 @@ namespace NationalInstruments.InstrumentFramework
         /// </summary>
         /// <param name="host">The composition host to use import the PinMapService.</param>
         /// <returns>The exported pin map service. A NullPinMapService if no exports are available.</returns>
-        public static IPinMapService GetActivePinMapService(ICompositionHost host)
+        public static IPinMapService GetActivePinMapService(this ICompositionHost host)
         {
             if (host == null)
             {

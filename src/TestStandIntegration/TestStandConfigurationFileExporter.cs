@@ -3,7 +3,6 @@ using NationalInstruments.Composition;
 using NationalInstruments.Core;
 using NationalInstruments.Core.IO;
 using NationalInstruments.FeatureToggles;
-using NationalInstruments.SourceModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -41,7 +41,7 @@ namespace NationalInstruments.InstrumentFramework.TestStandIntegration.Internal
             Verifier.VerifyArgumentIsNotNull(fileExtension, nameof(fileExtension));
             Verifier.VerifyArgumentIsNotNull(fileContent, nameof(fileContent));
 
-            _versionInformation = new TestStandVersionInformation("InstrumentStudio");
+            _versionInformation = new TestStandVersionInformation("InstrumentStudio", null, _fileDefinitionCanonicalVersion, _fileDefinitionMinimumSupportedVersion);
 
             FileName = fileName;
             FileExtension = fileExtension;
