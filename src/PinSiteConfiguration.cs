@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Newtonsoft.Json.Linq;
-using NationalInstruments.InstrumentFramework.Controls;
 using NationalInstruments.InstrumentFramework.Resources;
-using NationalInstruments.Net;
 using NationalInstruments.Semiconductor.Specifications;
 
 namespace NationalInstruments.InstrumentFramework;
