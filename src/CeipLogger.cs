@@ -62,6 +62,8 @@ namespace NationalInstruments.InstrumentFramework
         private const string NewChannelCount = "NewChannelCount";
         private const string SelectedElement = "SelectedElement";
         private const string NewType = "NewType";
+        private const string MergeScriptDropped = "MergeScript_Dropped";
+        private const string MergeScriptName = "MergeScriptName";
 
         /// <summary>
         /// The key for <see cref="InstrumentStudioRemotePanel"/> feature usage in CEIP.
@@ -414,6 +416,19 @@ namespace NationalInstruments.InstrumentFramework
             {
                 { ActionCategory, TaskDocumentCategory + "_" + ChannelDeleted },
                 { NewChannelCount, newChannelCount.ToString() }
+            });
+        }
+
+        /// <summary>
+        /// Logs that a merge script was loaded to be dropped.
+        /// </summary>
+        /// <param name="mergeScriptName">The resource file name of the merge script.</param>
+        public void LogMergeScriptDropped(string mergeScriptName)
+        {
+            LogAction(new Dictionary<string, string>()
+            {
+                { ActionCategory, MergeScriptDropped },
+                { MergeScriptName, mergeScriptName }
             });
         }
 

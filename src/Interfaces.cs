@@ -33,6 +33,93 @@ using NationalInstruments.InstrumentFramework.Converters.Plugin;
 
 namespace NationalInstruments.InstrumentFramework
 {
+    /// <summary>
+    /// Records how the framework is used, for the customer experience improvement program.
+    /// </summary>
+    public interface ICeipLogger
+    {
+        /// <summary>
+        /// Gets the type of the instrument the entries are recorded for.
+        /// </summary>
+        string InstrumentType { get; }
+
+        /// <summary>
+        /// Logs an API configuration event.
+        /// </summary>
+        void LogAPIConfigurationEvent(string info);
+
+        /// <summary>
+        /// Logs the length of the latest recording.
+        /// </summary>
+        void LogRecordingLength(string length);
+
+        /// <summary>
+        /// Logs a new value of a measurement type enum.
+        /// </summary>
+        void LogMeasurementType<TEnumType>(TEnumType value)
+            where TEnumType : struct, IComparable, IFormattable, IConvertible;
+
+        /// <summary>
+        /// Logs that a channel was created.
+        /// </summary>
+        void LogChannelCreated(int newChannelCount);
+
+        /// <summary>
+        /// Logs that a channel was deleted.
+        /// </summary>
+        void LogChannelDeleted(int newChannelCount);
+
+        /// <summary>
+        /// Logs that a task was saved.
+        /// </summary>
+        void LogTaskSaved();
+
+        /// <summary>
+        /// Logs an undo.
+        /// </summary>
+        void LogSFPUndoEvent(string taskType);
+
+        /// <summary>
+        /// Logs a redo.
+        /// </summary>
+        void LogSFPRedoEvent(string taskType);
+
+        /// <summary>
+        /// Logs the trigger type used.
+        /// </summary>
+        void LogTriggerUsed(string triggerType);
+
+        /// <summary>
+        /// Logs whether the table or the SCT was used.
+        /// </summary>
+        void LogTableVsSCTUsed(string value);
+
+        /// <summary>
+        /// Logs that a merge script was loaded to be dropped.
+        /// </summary>
+        void LogMergeScriptDropped(string mergeScriptName);
+
+        /// <summary>
+        /// Logs an error code.
+        /// </summary>
+        void LogError(int code);
+
+        /// <summary>
+        /// Logs a warning code.
+        /// </summary>
+        void LogWarning(int code);
+
+        /// <summary>
+        /// Logs a warning identifier.
+        /// </summary>
+        void LogWarning(Guid code);
+
+        /// <summary>
+        /// Logs a monitor mode change of an instrument.
+        /// </summary>
+        void LogMonitorModeChanged(MonitorMode monitorMode, DebugStatus debugStatus, string instrumentName, IEnumerable<ulong> productIdentifiers);
+    }
+
     public interface IPinoutAttribute : IAttribute, IAttributeExchange, IViewModelAttributeFactory, IUpdateActionFactory, IPinoutViewModelAttributeFactory
     {
         IHelpSource CurrentValue { get; set; }

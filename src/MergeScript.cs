@@ -10,7 +10,7 @@ namespace NationalInstruments.InstrumentFramework
     /// <summary>
     /// Handler for the dynamic merge of the VI controls into the panel VIs
     /// </summary>
-    public abstract class MergeScript
+    public abstract class MergeScript : IMergeScript
     {
         /// <summary>
         /// Any type from the assembly that embeds the script; its namespace forms the prefix of the

@@ -64,6 +64,10 @@ namespace NationalInstruments.InstrumentFramework
         {
         }
 
+        void ICeipLogger.LogMergeScriptDropped(string mergeScriptName)
+        {
+        }
+
         public void LogExportToTestStandUsed()
         {
         }

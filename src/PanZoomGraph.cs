@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using NationalInstruments.Core;
 using NationalInstruments.Controls;
-using static NationalInstruments.InstrumentFramework.ReferenceTrackingUtilities;
 
 namespace NationalInstruments.InstrumentFramework
 {

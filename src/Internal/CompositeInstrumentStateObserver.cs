@@ -1,4 +1,4 @@
-using EventTracing;
+using NationalInstruments.InstrumentFramework.EventTracing;
 using NationalInstruments.InstrumentFramework.Converters;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Reflection;
-using Foundation;
+using NationalInstruments.Foundation;
 using NationalInstruments.DynamicProperties;
 using NationalInstruments.InstrumentFramework.Resources;
 using NationalInstruments.SourceModel.Persistence;

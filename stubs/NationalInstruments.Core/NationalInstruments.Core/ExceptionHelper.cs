@@ -12,7 +12,7 @@ namespace NationalInstruments.Core
         /// <summary>
         /// False for the exceptions that leave the process in a state that must not go on.
         /// </summary>
-        public static bool ShouldExceptionBeCaught(Exception exception)
+        public static bool ShouldExceptionBeCaught(this Exception exception)
         {
             return !(exception is OutOfMemoryException
                 || exception is StackOverflowException
