@@ -88,7 +88,7 @@ namespace NationalInstruments.InstrumentFramework
         {
             // Without elevation, and when tests have not forced saving, callers get an exception
             // rather than a silent skip.
-            if (IsApplicationElevated() || ForceSaveProtectedPreferences)
+            if (ForceSaveProtectedPreferences || IsApplicationElevated())
             {
                 try
                 {
