@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using NationalInstruments.InstrumentFramework.Converters;
 
 namespace NationalInstruments.InstrumentFramework
 {
