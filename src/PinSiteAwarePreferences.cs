@@ -1,9 +1,6 @@
 using System.Collections.Generic;
-using NationalInstruments.Controls.Shell;
-using NationalInstruments.DataManagement;
 using NationalInstruments.Core;
 using NationalInstruments.Core.IO;
-using NationalInstruments.Shell;
 
 namespace NationalInstruments.InstrumentFramework;
 
@@ -30,6 +27,16 @@ public sealed class PinSiteAwarePreferences : IAttributeUpdater
     /// Gets the pin map file path to use in new instrument instances.
     /// </summary>
     public static string DefaultPinMapFilePath => PreferencesHelper.GetPreference(typeof(PinSiteAwarePreferences), DefaultPinMapFullFilePathKey, string.Empty);
+
+    /// <summary>
+    /// Gets the pin map file that the pin-site-aware view uses.
+    /// </summary>
+    public static string FilePath => DefaultPinMapFilePath;
+
+    /// <summary>
+    /// Gets whether the pin-site-aware view is enabled, that is whether a pin map file is chosen.
+    /// </summary>
+    public static bool IsPinSiteAwareViewEnabled => !string.IsNullOrEmpty(FilePath);
 
     /// <summary>
     /// Gets the DefaultPinMapFullFilePath attribute.

@@ -1,22 +1,67 @@
-// Stand-in for NationalInstruments.SourceModel.DynamicPropertySymbol of the maker's source model: a plain stand-in.
+// Stand-in for NationalInstruments.SourceModel.DynamicPropertySymbol of the host's source model.
 using System.Xml.Linq;
 
 namespace NationalInstruments.SourceModel
 {
     /// <summary>
-    /// Builds dynamic property symbols.
+    /// Creates the symbols of dynamic properties.
     /// </summary>
     public static class DynamicPropertySymbol
     {
         /// <summary>
-        /// Starts a symbol of the name in the namespace.
+        /// Starts a symbol with the given name in the given namespace.
         /// </summary>
-        public static DynamicPropertySymbolBuilder<T> CreateBuilder<T>(string name, XNamespace xmlNamespace) =>
-            new DynamicPropertySymbolBuilder<T>(xmlNamespace + name);
+        public static DynamicPropertySymbolBuilder<T> CreateBuilder<T>(string name, XNamespace xmlNamespace)
+        {
+            return new DynamicPropertySymbolBuilder<T>(name, xmlNamespace);
+        }
     }
 
     /// <summary>
-    /// Names a property that system model content may carry, of type <typeparamref name="T"/>.
+    /// Builds a <see cref="DynamicPropertySymbol{T}"/>.
+    /// </summary>
+    public sealed class DynamicPropertySymbolBuilder<T>
+    {
+        private readonly string _name;
+        private readonly XNamespace _xmlNamespace;
+        private bool _isSemantic = true;
+        private bool _isPersistent = true;
+
+        internal DynamicPropertySymbolBuilder(string name, XNamespace xmlNamespace)
+        {
+            _name = name;
+            _xmlNamespace = xmlNamespace;
+        }
+
+        /// <summary>
+        /// Makes a property whose changes do not change the meaning of the model.
+        /// </summary>
+        public DynamicPropertySymbolBuilder<T> AsNonSemantic()
+        {
+            _isSemantic = false;
+            return this;
+        }
+
+        /// <summary>
+        /// Makes a property that is not saved.
+        /// </summary>
+        public DynamicPropertySymbolBuilder<T> AsNonPersistent()
+        {
+            _isPersistent = false;
+            return this;
+        }
+
+        /// <summary>
+        /// Creates the symbol.
+        /// </summary>
+        public DynamicPropertySymbol<T> ToSymbol()
+        {
+            return new DynamicPropertySymbol<T>(_xmlNamespace + _name, _isSemantic, _isPersistent);
+        }
+    }
+
+    /// <summary>
+    /// Names a dynamic property of type <typeparamref name="T"/>.
     /// </summary>
     public sealed class DynamicPropertySymbol<T>
     {
@@ -27,45 +72,19 @@ namespace NationalInstruments.SourceModel
             IsPersistent = isPersistent;
         }
 
-        /// <summary>The qualified name of the property.</summary>
+        /// <summary>
+        /// Gets the qualified name of the property.
+        /// </summary>
         public XName Name { get; }
 
-        /// <summary>Whether a change of the value changes what the content means.</summary>
+        /// <summary>
+        /// Gets whether changes of the property change the meaning of the model.
+        /// </summary>
         public bool IsSemantic { get; }
 
-        /// <summary>Whether the value is saved.</summary>
+        /// <summary>
+        /// Gets whether the property is saved.
+        /// </summary>
         public bool IsPersistent { get; }
-    }
-
-    /// <summary>
-    /// Sets the options of a symbol before it is made.
-    /// </summary>
-    public sealed class DynamicPropertySymbolBuilder<T>
-    {
-        private readonly XName _name;
-        private bool _isSemantic = true;
-        private bool _isPersistent = true;
-
-        internal DynamicPropertySymbolBuilder(XName name)
-        {
-            _name = name;
-        }
-
-        /// <summary>A change of the value does not change what the content means.</summary>
-        public DynamicPropertySymbolBuilder<T> AsNonSemantic()
-        {
-            _isSemantic = false;
-            return this;
-        }
-
-        /// <summary>The value is not saved.</summary>
-        public DynamicPropertySymbolBuilder<T> AsNonPersistent()
-        {
-            _isPersistent = false;
-            return this;
-        }
-
-        /// <summary>Makes the symbol.</summary>
-        public DynamicPropertySymbol<T> ToSymbol() => new DynamicPropertySymbol<T>(_name, _isSemantic, _isPersistent);
     }
 }

@@ -1,13 +1,13 @@
-// Stand-in for NationalInstruments.SourceModel.ISystemModelContent of the maker's source model: a plain stand-in.
+// Stand-in for NationalInstruments.SourceModel.ISystemModelContent of the host's system model.
 namespace NationalInstruments.SourceModel
 {
     /// <summary>
-    /// A piece of hardware in the host's system model, with its dynamic property values.
+    /// An item of the host's system model, such as a discovered device.
     /// </summary>
     public interface ISystemModelContent
     {
         /// <summary>
-        /// Gets the value of the symbol; false if it is not set.
+        /// Gets the value of the property, if it is set.
         /// </summary>
         bool TryGetValue<T>(DynamicPropertySymbol<T> symbol, out T value);
     }

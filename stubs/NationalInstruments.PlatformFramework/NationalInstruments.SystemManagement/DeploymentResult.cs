@@ -1,21 +1,36 @@
-// Stand-in for NationalInstruments.SystemManagement.DeploymentResult of the host's hardware discovery service: a plain stand-in.
+// Stand-in for NationalInstruments.SystemManagement.DeploymentResult of the host's hardware discovery.
 namespace NationalInstruments.SystemManagement
 {
     /// <summary>
-    /// The outcome of an operation on hardware, such as a self-calibration.
+    /// The outcome of an operation on a device: 0 is success, a negative status an error, a positive one a warning.
     /// </summary>
     public class DeploymentResult
     {
-        /// <summary>Creates the result with its status code.</summary>
-        public DeploymentResult(int statusCode)
+        /// <summary>
+        /// Creates a result with the given status and message.
+        /// </summary>
+        public DeploymentResult(int statusCode, string message)
         {
             StatusCode = statusCode;
+            Message = message;
         }
 
-        /// <summary>Zero for success, negative for an error, positive for a warning.</summary>
+        /// <summary>
+        /// Gets the status code.
+        /// </summary>
         public int StatusCode { get; }
 
-        /// <summary>Whether the status code tells of an error.</summary>
-        public static bool StatusFailed(int statusCode) => statusCode < 0;
+        /// <summary>
+        /// Gets the message.
+        /// </summary>
+        public string Message { get; }
+
+        /// <summary>
+        /// Gets whether the status code is an error.
+        /// </summary>
+        public static bool StatusFailed(int statusCode)
+        {
+            return statusCode < 0;
+        }
     }
 }
