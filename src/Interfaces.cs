@@ -113,6 +113,27 @@ namespace NationalInstruments.InstrumentFramework
         void LogMonitorModeChanged(MonitorMode monitorMode, DebugStatus debugStatus, string instrumentName, IEnumerable<ulong> productIdentifiers);
     }
 
+    /// <summary>
+    /// What a chart tells its axes about the data it shows.
+    /// </summary>
+    public interface IChartInformation
+    {
+        /// <summary>
+        /// Whether the chart was cleared since its last data.
+        /// </summary>
+        bool ChartCleared { get; }
+
+        /// <summary>
+        /// The timestamp of the chart's most recent data.
+        /// </summary>
+        double MostRecentTimestamp { get; }
+
+        /// <summary>
+        /// Whether the chart holds data for the whole chart length.
+        /// </summary>
+        bool IsChartFilledForChartLength(double chartLength);
+    }
+
     /// An attribute that keeps the value asked for and holds a value coerced into its current range or supported
     /// values beside it.
     /// </summary>
@@ -230,6 +251,17 @@ namespace NationalInstruments.InstrumentFramework
     }
 
     /// <summary>
+    /// Hears that a view model is finalized, before it goes.
+    /// </summary>
+    public interface IFinalizeViewModelObserver
+    {
+        /// <summary>
+        /// Called when the view model is finalized.
+        /// </summary>
+        void FinalizeViewModel();
+    }
+
+    /// <summary>
     /// A view-model attribute that groups others; Children holds them in display order.
     /// </summary>
     public interface IGroupViewModelAttribute : IViewModelAttribute
@@ -237,6 +269,17 @@ namespace NationalInstruments.InstrumentFramework
         IEnumerable<IViewModelAttribute> Children { get; set; }
         Boolean IsDefault { get; }
         Boolean IsDocumentation { get; }
+    }
+
+    /// <summary>
+    /// A channel on a device's source, which a pin of the pin map can be connected to.
+    /// </summary>
+    public interface IHardwareChannel : IChannel, ITestStandAttributeDisplayInformationSource
+    {
+        /// <summary>
+        /// Whether the pin map connection is to this channel's instrument and source.
+        /// </summary>
+        bool MatchesPinMapConnection(IConnection connection);
     }
 
     /// <summary>
@@ -595,6 +638,114 @@ namespace NationalInstruments.InstrumentFramework
         void OnAddNotification(IInstrumentNotificationCollection collection, INotification notification, IReadOnlyCollection<INotification> allNotifications);
         void OnError(IInstrumentNotificationCollection collection, Exception exception, String message);
         void OnShowMessage(String title, String message);
+    }
+
+    /// <summary>
+    /// The instrument's operations on its driver, which the instrument's state machine calls in each state.
+    /// </summary>
+    public interface IInstrumentOperations<TMementoType, TDriverOperationsType>
+        where TMementoType : class, IInstrumentMemento
+        where TDriverOperationsType : class, IDriverOperations
+    {
+        /// <summary>The driver operations.</summary>
+        TDriverOperationsType DriverOperations { get; }
+
+        /// <summary>The notifications of the instrument.</summary>
+        IInstrumentNotificationCollection NotificationCollection { get; }
+
+        /// <summary>Names the driver tasks.</summary>
+        ITaskNameProvider TaskNameProvider { get; set; }
+
+        /// <summary>Hears about the work of the instrument.</summary>
+        IWorkObserver InstrumentWorkObserver { get; set; }
+
+        /// <summary>Whether the configuration was validated since it last changed.</summary>
+        bool Validated { get; }
+
+        /// <summary>Whether the instrument is stopping because its monitor mode changes.</summary>
+        bool StoppingFromMonitorModeChange { get; set; }
+
+        /// <summary>Opens the driver session.</summary>
+        void Initialize(TMementoType instrumentMemento, bool reset);
+
+        /// <summary>Starts the driver session.</summary>
+        void Start(TMementoType instrumentMemento);
+
+        /// <summary>Stops the driver session.</summary>
+        void Stop(TMementoType instrumentMemento);
+
+        /// <summary>Validates the driver's configuration.</summary>
+        void ValidateConfiguration(TMementoType instrumentMemento);
+
+        /// <summary>Clears the driver's configuration.</summary>
+        void ClearConfiguration(TMementoType instrumentMemento);
+
+        /// <summary>Marks the configuration as not validated.</summary>
+        void InvalidateConfiguration();
+
+        /// <summary>Closes the driver session.</summary>
+        void Close(TMementoType instrumentMemento);
+
+        /// <summary>Aborts the driver session.</summary>
+        void Abort(TMementoType instrumentMemento);
+
+        /// <summary>Applies the memento's changed attributes to the driver.</summary>
+        void UpdateConfiguration(TMementoType instrumentMemento, IUpdateInformation updateInformation);
+
+        /// <summary>Whether the update needs the driver's configuration cleared first.</summary>
+        bool ShouldClearConfiguration(IUpdateInformation updateInformation);
+
+        /// <summary>Reads the driver's configuration into the memento.</summary>
+        void QueryConfiguration(TMementoType instrumentMemento);
+
+        /// <summary>Starts a batch of driver calls; disposing the result ends it.</summary>
+        IDisposable EnterBatchScope(TMementoType memento);
+
+        /// <summary>Whether the instrument starts again after its monitor mode changes.</summary>
+        bool ShouldStartAfterMonitorModeChange(IInstrumentMemento memento);
+    }
+
+    /// <summary>
+    /// A group of view model attributes shown as a group of the instrument panels, with its own header visual and
+    /// context menu.
+    /// </summary>
+    public interface IInstrumentPanelsGroupViewModelAttribute : IGroupViewModelAttribute
+    {
+        /// <summary>The context menu service of the group's visuals.</summary>
+        ContextMenuService ContextMenuService { get; set; }
+
+        /// <summary>A new custom visual of the group; null if it has none.</summary>
+        FrameworkElement CustomVisual { get; }
+
+        /// <summary>Makes the custom visuals of the group.</summary>
+        VisualFactory CustomVisualFactory { get; }
+    }
+
+    /// <summary>
+    /// The view model of an instrument.
+    /// </summary>
+    public interface IInstrumentViewModel
+    {
+        /// <summary>The instrument.</summary>
+        IInstrument Instrument { get; }
+
+        /// <summary>The composition host.</summary>
+        NationalInstruments.Composition.ICompositionHost Host { get; }
+
+        /// <summary>Whether changes of the channel selection are held back.</summary>
+        bool DisableChannelSelectionUpdate { get; set; }
+
+        /// <summary>Adds a list of view model attribute actions.</summary>
+        void AddAttributeActionList(IViewModelAttributeActionList attributeActionList);
+
+        /// <summary>Removes a list of view model attribute actions.</summary>
+        void RemoveAttributeActionList(IViewModelAttributeActionList attributeActionList);
+
+        /// <summary>Adds an observer that is told when the view model is finalized.</summary>
+        void AddFinalizeObserver(IFinalizeViewModelObserver observer);
+
+        /// <summary>Adds an observer of the instrument's state.</summary>
+        void AddStateObserver(IInstrumentStateObserver observer);
     }
 
     public interface IIntegerAttribute : IAttribute, IIntegerViewModelAttributeFactory

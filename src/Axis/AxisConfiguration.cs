@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
-using NationalInstruments.Common.Attributes;
-using NationalInstruments.InstrumentFramework.Attributes;
-using NationalInstruments.InstrumentFramework.Channel;
 using NationalInstruments.InstrumentFramework.Converters;
 using NationalInstruments.InstrumentFramework.Resources;
 
