@@ -64,7 +64,10 @@ namespace NationalInstruments.InstrumentFramework
         public IEnumerable<string> Sources => Enumerable.Empty<string>();
 
         /// <inheritdoc />
-        public bool CanExpandAcrossChassis => false;
+        public IEnumerable<SourceIdentificationInformation> SourceIdentificationInformations => Enumerable.Empty<SourceIdentificationInformation>();
+
+        /// <inheritdoc />
+        public bool CanExpandAcrossChassis(IDeviceInformation otherDevice) => false;
 
         /// <inheritdoc />
         public bool IsDeviceSupported => true;
@@ -107,13 +110,13 @@ namespace NationalInstruments.InstrumentFramework
         }
 
         /// <inheritdoc />
-        public Converters.IHelpSource GetPinoutHelpSourceForChannelSource(string source)
+        public IHelpSource GetPinoutHelpSourceForChannelSource(string source)
         {
             return null;
         }
 
         /// <inheritdoc />
-        public Converters.IHelpSource GetPinoutHelpSourceForChannelSource(SourceIdentificationInformation sourceIdentificationInformation)
+        public IHelpSource GetPinoutHelpSourceForChannelSource(SourceIdentificationInformation sourceIdentificationInformation)
         {
             return null;
         }
