@@ -1,5 +1,3 @@
-using NationalInstruments.Controls.Primitives;
-
 namespace NationalInstruments.InstrumentFramework
 {
     /// <summary>
@@ -10,7 +8,7 @@ namespace NationalInstruments.InstrumentFramework
         /// <summary>
         /// Gets the <see cref="IRange.GetMaximum"/> of the <see cref="IRange"/>.
         /// </summary>
-        public static double GetMax(this IRange range)
+        public static double GetMax(this NationalInstruments.Controls.Primitives.IRange range)
         {
             // Bounds that are neither double nor int come back as 0.
             return ForceDouble(range.GetMaximum());
@@ -19,7 +17,7 @@ namespace NationalInstruments.InstrumentFramework
         /// <summary>
         /// Gets the <see cref="IRange.GetMinimum"/> of the <see cref="IRange"/>.
         /// </summary>
-        public static double GetMin(this IRange range)
+        public static double GetMin(this NationalInstruments.Controls.Primitives.IRange range)
         {
             return ForceDouble(range.GetMinimum());
         }
@@ -27,7 +25,7 @@ namespace NationalInstruments.InstrumentFramework
         /// <summary>
         /// Gets the difference between <see cref="IRange.GetMinimum"/> and <see cref="IRange.GetMaximum"/> of the <see cref="IRange"/>.
         /// </summary>
-        public static double GetSpan(this IRange range)
+        public static double GetSpan(this NationalInstruments.Controls.Primitives.IRange range)
         {
             return range.GetMax() - range.GetMin();
         }
@@ -35,7 +33,7 @@ namespace NationalInstruments.InstrumentFramework
         /// <summary>
         /// Gets the average of the <see cref="IRange.GetMaximum"/> and <see cref="IRange.GetMinimum"/>.
         /// </summary>
-        public static double GetMidpoint(this IRange range)
+        public static double GetMidpoint(this NationalInstruments.Controls.Primitives.IRange range)
         {
             return (range.GetMax() + range.GetMin()) / 2;
         }
@@ -43,7 +41,7 @@ namespace NationalInstruments.InstrumentFramework
         /// <summary>
         /// Determines whether the <paramref name="value"/> parameter is between <see cref="IRange.GetMinimum"/> and <see cref="IRange.GetMaximum"/> of the <see cref="IRange"/>.
         /// </summary>
-        public static bool IsInsideRange(this IRange range, double value)
+        public static bool IsInsideRange(this NationalInstruments.Controls.Primitives.IRange range, double value)
         {
             return range.GetMin() <= value && value <= range.GetMax();
         }
@@ -55,7 +53,7 @@ namespace NationalInstruments.InstrumentFramework
         /// <summary>
         /// Returns a value between the maximum and minimum values of the <see cref="IRange"/>, given a value between [0 and 1).
         /// </summary>
-        public static double GetRangeValueAtFraction(this IRange range, double fractionFromMinToMax)
+        public static double GetRangeValueAtFraction(this NationalInstruments.Controls.Primitives.IRange range, double fractionFromMinToMax)
         {
             // For example, a range from 10 to 20 at fraction 0.25 gives 12.5. Fractions outside 0
             // to 1 extrapolate past the bounds.
@@ -65,7 +63,7 @@ namespace NationalInstruments.InstrumentFramework
         /// <summary>
         /// Returns a value in the range of [0 and 1), given a value between the maximum and minimum values of the <see cref="IRange"/>.
         /// </summary>
-        public static double GetFractionAcrossRange(this IRange range, double value)
+        public static double GetFractionAcrossRange(this NationalInstruments.Controls.Primitives.IRange range, double value)
         {
             // A zero span divides by zero and gives infinity or NaN.
             return (value - range.GetMin()) / range.GetSpan();
@@ -75,7 +73,7 @@ namespace NationalInstruments.InstrumentFramework
         /// Returns a value between the maximum and minimum values of the <see cref="IRange"/>,
         /// based upon the logic of the cliplic function.
         /// </summary>
-        public static double CoerceWithinRange(this IRange range, double value)
+        public static double CoerceWithinRange(this NationalInstruments.Controls.Primitives.IRange range, double value)
         {
             // Below the minimum snaps to the minimum and above the maximum snaps to the maximum.
             // NaN fails both tests and is returned as is.

@@ -32,8 +32,11 @@ namespace NationalInstruments.InstrumentFramework.Internal
             {
                 var workItemEntry = WorkQueue.Take();
                 // The task runs on the calling thread using the scheduler recorded when it was
-                // queued.
-                workItemEntry.Task.RunSynchronously(workItemEntry.Scheduler);
+                // queued. A first task cancelled before it ran has already completed and is dropped.
+                if (!workItemEntry.Task.IsCompleted)
+                {
+                    workItemEntry.Task.RunSynchronously(workItemEntry.Scheduler);
+                }
             }
         }
 
@@ -47,7 +50,10 @@ namespace NationalInstruments.InstrumentFramework.Internal
             while (WorkQueue.Count > 0)
             {
                 var workItem = WorkQueue.Take();
-                workItem.Task.RunSynchronously(workItem.Scheduler);
+                if (!workItem.Task.IsCompleted)
+                {
+                    workItem.Task.RunSynchronously(workItem.Scheduler);
+                }
             }
         }
 
@@ -120,7 +126,8 @@ namespace NationalInstruments.InstrumentFramework.Internal
             };
 
             // Note that the task is created but not started.
-            Task task = new Task(action, cancelToken);
+            // The action checks the cancellation itself, so unconditional work still runs.
+            Task task = new Task(action);
 
             // Continue this task with the prior work item's task.
             priorTask.ContinueWith(

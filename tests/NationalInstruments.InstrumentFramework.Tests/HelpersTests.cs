@@ -46,5 +46,35 @@ namespace NationalInstruments.InstrumentFramework.Tests
             Assert.True(ChannelOrderingUtility.CompareNames("ai1", "ch0") < 0);
             Assert.Equal(0, ChannelOrderingUtility.CompareNames("ai012", "ai12"));
         }
+
+        [Fact]
+        public void RangeBoundsAreReadAsDoublesAndValuesCoercedIntoThem()
+        {
+            var range = new BoxedRange(10, 20);
+            Assert.Equal(10.0, range.GetSpan());
+            Assert.Equal(12.5, range.GetRangeValueAtFraction(0.25));
+            Assert.Equal(0.5, range.GetFractionAcrossRange(15.0));
+            Assert.Equal(20.0, range.CoerceWithinRange(25.0));
+            Assert.Equal(10.0, range.CoerceWithinRange(-5.0));
+            Assert.True(double.IsNaN(range.CoerceWithinRange(double.NaN)));
+            Assert.False(range.IsInsideRange(20.5));
+            Assert.Equal(0.0, new BoxedRange(1.5f, 2.5f).GetMax());
+        }
+
+        private sealed class BoxedRange : NationalInstruments.Controls.Primitives.IRange
+        {
+            private readonly object _minimum;
+            private readonly object _maximum;
+
+            public BoxedRange(object minimum, object maximum)
+            {
+                _minimum = minimum;
+                _maximum = maximum;
+            }
+
+            public object GetMinimum() => _minimum;
+
+            public object GetMaximum() => _maximum;
+        }
     }
 }

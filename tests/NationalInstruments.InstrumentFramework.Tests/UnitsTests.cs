@@ -3,7 +3,7 @@ using Xunit;
 
 namespace NationalInstruments.InstrumentFramework.Tests
 {
-    public class UnitsTests
+    public partial class UnitsTests
     {
         [Fact]
         public void DistanceAndAmplitudeConvertThroughTheirTables()
