@@ -1,4 +1,4 @@
-// Stand-in for the sequence helpers of NationalInstruments.Core in the maker's core assembly.
+// Stand-in for NationalInstruments.Core.EnumerableHelper of the maker's core assembly.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -7,7 +7,7 @@ namespace NationalInstruments.Core
     /// <summary>
     /// Helpers on sequences.
     /// </summary>
-    public static class EnumerableExtensions
+    public static class EnumerableHelper
     {
         /// <summary>
         /// Gets whether the sequence holds more than the given number of items; it reads no further than that.
@@ -15,6 +15,14 @@ namespace NationalInstruments.Core
         public static bool HasMoreThan<T>(this IEnumerable<T> source, int count)
         {
             return source.Skip(count).Any();
+        }
+
+        /// <summary>
+        /// Returns a sequence that holds the one item.
+        /// </summary>
+        public static IEnumerable<T> ToEnumerable<T>(this T item)
+        {
+            yield return item;
         }
     }
 }

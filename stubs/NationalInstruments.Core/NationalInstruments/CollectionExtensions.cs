@@ -1,0 +1,34 @@
+// Stand-in for the collection helpers in the root NationalInstruments namespace of the maker's core assembly.
+using System;
+using System.Collections.Generic;
+
+namespace NationalInstruments
+{
+    /// <summary>
+    /// Helpers on collections.
+    /// </summary>
+    public static class CollectionExtensions
+    {
+        /// <summary>
+        /// Adds the items to the collection, in order.
+        /// </summary>
+        public static void AddRange<T>(this ICollection<T> collection, IEnumerable<T> items)
+        {
+            foreach (var item in items)
+            {
+                collection.Add(item);
+            }
+        }
+
+        /// <summary>
+        /// Runs the action on each item, in order.
+        /// </summary>
+        public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
+        {
+            foreach (var item in source)
+            {
+                action(item);
+            }
+        }
+    }
+}
