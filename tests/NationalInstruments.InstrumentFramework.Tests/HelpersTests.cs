@@ -61,6 +61,28 @@ namespace NationalInstruments.InstrumentFramework.Tests
             Assert.Equal(0.0, new BoxedRange(1.5f, 2.5f).GetMax());
         }
 
+        [Fact]
+        public void RelativeWaveformShiftsItsStartByTheOffsetAndCopiesKeepTheBasis()
+        {
+            var spectrum = NationalInstruments.Spectrum<double>.FromArray1D(new[] { 1.0, 2.0, 3.0 });
+            spectrum.StartFrequency = 2.0;
+            spectrum.FrequencyIncrement = 0.5;
+            var waveform = new RelativeWaveform<double>(spectrum, 1.0);
+            Assert.Equal(3.0, waveform.StartTimeWithOffset);
+
+            waveform.TimeOffset = -1.0;
+            waveform.GraphableWaveform.MakeSamplesReadOnly();
+            var copy = new RelativeWaveform<double>(waveform);
+            copy.TimeOffset = 0.5;
+
+            Assert.Equal(1.0, waveform.StartTimeWithOffset);
+            Assert.Equal(2.5, copy.StartTimeWithOffset);
+            Assert.Equal(2.0, copy.StartTime);
+            Assert.Equal(0.5, copy.SampleInterval);
+            Assert.True(copy.GraphableWaveform.IsReadOnly);
+            Assert.Equal(new[] { 1.0, 2.0, 3.0 }, copy.GetData());
+        }
+
         private sealed class BoxedRange : NationalInstruments.Controls.Primitives.IRange
         {
             private readonly object _minimum;
