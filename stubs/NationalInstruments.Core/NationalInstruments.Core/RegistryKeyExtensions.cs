@@ -1,20 +1,14 @@
-// Stand-in for the registry helpers of NationalInstruments.Core in the maker's core assembly.
-using System.Collections.Generic;
+// Stand-in for the registry key extensions of the maker's core assembly.
 using Microsoft.Win32;
 
 namespace NationalInstruments.Core
 {
     /// <summary>
-    /// Helpers on registry keys.
+    /// Registry key helpers.
     /// </summary>
     public static class RegistryKeyExtensions
     {
-        /// <summary>
-        /// Gets the names of the key's subkeys.
-        /// </summary>
-        public static IEnumerable<string> NIGetSubKeyNames(this RegistryKey key)
-        {
-            return key.GetSubKeyNames();
-        }
+        /// <summary>The names of the subkeys of the key.</summary>
+        public static string[] NIGetSubKeyNames(this RegistryKey key) => key.GetSubKeyNames();
     }
 }
