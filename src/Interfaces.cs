@@ -596,6 +596,9 @@ namespace NationalInstruments.InstrumentFramework
         void ShowMessage(String title, String message);
     }
 
+    /// <summary>
+    /// Hears the changes of an instrument's notification collection.
+    /// </summary>
     public interface IInstrumentNotificationCollectionObserver
     {
         void OnUpdateNotifications(IInstrumentNotificationCollection collection, IReadOnlyCollection<INotification> allNotifications, IReadOnlyCollection<INotification> removedNotifications);
