@@ -1,79 +1,46 @@
 using System;
-using System.IO;
 using System.Linq;
-using NationalInstruments.Core;
 using NationalInstruments.InstrumentFramework;
 using Xunit;
 
 namespace NationalInstruments.InstrumentFramework.Tests
 {
-    public sealed class CsvImportTests : IDisposable
+    public sealed partial class CsvImportTests
     {
-        private readonly string _directory = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-
-        public CsvImportTests()
-        {
-            Directory.CreateDirectory(_directory);
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(_directory, true);
-        }
+        private static readonly ICsvParsingStrategy<double> Strategy =
+            new CsvColumnMajorParsingStrategy<double>(DataItemParserUtility.TryParseDoubleDataItem, ",");
 
         [Fact]
-        public void AFileOfRowsIsReadAsColumns()
+        public void RowsAreSplitIntoColumnsAfterTheHeader()
         {
-            var path = WriteFile("data.csv", "time,volts", "0,1.5", "1,2.5", "2,", "", "");
+            Assert.True(Strategy.TryParseContents(Lines("time,volts", "0,1.5", "1,2.5", "2,", "", ""), out var columns));
+            Assert.True(Strategy.TryParseVectors(columns, out var parsed));
 
-            var columns = CreateParser().Parse(new Uri(path)).ToList();
-
-            Assert.Equal(new[] { 0.0, 1.0, 2.0 }, columns[0]);
-            Assert.Equal(new[] { 1.5, 2.5 }, columns[1]);
-        }
-
-        [Fact]
-        public void AStringIsParsedWithCustomDelimiters()
-        {
-            var parser = (IStringParser<double>)new CsvParser<double>(
-                new CsvColumnMajorParsingStrategy<double>(DataItemParserUtility.TryParseDoubleDataItem, ";"));
-
-            var columns = parser.Parse(string.Join(Environment.NewLine, "1;2;3", "4;5;6")).ToList();
-
-            Assert.Equal(new[] { new[] { 1.0, 4.0 }, new[] { 2.0, 5.0 }, new[] { 3.0, 6.0 } }, columns);
+            Assert.Equal(new[] { new[] { 0.0, 1.0, 2.0 }, new[] { 1.5, 2.5 } }, parsed);
         }
 
         [Theory]
         [InlineData("1,2", "", "3,4")]
         [InlineData("1,2", ",3", "4,5")]
         [InlineData("1,2", "3")]
-        [InlineData("1,2", "3,x")]
         [InlineData("a,b")]
-        public void MalformedContentGivesInvalidFileException(params string[] lines)
+        public void MalformedTablesAreRejected(params string[] lines)
         {
-            var path = WriteFile("bad.csv", lines);
-
-            Assert.Throws<InvalidFileException>(() => CreateParser().Parse(new Uri(path)));
+            Assert.False(Strategy.TryParseContents(Lines(lines), out var columns));
+            Assert.Empty(columns);
         }
 
         [Fact]
-        public void AMissingOrEmptyFileGivesInvalidFileException()
+        public void AnUnparsableCellRejectsEveryVector()
         {
-            var parser = CreateParser();
-            Assert.Throws<InvalidFileException>(() => parser.Parse(new Uri(Path.Combine(_directory, "missing.csv"))));
-            Assert.Throws<InvalidFileException>(() => parser.Parse(new Uri(WriteFile("empty.csv"))));
+            Assert.True(Strategy.TryParseContents(Lines("1,2", "3,x"), out var columns));
+            Assert.False(Strategy.TryParseVectors(columns, out var parsed));
+            Assert.Empty(parsed);
         }
 
-        private static IFileParser<double> CreateParser()
+        private static string Lines(params string[] lines)
         {
-            return new CsvParser<double>(new CsvColumnMajorParsingStrategy<double>(DataItemParserUtility.TryParseDoubleDataItem, ","));
-        }
-
-        private string WriteFile(string name, params string[] lines)
-        {
-            var path = Path.Combine(_directory, name);
-            File.WriteAllText(path, string.Join(Environment.NewLine, lines));
-            return path;
+            return string.Join(Environment.NewLine, lines);
         }
     }
 }

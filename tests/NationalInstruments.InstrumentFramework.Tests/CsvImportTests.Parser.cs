@@ -1,0 +1,68 @@
+using System;
+using System.IO;
+using System.Linq;
+using NationalInstruments.Core;
+using NationalInstruments.InstrumentFramework;
+using Xunit;
+
+namespace NationalInstruments.InstrumentFramework.Tests
+{
+    public sealed partial class CsvImportTests : IDisposable
+    {
+        private readonly string _directory = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+
+        public CsvImportTests()
+        {
+            Directory.CreateDirectory(_directory);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_directory, true);
+        }
+
+        [Fact]
+        public void AFileOfRowsIsReadAsColumns()
+        {
+            var path = WriteFile("data.csv", "time,volts", "0,1.5", "1,2.5", "2,", "", "");
+
+            var columns = CreateParser().Parse(new Uri(path)).ToList();
+
+            Assert.Equal(new[] { 0.0, 1.0, 2.0 }, columns[0]);
+            Assert.Equal(new[] { 1.5, 2.5 }, columns[1]);
+        }
+
+        [Fact]
+        public void AStringIsParsedWithCustomDelimiters()
+        {
+            var parser = (IStringParser<double>)new CsvParser<double>(
+                new CsvColumnMajorParsingStrategy<double>(DataItemParserUtility.TryParseDoubleDataItem, ";"));
+
+            var columns = parser.Parse(string.Join(Environment.NewLine, "1;2;3", "4;5;6")).ToList();
+
+            Assert.Equal(new[] { new[] { 1.0, 4.0 }, new[] { 2.0, 5.0 }, new[] { 3.0, 6.0 } }, columns);
+            Assert.Throws<InvalidFileException>(() => parser.Parse("1;2" + Environment.NewLine + "3"));
+        }
+
+        [Fact]
+        public void AMissingEmptyOrMalformedFileGivesInvalidFileException()
+        {
+            var parser = CreateParser();
+            Assert.Throws<InvalidFileException>(() => parser.Parse(new Uri(Path.Combine(_directory, "missing.csv"))));
+            Assert.Throws<InvalidFileException>(() => parser.Parse(new Uri(WriteFile("empty.csv"))));
+            Assert.Throws<InvalidFileException>(() => parser.Parse(new Uri(WriteFile("bad.csv", "1,2", "3,x"))));
+        }
+
+        private static IFileParser<double> CreateParser()
+        {
+            return new CsvParser<double>(new CsvColumnMajorParsingStrategy<double>(DataItemParserUtility.TryParseDoubleDataItem, ","));
+        }
+
+        private string WriteFile(string name, params string[] lines)
+        {
+            var path = Path.Combine(_directory, name);
+            File.WriteAllText(path, string.Join(Environment.NewLine, lines));
+            return path;
+        }
+    }
+}
