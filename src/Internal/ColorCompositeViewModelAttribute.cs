@@ -66,8 +66,12 @@ namespace NationalInstruments.InstrumentFramework.Internal
         }
 
         /// <inheritdoc />
-        public bool GradientEnabled => ColorViewModelAttributes.All(
-            attribute => attribute.GradientEnabled == ColorViewModelAttributes.First().GradientEnabled) && ColorViewModelAttributes.First().GradientEnabled;
+        public bool GradientEnabled
+        {
+            get => ColorViewModelAttributes.All(
+                attribute => attribute.GradientEnabled == ColorViewModelAttributes.First().GradientEnabled) && ColorViewModelAttributes.First().GradientEnabled;
+            set => ColorViewModelAttributes.ToList().ForEach(attribute => attribute.GradientEnabled = value);
+        }
 
         /// <inheritdoc />
         public string CustomColorsTitle => ColorViewModelAttributes.All(
