@@ -72,9 +72,7 @@ namespace NationalInstruments.InstrumentFramework
 
             set
             {
-                // Any value is accepted here, including null, which would make later reads of
-                // Units.BaseUnits fail.
-                _units = value;
+                _units = value ?? throw new ArgumentNullException(nameof(value));
             }
         }
         #endregion
