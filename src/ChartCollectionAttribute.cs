@@ -175,7 +175,7 @@ namespace NationalInstruments.InstrumentFramework
                             }
                             catch (ArgumentOutOfRangeException exception)
                             {
-                                Controls.Log.ReportErrorInternal(0, exception, $"Error appending to collection. Added index {point.Index} is not greater than last collection index {CurrentValueInternal.Last().Index}.");
+                                Core.Log.ReportErrorInternal(0, exception, $"Error appending to collection. Added index {point.Index} is not greater than last collection index {CurrentValueInternal.Last().Index}.");
                             }
                         }
                     }
@@ -201,7 +201,7 @@ namespace NationalInstruments.InstrumentFramework
             ArgumentNullException.ThrowIfNull(value);
         }
 
-        private IEnumerable<Controls.Data.Sample<X, Y>> GetPointsToCopy(ChartCollectionAttribute<X, Y> otherAttribute)
+        private IEnumerable<NationalInstruments.Controls.Data.Sample<X, Y>> GetPointsToCopy(ChartCollectionAttribute<X, Y> otherAttribute)
         {
             // If the added count exceeds Count, the skip is negative and Skip returns every point.
             int numPointsToSkip = otherAttribute.CurrentValueInternal.Count - otherAttribute._numberOfPointsAdded;

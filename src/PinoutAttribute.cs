@@ -1,5 +1,4 @@
 using NationalInstruments.InstrumentFramework.Internal;
-using NationalInstruments.UI;
 using Newtonsoft.Json.Linq;
 using System;
 

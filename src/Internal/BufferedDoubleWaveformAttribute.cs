@@ -1,4 +1,3 @@
-using NationalInstruments.Converters.PlugIn;
 
 namespace NationalInstruments.InstrumentFramework.Internal
 {
