@@ -1,8 +1,5 @@
-using NationalInstruments.Converters;
 using NationalInstruments.Controls;
-using NationalInstruments.ControlsImplementation.ViewModels;
 using NationalInstruments.Core;
-using NationalInstruments.ViewModeling;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

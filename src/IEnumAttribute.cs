@@ -1,10 +1,8 @@
 using NationalInstruments.Controls;
-using NationalInstruments.Controls.Numerics;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows.Media;
-using UpdateBehavior = NationalInstruments.Controls.Numerics.UpdateBehavior;
 
 namespace NationalInstruments.InstrumentFramework
 {
