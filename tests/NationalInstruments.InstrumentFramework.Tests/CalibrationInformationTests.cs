@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Threading.Tasks;
+using GrpcDeviceServer;
+using NationalInstruments.InstrumentFramework.Internal;
+using Xunit;
+
+namespace NationalInstruments.InstrumentFramework.Tests
+{
+    /// <summary>
+    /// J14: the calibration information of a remote device, from the stand-in server's calibration call.
+    /// </summary>
+    [Collection(RemoteDeviceServer.Collection)]
+    public class CalibrationInformationTests
+    {
+        private static readonly DateTime Unknown = Constants.Calibration.UnknownCalibrationDate;
+
+        [Fact]
+        public async Task TheCalibrationOfARemoteDeviceComesFromItsServer()
+        {
+            await using var server = await DeviceServer.StartAsync(RemoteDeviceServer.Content());
+            using var framework = new RemoteDeviceServer();
+            var id = new GrpcDeviceServerIdentifier("127.0.0.1", server.Port);
+            await framework.Manager.ConnectAsync(id);
+            try
+            {
+                var calibration = await GrpcCalibrationInformation.CreateAsync(Device("Dev1", 0x1234, "01ABCDEF", id), framework.Manager);
+
+                Assert.True(calibration.IsSelfCalibrationSupported);
+                Assert.Equal(new DateTime(2024, 5, 1, 10, 0, 0, DateTimeKind.Utc).ToLocalTime(), calibration.SelfCalibrationLastDateTime);
+                Assert.Equal(31.5, calibration.SelfCalibrationLastTemperature);
+                Assert.Equal(new DateTime(2023, 5, 1, 10, 0, 0, DateTimeKind.Utc).ToLocalTime(), calibration.ExternalCalibrationLastDateTime);
+                Assert.Equal(24.0, calibration.ExternalCalibrationLastTemperature);
+                Assert.Equal(new DateTime(2025, 5, 1, 10, 0, 0, DateTimeKind.Utc).ToLocalTime(), calibration.NextRecommendedExternalCalibration);
+                Assert.Equal("01ABCDEF", calibration.SerialNumber);
+            }
+            finally
+            {
+                await framework.Manager.RemoveServerAsync(id);
+            }
+        }
+
+        [Fact]
+        public async Task SelfCalibrationIsReadOnlyWhenSupportedWithDetailsAndAbsentValuesStayUnknown()
+        {
+            var content = RemoteDeviceServer.Content();
+            await using var server = await DeviceServer.StartAsync(content);
+            using var framework = new RemoteDeviceServer();
+            var id = new GrpcDeviceServerIdentifier("127.0.0.1", server.Port);
+            await framework.Manager.ConnectAsync(id);
+            var device = Device("Dev1", 0x1234, "01ABCDEF", id);
+            try
+            {
+                content.Devices[0].Calibration.NumberOfInternalCalibrationDetails = 0;
+                var calibration = await GrpcCalibrationInformation.CreateAsync(device, framework.Manager);
+                Assert.True(calibration.IsSelfCalibrationSupported);
+                Assert.Equal(Unknown, calibration.SelfCalibrationLastDateTime);
+                Assert.Equal(double.MinValue, calibration.SelfCalibrationLastTemperature);
+
+                content.Devices[0].Calibration.NumberOfInternalCalibrationDetails = 1;
+                content.Devices[0].Calibration.SupportsInternalCalibration = false;
+                calibration = await GrpcCalibrationInformation.CreateAsync(device, framework.Manager);
+                Assert.False(calibration.IsSelfCalibrationSupported);
+                Assert.Equal(Unknown, calibration.SelfCalibrationLastDateTime);
+
+                content.Devices[0].Calibration = new Calibration();
+                calibration = await GrpcCalibrationInformation.CreateAsync(device, framework.Manager);
+                Assert.False(calibration.IsSelfCalibrationSupported);
+                Assert.Equal(Unknown, calibration.ExternalCalibrationLastDateTime);
+                Assert.Equal(double.MinValue, calibration.ExternalCalibrationLastTemperature);
+                Assert.Equal(Unknown, calibration.NextRecommendedExternalCalibration);
+            }
+            finally
+            {
+                await framework.Manager.RemoveServerAsync(id);
+            }
+        }
+
+        [Fact]
+        public async Task AnUnknownDeviceOrAnUnconnectedServerGivesUnknownCalibrationAndALocalDeviceIsRejected()
+        {
+            await using var server = await DeviceServer.StartAsync(RemoteDeviceServer.Content());
+            using var framework = new RemoteDeviceServer();
+            var id = new GrpcDeviceServerIdentifier("127.0.0.1", server.Port);
+
+            // Not connected yet: no connection is opened for the calibration.
+            var calibration = await GrpcCalibrationInformation.CreateAsync(Device("Dev1", 0x1234, "01ABCDEF", id), framework.Manager);
+            Assert.Equal(Unknown, calibration.ExternalCalibrationLastDateTime);
+            Assert.Equal("01ABCDEF", calibration.SerialNumber);
+            Assert.False(framework.Manager.IsServerConnected(id));
+
+            await framework.Manager.ConnectAsync(id);
+            try
+            {
+                // The server knows the device by name, product id and serial number together.
+                calibration = await GrpcCalibrationInformation.CreateAsync(Device("Dev1", 0x9999, "01ABCDEF", id), framework.Manager);
+                Assert.False(calibration.IsSelfCalibrationSupported);
+                Assert.Equal(Unknown, calibration.ExternalCalibrationLastDateTime);
+                Assert.Equal("01ABCDEF", calibration.SerialNumber);
+            }
+            finally
+            {
+                await framework.Manager.RemoveServerAsync(id);
+            }
+
+            await Assert.ThrowsAsync<ArgumentException>(() =>
+                GrpcCalibrationInformation.CreateAsync(Device("Dev1", 0x1234, "01ABCDEF", GrpcDeviceServerIdentifier.Default), framework.Manager));
+        }
+
+        private static IDeviceInformation Device(string name, ulong productIdentifier, string serialNumber, GrpcDeviceServerIdentifier server)
+        {
+            var device = DispatchProxy.Create<IDeviceInformation, DeviceProxy>();
+            ((DeviceProxy)(object)device).Values = new Dictionary<string, object>
+            {
+                ["get_Name"] = name,
+                ["get_ProductIdentifier"] = productIdentifier,
+                ["get_SerialNumber"] = serialNumber,
+                ["get_Server"] = server
+            };
+            return device;
+        }
+
+        /// <summary>
+        /// A device that answers only what the calibration reads.
+        /// </summary>
+        public class DeviceProxy : DispatchProxy
+        {
+            internal Dictionary<string, object> Values { get; set; }
+
+            protected override object Invoke(MethodInfo targetMethod, object[] args)
+            {
+                return Values.TryGetValue(targetMethod.Name, out var value) ? value : throw new NotSupportedException(targetMethod.Name);
+            }
+        }
+    }
+}
