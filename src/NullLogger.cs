@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using NationalInstruments.InstrumentFramework.Converters;
 
 namespace NationalInstruments.InstrumentFramework
 {
@@ -61,6 +62,10 @@ namespace NationalInstruments.InstrumentFramework
         }
 
         void ICeipLogger.LogTableVsSCTUsed(string value)
+        {
+        }
+
+        void ICeipLogger.LogMergeScriptDropped(string mergeScriptName)
         {
         }
 

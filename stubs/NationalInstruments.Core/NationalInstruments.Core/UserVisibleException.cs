@@ -8,27 +8,24 @@ namespace NationalInstruments.Core
     /// </summary>
     public class UserVisibleException : Exception
     {
-        /// <summary>
-        /// Creates an exception with no message.
-        /// </summary>
+        /// <summary>Initializes a new instance.</summary>
         public UserVisibleException()
         {
         }
 
-        /// <summary>
-        /// Creates an exception with the given message.
-        /// </summary>
+        /// <summary>Initializes a new instance with the message.</summary>
         public UserVisibleException(string message)
             : base(message)
         {
         }
 
-        /// <summary>
-        /// Creates an exception with the given message and cause.
-        /// </summary>
+        /// <summary>Initializes a new instance with the message and the exception that caused it.</summary>
         public UserVisibleException(string message, Exception innerException)
             : base(message, innerException)
         {
         }
+
+        /// <summary>Gets the message to show to the user.</summary>
+        public string UserVisibleMessage => Message;
     }
 }
