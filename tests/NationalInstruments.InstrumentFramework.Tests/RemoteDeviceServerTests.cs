@@ -50,6 +50,10 @@ namespace NationalInstruments.InstrumentFramework.Tests
                 Assert.Equal(id.GetPersistentSystemId(), backEnd.PersistentSystemId);
                 Assert.Equal(new[] { "01ABCDEF", "02ABCDEF" }, framework.Discovery.Discovered[id.GetPersistentSystemId()]);
 
+                // Discovery marks them with their server, and only they are offered to the supported-devices filter.
+                Assert.Equal(new[] { id, id }, framework.Discovery.Candidates.Select(GrpcDeviceServerIdentifier.FromDevice));
+                Assert.Same(GrpcDeviceServerIdentifier.Default, GrpcDeviceServerIdentifier.FromDevice(framework.Discovery.LocalDevice));
+
                 // A second connect reuses the connection.
                 var again = await framework.Manager.ConnectAsync(id);
                 Assert.Same(info.Channel, again.Channel);
@@ -302,13 +306,18 @@ namespace NationalInstruments.InstrumentFramework.Tests
 
         public RemoteDeviceServer()
         {
-            var catalog = new TypeCatalog(typeof(GrpcDeviceServerManager), typeof(GrpcDeviceServerConnector), typeof(GrpcDeviceServerDiscoveryBackEndFactory));
+            var catalog = new TypeCatalog(typeof(GrpcDeviceServerManager), typeof(GrpcDeviceServerConnector), typeof(GrpcDeviceServerDiscoveryBackEndFactory), typeof(GrpcDeviceProcessServiceBuilder));
             _container = new CompositionContainer(catalog);
             _container.ComposeExportedValue<ICompositionHost>(new Host(_container));
             _container.ComposeExportedValue<IDiscoveryManager>(Discovery);
             _container.ComposeExportedValue<IDiscoveryCatalog>(Discovery);
             _container.ComposeExportedValue<ISupportedDevicesFilter>(Discovery);
             _container.ComposeExportedValue<IScheduledActivityManager>(Discovery);
+            foreach (var builder in _container.GetExportedValues<IProcessServiceBuilder>())
+            {
+                builder.Build(Discovery);
+            }
+
             foreach (var factory in _container.GetExportedValues<IDiscoveryBackEndFactory>())
             {
                 factory.Initialize(Discovery);
@@ -386,17 +395,25 @@ namespace NationalInstruments.InstrumentFramework.Tests
     }
 
     /// <summary>
-    /// The host's part: discovery runs the registered back ends and keeps what they find; activities run inline.
+    /// The host's part: discovery runs the registered back ends, makes content of what they find with the registered
+    /// services, and keeps it beside one local device; activities run inline.
     /// </summary>
-    internal sealed class HostDiscovery : IDiscoveryManager, IDiscoveryCatalog, IDiscoveryBackEndManager, ISupportedDevicesFilter, IScheduledActivityManager
+    internal sealed class HostDiscovery : IDiscoveryManager, IDiscoveryCatalog, IDiscoveryBackEndManager, ISupportedDevicesFilter, IScheduledActivityManager,
+        IProcessServiceBuilderHelper, IDiscoveryModificationContext
     {
         private readonly List<IDiscoveryBackEnd> _backEnds = new List<IDiscoveryBackEnd>();
+        private readonly List<SystemApiResourceChangeService> _services = new List<SystemApiResourceChangeService>();
+        private readonly Dictionary<string, List<ISystemModelContent>> _hardware = new Dictionary<string, List<ISystemModelContent>>();
+
+        public ISystemModelContent LocalDevice { get; } = new Content();
+
+        public IReadOnlyList<ISystemModelContent> Candidates { get; private set; } = new List<ISystemModelContent>();
 
         public Dictionary<string, IReadOnlyList<string>> Discovered { get; } = new Dictionary<string, IReadOnlyList<string>>();
 
         public IEnumerable<IDiscoveryBackEnd> RegisteredBackEnds => _backEnds.ToList();
 
-        public IEnumerable<ISystemModelContent> Hardware => Enumerable.Empty<ISystemModelContent>();
+        public IEnumerable<ISystemModelContent> Hardware => _hardware.Values.SelectMany(h => h).Prepend(LocalDevice).ToList();
 
         public bool IsUIThread => true;
 
@@ -411,15 +428,33 @@ namespace NationalInstruments.InstrumentFramework.Tests
             return Task.WhenAll(_backEnds.Where(b => b.PersistentSystemId == persistentSystemId).Select(b => b.PreUnregisterAsync()));
         }
 
-        public void UnregisterBackEnds(string persistentSystemId) => _backEnds.RemoveAll(b => b.PersistentSystemId == persistentSystemId);
+        public void UnregisterBackEnds(string persistentSystemId)
+        {
+            _backEnds.RemoveAll(b => b.PersistentSystemId == persistentSystemId);
+            _hardware.Remove(persistentSystemId);
+        }
 
         public void UnregisterBackEnd(IDiscoveryBackEnd backEnd) => _backEnds.Remove(backEnd);
 
-        public IEnumerable<IDeviceDescriptor> IdentifySupportedDevices(IReadOnlyList<ISystemModelContent> candidateItems) => Enumerable.Empty<IDeviceDescriptor>();
+        public IEnumerable<IDeviceDescriptor> IdentifySupportedDevices(IReadOnlyList<ISystemModelContent> candidateItems)
+        {
+            Candidates = candidateItems;
+            return Enumerable.Empty<IDeviceDescriptor>();
+        }
+
+        public void RegisterService(Type kind, object service) => _services.Add((SystemApiResourceChangeService)service);
+
+        public void SetValue<T>(ISystemModelContent content, DynamicPropertySymbol<T> symbol, T value) => ((Content)content).Values[symbol.Name.ToString()] = value;
 
         public Task RunActivityAsync(ActivityResourceAffinities affinities, int priority, string name, Func<Task> activity) => activity();
 
         public Task RunBackgroundActivityAsync(string name, Func<Task> activity) => activity();
+
+        public Task RunBackgroundActivityAsync(string name, Action activity)
+        {
+            activity();
+            return Task.CompletedTask;
+        }
 
         public Task<T> RunBackgroundActivityAsync<T>(string name, Func<Task<T>> activity) => activity();
 
@@ -427,7 +462,26 @@ namespace NationalInstruments.InstrumentFramework.Tests
         {
             foreach (var backEnd in _backEnds.OfType<SystemApiDiscoveryBackEndBase>().Where(b => b.PersistentSystemId == systemId).ToList())
             {
-                Discovered[systemId] = (await backEnd.DiscoverAsync()).Select(r => r.Name).ToList();
+                var resources = await backEnd.DiscoverAsync();
+                Discovered[systemId] = resources.Select(r => r.Name).ToList();
+                _hardware[systemId] = resources.Select(resource =>
+                {
+                    var content = new Content();
+                    _services.ForEach(service => service.UpdateContent(backEnd, content, resource.Bag, this));
+                    return (ISystemModelContent)content;
+                }).ToList();
+            }
+        }
+
+        private sealed class Content : ISystemModelContent
+        {
+            public Dictionary<string, object> Values { get; } = new Dictionary<string, object>();
+
+            public bool TryGetValue<T>(DynamicPropertySymbol<T> symbol, out T value)
+            {
+                bool found = Values.TryGetValue(symbol.Name.ToString(), out var stored);
+                value = found ? (T)stored : default;
+                return found;
             }
         }
     }
