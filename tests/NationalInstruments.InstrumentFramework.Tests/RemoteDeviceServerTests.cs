@@ -147,6 +147,12 @@ namespace NationalInstruments.InstrumentFramework.Tests
             var otherId = new GrpcDeviceServerIdentifier("127.0.0.1", other.Port);
             using (var framework = new RemoteDeviceServer())
             {
+                // Servers a failed run of these tests left behind would decide the default.
+                foreach (var leftOver in framework.Manager.GetAllServers().Where(s => s.Hostname == "127.0.0.1").ToList())
+                {
+                    await framework.Manager.RemoveServerAsync(leftOver);
+                }
+
                 await framework.Manager.ConnectAsync(id);
                 await framework.Manager.ConnectAsync(otherId);
                 Assert.Equal(id, framework.Manager.DefaultServer);
