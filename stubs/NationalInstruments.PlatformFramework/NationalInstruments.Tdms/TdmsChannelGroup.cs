@@ -63,6 +63,14 @@ namespace NationalInstruments.Tdms
         }
 
         /// <summary>
+        /// Appends the samples of the waveform to the channel.
+        /// </summary>
+        public void AppendAnalogWaveform<T>(TdmsChannel channel, AnalogWaveform<T> waveform)
+        {
+            channel.AppendData(waveform.GetRawData());
+        }
+
+        /// <summary>
         /// Gets the channels in the order they were added.
         /// </summary>
         public IEnumerable<TdmsChannel> GetChannels()
