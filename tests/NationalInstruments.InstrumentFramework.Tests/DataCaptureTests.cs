@@ -132,7 +132,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
             Assert.Empty(Directory.GetFiles(_directory));
         }
 
-        private static readonly PrecisionDateTime StartTime = new PrecisionDateTime(new DateTime(2024, 5, 1, 10, 0, 0, DateTimeKind.Utc));
+        private static readonly PrecisionDateTime StartTime = PrecisionDateTime.FromDateTime(new DateTime(2024, 5, 1, 10, 0, 0, DateTimeKind.Utc));
 
         private string Row(params string[] cells) => string.Join(_separator, cells);
 
