@@ -168,7 +168,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
         {
             var waveform = AnalogWaveform<double>.FromArray1D(samples);
             waveform.PrecisionTiming = PrecisionWaveformTiming.CreateWithRegularInterval(PrecisionTimeSpan.FromSeconds(0.001), StartTime);
-            waveform.ExtendedProperties["NI_UnitDescription"] = "Volts";
+            waveform.UnitDescription = "Volts";
             var item = new AnalogWaveformDataItem(source, waveform);
             item.Annotations.Add(new KeyValuePair<AnnotationKey, string>(AnnotationKey.GroupIdentifierForData, "Waveforms"));
             item.Annotations.Add(new KeyValuePair<AnnotationKey, string>(AnnotationKey.GroupIdentifierForMetadataHeader, "Waveforms"));

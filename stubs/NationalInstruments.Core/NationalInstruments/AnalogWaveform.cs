@@ -23,11 +23,6 @@ namespace NationalInstruments
         }
 
         /// <summary>
-        /// Gets the properties that travel with the waveform, such as its unit in a file.
-        /// </summary>
-        public IDictionary<string, object> ExtendedProperties { get; } = new Dictionary<string, object>();
-
-        /// <summary>
         /// Gets the samples.
         /// </summary>
         public SampleCollection Samples { get; }

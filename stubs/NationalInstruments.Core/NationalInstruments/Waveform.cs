@@ -1,5 +1,6 @@
 // Stand-in for the sample storage the maker's AnalogWaveform<T> and Spectrum<T> share.
 using System;
+using System.Collections.Generic;
 using NationalInstruments.DataInfrastructure;
 
 namespace NationalInstruments
@@ -27,12 +28,25 @@ namespace NationalInstruments
         /// <summary>
         /// Gets or sets the name of the channel the samples come from.
         /// </summary>
-        public string ChannelName { get; set; }
+        public string ChannelName
+        {
+            get => (string)ExtendedProperties["NI_ChannelName"];
+            set => ExtendedProperties["NI_ChannelName"] = value;
+        }
 
         /// <summary>
         /// Gets or sets the unit of the samples.
         /// </summary>
-        public string UnitDescription { get; set; }
+        public string UnitDescription
+        {
+            get => (string)ExtendedProperties["NI_UnitDescription"];
+            set => ExtendedProperties["NI_UnitDescription"] = value;
+        }
+
+        /// <summary>
+        /// Gets the properties that travel with the waveform, such as its channel name and unit in a file.
+        /// </summary>
+        public IDictionary<string, object> ExtendedProperties { get; } = new Dictionary<string, object>();
 
         /// <inheritdoc />
         public bool IsReadOnly { get; private set; }
