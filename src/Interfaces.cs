@@ -296,7 +296,7 @@ namespace NationalInstruments.InstrumentFramework
     /// An instrument: the memento of its settings, its devices and channels, and the state machine that
     /// applies the settings to the hardware and runs it. The host and the view models work through it.
     /// </summary>
-    public interface IInstrument : NationalInstruments.Core.IQueryService
+    public interface IInstrument : NationalInstruments.Core.IQueryService, IAttributeUpdateStrategy
     {
         /// <summary>
         /// The settings of the instrument and its channels.

@@ -147,6 +147,8 @@ namespace NationalInstruments.InstrumentFramework.Tests
 
         private sealed class TestSystemModelContent : ISystemModelContent
         {
+            public string Name => "Test content";
+
             public bool TryGetValue<T>(DynamicPropertySymbol<T> symbol, out T value)
             {
                 value = default;

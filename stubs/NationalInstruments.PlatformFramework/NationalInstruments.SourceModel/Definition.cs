@@ -1,5 +1,6 @@
 // Stand-in for NationalInstruments.SourceModel.Definition of the maker's source model: a plain stand-in.
 using NationalInstruments.Composition;
+using NationalInstruments.Core;
 
 namespace NationalInstruments.SourceModel
 {
@@ -10,5 +11,8 @@ namespace NationalInstruments.SourceModel
     {
         /// <summary>The composition host of the document.</summary>
         public ICompositionHost Host { get; set; }
+
+        /// <summary>The qualified name of the definition.</summary>
+        public QualifiedName Name { get; set; }
     }
 }

@@ -7,6 +7,11 @@ namespace NationalInstruments.SourceModel
     public interface ISystemModelContent
     {
         /// <summary>
+        /// The name of the item.
+        /// </summary>
+        string Name { get; }
+
+        /// <summary>
         /// Gets the value of the property, if it is set.
         /// </summary>
         bool TryGetValue<T>(DynamicPropertySymbol<T> symbol, out T value);
