@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using NationalInstruments.InstrumentFramework.Shell;
 
 namespace NationalInstruments.InstrumentFramework.Internal
 {

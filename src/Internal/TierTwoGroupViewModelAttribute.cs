@@ -1,3 +1,4 @@
+using NationalInstruments.InstrumentFramework.Shell;
 using NationalInstruments.Shell;
 using System.Windows;
 

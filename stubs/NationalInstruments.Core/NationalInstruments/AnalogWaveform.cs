@@ -28,9 +28,28 @@ namespace NationalInstruments
         public SampleCollection Samples { get; }
 
         /// <summary>
+        /// Gets or sets when the samples were taken.
+        /// </summary>
+        public PrecisionWaveformTiming PrecisionTiming { get; set; } = PrecisionWaveformTiming.Empty;
+
+        /// <summary>
+        /// Gets whether the waveform has timing.
+        /// </summary>
+        public bool IsPrecisionTimingInitialized => PrecisionTiming.SampleIntervalMode != WaveformSampleIntervalMode.None;
+
+        /// <summary>
         /// Creates a waveform over a copy of the samples.
         /// </summary>
         public static AnalogWaveform<T> FromArray1D(T[] samples) => new AnalogWaveform<T>((T[])samples.Clone());
+
+        /// <summary>
+        /// Appends samples after the last one.
+        /// </summary>
+        public void Append(T[] samples)
+        {
+            VerifyWritable();
+            SampleArray = SampleArray.Concat(samples).ToArray();
+        }
 
         /// <summary>
         /// Creates a writable copy of the waveform.
@@ -39,6 +58,7 @@ namespace NationalInstruments
         {
             var clone = FromArray1D(SampleArray);
             clone.CopyPropertiesFrom(this);
+            clone.PrecisionTiming = PrecisionTiming;
             foreach (var property in ExtendedProperties)
             {
                 clone.ExtendedProperties[property.Key] = property.Value;
@@ -62,7 +82,8 @@ namespace NationalInstruments
             /// <summary>
             /// Gets the sample at the index.
             /// </summary>
-            public AnalogWaveformSample<T> this[int index] => new AnalogWaveformSample<T>(_waveform.SampleArray[index]);
+            public AnalogWaveformSample<T> this[int index] =>
+                new AnalogWaveformSample<T>(_waveform.SampleArray[index], _waveform.PrecisionTiming.GetTimeStamp(index));
 
             /// <summary>
             /// Gets the number of samples.
@@ -84,14 +105,20 @@ namespace NationalInstruments
         /// <summary>
         /// Creates the sample.
         /// </summary>
-        public AnalogWaveformSample(T value)
+        public AnalogWaveformSample(T value, PrecisionDateTime precisionTimeStamp)
         {
             Value = value;
+            PrecisionTimeStamp = precisionTimeStamp;
         }
 
         /// <summary>
         /// Gets the value of the sample.
         /// </summary>
         public T Value { get; }
+
+        /// <summary>
+        /// Gets when the sample was taken.
+        /// </summary>
+        public PrecisionDateTime PrecisionTimeStamp { get; }
     }
 }

@@ -39,6 +39,22 @@ namespace NationalInstruments
         public static PrecisionDateTime operator +(PrecisionDateTime time, PrecisionTimeSpan span) => new PrecisionDateTime(time._value + span.ToTimeSpan());
 
         /// <summary>
+        /// Gets whether two times are the same.
+        /// </summary>
+        public static bool operator ==(PrecisionDateTime left, PrecisionDateTime right) => left._value == right._value;
+
+        /// <summary>
+        /// Gets whether two times differ.
+        /// </summary>
+        public static bool operator !=(PrecisionDateTime left, PrecisionDateTime right) => !(left == right);
+
+        /// <inheritdoc />
+        public override bool Equals(object obj) => obj is PrecisionDateTime other && other == this;
+
+        /// <inheritdoc />
+        public override int GetHashCode() => _value.GetHashCode();
+
+        /// <summary>
         /// Formats the date in the short date form of the current culture.
         /// </summary>
         public string ToShortDateString() => _value.ToShortDateString();

@@ -54,7 +54,7 @@ namespace NationalInstruments
         /// <summary>
         /// Gets the samples.
         /// </summary>
-        protected T[] SampleArray { get; }
+        protected T[] SampleArray { get; set; }
 
         /// <inheritdoc />
         public void MakeSamplesReadOnly() => IsReadOnly = true;
