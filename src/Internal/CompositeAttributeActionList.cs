@@ -7,7 +7,7 @@ namespace NationalInstruments.InstrumentFramework.Internal
     ///     Internal class holding a collection of
     ///     <see cref="IModelAttributeActionList" />.
     /// </summary>
-    internal sealed class CompositeAttributeActionList : ICompositeAttributeActionList
+    internal sealed class CompositeAttributeActionList : ICompositeAttributeActionList, IEnumerable<IModelAttributeActionList>
     {
         /// <summary>
         /// A set holds each action list at most once; adding one twice is ignored, and the
