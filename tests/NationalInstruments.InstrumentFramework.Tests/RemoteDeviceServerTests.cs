@@ -106,6 +106,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
 
             var info = await framework.Manager.ConnectAsync(id);
             Assert.Equal(StatusCode.Unavailable, info.StatusCode);
+            Assert.Contains(nameof(StatusCode.Unavailable), Assert.Throws<GrpcDeviceServerException>(() => GrpcDeviceServerException.ThrowOnError(info)).Message);
             Assert.False(framework.Manager.IsServerConnected(id));
             Assert.Throws<KeyNotFoundException>(() => framework.Manager.GetAlreadyConnectedServerInfo(id));
             Assert.DoesNotContain(id, framework.Manager.GetAllServers());
@@ -118,7 +119,9 @@ namespace NationalInstruments.InstrumentFramework.Tests
                 Assert.Equal(StatusCode.Unavailable, (await framework.Manager.ConnectAsync(id)).StatusCode);
 
                 framework.ManagerClass.MillisecondsBeforeAttemptingReconnect = 0;
-                Assert.Equal(StatusCode.OK, (await framework.Manager.ConnectAsync(id)).StatusCode);
+                info = await framework.Manager.ConnectAsync(id);
+                Assert.Equal(StatusCode.OK, info.StatusCode);
+                GrpcDeviceServerException.ThrowOnError(info);
             }
             finally
             {
