@@ -23,6 +23,11 @@ namespace NationalInstruments
         }
 
         /// <summary>
+        /// Gets or sets the timing of the samples.
+        /// </summary>
+        public PrecisionWaveformTiming PrecisionTiming { get; set; } = PrecisionWaveformTiming.Empty;
+
+        /// <summary>
         /// Gets the samples.
         /// </summary>
         public SampleCollection Samples { get; }
@@ -39,6 +44,7 @@ namespace NationalInstruments
         {
             var clone = FromArray1D(SampleArray);
             clone.CopyPropertiesFrom(this);
+            clone.PrecisionTiming = PrecisionTiming;
             foreach (var property in ExtendedProperties)
             {
                 clone.ExtendedProperties[property.Key] = property.Value;

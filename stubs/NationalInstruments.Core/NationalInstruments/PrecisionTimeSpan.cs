@@ -21,6 +21,11 @@ namespace NationalInstruments
         public static PrecisionTimeSpan FromSeconds(double seconds) => new PrecisionTimeSpan(seconds);
 
         /// <summary>
+        /// Gets the span in seconds.
+        /// </summary>
+        public double TotalSeconds => _seconds;
+
+        /// <summary>
         /// Gets the span the given number of times as long.
         /// </summary>
         public PrecisionTimeSpan Multiply(long factor) => new PrecisionTimeSpan(_seconds * factor);

@@ -51,7 +51,7 @@ namespace NationalInstruments.DataTypes
             [typeof(ComplexSingle)] = NITypeKind.ComplexSingle,
             [typeof(ComplexDouble)] = NITypeKind.ComplexDouble,
             [typeof(string)] = NITypeKind.String,
-            [typeof(DateTime)] = NITypeKind.Timestamp
+            [typeof(PrecisionDateTime)] = NITypeKind.Timestamp
         };
 
         private readonly NITypeKind _kind;

@@ -63,10 +63,14 @@ namespace NationalInstruments.Tdms
         }
 
         /// <summary>
-        /// Appends the samples of the waveform to the channel.
+        /// Appends the samples of the waveform to the channel, and sets its timing as the channel's wf_ properties.
         /// </summary>
         public void AppendAnalogWaveform<T>(TdmsChannel channel, AnalogWaveform<T> waveform)
         {
+            var timing = waveform.PrecisionTiming;
+            channel.AddProperty("wf_start_time", TdmsPropertyDataType.String, timing.StartTime.ToString("o"));
+            channel.AddProperty("wf_start_offset", TdmsPropertyDataType.DoubleFloat, timing.TimeOffset.TotalSeconds);
+            channel.AddProperty("wf_increment", TdmsPropertyDataType.DoubleFloat, timing.SampleInterval.TotalSeconds);
             channel.AppendData(waveform.GetRawData());
         }
 
