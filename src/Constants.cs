@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace NationalInstruments.InstrumentFramework
 {
@@ -16,6 +17,21 @@ namespace NationalInstruments.InstrumentFramework
             /// The date that stands for a calibration date that is not known.
             /// </summary>
             public static readonly DateTime UnknownCalibrationDate = DateTime.MinValue;
+        }
+
+        /// <summary>
+        /// The file name patterns of the waveform file types.
+        /// </summary>
+        public static class WaveformFileTypeExtensions
+        {
+            /// <summary>
+            /// The file name patterns of each waveform file type, separated by semicolons.
+            /// </summary>
+            public static readonly IReadOnlyDictionary<WaveformFileType, string> ExtensionsForWaveformFileType = new Dictionary<WaveformFileType, string>
+            {
+                [WaveformFileType.Csv] = "*.csv",
+                [WaveformFileType.Tdms] = "*.tdms"
+            };
         }
     }
 }
