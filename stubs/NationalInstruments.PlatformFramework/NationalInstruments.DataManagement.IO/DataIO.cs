@@ -52,7 +52,8 @@ namespace NationalInstruments.DataManagement.IO
     }
 
     /// <summary>
-    /// Writes data items as TDMS channels: array values become the channel's values, other values its properties.
+    /// Writes data items as TDMS channels: a waveform's samples and an array's values become the channel's values, a
+    /// cluster's other values its properties.
     /// </summary>
     internal sealed class TdmsDataIOProvider : IDataIOProvider
     {
@@ -68,6 +69,11 @@ namespace NationalInstruments.DataManagement.IO
         public void WriteData(IDataIOSession session, string groupName, string dataName, NIType dataType, object data)
         {
             var channel = GetChannel(session, groupName, dataName);
+            if (data is AnalogWaveform<double> waveform)
+            {
+                ((Session)session).File.GetChannelGroup(groupName).AppendAnalogWaveform(channel, waveform);
+                return;
+            }
             var elements = data is DynamicCluster cluster ? cluster.Names.Zip(cluster.Values) : new[] { (string.Empty, data) };
             foreach (var (name, value) in elements)
             {
