@@ -23,11 +23,6 @@ namespace NationalInstruments
         }
 
         /// <summary>
-        /// Gets or sets the timing of the samples.
-        /// </summary>
-        public PrecisionWaveformTiming PrecisionTiming { get; set; } = PrecisionWaveformTiming.Empty;
-
-        /// <summary>
         /// Gets the samples.
         /// </summary>
         public SampleCollection Samples { get; }

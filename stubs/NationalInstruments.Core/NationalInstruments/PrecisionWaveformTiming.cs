@@ -22,11 +22,12 @@ namespace NationalInstruments
     /// </summary>
     public sealed class PrecisionWaveformTiming
     {
-        private PrecisionWaveformTiming(WaveformSampleIntervalMode sampleIntervalMode, PrecisionDateTime startTime, PrecisionTimeSpan sampleInterval)
+        private PrecisionWaveformTiming(WaveformSampleIntervalMode sampleIntervalMode, PrecisionDateTime startTime, PrecisionTimeSpan sampleInterval, PrecisionTimeSpan timeOffset = default)
         {
             SampleIntervalMode = sampleIntervalMode;
             StartTime = startTime;
             SampleInterval = sampleInterval;
+            TimeOffset = timeOffset;
         }
 
         /// <summary>
@@ -50,6 +51,11 @@ namespace NationalInstruments
         public PrecisionTimeSpan SampleInterval { get; }
 
         /// <summary>
+        /// Gets the time of the first sample after time zero, for timing made from an offset.
+        /// </summary>
+        public PrecisionTimeSpan TimeOffset { get; }
+
+        /// <summary>
         /// Creates the timing of samples taken <paramref name="sampleInterval"/> apart from <paramref name="startTime"/>.
         /// </summary>
         public static PrecisionWaveformTiming CreateWithRegularInterval(PrecisionTimeSpan sampleInterval, PrecisionDateTime startTime)
@@ -63,7 +69,7 @@ namespace NationalInstruments
         /// </summary>
         public static PrecisionWaveformTiming CreateWithRegularInterval(PrecisionTimeSpan sampleInterval, PrecisionTimeSpan timeOffset)
         {
-            return CreateWithRegularInterval(sampleInterval, new PrecisionDateTime(0) + timeOffset);
+            return new PrecisionWaveformTiming(WaveformSampleIntervalMode.Regular, new PrecisionDateTime(0) + timeOffset, sampleInterval, timeOffset);
         }
 
         /// <summary>
