@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using NationalInstruments.InstrumentFramework.AALCSharpWrapper;
-using static NationalInstruments.InstrumentFramework.MarkerUtilities;
 
 namespace NationalInstruments.InstrumentFramework
 {
