@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using NationalInstruments.InstrumentFramework.Converters;
+using NationalInstruments.InstrumentFramework.Resources;
 
 namespace NationalInstruments.InstrumentFramework
 {
@@ -16,6 +19,44 @@ namespace NationalInstruments.InstrumentFramework
             /// The date that stands for a calibration date that is not known.
             /// </summary>
             public static readonly DateTime UnknownCalibrationDate = DateTime.MinValue;
+        }
+
+        /// <summary>
+        /// Spectrum graph values.
+        /// </summary>
+        public static class FFT
+        {
+            /// <summary>
+            /// The number of vertical divisions of a spectrum graph.
+            /// </summary>
+            public const int VerticalDivisions = 10;
+        }
+
+        /// <summary>
+        /// Marker values.
+        /// </summary>
+        public static class Markers
+        {
+            /// <summary>
+            /// The source key of a marker that has no source channel.
+            /// </summary>
+            public const string UnassignedKey = "Unassigned";
+
+            /// <summary>
+            /// The text shown for a marker that has no source channel.
+            /// </summary>
+            public static string UnassignedSource => Strings.Unassigned;
+        }
+
+        /// <summary>
+        /// Metric prefixes offered for entry.
+        /// </summary>
+        public static class UnitPrefixes
+        {
+            /// <summary>
+            /// The prefixes a frequency can be entered with.
+            /// </summary>
+            public static IEnumerable<MetricPrefix> SupportedPrefixesForHertzAttributes { get; } = new[] { MetricPrefix.None, MetricPrefix.Kilo, MetricPrefix.Mega, MetricPrefix.Giga };
         }
     }
 }

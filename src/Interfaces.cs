@@ -242,6 +242,27 @@ namespace NationalInstruments.InstrumentFramework
         NotificationIdentifier NotificationIdentifier(Exception error);
     }
 
+    /// <summary>
+    /// A channel that shows the spectrum of its source, on which markers search for peaks.
+    /// </summary>
+    public interface IFFTChannel : IChannel
+    {
+        /// <summary>
+        /// The spectrum, from the start frequency in steps of the frequency increment.
+        /// </summary>
+        IDoubleSpectrumAttribute Waveform { get; }
+
+        /// <summary>
+        /// Searches the spectrum for a peak from the marker's frequency and level.
+        /// </summary>
+        SpectrumPoint GetPeak(Double threshold, Double excursion, Double currentMarkerFrequency, Double currentMarkerLevel, PeakSearch peakSearch);
+
+        /// <summary>
+        /// Gets the nth highest peak between start and stop, zero giving the highest.
+        /// </summary>
+        SpectrumPoint GetNthHighestPeak(Double threshold, Double excursion, Double start, Double stop, UInt32 n);
+    }
+
     public interface IFilePathAttribute : IStringAttribute
     {
         Boolean IsPathValid { get; }
@@ -259,6 +280,27 @@ namespace NationalInstruments.InstrumentFramework
         /// Called when the view model is finalized.
         /// </summary>
         void FinalizeViewModel();
+    }
+
+    /// <summary>
+    /// The settings of a graph of spectra: the units of its levels and its frequency span.
+    /// </summary>
+    public interface IFrequencyDomainGraphSettings
+    {
+        /// <summary>
+        /// The units the spectra's levels are shown in.
+        /// </summary>
+        IEnumAttribute<Units> FFTUnits { get; }
+
+        /// <summary>
+        /// The lowest frequency shown.
+        /// </summary>
+        IDoubleAttribute Start { get; }
+
+        /// <summary>
+        /// The highest frequency shown.
+        /// </summary>
+        IDoubleAttribute Stop { get; }
     }
 
     /// <summary>

@@ -1,6 +1,5 @@
 using NationalInstruments.Controls.Shell;
 using NationalInstruments.Core;
-using NationalInstruments.InstrumentFramework.Common;
 using NationalInstruments.InstrumentFramework.Controls;
 using NationalInstruments.InstrumentFramework.Controls.Menu;
 using System;
@@ -420,7 +419,7 @@ namespace NationalInstruments.InstrumentFramework.Markers
 			markersViewModelAttributeActionList.Add(ActiveMarkerIndex, () => ActiveMarker);
 			// Requery makes the peak-search commands re-evaluate against the newly active marker.
 			markersViewModelAttributeActionList.Add(ActiveMarkerIndex, CommandExtensions.InvalidateRequerySuggested);
-			markersViewModelAttributeActionList.Add(_markerCollection.NoPeakFoundFlag, ShowNoPeakFound);
+			((IModelAttributeActionList)markersViewModelAttributeActionList).Add(_markerCollection.NoPeakFoundFlag, ShowNoPeakFound);
 
 			var attributeActionLists = new List<IViewModelAttributeActionList>() { markersViewModelAttributeActionList };
 			attributeActionLists.AddRange(MarkersEnabled.CreateViewModelAttributeActionLists());

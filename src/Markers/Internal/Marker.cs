@@ -81,7 +81,7 @@ namespace NationalInstruments.InstrumentFramework.Markers.Internal
             new HelpSource("Marker.Frequency"),
             minimum: 0,
             maximum: double.PositiveInfinity,
-            initialValue: double.NaN,
+            value: double.NaN,
             valueFormatter: GetFrequencyValueFormatter());
 
         public IDoubleAttribute Level { get; }
@@ -278,7 +278,7 @@ namespace NationalInstruments.InstrumentFramework.Markers.Internal
         private static DoubleValueFormatter GetFrequencyValueFormatter()
         {
             return NumericValueFormatterFactory.CreateSignificantDigitsDoubleValueFormatter(
-                UnitsFactory.CreateMetricUnits(Converters.Units.Hertz, Constants.UnitPrefixes.SupportedPrefixesForHertzAttributes.ToArray()),
+                UnitsFactory.CreateMetricUnits(Units.Hertz, Constants.UnitPrefixes.SupportedPrefixesForHertzAttributes.ToArray()),
                 5,
                 MetricValueFormat.ValueWithPrefix);
         }

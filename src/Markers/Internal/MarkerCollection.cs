@@ -1,3 +1,4 @@
+using NationalInstruments.Controls;
 using NationalInstruments.InstrumentFramework.Converters;
 using NationalInstruments.InstrumentFramework.EventTracing;
 using NationalInstruments.InstrumentFramework.Resources;
@@ -101,7 +102,7 @@ namespace NationalInstruments.InstrumentFramework.Markers.Internal
             new HelpSource("MarkerCollection.PeakExcursion"),
             minimum: 0.0,
             maximum: Double.PositiveInfinity,
-            currentValue: DefaultPeakExcursionDb,
+            value: DefaultPeakExcursionDb,
             valueFormatter: GetExcursionValueFormatter());
 
         /// <summary>
@@ -341,10 +342,10 @@ namespace NationalInstruments.InstrumentFramework.Markers.Internal
         {
             return () => new List<IViewModelAttribute>
             {
-                PeakThresholdEnabled.CreateBooleanViewModelAttribute(instrument, displayName: Strings.PeakThresholdEnabled, controlType: BooleanControlType.CheckBox),
-                PeakThreshold.CreateDoubleViewModelAttribute(instrument, displayName: Strings.PeakThreshold),
-                PeakExcursionEnabled.CreateBooleanViewModelAttribute(instrument, displayName: Strings.PeakExcursionEnabled, controlType: BooleanControlType.CheckBox),
-                PeakExcursion.CreateDoubleViewModelAttribute(instrument, displayName: Strings.PeakExcursion),
+                PeakThresholdEnabled.CreateBooleanViewModelAttribute(instrument, null, Strings.PeakThresholdEnabled, BooleanControlType.CheckBox),
+                PeakThreshold.CreateDoubleViewModelAttribute(instrument, null, Strings.PeakThreshold, NumericTextBoxInteractionModes.ArrowKeys | NumericTextBoxInteractionModes.ButtonClicks | NumericTextBoxInteractionModes.TextInput),
+                PeakExcursionEnabled.CreateBooleanViewModelAttribute(instrument, null, Strings.PeakExcursionEnabled, BooleanControlType.CheckBox),
+                PeakExcursion.CreateDoubleViewModelAttribute(instrument, null, Strings.PeakExcursion, NumericTextBoxInteractionModes.ArrowKeys | NumericTextBoxInteractionModes.ButtonClicks | NumericTextBoxInteractionModes.TextInput),
             };
         }
 
