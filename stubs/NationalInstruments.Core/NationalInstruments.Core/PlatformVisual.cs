@@ -6,7 +6,7 @@ namespace NationalInstruments.Core
     /// <summary>
     /// A visual of the host's UI.
     /// </summary>
-    public sealed class PlatformVisual
+    public readonly struct PlatformVisual
     {
         /// <summary>
         /// Wraps the element.
@@ -20,5 +20,10 @@ namespace NationalInstruments.Core
         /// The visual as a WPF element.
         /// </summary>
         public FrameworkElement AsFrameworkElement { get; }
+
+        /// <summary>
+        /// The data context of the element.
+        /// </summary>
+        public object DataContext => AsFrameworkElement?.DataContext;
     }
 }
