@@ -132,7 +132,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
             Assert.Empty(Directory.GetFiles(_directory));
         }
 
-        private static readonly PrecisionDateTime StartTime = new PrecisionDateTime(new DateTime(2024, 5, 1, 10, 0, 0, DateTimeKind.Utc));
+        private static readonly PrecisionDateTime StartTime = PrecisionDateTime.FromDateTime(new DateTime(2024, 5, 1, 10, 0, 0, DateTimeKind.Utc));
 
         private string Row(params string[] cells) => string.Join(_separator, cells);
 
@@ -168,7 +168,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
         {
             var waveform = AnalogWaveform<double>.FromArray1D(samples);
             waveform.PrecisionTiming = PrecisionWaveformTiming.CreateWithRegularInterval(PrecisionTimeSpan.FromSeconds(0.001), StartTime);
-            waveform.ExtendedProperties["NI_UnitDescription"] = "Volts";
+            waveform.UnitDescription = "Volts";
             var item = new AnalogWaveformDataItem(source, waveform);
             item.Annotations.Add(new KeyValuePair<AnnotationKey, string>(AnnotationKey.GroupIdentifierForData, "Waveforms"));
             item.Annotations.Add(new KeyValuePair<AnnotationKey, string>(AnnotationKey.GroupIdentifierForMetadataHeader, "Waveforms"));
