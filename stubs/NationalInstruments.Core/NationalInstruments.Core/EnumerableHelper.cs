@@ -18,6 +18,17 @@ namespace NationalInstruments.Core
         }
 
         /// <summary>
+        /// Adds the items to the collection, in order.
+        /// </summary>
+        public static void AddRange<T>(ICollection<T> collection, IEnumerable<T> items)
+        {
+            foreach (var item in items)
+            {
+                collection.Add(item);
+            }
+        }
+
+        /// <summary>
         /// Returns a sequence that holds the one item.
         /// </summary>
         public static IEnumerable<T> ToEnumerable<T>(this T item)
