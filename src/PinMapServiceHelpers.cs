@@ -42,7 +42,7 @@ namespace NationalInstruments.InstrumentFramework
                 pinMapLoader.LoadPinMap(filePath);
                 return ValidationResult.Success;
             }
-            catch (Exception ex) when (ShouldExceptionBeCaught(ex))
+            catch (Exception ex) when (ex.ShouldExceptionBeCaught())
             {
                 return new ValidationResult(ex.Message);
             }
