@@ -39,9 +39,9 @@ namespace NationalInstruments.InstrumentFramework.TestStandIntegration
         public static TestStandDriverConfiguration Merge(IEnumerable<TestStandDriverConfiguration> driverConfigurations)
         {
             var configurations = driverConfigurations.ToList();
-            Verifier.VerifyArgument(configurations, configurations.Count > 0, nameof(driverConfigurations), "There is no configuration to merge.");
+            Verifier.VerifyArgument(configurations.Count, configurations.Count > 0, nameof(driverConfigurations), "There is no configuration to merge.");
             var pluginId = configurations[0].PluginId;
-            Verifier.VerifyArgument(configurations, configurations.All(configuration => configuration.PluginId == pluginId), nameof(driverConfigurations), "Only configurations of one plug-in can be merged.");
+            Verifier.VerifyArgument(pluginId, configurations.All(configuration => configuration.PluginId == pluginId), nameof(driverConfigurations), "Only configurations of one plug-in can be merged.");
             return new TestStandDriverConfiguration(pluginId, configurations.SelectMany(configuration => configuration.Configurations));
         }
 
