@@ -1,17 +1,21 @@
-// Stand-in for NationalInstruments.SoftFrontPanel.Design.ISoftFrontPanel of the host's UI shell: a plain stand-in.
+// Stand-in for NationalInstruments.SoftFrontPanel.Design.ISoftFrontPanel of the host: a panel type the host knows.
 using System.Xml.Linq;
 
 namespace NationalInstruments.SoftFrontPanel.Design
 {
     /// <summary>
-    /// A kind of instrument panel that the host knows.
+    /// A soft front panel type: its name and the model definition type it shows.
     /// </summary>
     public interface ISoftFrontPanel
     {
-        /// <summary>The name of the panel.</summary>
+        /// <summary>
+        /// Gets the name of the panel.
+        /// </summary>
         string Name { get; }
 
-        /// <summary>The model definition type of the panel's instruments.</summary>
+        /// <summary>
+        /// Gets the model definition type; its local name names the instrument.
+        /// </summary>
         XName ModelDefinitionType { get; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for NationalInstruments.SoftFrontPanel.Design.ISoftFrontPanelProvider of the host's UI shell: a plain stand-in.
+// Stand-in for NationalInstruments.SoftFrontPanel.Design.ISoftFrontPanelProvider of the host.
 using System;
 using System.Collections.Generic;
 using NationalInstruments.SourceModel;
@@ -6,14 +6,18 @@ using NationalInstruments.SourceModel;
 namespace NationalInstruments.SoftFrontPanel.Design
 {
     /// <summary>
-    /// The instrument panels that the host knows.
+    /// The soft front panels the host offers.
     /// </summary>
     public interface ISoftFrontPanelProvider
     {
-        /// <summary>Every panel the host knows.</summary>
+        /// <summary>
+        /// Gets every panel.
+        /// </summary>
         IEnumerable<Lazy<ISoftFrontPanel>> SoftFrontPanels { get; }
 
-        /// <summary>The panels that support the piece of hardware.</summary>
+        /// <summary>
+        /// Gets the panels that support the device.
+        /// </summary>
         IEnumerable<Lazy<ISoftFrontPanel>> GetSupportedSoftFrontPanels(ISystemModelContent content);
     }
 }
