@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.IO;
 using System.Linq;
@@ -140,7 +141,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
 
             public int Connections { get; private set; }
 
-            public GrpcDeviceServerIdentifier DefaultServer => GrpcDeviceServerIdentifier.Default;
+            public GrpcDeviceServerIdentifier DefaultServer { get; set; } = GrpcDeviceServerIdentifier.Default;
 
             public Task<string> ResolveHostnameAsync(string hostname) => Task.FromResult(hostname);
 
@@ -156,6 +157,14 @@ namespace NationalInstruments.InstrumentFramework.Tests
                     new Status(_status, string.Empty));
 
             public bool IsServerConnected(GrpcDeviceServerIdentifier server) => true;
+
+            public Task<GrpcDeviceServerInfo> RefreshServerInfoAsync(GrpcDeviceServerIdentifier server) => ConnectAsync(server);
+
+            public IEnumerable<GrpcDeviceServerIdentifier> GetAllServers() => new[] { RemoteServer };
+
+            public IEnumerable<GrpcDeviceServerInfo> GetAllServerInfos() => GetAllServers().Select(GetAlreadyConnectedServerInfo);
+
+            public Task RemoveServerAsync(GrpcDeviceServerIdentifier server) => Task.CompletedTask;
         }
 
         private sealed class TestRegistry : IRegistry
