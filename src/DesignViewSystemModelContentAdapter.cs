@@ -467,7 +467,7 @@ namespace NationalInstruments.InstrumentFramework
 			foreach (var deviceOrChassis in hardwareToValidate)
 			{
 				var deviceOrChassisUserAlias = this.systemModelContentOperations.GetUserAlias(deviceOrChassis);
-				if (this.nameValidator.ValidateName(deviceOrChassisUserAlias, NameValidationType.Device) == ErrorType.None)
+				if (this.nameValidator.ValidateName(deviceOrChassisUserAlias, NameValidationType.Device) == NameValidationResult.Success)
 				{
 					// HashSet.Add returns false for a taken alias, so the first device in list
 					// order keeps a duplicate name and later ones are rejected.
