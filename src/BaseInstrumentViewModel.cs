@@ -191,6 +191,9 @@ namespace NationalInstruments.InstrumentFramework
         /// </summary>
         public ICompositionHost Host { get; }
 
+        /// <inheritdoc />
+        public bool DisableChannelSelectionUpdate { get; set; }
+
         /// <summary>
         /// Current notification status
         /// </summary>
@@ -404,6 +407,11 @@ namespace NationalInstruments.InstrumentFramework
 
         /// <inheritdoc />
         public virtual void OnRemoveChannels(IChannelCollection channelCollection, IEnumerable<IChannel> channels)
+        {
+        }
+
+        /// <inheritdoc />
+        public virtual void OnChangeAttributes(IInstrument instrument, IReadOnlyCollection<IAttribute> attributes)
         {
         }
 

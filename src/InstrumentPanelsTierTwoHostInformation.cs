@@ -4,7 +4,7 @@ using NationalInstruments.InstrumentFramework.Controls;
 
 namespace NationalInstruments.InstrumentFramework
 {
-    using Shell;
+    using NationalInstruments.Shell;
 
     /// <summary>
     /// Provides the ability to programmatically open <see cref="IInstrumentPanels.TierTwoHost"/>.
