@@ -163,10 +163,12 @@ namespace NationalInstruments.InstrumentFramework.Tests
     internal class TestDriverFactory : BaseDriverFactory
     {
         private readonly ulong _supportedProductId;
+        private readonly ulong _experimentalProductId;
 
-        public TestDriverFactory(ulong supportedProductId = TestDevices.ProductId)
+        public TestDriverFactory(ulong supportedProductId = TestDevices.ProductId, ulong experimentalProductId = 0)
         {
             _supportedProductId = supportedProductId;
+            _experimentalProductId = experimentalProductId;
         }
 
         public override IDriverUtility DriverUtility { get; } = new NullDriverUtility();
@@ -175,21 +177,27 @@ namespace NationalInstruments.InstrumentFramework.Tests
             throw new NotSupportedException();
 
         protected override IDeviceCapabilities CreateDeviceCapabilities(IDeviceManager deviceManager, IDeviceCreationInformation deviceCreationInformation) =>
-            new TestDeviceCapabilities(deviceCreationInformation, deviceCreationInformation.ProductIdentifier == _supportedProductId);
+            new TestDeviceCapabilities(
+                deviceCreationInformation,
+                deviceCreationInformation.ProductIdentifier == _supportedProductId || deviceCreationInformation.ProductIdentifier == _experimentalProductId,
+                deviceCreationInformation.ProductIdentifier == _experimentalProductId);
     }
 
-    internal sealed class TestDeviceCapabilities : IDeviceCapabilities
+    internal sealed class TestDeviceCapabilities : IDeviceCapabilities, IDeviceToggles
     {
         private readonly IDeviceCreationInformation _creationInformation;
 
-        public TestDeviceCapabilities(IDeviceCreationInformation creationInformation, bool isSupported)
+        public TestDeviceCapabilities(IDeviceCreationInformation creationInformation, bool isSupported, bool isExperimental)
         {
             _creationInformation = creationInformation;
             DeviceName = creationInformation.DeviceName;
             ChassisOrParentName = creationInformation.ChassisOrParentName;
             ChassisNumber = creationInformation.ChassisNumber;
             IsDeviceSupported = isSupported;
+            IsExperimentalDevice = isExperimental;
         }
+
+        public bool IsExperimentalDevice { get; }
 
         public string DeviceName { get; private set; }
         public string SerialNumber => _creationInformation.SerialNumber;

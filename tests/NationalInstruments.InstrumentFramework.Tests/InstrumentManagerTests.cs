@@ -5,6 +5,7 @@ using System.ComponentModel.Composition.Hosting;
 using System.Linq;
 using System.Threading.Tasks;
 using NationalInstruments.Composition;
+using NationalInstruments.FeatureToggles;
 using NationalInstruments.InstrumentFramework.Internal;
 using NationalInstruments.SystemManagement;
 using Xunit;
@@ -94,6 +95,28 @@ namespace NationalInstruments.InstrumentFramework.Tests
         }
 
         [Fact]
+        public void ExperimentalDevicesAreLeftOutUnlessTheToggleAllowsThem()
+        {
+            var (manager, observer, sequencer) = Compose(typeof(TestInstrumentFactory), typeof(ExperimentalPluginDriverFactory));
+            var devices = new[] { TestDevices.Create("Dev1"), TestDevices.Create("Exp1", productId: ExperimentalPluginDriverFactory.ExperimentalProductId) };
+
+            manager.CreateInstrument(Parameters(devices, Array.Empty<DeviceIdentifier>(), string.Empty, observer, sequencer));
+            Assert.Equal(new[] { "Dev1" }, TestInstrumentFactory.LastParameters.DeviceManager.Devices.Select(d => d.Name));
+
+            IFConvertersFeatureToggles.IsAllowExperimentalDevicesEnabled = true;
+            try
+            {
+                manager.CreateInstrument(Parameters(devices, Array.Empty<DeviceIdentifier>(), string.Empty, observer, sequencer));
+            }
+            finally
+            {
+                IFConvertersFeatureToggles.IsAllowExperimentalDevicesEnabled = false;
+            }
+
+            Assert.Equal(new[] { "Dev1", "Exp1" }, TestInstrumentFactory.LastParameters.DeviceManager.Devices.Select(d => d.Name).OrderBy(n => n));
+        }
+
+        [Fact]
         public void TheServerOfAPreferredDeviceComesBeforeTheServersOfTheDevices()
         {
             var (manager, observer, sequencer) = Compose(typeof(TestInstrumentFactory), typeof(TestPluginDriverFactory));
@@ -157,6 +180,17 @@ namespace NationalInstruments.InstrumentFramework.Tests
             }
 
             public override bool SupportsRemoteDevices => true;
+        }
+
+        [ExportDriverFactory(InstrumentName, DriverName, true)]
+        internal sealed class ExperimentalPluginDriverFactory : TestDriverFactory
+        {
+            public const ulong ExperimentalProductId = 0x7B00;
+
+            public ExperimentalPluginDriverFactory()
+                : base(TestDevices.ProductId, ExperimentalProductId)
+            {
+            }
         }
 
         [ExportDriverFactory(InstrumentName, DriverName, true)]
