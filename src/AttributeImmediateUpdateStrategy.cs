@@ -6,7 +6,7 @@ namespace NationalInstruments.InstrumentFramework
 	/// <summary>
 	/// Describes the behavior of an attribute if it is created with Immediate.
 	/// </summary>
-	public sealed class AttributeImmediateUpdateStrategy : IAttributeUpdateStrategy
+	public sealed class AttributeImmediateUpdateStrategy : IAttributeUpdateStrategy, IAttributeUpdater
 	{
 		/// <summary>
 		/// Creates a new instance of <see cref="AttributeImmediateUpdateStrategy"/>.

@@ -136,7 +136,7 @@ namespace NationalInstruments.InstrumentFramework
         [Conditional("DEBUG")]
         private void CheckLexicon()
         {
-            Debug.Assert(CompatibleVersions.Any(x => x.FormatVersion == CanonicalVersion),
+            System.Diagnostics.Debug.Assert(CompatibleVersions.Any(x => x.FormatVersion == CanonicalVersion),
                          "Current implementation does not support current canonical version");
         }
     }

@@ -359,7 +359,7 @@ namespace NationalInstruments.InstrumentFramework
         {
             // The inner view model is built with no interaction modes and then wrapped, so the
             // read-only wrapper is the only object handed out.
-            IDoubleViewModelAttribute doubleViewModelAttribute = new Internal.DoubleViewModelAttribute(attributeUpdateStrategy, this, parent, name,
+            var doubleViewModelAttribute = new Internal.DoubleViewModelAttribute(attributeUpdateStrategy, this, parent, name,
                 NumericTextBoxInteractionModes.None, viewModelAttributeOptions);
             IDoubleViewModelAttribute readOnlyDoubleViewModelAttribute = new Internal.ReadOnlyDoubleViewModelAttribute(doubleViewModelAttribute);
 
@@ -411,7 +411,7 @@ namespace NationalInstruments.InstrumentFramework
         {
             // Same wrapping pattern as the read-only variant, but it uses the fast view model type
             // for its finer change notifications.
-            IDoubleViewModelAttribute doubleViewModelAttribute = new Internal.FastDoubleViewModelAttribute(attributeUpdateStrategy, this, parent, name,
+            var doubleViewModelAttribute = new Internal.FastDoubleViewModelAttribute(attributeUpdateStrategy, this, parent, name,
                 NumericTextBoxInteractionModes.None, viewModelAttributeOptions);
             IDoubleViewModelAttribute fastReadOnlyDoubleViewModelAttribute = new Internal.FastReadOnlyDoubleViewModelAttribute(doubleViewModelAttribute);
             return fastReadOnlyDoubleViewModelAttribute;

@@ -327,7 +327,7 @@ namespace NationalInstruments.InstrumentFramework
             int exponent = 0;
             // Infinity cannot go through the log10-based power-of-three scaling, so it takes the
             // general-formatter path along with the fixed-precision modes.
-            if (double.IsInfinity(scaledValue) || _formatMode == DoubleFormattingMode.DigitsOfPrecision || FormatMode == DoubleFormattingMode.Default)
+            if (double.IsInfinity(scaledValue) || _formatMode == DoubleFormattingMode.DigitsOfPrecision || FormatMode == DoubleFormattingMode.None)
             {
                 if (double.IsNaN(scaledValue))
                 {
@@ -380,7 +380,7 @@ namespace NationalInstruments.InstrumentFramework
         /// </summary>
         private static string GetGeneralFormatString(DoubleFormattingMode mode, int digits, int numberOfDigitsBeforeDecimal)
         {
-            if (mode.HasSignificantDigitsOrOnesPlaceFormatting() || mode == DoubleFormattingMode.Default)
+            if (mode.HasSignificantDigitsOrOnesPlaceFormatting() || mode == DoubleFormattingMode.None)
             {
                 return "G" + digits;
             }

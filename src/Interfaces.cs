@@ -167,7 +167,7 @@ namespace NationalInstruments.InstrumentFramework
 
     public interface IEnumViewModelAttribute : IViewModelAttribute
     {
-        String CurrentValueAsString { get; }
+        String CurrentValueAsString { get; set; }
         Boolean AcceptsUserInput { get; }
         IEnumerable<IEnumValueInformation> SupportedValuesAndInformation { get; }
         String State { get; }
@@ -291,12 +291,13 @@ namespace NationalInstruments.InstrumentFramework
         String Identifier { get; }
         ISystemModelContent SystemModelContent { get; }
         void UpdateIdentifier(String identifier);
+        IHelpSource Clone();
     }
 
     /// An instrument: the memento of its settings, its devices and channels, and the state machine that
     /// applies the settings to the hardware and runs it. The host and the view models work through it.
     /// </summary>
-    public interface IInstrument : NationalInstruments.Core.IQueryService
+    public interface IInstrument : NationalInstruments.Core.IQueryService, IAttributeUpdateStrategy
     {
         /// <summary>
         /// The settings of the instrument and its channels.
@@ -775,6 +776,7 @@ namespace NationalInstruments.InstrumentFramework
         Int64 Minimum { get; }
         Int64 Maximum { get; }
         Int64 Interval { get; }
+        IUnits Units { get; }
         String FormattedValueWithUnits { get; }
         INumericValueFormatter ValueFormatter { get; }
     }

@@ -47,7 +47,7 @@ namespace NationalInstruments.InstrumentFramework
         /// </summary>
         /// <param name="viewModelAttribute">An instance of <see cref="IViewModelAttribute"/></param>
         /// <returns>The implemented interface</returns>
-        public static Type GetViewModelInterfaceTypeForContentCreator(IViewModelAttribute viewModelAttribute)
+        public static Type GetViewModelInterfaceTypeForContentCreator(this IViewModelAttribute viewModelAttribute)
         {
             return GetImplementedInterface(viewModelAttribute, _compositeViewModelAttributeCreationDelegateForViewModelAttributeType.Keys);
         }

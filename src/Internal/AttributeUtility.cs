@@ -8,14 +8,14 @@ namespace NationalInstruments.InstrumentFramework.Internal
     internal static class AttributeUtility
     {
         /// <summary>
-        /// Despite the name, duplicates are not filtered; a null sequence is skipped instead of
-        /// throwing.
+        /// Adds the attributes the list does not hold yet, so the first occurrence of each is kept; a null
+        /// sequence is skipped instead of throwing.
         /// </summary>
-        internal static void AddAttributesUniquely(List<IAttribute> list, IEnumerable<IAttribute> attributes)
+        internal static void AddAttributesUniquely(this List<IAttribute> list, params IEnumerable<IAttribute> attributes)
         {
             if (attributes != null)
             {
-                list.AddRange(attributes);
+                list.AddRange(attributes.Except(list).ToList());
             }
         }
 
@@ -111,10 +111,10 @@ namespace NationalInstruments.InstrumentFramework.Internal
                     var rangeMaximum = Math.Min(attribute1.Maximum, attribute2.Maximum);
 
                     //Coerce values for each attribute based on range and see if they are equal.
-                    var rangeLimits = new RangeLimits<double>(rangeMinimum, rangeMaximum);
+                    var rangeLimits = new RangeLimits<double>(rangeMinimum, rangeMaximum, null);
                     var adjustment1 = CoerceValueFromRange(attribute1.CurrentValue, rangeLimits);
                     var adjustment2 = CoerceValueFromRange(attribute2.CurrentValue, rangeLimits);
-                    if (!adjustment1.EqualWithinTolerance(adjustment2))
+                    if (!EqualityUtility.EqualWithinTolerance(adjustment1, adjustment2))
                     {
                         return false;
                     }

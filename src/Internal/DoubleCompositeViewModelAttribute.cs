@@ -106,6 +106,12 @@ namespace NationalInstruments.InstrumentFramework.Internal
             }
         }
 
+        public IUnits Units
+        {
+            // Only the first attribute's units are used, like its formatter.
+            get { return ValueFormatter.Units; }
+        }
+
         public INumericValueFormatter ValueFormatter
         {
             get { return _doubleViewModelAttributes.First().ValueFormatter; }

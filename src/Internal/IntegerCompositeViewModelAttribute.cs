@@ -64,6 +64,12 @@ namespace NationalInstruments.InstrumentFramework.Internal
             }
         }
 
+        public IUnits Units
+        {
+            // Only the first attribute's units are used, like its formatter.
+            get { return _integerViewModelAttributes.First().Units; }
+        }
+
         public INumericValueFormatter ValueFormatter
         {
             get

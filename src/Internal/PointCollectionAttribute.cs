@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using Newtonsoft.Json.Linq;
+using NationalInstruments.Core;
 
 namespace NationalInstruments.InstrumentFramework.Internal
 {

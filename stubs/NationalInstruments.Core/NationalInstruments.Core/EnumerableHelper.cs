@@ -18,6 +18,14 @@ namespace NationalInstruments.Core
         }
 
         /// <summary>
+        /// Pairs the items of two sequences by position, as key and value; the shorter sequence ends the pairing.
+        /// </summary>
+        public static IEnumerable<KeyValuePair<TFirst, TSecond>> Zip<TFirst, TSecond>(IEnumerable<TFirst> first, IEnumerable<TSecond> second)
+        {
+            return Enumerable.Zip(first, second, (key, value) => new KeyValuePair<TFirst, TSecond>(key, value));
+        }
+
+        /// <summary>
         /// Returns a sequence that holds the one item.
         /// </summary>
         public static IEnumerable<T> ToEnumerable<T>(this T item)

@@ -55,6 +55,11 @@ namespace NationalInstruments
         public override int GetHashCode() => _value.GetHashCode();
 
         /// <summary>
+        /// Gets the time as a <see cref="DateTime"/>.
+        /// </summary>
+        public DateTime ToDateTime() => _value;
+
+        /// <summary>
         /// Formats the date in the short date form of the current culture.
         /// </summary>
         public string ToShortDateString() => _value.ToShortDateString();

@@ -10,5 +10,8 @@ namespace NationalInstruments.SourceModel
     {
         /// <summary>The composition host of the document.</summary>
         public ICompositionHost Host { get; set; }
+
+        /// <summary>The qualified name of the definition.</summary>
+        public QualifiedName Name { get; set; }
     }
 }
