@@ -1,4 +1,5 @@
 using System;
+using NationalInstruments.InstrumentFramework.Controls;
 
 using NationalInstruments.InstrumentFramework;
 using System.Linq.Expressions;
