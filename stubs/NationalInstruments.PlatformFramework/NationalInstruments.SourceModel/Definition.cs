@@ -1,5 +1,6 @@
 // Stand-in for NationalInstruments.SourceModel.Definition of the maker's source model: a plain stand-in.
 using NationalInstruments.Composition;
+using NationalInstruments.Core;
 
 namespace NationalInstruments.SourceModel
 {
