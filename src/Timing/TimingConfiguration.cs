@@ -68,7 +68,7 @@ namespace NationalInstruments.InstrumentFramework.Timing
                 UnitsFactory.CreateMetricUnits(Units.None),
                 minimum: 0,
                 maximum: long.MaxValue,
-                initialValue: DefaultSampleCount);
+                value: DefaultSampleCount);
             ActiveSampleCount = DefaultSampleCount;
 
             DesiredSampleRate = AttributeFactory.CreateDoubleCoercibleAttribute(
@@ -78,7 +78,7 @@ namespace NationalInstruments.InstrumentFramework.Timing
                 UnitsFactory.CreateMetricUnits(Units.Hertz),
                 minimum: 0.0,
                 maximum: double.PositiveInfinity,
-                initialValue: double.PositiveInfinity);
+                value: double.PositiveInfinity);
 
             SampleRate = AttributeFactory.CreateDoubleCoercibleAttribute(
                 AttributeAccessBehavior.MonitorModeReadOnly,
@@ -87,7 +87,7 @@ namespace NationalInstruments.InstrumentFramework.Timing
                 UnitsFactory.CreateMetricUnits(Units.Hertz),
                 minimum: 0.0,
                 maximum: double.PositiveInfinity,
-                initialValue: double.PositiveInfinity);
+                value: double.PositiveInfinity);
 
             SampleTimingType = AttributeFactory.CreateEnumCoercibleAttribute(
                 AttributeAccessBehavior.MonitorModeReadOnly,
@@ -384,7 +384,7 @@ namespace NationalInstruments.InstrumentFramework.Timing
         {
             // Applies only to manually timed input that is not yet finite and runs at or above the
             // cutoff. In that case the mode is forced to finite and a warning is shown.
-            if (!AutoManagedTiming.CurrentValue && SampleTimingMode.CurrentValue != TimingMode.Finite && SampleRate.CurrentValue >= ContinuousCutoff && TimingDirection == Direction.Input)
+            if (!AutoManagedTiming.CurrentValue && SampleTimingMode.CurrentValue != TimingMode.Finite && SampleRate.CurrentValue >= ContinuousCutoff && TimingDirection == Direction.Read)
             {
                 SampleTimingMode.CurrentValue = TimingMode.Finite;
                 var notification = NotificationFactory.AnnounceFromWarning(Strings.ContinuousSampleRateNotificationTitle, Strings.SampleRateTooHighForContinuous, _notificationCollection, NotificationIdentifier.ContinuousSampleRateWarning);
