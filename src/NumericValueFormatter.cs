@@ -173,15 +173,13 @@ namespace NationalInstruments.InstrumentFramework
                 // is the empty string starting at index 2.
                 string remainder = input.Substring(indexOfFullUnit);
 
-                // Nothing after the unit is treated as a stop, not a success; the caller is told
-                // to parse no further.
                 if (remainder == string.Empty || string.IsNullOrWhiteSpace(remainder))
                 {
                     // This doesn't necessarily mean the input was valid, just that there wasn't something after the unit, i.e
                     // when parsing 15v (fixed, volt attribute)
                     // "15" gets parsed and "v" is removed, we should stop parsing now since there's nothing left and we
                     // don't know if there are going to be additional failure scenarios from parsing inconsistent/FormatException
-                    return false;
+                    return true;
                 }
 
                 // Any text after the unit, such as "15 v x", makes the input malformed.
