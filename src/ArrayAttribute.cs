@@ -250,6 +250,8 @@ namespace NationalInstruments.InstrumentFramework
 
         protected override void ReformatFromValue(TValueType[] value)
         {
+            // A value set as a whole is used whole.
+            Length = value.Length;
         }
 
         protected override void DeepCopyAttribute(Attribute<TValueType[]> other)
