@@ -167,7 +167,7 @@ namespace NationalInstruments.InstrumentFramework
 
     public interface IEnumViewModelAttribute : IViewModelAttribute
     {
-        String CurrentValueAsString { get; }
+        String CurrentValueAsString { get; set; }
         Boolean AcceptsUserInput { get; }
         IEnumerable<IEnumValueInformation> SupportedValuesAndInformation { get; }
         String State { get; }
@@ -333,6 +333,7 @@ namespace NationalInstruments.InstrumentFramework
         String Identifier { get; }
         ISystemModelContent SystemModelContent { get; }
         void UpdateIdentifier(String identifier);
+        IHelpSource Clone();
     }
 
     /// An instrument: the memento of its settings, its devices and channels, and the state machine that
@@ -817,6 +818,7 @@ namespace NationalInstruments.InstrumentFramework
         Int64 Minimum { get; }
         Int64 Maximum { get; }
         Int64 Interval { get; }
+        IUnits Units { get; }
         String FormattedValueWithUnits { get; }
         INumericValueFormatter ValueFormatter { get; }
     }
