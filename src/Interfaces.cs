@@ -134,6 +134,7 @@ namespace NationalInstruments.InstrumentFramework
         bool IsChartFilledForChartLength(double chartLength);
     }
 
+    /// <summary>
     /// An attribute that keeps the value asked for and holds a value coerced into its current range or supported
     /// values beside it.
     /// </summary>
@@ -150,6 +151,7 @@ namespace NationalInstruments.InstrumentFramework
         void UpdateCoercedValue();
     }
 
+    /// <summary>
     /// Collects data items from instruments and hands them to the data capture work providers.
     /// </summary>
     public interface IDataCapture
@@ -336,6 +338,7 @@ namespace NationalInstruments.InstrumentFramework
         IHelpSource Clone();
     }
 
+    /// <summary>
     /// An instrument: the memento of its settings, its devices and channels, and the state machine that
     /// applies the settings to the hardware and runs it. The host and the view models work through it.
     /// </summary>
