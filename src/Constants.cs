@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using NationalInstruments.InstrumentFramework.Converters;
 using NationalInstruments.InstrumentFramework.Resources;
+using NationalInstruments.SystemManagement;
 
 namespace NationalInstruments.InstrumentFramework
 {
@@ -19,6 +20,16 @@ namespace NationalInstruments.InstrumentFramework
             /// The date that stands for a calibration date that is not known.
             /// </summary>
             public static readonly DateTime UnknownCalibrationDate = DateTime.MinValue;
+
+            /// <summary>
+            /// The calibration record that stands for a calibration that is not known.
+            /// </summary>
+            public static readonly CalibrationData UnknownCalibrationData = new CalibrationData(UnknownCalibrationDate, double.MinValue);
+
+            /// <summary>
+            /// The calibration records of a device that has none.
+            /// </summary>
+            public static readonly IReadOnlyList<CalibrationData> UnknownCalibrationDataList = new CalibrationData[0];
         }
 
         /// <summary>

@@ -579,7 +579,7 @@ namespace NationalInstruments.InstrumentFramework
         /// <param name="productIdentifier">Product identifier of the device.</param>
         /// <returns>Context help ID. Can be null if the metadata can't be found.</returns>
         public static IContextHelpInfoService GetContextHelpInfoService(
-            ICompositionHost host,
+            this ICompositionHost host,
             ulong productIdentifier)
         {
             // Empty string is passed for the topic and both web help paths; only the domain and id

@@ -4,7 +4,7 @@ namespace NationalInstruments.SystemModel
     /// <summary>
     /// The kind of system model content that stands for hardware.
     /// </summary>
-    public sealed class HardwareKind
+    public class HardwareKind
     {
     }
 }

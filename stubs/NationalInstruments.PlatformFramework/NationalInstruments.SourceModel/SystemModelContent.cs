@@ -1,0 +1,61 @@
+// Stand-in for the host's system model content: an item with a kind, a parent and a property bag of symbols.
+using System.Collections.Generic;
+using System.Xml.Linq;
+
+namespace NationalInstruments.SourceModel
+{
+    /// <summary>
+    /// An item of the system model whose properties are kept by symbol.
+    /// </summary>
+    public class SystemModelContent : ISystemModelContent
+    {
+        private readonly Dictionary<XName, object> _values = new Dictionary<XName, object>();
+
+        /// <summary>
+        /// Creates an item with the given name and kind, under the given parent.
+        /// </summary>
+        public SystemModelContent(string name, object kind, ISystemModelContent parent = null)
+        {
+            Name = name;
+            Kind = kind;
+            Parent = parent;
+        }
+
+        /// <inheritdoc />
+        public string Name { get; }
+
+        /// <inheritdoc />
+        public object Kind { get; }
+
+        /// <inheritdoc />
+        public ISystemModelContent Parent { get; set; }
+
+        /// <inheritdoc />
+        public ISystemModelContentCurator Curator { get; set; }
+
+        /// <summary>
+        /// Sets the value of the property.
+        /// </summary>
+        public void SetValue<T>(DynamicPropertySymbol<T> symbol, T value)
+        {
+            lock (_values)
+            {
+                _values[symbol.Name] = value;
+            }
+        }
+
+        /// <inheritdoc />
+        public bool TryGetValue<T>(DynamicPropertySymbol<T> symbol, out T value)
+        {
+            lock (_values)
+            {
+                bool isSet = _values.TryGetValue(symbol.Name, out var stored);
+                value = isSet ? (T)stored : default;
+                return isSet;
+            }
+        }
+
+        /// <inheritdoc />
+        public override string ToString() => Name;
+    }
+}
