@@ -1,6 +1,5 @@
 using NationalInstruments.Composition;
 using NationalInstruments.SourceModel;
-using NationalInstruments.SystemDesigner;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 

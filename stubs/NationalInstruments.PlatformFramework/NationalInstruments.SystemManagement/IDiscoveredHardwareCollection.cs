@@ -1,4 +1,5 @@
 // Stand-in for NationalInstruments.SystemManagement.IDiscoveredHardwareCollection of the host's hardware discovery.
+using System;
 using System.Collections.Generic;
 using NationalInstruments.SourceModel;
 
@@ -13,5 +14,10 @@ namespace NationalInstruments.SystemManagement
         /// Gets the discovered hardware.
         /// </summary>
         IEnumerable<ISystemModelContent> Hardware { get; }
+
+        /// <summary>
+        /// Raised after each pass of discovery with the hardware it added, changed and removed.
+        /// </summary>
+        event EventHandler<BatchHardwareUpdateEventArgs> BatchHardwareUpdatesCompleted;
     }
 }
