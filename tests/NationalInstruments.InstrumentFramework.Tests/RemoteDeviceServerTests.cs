@@ -414,7 +414,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
         private readonly List<SystemApiResourceChangeService> _services = new List<SystemApiResourceChangeService>();
         private readonly Dictionary<string, List<ISystemModelContent>> _hardware = new Dictionary<string, List<ISystemModelContent>>();
 
-        public ISystemModelContent LocalDevice { get; } = new Content();
+        public ISystemModelContent LocalDevice { get; } = new Content("LocalDevice");
 
         public IReadOnlyList<ISystemModelContent> Candidates { get; private set; } = new List<ISystemModelContent>();
 
@@ -475,7 +475,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
                 Discovered[systemId] = resources.Select(r => r.Name).ToList();
                 _hardware[systemId] = resources.Select(resource =>
                 {
-                    var content = new Content();
+                    var content = new Content(resource.Name);
                     _services.ForEach(service => service.UpdateContent(backEnd, content, resource.Bag, this));
                     return (ISystemModelContent)content;
                 }).ToList();
@@ -484,6 +484,13 @@ namespace NationalInstruments.InstrumentFramework.Tests
 
         private sealed class Content : ISystemModelContent
         {
+            public Content(string name)
+            {
+                Name = name;
+            }
+
+            public string Name { get; }
+
             public Dictionary<string, object> Values { get; } = new Dictionary<string, object>();
 
             public bool TryGetValue<T>(DynamicPropertySymbol<T> symbol, out T value)
