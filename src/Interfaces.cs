@@ -134,6 +134,7 @@ namespace NationalInstruments.InstrumentFramework
         bool IsChartFilledForChartLength(double chartLength);
     }
 
+    /// <summary>
     /// An attribute that keeps the value asked for and holds a value coerced into its current range or supported
     /// values beside it.
     /// </summary>
@@ -150,6 +151,7 @@ namespace NationalInstruments.InstrumentFramework
         void UpdateCoercedValue();
     }
 
+    /// <summary>
     /// Collects data items from instruments and hands them to the data capture work providers.
     /// </summary>
     public interface IDataCapture
@@ -167,7 +169,7 @@ namespace NationalInstruments.InstrumentFramework
 
     public interface IEnumViewModelAttribute : IViewModelAttribute
     {
-        String CurrentValueAsString { get; }
+        String CurrentValueAsString { get; set; }
         Boolean AcceptsUserInput { get; }
         IEnumerable<IEnumValueInformation> SupportedValuesAndInformation { get; }
         String State { get; }
@@ -333,8 +335,10 @@ namespace NationalInstruments.InstrumentFramework
         String Identifier { get; }
         ISystemModelContent SystemModelContent { get; }
         void UpdateIdentifier(String identifier);
+        IHelpSource Clone();
     }
 
+    /// <summary>
     /// An instrument: the memento of its settings, its devices and channels, and the state machine that
     /// applies the settings to the hardware and runs it. The host and the view models work through it.
     /// </summary>
@@ -817,6 +821,7 @@ namespace NationalInstruments.InstrumentFramework
         Int64 Minimum { get; }
         Int64 Maximum { get; }
         Int64 Interval { get; }
+        IUnits Units { get; }
         String FormattedValueWithUnits { get; }
         INumericValueFormatter ValueFormatter { get; }
     }
