@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
-using NationalInstruments.Common.Utilities;
 using NationalInstruments.InstrumentFramework.Resources;
 using NationalInstruments.InstrumentFramework.Internal;
 
