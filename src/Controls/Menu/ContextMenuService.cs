@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
+using NationalInstruments.InstrumentFramework.Controls.Menu;
 
-namespace NationalInstruments.InstrumentFramework.Controls.Menu
+namespace NationalInstruments.InstrumentFramework
 {
     /// <summary>
     /// Builds the context menu of the visuals it is attached to.

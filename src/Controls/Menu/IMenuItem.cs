@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace NationalInstruments.InstrumentFramework.Controls.Menu
 {
     /// <summary>
@@ -5,5 +7,14 @@ namespace NationalInstruments.InstrumentFramework.Controls.Menu
     /// </summary>
     public interface IMenuItem
     {
+        /// <summary>
+        /// The weight that places the item among the others, lowest first.
+        /// </summary>
+        double Group { get; }
+
+        /// <summary>
+        /// The items of the submenu this item opens, in order.
+        /// </summary>
+        IList<IMenuItem> Items { get; }
     }
 }

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+
+namespace NationalInstruments.InstrumentFramework.Controls.Menu
+{
+    /// <summary>
+    /// Gives the items that every context menu of an instrument shows.
+    /// </summary>
+    public interface IContextMenuProvider
+    {
+        /// <summary>
+        /// The items of the instrument's context menu.
+        /// </summary>
+        IEnumerable<IMenuItem> GetContextMenuItems();
+    }
+}
