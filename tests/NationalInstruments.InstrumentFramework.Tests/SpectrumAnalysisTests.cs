@@ -55,6 +55,20 @@ namespace NationalInstruments.InstrumentFramework.Tests
         }
 
         [Fact]
+        public void ASineBetweenBinsLosesLevelAsItsWindowShapes()
+        {
+            // 2005 Hz lies half way between the bins at 2000 and 2010 Hz.
+            double rms = 3.0 / Math.Sqrt(2.0);
+            var rectangular = new FFTDataCollection(Sine(3.0, 2005.0), FFTWindow.Rectangular, Units.VoltsRMS, SampleRate, 10.0).GetRawData();
+            var flatTop = new FFTDataCollection(Sine(3.0, 2005.0), FFTWindow.FlatTop, Units.VoltsRMS, SampleRate, 10.0).GetRawData();
+
+            // Without a window the level at half a bin off is the Dirichlet kernel's, 1 / (N sin(pi / 2N)).
+            double dirichletAtHalfBin = 1.0 / (SampleCount * Math.Sin(Math.PI / (2.0 * SampleCount)));
+            Assert.Equal(rms * dirichletAtHalfBin, rectangular.Max(), 2);
+            Assert.Equal(rms, flatTop.Max(), 2);
+        }
+
+        [Fact]
         public void RmsAveragingOfTwoSpectraAndTheOldestDropsOut()
         {
             var first = new FFTDataCollection(Sine(1.0, 1000.0), FFTWindow.Hanning, Units.VoltsRMS, SampleRate, 10.0);
