@@ -22,6 +22,22 @@ namespace NationalInstruments.InstrumentFramework
         }
 
         /// <summary>
+        /// Cursor values.
+        /// </summary>
+        public static class Cursors
+        {
+            /// <summary>
+            /// The source key of a cursor that has no source channel.
+            /// </summary>
+            public const string SourceNotSet = "SourceNotSet";
+
+            /// <summary>
+            /// The source key of a cursor that follows cursor one's source; it is also the text shown for it.
+            /// </summary>
+            public static string AutomaticSource => Strings.CursorSourceAutomatic;
+        }
+
+        /// <summary>
         /// Spectrum graph values.
         /// </summary>
         public static class FFT
@@ -30,6 +46,17 @@ namespace NationalInstruments.InstrumentFramework
             /// The number of vertical divisions of a spectrum graph.
             /// </summary>
             public const int VerticalDivisions = 10;
+        }
+
+        /// <summary>
+        /// Instrument panel layout values.
+        /// </summary>
+        public static class InstrumentPanels
+        {
+            /// <summary>
+            /// The height of a display container whose content is collapsed, its header alone.
+            /// </summary>
+            public const double DisplayContainerCollapsedHeight = 32.0;
         }
 
         /// <summary>
