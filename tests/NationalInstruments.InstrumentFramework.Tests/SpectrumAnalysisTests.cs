@@ -6,7 +6,7 @@ using Xunit;
 
 namespace NationalInstruments.InstrumentFramework.Tests
 {
-    public class SpectrumAnalysisTests
+    public partial class SpectrumAnalysisTests
     {
         private const int SampleCount = 1000;
         private const double SampleRate = 10000.0;
