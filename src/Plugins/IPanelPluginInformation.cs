@@ -1,7 +1,7 @@
 namespace NationalInstruments.InstrumentFramework.Plugins
 {
     /// <summary>
-    /// The information a plug-in gives about one of its panels, for the application designer.
+    /// Information a panel plug-in gives about one of its panels, for the host to offer it.
     /// </summary>
     public interface IPanelPluginInformation
     {
