@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using NationalInstruments.InstrumentFramework.Internal;
 using NationalInstruments.SourceModel;
 
@@ -48,6 +49,16 @@ namespace NationalInstruments.InstrumentFramework
             SyncDomain = syncDomain;
             // Every instance starts live; no member shown here changes it.
             DevicePresence = DevicePresence.Live;
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="DeviceCreationInformation"/> class for content with no parent, slot or front panels, such as a chassis.
+        /// </summary>
+        public DeviceCreationInformation(ISystemModelContent device, string deviceName, IHelpSource helpSource, DeviceType deviceType, ulong productIdentifier,
+            string productName, string serialNumber, bool isSimulated, SyncDomainInfo syncDomain, GrpcDeviceServerIdentifier server) : this(device, deviceName,
+            helpSource, deviceType, productIdentifier, productName, serialNumber, string.Empty, 0xFFFFF000u, 0xFFFFF001ul, isSimulated,
+            Enumerable.Empty<string>(), server, syncDomain)
+        {
         }
 
         protected DeviceCreationInformation(ISystemModelContent device, IDeviceCreationInformation other) : this(device,
