@@ -16,7 +16,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
 
         private static DeviceManager CreateDeviceManager()
         {
-            var deviceManager = new DeviceManager(new TestDriverFactory(), null);
+            var deviceManager = new DeviceManager(new InstrumentManagerTests.TestPluginDriverFactory(), null);
             deviceManager.AddDevices(new IDeviceCreationInformation[]
             {
                 TestDevices.Create("Dev1"),

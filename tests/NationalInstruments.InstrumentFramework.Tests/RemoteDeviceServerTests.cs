@@ -426,6 +426,8 @@ namespace NationalInstruments.InstrumentFramework.Tests
 
         public bool IsUIThread => true;
 
+        public event EventHandler<BatchHardwareUpdateEventArgs> BatchHardwareUpdatesCompleted;
+
         public Task EnsureFirstDiscoveryAsync(string systemId) => DiscoverAsync(systemId);
 
         public Task RefreshSystemAsync(string systemId) => DiscoverAsync(systemId);
