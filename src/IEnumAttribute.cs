@@ -44,8 +44,8 @@ namespace NationalInstruments.InstrumentFramework
         /// Update the current and supported values pairs in the enum attribute
         /// </summary>
         /// <param name="enumValueInformationPairs"></param>
-        /// <param name="value"></param>
-        void UpdateSupportedEnumValueInformationPairsAndValue(IDictionary<TEnumType, IEnumValueInformation> enumValueInformationPairs, TEnumType value);
+        /// <param name="updatedValue"></param>
+        void UpdateSupportedEnumValueInformationPairsAndValue(IDictionary<TEnumType, IEnumValueInformation> enumValueInformationPairs, TEnumType updatedValue);
 
         /// <summary>
         /// Update the supported values in enum attribute

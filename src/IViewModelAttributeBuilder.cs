@@ -16,6 +16,11 @@ namespace NationalInstruments.InstrumentFramework
         IGroupViewModelAttribute Parent { get; }
 
         /// <summary>
+        /// The strategy the built view model attributes update their attributes through.
+        /// </summary>
+        IAttributeUpdateStrategy AttributeUpdater { get; }
+
+        /// <summary>
         /// The view model attributes of the top level.
         /// </summary>
         IEnumerable<IViewModelAttribute> ViewModelAttributes { get; }

@@ -37,7 +37,7 @@ namespace NationalInstruments.InstrumentFramework.Internal
                 DevicePresence = deviceListInformation.GetDevicePresenceForDevice(deviceIdentifier);
                 // Absent devices, and devices already reporting the fixed identifier, are treated
                 // exactly like the null-source case.
-                if (DevicePresence == DevicePresence.Absent || ProductIdentifier == 4294963202ul)
+                if (DevicePresence == DevicePresence.Unknown || ProductIdentifier == 4294963202ul)
                 {
                     //These are cases where we have been asked to create the adapter with a non-null source, but the source doesn't matter,
                     //because we aren't actually interacting with the device.

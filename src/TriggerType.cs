@@ -1,0 +1,19 @@
+namespace NationalInstruments.InstrumentFramework
+{
+    /// <summary>
+    /// The kinds of trigger an instrument can arm on.
+    /// </summary>
+    public enum TriggerType
+    {
+        Immediate,
+        DigitalEdge,
+        Software,
+        AnalogEdge,
+        AnalogLevel,
+        AnalogWindow,
+        Glitch,
+        Hysteresis,
+        Runt,
+        Width
+    }
+}
