@@ -1,12 +1,8 @@
 using Newtonsoft.Json.Linq;
 using NationalInstruments.Core;
 using NationalInstruments.DataManagement;
-using NationalInstruments.SCT;
-using NationalInstruments.Sculpture;
 using NationalInstruments.Semiconductor.Specifications;
 using NationalInstruments.SourceModel;
-using NationalInstruments.SystemDesigner;
-using NationalInstruments.SystemDesigner.SystemConfiguration;
 using NationalInstruments.InstrumentFramework.EventTracing;
 using System;
 using System.Collections.Generic;
@@ -353,7 +349,7 @@ namespace NationalInstruments.InstrumentFramework
             }
 
             // Without force renames, a rename of a device this channel does not use is ignored.
-            if (!UpdateSourceDropDownOnForceRename && !GetDeviceNameFromChannelSource(Source.CurrentValue).Equals(oldName))
+            if (!UpdateSourceDropDownOnForceRename && !StringExtensions.GetDeviceNameFromChannelSource(Source.CurrentValue).Equals(oldName))
             {
                 return;
             }
@@ -505,7 +501,7 @@ namespace NationalInstruments.InstrumentFramework
             string expectedChannel = connection.Channel;
             var currentSource = Source.CurrentValue;
             // Device and channel names are compared without regard to case.
-            return GetDeviceNameFromChannelSource(currentSource).Equals(expectedName, StringComparison.OrdinalIgnoreCase) && GetChannelNameFromChannelSource(currentSource).Equals(expectedChannel, StringComparison.OrdinalIgnoreCase);
+            return StringExtensions.GetDeviceNameFromChannelSource(currentSource).Equals(expectedName, StringComparison.OrdinalIgnoreCase) && StringExtensions.GetChannelNameFromChannelSource(currentSource).Equals(expectedChannel, StringComparison.OrdinalIgnoreCase);
         }
         #endregion
 
@@ -615,10 +611,10 @@ namespace NationalInstruments.InstrumentFramework
             // PXI Modules are highly optimized, remove their sources here for now.
             if (DevicePresence == DevicePresence.Missing)
             {// remove all sources for the given device, as we aren't requesting new channels/traces for devices that don't exist.
-                var currentDeviceName = GetDeviceNameFromChannelSource(Source.CurrentValue);
+                var currentDeviceName = StringExtensions.GetDeviceNameFromChannelSource(Source.CurrentValue);
                 // All sources on the missing device are dropped, because new channels are not
                 // placed on a device that does not exist.
-                availableCompatibleSources = availableCompatibleSources.Where(source => !currentDeviceName.Equals(GetDeviceNameFromChannelSource(source))).ToList();
+                availableCompatibleSources = availableCompatibleSources.Where(source => !currentDeviceName.Equals(StringExtensions.GetDeviceNameFromChannelSource(source))).ToList();
             }
         }
 
@@ -632,8 +628,8 @@ namespace NationalInstruments.InstrumentFramework
             IEnumerable<string> availableSources = DeviceCapabilities.Sources;
             if (DevicePresence == DevicePresence.Missing)
             {// remove all sources for the given device, as we aren't requesting new channels/traces for devices that don't exist.
-                var currentDeviceName = GetDeviceNameFromChannelSource(Source.CurrentValue);
-                availableSources = availableSources.Where(source => !currentDeviceName.Equals(GetDeviceNameFromChannelSource(source)));
+                var currentDeviceName = StringExtensions.GetDeviceNameFromChannelSource(Source.CurrentValue);
+                availableSources = availableSources.Where(source => !currentDeviceName.Equals(StringExtensions.GetDeviceNameFromChannelSource(source)));
             }
             return availableSources.ToList();
         }

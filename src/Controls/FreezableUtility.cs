@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Media;
 
 namespace NationalInstruments.InstrumentFramework.Controls
@@ -11,11 +12,23 @@ namespace NationalInstruments.InstrumentFramework.Controls
         /// Creates a frozen brush of the color, given as a color string such as "#FF0000FF" or "Red".
         /// </summary>
         /// <param name="color">The color string.</param>
-        public static SolidColorBrush CreateFrozenSolidColorBrush(string color)
+        public static SolidColorBrush CreateFrozenSolidColorBrush(this string color)
         {
             var brush = new SolidColorBrush((Color)ColorConverter.ConvertFromString(color));
             brush.Freeze();
             return brush;
+        }
+
+        /// <summary>
+        /// Freezes the freezable if it can be frozen.
+        /// </summary>
+        /// <param name="freezable">The freezable.</param>
+        public static void TryFreeze(this Freezable freezable)
+        {
+            if (freezable.CanFreeze)
+            {
+                freezable.Freeze();
+            }
         }
     }
 }
