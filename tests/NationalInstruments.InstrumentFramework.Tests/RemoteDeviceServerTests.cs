@@ -424,6 +424,8 @@ namespace NationalInstruments.InstrumentFramework.Tests
 
         public IEnumerable<ISystemModelContent> Hardware => _hardware.Values.SelectMany(h => h).Prepend(LocalDevice).ToList();
 
+        public event EventHandler<BatchHardwareUpdateEventArgs> BatchHardwareUpdatesCompleted { add { } remove { } }
+
         public bool IsUIThread => true;
 
         public Task EnsureFirstDiscoveryAsync(string systemId) => DiscoverAsync(systemId);
