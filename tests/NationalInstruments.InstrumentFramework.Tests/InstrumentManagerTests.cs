@@ -15,6 +15,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
     /// <summary>
     /// J1: the host composes the instrument manager with the plug-ins' factories and creates an instrument.
     /// </summary>
+    [Collection(FeatureToggleCollection.Name)]
     public class InstrumentManagerTests
     {
         private const string InstrumentName = "Test Instrument";
