@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using NationalInstruments.DynamicProperties;
 using NationalInstruments.SourceModel;
 using static NationalInstruments.SourceModel.Persistence.PropertySerializers;
 using Ssm = NationalInstruments.InstrumentFramework.SystemModel;

@@ -4,10 +4,7 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using System.Reflection;
 using NationalInstruments.Foundation;
-using NationalInstruments.DynamicProperties;
 using NationalInstruments.InstrumentFramework.Resources;
-using NationalInstruments.SourceModel.Persistence;
-using NationalInstruments.SourceModel.Persistence.Xml;
 using NationalInstruments.Utilities;
 
 namespace NationalInstruments.InstrumentFramework.SystemModel

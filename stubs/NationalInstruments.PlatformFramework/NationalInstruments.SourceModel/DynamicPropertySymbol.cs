@@ -1,5 +1,6 @@
 // Stand-in for NationalInstruments.SourceModel.DynamicPropertySymbol of the host's source model.
 using System.Xml.Linq;
+using NationalInstruments.SourceModel.Persistence;
 
 namespace NationalInstruments.SourceModel
 {
@@ -26,6 +27,9 @@ namespace NationalInstruments.SourceModel
         private readonly XNamespace _xmlNamespace;
         private bool _isSemantic = true;
         private bool _isPersistent = true;
+        private bool _isSealed;
+        private T _defaultValue;
+        private PropertySerializer<T> _serializer;
 
         internal DynamicPropertySymbolBuilder(string name, XNamespace xmlNamespace)
         {
@@ -52,11 +56,43 @@ namespace NationalInstruments.SourceModel
         }
 
         /// <summary>
+        /// Gives the property the value it has when it is not set.
+        /// </summary>
+        public DynamicPropertySymbolBuilder<T> WithDefaultValue(T defaultValue)
+        {
+            _defaultValue = defaultValue;
+            return this;
+        }
+
+        /// <summary>
+        /// Gives the property the serializer its value is saved with.
+        /// </summary>
+        public DynamicPropertySymbolBuilder<T> WithSerializer(PropertySerializer<T> serializer)
+        {
+            _serializer = serializer;
+            return this;
+        }
+
+        /// <summary>
+        /// Makes a property that other namespaces cannot redefine.
+        /// </summary>
+        public DynamicPropertySymbolBuilder<T> AsSealed()
+        {
+            _isSealed = true;
+            return this;
+        }
+
+        /// <summary>
         /// Creates the symbol.
         /// </summary>
         public DynamicPropertySymbol<T> ToSymbol()
         {
-            return new DynamicPropertySymbol<T>(_xmlNamespace + _name, _isSemantic, _isPersistent);
+            return new DynamicPropertySymbol<T>(_xmlNamespace + _name, _isSemantic, _isPersistent)
+            {
+                DefaultValue = _defaultValue,
+                Serializer = _serializer,
+                IsSealed = _isSealed
+            };
         }
     }
 
@@ -86,5 +122,20 @@ namespace NationalInstruments.SourceModel
         /// Gets whether the property is saved.
         /// </summary>
         public bool IsPersistent { get; }
+
+        /// <summary>
+        /// Gets the value the property has when it is not set.
+        /// </summary>
+        public T DefaultValue { get; internal init; }
+
+        /// <summary>
+        /// Gets the serializer the value is saved with, or null.
+        /// </summary>
+        public PropertySerializer<T> Serializer { get; internal init; }
+
+        /// <summary>
+        /// Gets whether other namespaces cannot redefine the property.
+        /// </summary>
+        public bool IsSealed { get; internal init; }
     }
 }

@@ -69,8 +69,8 @@ namespace NationalInstruments.SourceModel
         bool IsValueSet<T>(DynamicPropertySymbol<T> symbol) => TryGetValue(symbol, out _);
 
         /// <summary>
-        /// Gets the value of the property, or its default value when it is not set.
+        /// Gets the value of the property, or the symbol's default value when it is not set.
         /// </summary>
-        T GetValue<T>(DynamicPropertySymbol<T> symbol) => TryGetValue(symbol, out var value) ? value : default;
+        T GetValue<T>(DynamicPropertySymbol<T> symbol) => TryGetValue(symbol, out var value) ? value : symbol.DefaultValue;
     }
 }
