@@ -1,0 +1,44 @@
+// Stand-in for NationalInstruments.ContextualHelp.DefaultContextHelpInfoService of the host's context help.
+using System.Threading.Tasks;
+
+namespace NationalInstruments.ContextualHelp
+{
+    /// <summary>
+    /// The context help of an item: its help id, its title, and the documentation the user wrote for it.
+    /// </summary>
+    public class DefaultContextHelpInfoService : IContextHelpInfoService
+    {
+        private readonly string _helpId;
+
+        /// <summary>
+        /// Creates the context help with the help id and title.
+        /// </summary>
+        public DefaultContextHelpInfoService(string helpId, string helpTitle, bool showsUserCreatedDocumentation, bool isDocumentationHtml)
+        {
+            _helpId = helpId;
+            HelpTitle = helpTitle;
+            ShowsUserCreatedDocumentation = showsUserCreatedDocumentation;
+            IsDocumentationHtml = isDocumentationHtml;
+        }
+
+        /// <summary>Gets the title shown in the help window.</summary>
+        public string HelpTitle { get; }
+
+        /// <summary>Gets whether the help window shows the documentation the user wrote.</summary>
+        public bool ShowsUserCreatedDocumentation { get; }
+
+        /// <summary>Gets whether that documentation is HTML.</summary>
+        public bool IsDocumentationHtml { get; }
+
+        /// <inheritdoc />
+        public string GetHelpId() => _helpId;
+
+        /// <summary>
+        /// Gets the documentation the user wrote for the help of the type at the mouse position; none by default.
+        /// </summary>
+        public virtual Task<string> RetrieveUserCreatedDocumentationAsync(string type, UIPosition mousePosition)
+        {
+            return Task.FromResult(string.Empty);
+        }
+    }
+}
