@@ -9,7 +9,8 @@ using Xunit;
 namespace NationalInstruments.InstrumentFramework.Tests
 {
     /// <summary>
-    /// J14: the calibration information of a remote device, from the stand-in server's calibration call.
+    /// J14: the calibration information of a remote device, from the stand-in server's calibration call, and of a local
+    /// one, from what discovery read.
     /// </summary>
     [Collection(RemoteDeviceServer.Collection)]
     public class CalibrationInformationTests
@@ -106,6 +107,39 @@ namespace NationalInstruments.InstrumentFramework.Tests
 
             await Assert.ThrowsAsync<ArgumentException>(() =>
                 GrpcCalibrationInformation.CreateAsync(Device("Dev1", 0x1234, "01ABCDEF", GrpcDeviceServerIdentifier.Default), framework.Manager));
+        }
+
+        [Fact]
+        public void TheCalibrationOfALocalDeviceComesFromWhatDiscoveryReadAndIsUnknownWhereItReadNothing()
+        {
+            var device = new SourceModel.SystemModelContent("Dev1", new NationalInstruments.SystemModel.DeviceKind());
+            var selfCalibrated = new DateTime(2024, 5, 1, 10, 0, 0, DateTimeKind.Utc);
+            device.SetValue(SystemManagement.DiscoverySymbols.SupportsSelfCalibration, true);
+            device.SetValue(SystemManagement.DiscoverySymbols.SelfCalibrationData, new[]
+            {
+                new SystemManagement.CalibrationData(selfCalibrated, 31.5),
+                new SystemManagement.CalibrationData(selfCalibrated.AddYears(-1), 29.0)
+            });
+            device.SetValue(SystemManagement.DiscoverySymbols.ExternalCalibrationDate, selfCalibrated.AddYears(-1));
+            device.SetValue(SystemManagement.DiscoverySymbols.ExternalCalibrationDueDate, selfCalibrated.AddYears(1));
+            device.SetValue(SystemManagement.DiscoverySymbols.SerialNumber, "01ABCDEF");
+
+            var calibration = new CalibrationInformation(device);
+            Assert.True(calibration.IsSelfCalibrationSupported);
+            Assert.Equal(selfCalibrated, calibration.SelfCalibrationLastDateTime);
+            Assert.Equal(31.5, calibration.SelfCalibrationLastTemperature);
+            Assert.Equal(selfCalibrated.AddYears(-1), calibration.ExternalCalibrationLastDateTime);
+            Assert.Equal(double.MinValue, calibration.ExternalCalibrationLastTemperature);
+            Assert.Equal(selfCalibrated.AddYears(1), calibration.NextRecommendedExternalCalibration);
+            Assert.Equal("01ABCDEF", calibration.SerialNumber);
+
+            device.SetValue(SystemManagement.DiscoverySymbols.SelfCalibrationData, Array.Empty<SystemManagement.CalibrationData>());
+            var unknown = new CalibrationInformation(new SourceModel.SystemModelContent("Dev2", new NationalInstruments.SystemModel.DeviceKind()));
+            Assert.Equal(Unknown, new CalibrationInformation(device).SelfCalibrationLastDateTime);
+            Assert.False(unknown.IsSelfCalibrationSupported);
+            Assert.Equal(Unknown, unknown.SelfCalibrationLastDateTime);
+            Assert.Equal(double.MinValue, unknown.SelfCalibrationLastTemperature);
+            Assert.Equal(Unknown, unknown.NextRecommendedExternalCalibration);
         }
 
         private static IDeviceInformation Device(string name, ulong productIdentifier, string serialNumber, GrpcDeviceServerIdentifier server)
