@@ -1,7 +1,7 @@
 namespace NationalInstruments.InstrumentFramework.Plugins
 {
     /// <summary>
-    /// Information a panel plug-in gives about one of its panels, for the host to offer it.
+    /// The information a plug-in gives about one of its panels, for the application designer.
     /// </summary>
     public interface IPanelPluginInformation
     {
