@@ -17,11 +17,11 @@ namespace NationalInstruments.InstrumentFramework
         /// </summary>
         private static readonly IReadOnlyDictionary<TriggerState, string> _resourceKeyForTriggerStateString = new Dictionary<TriggerState, string>
         {
-            { TriggerState.AutoTriggered, "AutoTriggeredIconStyle" },
-            { TriggerState.Triggered, "TriggeredIconStyle" },
-            { TriggerState.WaitingForTrigger, "TriggerWaitingIconStyle" },
-            { TriggerState.Stopped, "TriggerStoppedIconStyle" },
-            { TriggerState.WaitingForGenerationToComplete, "GeneratingIconStyle" },
+            { InstrumentFramework.TriggerState.AutoTriggered, "AutoTriggeredIconStyle" },
+            { InstrumentFramework.TriggerState.Triggered, "TriggeredIconStyle" },
+            { InstrumentFramework.TriggerState.WaitingForTrigger, "TriggerWaitingIconStyle" },
+            { InstrumentFramework.TriggerState.Stopped, "TriggerStoppedIconStyle" },
+            { InstrumentFramework.TriggerState.WaitingForGenerationToComplete, "GeneratingIconStyle" },
         };
 
         private readonly IEnumAttribute<TriggerState> _triggerState;
