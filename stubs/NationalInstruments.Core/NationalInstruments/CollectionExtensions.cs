@@ -1,6 +1,7 @@
 // Stand-in for the collection helpers in the root NationalInstruments namespace of the maker's core assembly.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace NationalInstruments
 {
@@ -29,6 +30,14 @@ namespace NationalInstruments
             {
                 action(item);
             }
+        }
+
+        /// <summary>
+        /// Gets the items that are not of type <typeparamref name="TExcluded"/>.
+        /// </summary>
+        public static IEnumerable<T> NotOfType<TExcluded, T>(this IEnumerable<T> source)
+        {
+            return source.Where(item => !(item is TExcluded));
         }
     }
 }
