@@ -43,7 +43,7 @@ namespace NationalInstruments.InstrumentFramework
             // work sequencer.
             _isTimerStopped = true;
             _workSequencer = WorkSequencer.CreateAsynchronousWorkSequencer();
-            _pollTimer = PollTimer.CreateAsynchronousPollTimer(_workSequencer);
+            _pollTimer = PollTimer.CreateAsynchronousPollTimer(_workSequencer, true);
             _pollTimer.SetInterval(pollTimerInterval);
             _pollTimer.Observer = this;
         }

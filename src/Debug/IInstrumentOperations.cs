@@ -1,0 +1,22 @@
+namespace NationalInstruments.InstrumentFramework.Debug
+{
+    /// <summary>
+    /// The instrument operations of an instrument that supports monitor mode: the state machine changes the monitor mode through them.
+    /// </summary>
+    /// <typeparam name="TMementoType">The memento type of the instrument.</typeparam>
+    public interface IInstrumentOperations<TMementoType>
+        where TMementoType : class, IInstrumentMemento
+    {
+        /// <summary>
+        /// Gets or sets whether the instrument stops because its monitor mode changes.
+        /// </summary>
+        bool StoppingFromMonitorModeChange { get; set; }
+
+        /// <summary>
+        /// Changes the configuration of the instrument to the requested monitor mode.
+        /// </summary>
+        /// <param name="instrumentMemento">The instrument's memento.</param>
+        /// <param name="updateInformation">The change information.</param>
+        void ChangeMonitorMode(TMementoType instrumentMemento, IUpdateInformation updateInformation);
+    }
+}
