@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using NationalInstruments.InstrumentFramework.Converters;
 using NationalInstruments.InstrumentFramework.Debug;
 using NationalInstruments.InstrumentFramework.Debug.Internal;
@@ -45,6 +47,41 @@ namespace NationalInstruments.InstrumentFramework.Tests
             public List<MonitorMode> Changes { get; } = new List<MonitorMode>();
 
             public void OnMonitorModeChanged(object sender, MonitorMode newMonitorMode) => Changes.Add(newMonitorMode);
+        }
+
+        public class DebugModeMemento : DispatchProxy
+        {
+            public IEnumAttribute<MonitorMode> MonitorMode { get; set; }
+
+            public IEnumAttribute<DebugStatus> DebugStatus { get; set; }
+
+            protected override object Invoke(MethodInfo targetMethod, object[] args)
+            {
+                switch (targetMethod.Name)
+                {
+                    case "get_MonitorMode": return MonitorMode;
+                    case "get_DebugStatus": return DebugStatus;
+                    default: throw new NotSupportedException(targetMethod.Name);
+                }
+            }
+        }
+
+        public class CurrentValueAttribute<T> : DispatchProxy
+        {
+            public T Value { get; set; }
+
+            protected override object Invoke(MethodInfo targetMethod, object[] args)
+            {
+                if (targetMethod.Name == "get_CurrentValue") return Value;
+                throw new NotSupportedException(targetMethod.Name);
+            }
+        }
+
+        private static IEnumAttribute<T> EnumAttributeWith<T>(T value)
+        {
+            var attribute = DispatchProxy.Create<IEnumAttribute<T>, CurrentValueAttribute<T>>();
+            ((CurrentValueAttribute<T>)(object)attribute).Value = value;
+            return attribute;
         }
 
         private static string ModeOf(DebugStateMachine machine)
@@ -183,6 +220,29 @@ namespace NationalInstruments.InstrumentFramework.Tests
             Assert.Equal(new[] { MonitorMode.Monitor }, observer.Changes);
             // After a change is reported, polling stops until the worker is started again.
             Assert.Null(worker.GetWorkItemsForPollingDeviceStateChanges());
+        }
+
+        [Fact]
+        public void DeviceStateChangeWatcherPollsTheDriverInMonitorMode()
+        {
+            var memento = DispatchProxy.Create<IInstrumentMemento, DebugModeMemento>();
+            var proxy = (DebugModeMemento)(object)memento;
+            proxy.MonitorMode = EnumAttributeWith(MonitorMode.Monitor);
+            proxy.DebugStatus = EnumAttributeWith(DebugStatus.Active);
+            var driver = new TestDriverOperations { StateChanged = true };
+            var observer = new MonitorModeChangeRecorder();
+            var watcher = new DeviceStateChangeWatcher(WorkSequencer.CreateAsynchronousWorkSequencer(), new NoopWorkObserver(), 10);
+
+            // Monitor mode with an active debug status is not standalone, so the debug-mode worker polls the driver.
+            watcher.Start(memento, observer, null, driver, null, null);
+            var deadline = DateTime.UtcNow.AddSeconds(5);
+            while (observer.Changes.Count == 0 && DateTime.UtcNow < deadline)
+            {
+                Thread.Sleep(10);
+            }
+            watcher.Stop();
+
+            Assert.Equal(new[] { MonitorMode.Monitor }, observer.Changes);
         }
     }
 }
