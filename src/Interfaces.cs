@@ -690,6 +690,32 @@ namespace NationalInstruments.InstrumentFramework
     }
 
     /// <summary>
+    /// Hands the instrument's state, attribute and interaction changes on to its observers.
+    /// </summary>
+    public interface IInstrumentObserverNotifier
+    {
+        void NotifyStateTransitionStarted(InstrumentState state);
+        void NotifyStateTransitionComplete(InstrumentState state);
+        void NotifyInitialize();
+        void NotifyChangeMonitorMode(MonitorMode newMonitorMode);
+        void NotifyQueryConfiguration();
+        void NotifyUpdateConfiguration();
+        void NotifyExecute();
+        void NotifyStart();
+        void NotifyStop(bool goalStateIsStarted, bool previousStateIsStarted);
+        void NotifyClose();
+        void NotifyError(AggregateException exception);
+        void NotifyShutdown();
+        void NotifyIsInteractionEnabledChange();
+        void NotifyChangeAttributes(IReadOnlyCollection<IAttribute> attributes);
+        void NotifyChangedAttributeSources(IReadOnlyDictionary<IAttributeSourceManager, IEnumerable<IAttributeSource>> addedAttributeSources, IReadOnlyDictionary<IAttributeSourceManager, IEnumerable<IAttributeSource>> removedAttributeSources);
+        void BeginNotifyDynamicChanges();
+        void EndNotifyDynamicChanges();
+        /// <summary>Creates the strategy that handles an error raised during a state transition.</summary>
+        IInstrumentErrorStrategy CreateErrorStrategy(AggregateException exception);
+    }
+
+    /// <summary>
     /// The instrument's operations on its driver, which the instrument's state machine calls in each state.
     /// </summary>
     public interface IInstrumentOperations<TMementoType, TDriverOperationsType>

@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Windows;
 using NationalInstruments.Core;
-using NationalInstruments.Core.PersistedCommands;
 using NationalInstruments.SourceModel;
 using NationalInstruments.SourceModel.Envoys;
 using NationalInstruments.Shell;

@@ -5,9 +5,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using NationalInstruments.Controls.Windows.ViewModelBase;
 using NationalInstruments.Core;
-using NationalInstruments.Diagnostics;
 using NationalInstruments.InstrumentFramework.Converters;
 using NationalInstruments.InstrumentFramework.EventTracing;
 

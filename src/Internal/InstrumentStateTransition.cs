@@ -3,7 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using NationalInstruments.InstrumentFramework.Converters;
 using NationalInstruments.InstrumentFramework.EventTracing;
-using NationalInstruments.ReferenceCountingPools;
 
 namespace NationalInstruments.InstrumentFramework.Internal
 {

@@ -1,12 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using NationalInstruments.Core;
 using NationalInstruments.InstrumentFramework.Converters;
 using NationalInstruments.InstrumentFramework.EventTracing;
 using NationalInstruments.InstrumentFramework.Microservice;
 using NationalInstruments.InstrumentFramework.Resources;
 using Newtonsoft.Json.Linq;
-using IAttribute = NationalInstruments.InstrumentFramework.Attributes.IAttribute;
+using IAttribute = NationalInstruments.InstrumentFramework.IAttribute;
 
 namespace NationalInstruments.InstrumentFramework.Internal
 {

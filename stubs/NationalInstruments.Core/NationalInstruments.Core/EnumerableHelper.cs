@@ -43,5 +43,21 @@ namespace NationalInstruments.Core
         {
             yield return item;
         }
+
+        /// <summary>
+        /// Returns the sequence with the item put before it.
+        /// </summary>
+        public static IEnumerable<T> Prepend<T>(IEnumerable<T> source, T item)
+        {
+            return Enumerable.Prepend(source, item);
+        }
+
+        /// <summary>
+        /// Returns the sequence with the item put after it.
+        /// </summary>
+        public static IEnumerable<T> Append<T>(IEnumerable<T> source, T item)
+        {
+            return Enumerable.Append(source, item);
+        }
     }
 }

@@ -7,7 +7,7 @@ namespace NationalInstruments.SourceModel
     /// <summary>
     /// A document's definition in the host, such as the instrument panel an instrument belongs to.
     /// </summary>
-    public class Definition
+    public class Definition : Element
     {
         /// <summary>The composition host of the document.</summary>
         public ICompositionHost Host { get; set; }
