@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using NationalInstruments.InstrumentFramework;
 using NationalInstruments.InstrumentFramework.Converters;
 using NationalInstruments.InstrumentFramework.Internal;
@@ -59,6 +61,42 @@ namespace NationalInstruments.InstrumentFramework.Tests
                 manager.CreateStateTransition(InstrumentState.Unknown, InstrumentState.Shutdown, false, MonitorMode.Standalone, false));
         }
 
+        [Fact]
+        public void StartRunsTheDriverThenNotifiesAndRefusesAnInstrumentWithoutChannels()
+        {
+            foreach (var canAddChannel in new[] { true, false })
+            {
+                var operations = new RecordingOperations();
+                var notifier = Fake<IInstrumentObserverNotifier>.Create();
+                var memento = Fake<IInstrumentMemento>.Create(
+                    (nameof(IInstrumentMemento.Channels), Enumerable.Empty<IChannel>()),
+                    (nameof(IInstrumentMemento.CanAddChannel), canAddChannel));
+                var sequencer = new SynchronousWorkSequencer();
+                var manager = new InstrumentStateTransitionManager<IInstrumentMemento, IDriverOperations>(
+                    operations, new UpdateActionCollection(), notifier, null, memento, memento,
+                    sequencer, new SynchronousPollTimer(sequencer), null, null, new NullInstrument());
+                var errors = new List<AggregateException>();
+
+                var transition = manager.CreateStateTransition(InstrumentState.Queried, InstrumentState.Started, true, MonitorMode.Standalone, false);
+                sequencer.ScheduleWorkItems(transition.WorkItems, new CallbackWorkObserver(null, null, errors.Add));
+                sequencer.RunAllWorkItems();
+
+                var notified = ((Fake<IInstrumentObserverNotifier>)(object)notifier).Calls;
+                if (canAddChannel)
+                {
+                    Assert.Empty(errors);
+                    Assert.Equal(new[] { nameof(RecordingOperations.Start) }, operations.Calls);
+                    Assert.Equal(new[] { "NotifyStateTransitionStarted", "NotifyStart", "NotifyStateTransitionComplete" }, notified);
+                }
+                else
+                {
+                    Assert.IsType<InstrumentFrameworkException>(Assert.Single(Assert.Single(errors).Flatten().InnerExceptions));
+                    Assert.Empty(operations.Calls);
+                    Assert.DoesNotContain("NotifyStart", notified);
+                }
+            }
+        }
+
         private static List<InstrumentState> Walk(
             InstrumentStateTransitionManager<IInstrumentMemento, IDriverOperations> manager,
             InstrumentState from,
@@ -86,6 +124,36 @@ namespace NationalInstruments.InstrumentFramework.Tests
             return new InstrumentStateTransitionManager<IInstrumentMemento, IDriverOperations>(
                 new RecordingOperations(), new UpdateActionCollection(), null, null, null, null,
                 sequencer, new SynchronousPollTimer(sequencer), null, null, new NullInstrument());
+        }
+
+        /// <summary>
+        /// Stands in for an interface: records the names of the members called and answers from the given values.
+        /// </summary>
+        public class Fake<T> : DispatchProxy
+        {
+            private Dictionary<string, object> _answers = new Dictionary<string, object>();
+
+            public List<string> Calls { get; } = new List<string>();
+
+            public static T Create(params (string Member, object Value)[] answers)
+            {
+                var proxy = DispatchProxy.Create<T, Fake<T>>();
+                ((Fake<T>)(object)proxy)._answers = answers.ToDictionary(a => "get_" + a.Member, a => a.Value);
+                return proxy;
+            }
+
+            protected override object Invoke(MethodInfo targetMethod, object[] args)
+            {
+                Calls.Add(targetMethod.Name);
+                if (_answers.TryGetValue(targetMethod.Name, out var answer))
+                {
+                    return answer;
+                }
+
+                return targetMethod.ReturnType.IsValueType && targetMethod.ReturnType != typeof(void)
+                    ? Activator.CreateInstance(targetMethod.ReturnType)
+                    : null;
+            }
         }
 
         private sealed class RecordingOperations : IInstrumentOperations<IInstrumentMemento, IDriverOperations>
