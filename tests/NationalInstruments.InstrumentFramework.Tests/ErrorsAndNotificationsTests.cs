@@ -4,6 +4,7 @@ using System.ComponentModel.Composition.Hosting;
 using System.Linq;
 using NationalInstruments.InstrumentFramework;
 using NationalInstruments.InstrumentFramework.AALCSharpWrapper;
+using NationalInstruments.InstrumentFramework.Converters;
 using NationalInstruments.InstrumentFramework.Internal;
 using Xunit;
 
@@ -120,6 +121,35 @@ namespace NationalInstruments.InstrumentFramework.Tests
             return new DefaultDriverExceptionTranslator(
                 providers.Where(provider => provider.Metadata.DriverName == driverName),
                 providers.Where(provider => provider.Metadata.DriverName == string.Empty));
+        }
+
+        [Fact]
+        public void ADriverErrorReachesTheNotificationsAndStopsARecoverableInstrument()
+        {
+            var collection = new InstrumentNotificationCollection(_sequencer, false);
+            var memento = InstrumentLifecycleTests.Fake<IInstrumentMemento>.Create(
+                (nameof(IInstrumentMemento.Channels), Enumerable.Empty<IChannel>()),
+                (nameof(IInstrumentMemento.CanAddChannel), true));
+            var instrument = InstrumentLifecycleTests.Fake<IInstrument>.Create(
+                (nameof(IInstrument.Memento), memento),
+                (nameof(IInstrument.NotificationCollection), collection),
+                (nameof(IInstrument.InRecoverableState), true));
+            var notifier = InstrumentLifecycleTests.Fake<IInstrumentObserverNotifier>.Create(
+                (nameof(IInstrumentObserverNotifier.CreateErrorStrategy), new DefaultInstrumentErrorStrategy(null, null)));
+            var operations = new InstrumentLifecycleTests.RecordingOperations { StartError = new TimeoutException("driver timed out") };
+            var manager = new InstrumentStateTransitionManager<IInstrumentMemento, IDriverOperations>(
+                operations, new UpdateActionCollection(), notifier, null, memento, memento,
+                _sequencer, new SynchronousPollTimer(_sequencer), null, null, instrument);
+            var coordinator = new InstrumentStateCoordinator<IInstrumentMemento, IDriverOperations>(
+                instrument, manager, new UpdateActionCollection(), notifier);
+
+            var transition = manager.CreateStateTransition(InstrumentState.Queried, InstrumentState.Started, true, MonitorMode.Standalone, false);
+            _sequencer.ScheduleWorkItems(transition.WorkItems, coordinator);
+            _sequencer.RunAllWorkItems();
+
+            Assert.Equal(NotificationType.Error, collection.NotificationType);
+            Assert.Equal("driver timed out", collection.NotificationDescription);
+            Assert.Contains(nameof(IInstrument.StopInstrumentUnconditionally), ((InstrumentLifecycleTests.Fake<IInstrument>)(object)instrument).Calls);
         }
 
         private static INotification Warning(IInstrumentNotificationCollection collection, string text, NotificationIdentifier identifier)

@@ -138,14 +138,15 @@ namespace NationalInstruments.InstrumentFramework.Tests
             public static T Create(params (string Member, object Value)[] answers)
             {
                 var proxy = DispatchProxy.Create<T, Fake<T>>();
-                ((Fake<T>)(object)proxy)._answers = answers.ToDictionary(a => "get_" + a.Member, a => a.Value);
+                ((Fake<T>)(object)proxy)._answers = answers.ToDictionary(a => a.Member, a => a.Value);
                 return proxy;
             }
 
             protected override object Invoke(MethodInfo targetMethod, object[] args)
             {
                 Calls.Add(targetMethod.Name);
-                if (_answers.TryGetValue(targetMethod.Name, out var answer))
+                var member = targetMethod.Name.StartsWith("get_") ? targetMethod.Name.Substring(4) : targetMethod.Name;
+                if (_answers.TryGetValue(member, out var answer))
                 {
                     return answer;
                 }
@@ -156,7 +157,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
             }
         }
 
-        private sealed class RecordingOperations : IInstrumentOperations<IInstrumentMemento, IDriverOperations>
+        internal sealed class RecordingOperations : IInstrumentOperations<IInstrumentMemento, IDriverOperations>
         {
             public List<string> Calls { get; } = new List<string>();
             public IDriverOperations DriverOperations => null;
@@ -166,7 +167,16 @@ namespace NationalInstruments.InstrumentFramework.Tests
             public bool Validated => true;
             public bool StoppingFromMonitorModeChange { get; set; }
             public void Initialize(IInstrumentMemento instrumentMemento, bool reset) => Calls.Add(nameof(Initialize));
-            public void Start(IInstrumentMemento instrumentMemento) => Calls.Add(nameof(Start));
+            public Exception StartError { get; set; }
+            public void Start(IInstrumentMemento instrumentMemento)
+            {
+                Calls.Add(nameof(Start));
+                if (StartError != null)
+                {
+                    throw StartError;
+                }
+            }
+
             public void Stop(IInstrumentMemento instrumentMemento) => Calls.Add(nameof(Stop));
             public void ValidateConfiguration(IInstrumentMemento instrumentMemento) => Calls.Add(nameof(ValidateConfiguration));
             public void ClearConfiguration(IInstrumentMemento instrumentMemento) => Calls.Add(nameof(ClearConfiguration));
