@@ -8,7 +8,7 @@ namespace NationalInstruments.InstrumentFramework
     /// </summary>
     public sealed class StopForFinishedFiniteAcquisitionStrategy : IRunModeInformationStrategy
     {
-        private readonly IDriverOperations _driverOperations;
+        private readonly Timing.IDriverOperations _driverOperations;
         private readonly TimingConfiguration _timing;
 
         /// <summary>
@@ -16,7 +16,7 @@ namespace NationalInstruments.InstrumentFramework
         /// </summary>
         /// <param name="timing">The timing configuration from the instrument.</param>
         /// <param name="driverOperations">The driver operations from the instrument.</param>
-        public StopForFinishedFiniteAcquisitionStrategy(TimingConfiguration timing, IDriverOperations driverOperations)
+        public StopForFinishedFiniteAcquisitionStrategy(TimingConfiguration timing, Timing.IDriverOperations driverOperations)
         {
             _driverOperations = driverOperations;
             _timing = timing;
