@@ -1,6 +1,6 @@
 namespace NationalInstruments.InstrumentFramework
 {
-    using Internal;
+    using Shell;
     using System.Linq;
 
     /// <summary>

@@ -771,6 +771,30 @@ namespace NationalInstruments.InstrumentFramework
     }
 
     /// <summary>
+    /// An item of the tier two list: a group of view model attributes, or a separator.
+    /// </summary>
+    public interface IInstrumentPanelsTierTwoListItem
+    {
+        /// <summary>The display name.</summary>
+        string DisplayName { get; }
+
+        /// <summary>The unique identifier.</summary>
+        string UniqueIdentifier { get; }
+
+        /// <summary>Whether this is a separator.</summary>
+        bool IsSeparator { get; }
+
+        /// <summary>Creates the view model attributes of the item.</summary>
+        ViewModelAttributeListCreatorDelegate ViewModelAttributeListCreator { get; }
+
+        /// <summary>Creates the view model attributes of the item that do not scroll.</summary>
+        ViewModelAttributeListCreatorDelegate NonScrollableViewModelAttributeListCreator { get; }
+
+        /// <summary>Whether the items that do not scroll are shown above the others.</summary>
+        bool DisplayNonScrollableItemsOnTop { get; }
+    }
+
+    /// <summary>
     /// The view model of an instrument.
     /// </summary>
     public interface IInstrumentViewModel

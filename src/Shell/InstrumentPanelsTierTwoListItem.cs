@@ -1,7 +1,4 @@
 using System.Windows;
-using NationalInstruments.CommonModel;
-using NationalInstruments.MocOld;
-using NationalInstruments.MocOld.Runtime;
 using NationalInstruments.Shell;
 
 namespace NationalInstruments.InstrumentFramework.Shell
