@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Input;
 using NationalInstruments.Composition;
 using NationalInstruments.Core;
-using NationalInstruments.InstrumentFramework.Configuration.Specifications;
 using NationalInstruments.InstrumentFramework.Converters;
 using NationalInstruments.InstrumentFramework.Internal;
 using NationalInstruments.InstrumentFramework.Specifications;

@@ -627,6 +627,21 @@ namespace NationalInstruments.InstrumentFramework
     }
 
     /// <summary>
+    /// The framework's side of an instrument, used by its view models.
+    /// </summary>
+    internal interface IInstrumentInternal
+    {
+        /// <summary>Whether a periodic update listener is registered with the instrument.</summary>
+        bool IsUpdateListenerRegistered { get; }
+
+        /// <summary>Updates the instrument from its latest results, on the UI thread.</summary>
+        void UpdateInstrument();
+
+        /// <summary>Tells the instrument that a periodic update listener was added (true) or removed (false).</summary>
+        void OnUpdateListenerAddedOrRemoved(bool added);
+    }
+
+    /// <summary>
     /// Creates instruments from the plug-ins' instrument and driver factories.
     /// </summary>
     public interface IInstrumentManager
@@ -771,6 +786,48 @@ namespace NationalInstruments.InstrumentFramework
     }
 
     /// <summary>
+    /// The view model of an instrument shown in instrument panels: a header, a settings panel and tier two views.
+    /// </summary>
+    public interface IInstrumentPanelsInstrumentViewModel : IInstrumentViewModel
+    {
+        /// <summary>Redraws the settings panel; set by the panels' view.</summary>
+        Action RedrawSettingsPanelDelegate { get; set; }
+
+        /// <summary>Clears the tier two content; set by the panels' view.</summary>
+        Action ClearTierTwoContentDelegate { get; set; }
+
+        /// <summary>The subtitle of the header.</summary>
+        string HeaderSubtitle { get; }
+
+        /// <summary>Asks the view to redraw the settings panel.</summary>
+        void OnRedrawSettingsPanel();
+
+        /// <summary>Asks the view to clear the tier two content.</summary>
+        void OnClearTierTwoContent();
+
+        /// <summary>Called when the pin and site preferences change.</summary>
+        void OnPinSiteAwarePreferencesChanged();
+
+        /// <summary>Called when the user chooses another site to show.</summary>
+        void OnSiteFilterChanged(int chosenSite);
+
+        /// <summary>The tier two hosts the instrument opens, by their identifier.</summary>
+        IReadOnlyDictionary<string, InstrumentPanelsTierTwoHostInformation> CollectTierTwoInformation();
+
+        /// <summary>Creates the custom section of the header panel.</summary>
+        FrameworkElement CreateHeaderPanelCustomSection();
+
+        /// <summary>Creates the view model attributes of the settings panel.</summary>
+        IEnumerable<IViewModelAttribute> CreateSettingsPanelViewModelAttributes();
+
+        /// <summary>The minimum height of the large panel.</summary>
+        double GetLargePanelMinimumHeight();
+
+        /// <summary>Closes the calibration windows the instrument opened.</summary>
+        void CloseCalibrationWindows();
+    }
+
+    /// <summary>
     /// An item of the tier two list: a group of view model attributes, or a separator.
     /// </summary>
     public interface IInstrumentPanelsTierTwoListItem
@@ -792,6 +849,13 @@ namespace NationalInstruments.InstrumentFramework
 
         /// <summary>Whether the items that do not scroll are shown above the others.</summary>
         bool DisplayNonScrollableItemsOnTop { get; }
+    }
+
+    /// <summary>
+    /// The visualization view of an instrument, made by its view model.
+    /// </summary>
+    public interface IInstrumentView
+    {
     }
 
     /// <summary>
@@ -1872,6 +1936,18 @@ namespace NationalInstruments.InstrumentFramework
         /// can stand for several model attributes.
         /// </summary>
         IEnumerable<IAttribute> GetModelAttributes();
+    }
+
+    /// <summary>
+    /// Gathers the view model attribute action lists of a view model.
+    /// </summary>
+    public interface IViewModelAttributeActionAggregator
+    {
+        /// <summary>Adds a list of view model attribute actions.</summary>
+        void AddAttributeActionList(IViewModelAttributeActionList attributeActionList);
+
+        /// <summary>Removes a list of view model attribute actions.</summary>
+        void RemoveAttributeActionList(IViewModelAttributeActionList attributeActionList);
     }
 
     /// <summary>
