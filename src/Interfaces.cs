@@ -790,6 +790,18 @@ namespace NationalInstruments.InstrumentFramework
     /// </summary>
     public interface IInstrumentPanelsInstrumentViewModel : IInstrumentViewModel
     {
+        /// <summary>How the instrument is presented; set by the host.</summary>
+        PanelPresentation PanelPresentation { get; set; }
+
+        /// <summary>Whether the display panel's visual is made for the presentation.</summary>
+        bool ShouldCreateDisplayPanelVisual { get; }
+
+        /// <summary>Whether the settings panel's visual is made for the presentation.</summary>
+        bool ShouldCreateSettingsPanelVisual { get; }
+
+        /// <summary>The provider of the instrument's menu.</summary>
+        IMenuProvider MenuProvider { get; }
+
         /// <summary>Redraws the settings panel; set by the panels' view.</summary>
         Action RedrawSettingsPanelDelegate { get; set; }
 

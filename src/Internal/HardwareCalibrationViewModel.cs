@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using NationalInstruments.Composition;
 using NationalInstruments.Core;
-using NationalInstruments.Data;
 using NationalInstruments.InstrumentFramework.Converters;
 using NationalInstruments.InstrumentFramework.Resources;
 using NationalInstruments.SourceModel;

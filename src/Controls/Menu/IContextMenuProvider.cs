@@ -11,5 +11,10 @@ namespace NationalInstruments.InstrumentFramework.Controls.Menu
         /// The items of the instrument's context menu.
         /// </summary>
         IEnumerable<IMenuItem> GetContextMenuItems();
+
+        /// <summary>
+        /// Adds a provider of context menu items.
+        /// </summary>
+        void AddContextMenuDataProvider(IContextMenuDataProvider contextMenuDataProvider);
     }
 }
