@@ -19,10 +19,10 @@ namespace NationalInstruments.InstrumentFramework
             // Only the label is set; every other option is left empty or off.
             return new SettingsPanelSectionGroupViewModelAttribute(
                 labelText,
-                headerTextName: null,
-                groupLabelName: null,
-                headerContentControlName: null,
-                isColumnSpacingLocallyDisabled: false);
+                customVisualFactory: null,
+                settingsPanelGroupTierTwoInformation: null,
+                headerControlsFactory: null,
+                hasTopSeparator: false);
         }
     }
 }
