@@ -1,6 +1,5 @@
-// Stand-in for the window behaviours of the maker's core assembly (AddEscapableWindowBehavior, AddStudioWindowInputBindings).
+// Stand-in for the window input bindings of the maker's core assembly (AddStudioWindowInputBindings).
 using System.Windows;
-using System.Windows.Input;
 
 namespace NationalInstruments.Core
 {
@@ -9,21 +8,6 @@ namespace NationalInstruments.Core
     /// </summary>
     public static class WindowExtensions
     {
-        /// <summary>
-        /// Closes the window when the user presses Escape.
-        /// </summary>
-        public static void AddEscapableWindowBehavior(this Window window)
-        {
-            window.PreviewKeyDown += (sender, e) =>
-            {
-                if (e.Key == Key.Escape)
-                {
-                    e.Handled = true;
-                    window.Close();
-                }
-            };
-        }
-
         /// <summary>
         /// Adds the host application's input bindings to the window; the stand-in host has none.
         /// </summary>
