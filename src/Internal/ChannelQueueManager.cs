@@ -251,7 +251,7 @@ namespace NationalInstruments.InstrumentFramework.Internal
             // The warning is only raised while the graph is not hidden and the channel count has
             // reached the preferred number; for example, with a preferred count of 4, the fourth
             // channel triggers it.
-            if (memento.DisplaySettings.ShouldHideGraph.CurrentValue == ShouldHideGraph.False
+            if (memento.DisplaySettings.ShouldHideGraph.CurrentValue == HideGraphOptions.Show
                 && memento.Channels.Count() >= memento.PreferredNumberOfChannels)
             {
                 _notificationCollection.Add(
