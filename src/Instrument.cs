@@ -1,0 +1,380 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using NationalInstruments.Composition;
+using NationalInstruments.Core;
+using NationalInstruments.InstrumentFramework.Converters;
+using NationalInstruments.InstrumentFramework.Internal;
+using NationalInstruments.SourceModel;
+using Newtonsoft.Json.Linq;
+
+namespace NationalInstruments.InstrumentFramework
+{
+    /// <summary>
+    /// The framework's instrument: a plug-in's <see cref="IInstrumentFactory"/> returns one from
+    /// CreateInstrument. It joins the plug-in's mementos and operations to the framework's state machine,
+    /// notification collection and channel queue.
+    /// </summary>
+    /// <typeparam name="TMementoType">The type of the instrument memento.</typeparam>
+    /// <typeparam name="TDriverOperationsType">The type of the driver operations.</typeparam>
+    public abstract class Instrument<TMementoType, TDriverOperationsType> :
+        IInstrument,
+        IInstrumentObserverNotifier,
+        IInstrumentInternal
+        where TMementoType : class, IInstrumentMemento
+        where TDriverOperationsType : class, IDriverOperations
+    {
+        private readonly IDriverFactory _driverFactory;
+        private readonly InstrumentNotificationCollection _notificationCollection;
+        private readonly ChannelQueueManager<TDriverOperationsType> _channelQueueManager;
+        private readonly UpdateActionCollection _updateActionCollection;
+        private readonly InstrumentStateTransitionManager<TMementoType, TDriverOperationsType> _transitionManager;
+        private readonly InstrumentStateCoordinator<TMementoType, TDriverOperationsType> _coordinator;
+        private readonly CompositeInstrumentStateObserver _stateObserver = new CompositeInstrumentStateObserver();
+        private readonly CompositeInstrumentAttributeObserver _attributeObserver = new CompositeInstrumentAttributeObserver();
+        private readonly CompositeInstrumentInteractionObserver _interactionObserver = new CompositeInstrumentInteractionObserver();
+        private readonly CompositeChannelCollectionObserver _channelCollectionObserver;
+        private readonly IQueryService _instrumentServices;
+        private int _updateListenerCount;
+        private int _dynamicChangesDepth;
+
+        /// <summary>
+        /// Builds the instrument from the parameters the instrument manager gives the plug-in's factory, and
+        /// starts it unless the parameters say it is stopped.
+        /// </summary>
+        protected Instrument(InstrumentConstructorParameters parameters)
+        {
+            _driverFactory = parameters.DriverFactory;
+            _instrumentServices = parameters.InstrumentServices;
+            DeviceManager = parameters.DeviceManager;
+            DeviceListInformation = parameters.DeviceListInformation;
+            Definition = parameters.Definition;
+
+            _notificationCollection = new InstrumentNotificationCollection(parameters.WorkSequencer, ShowFirstInsteadOfLastError);
+            var driverOperations = (TDriverOperationsType)_driverFactory.CreateDriverOperations(
+                DeviceManager, _notificationCollection, parameters.ShouldCreateHigherPrioritySessions);
+            var nameValidator = _driverFactory.CreateNameValidator();
+            var driverAttributeFactory = _driverFactory.CreateDriverAttributeFactory();
+
+            _channelQueueManager = new ChannelQueueManager<TDriverOperationsType>(
+                DeviceManager,
+                _notificationCollection,
+                DefaultNumberOfChannelsToAdd,
+                DeviceListInformation,
+                parameters.Host?.GetSharedExportedValueOrDefault<ICeipLogger>() ?? new NullLogger(),
+                false);
+            var modelMemento = CreateMemento(driverAttributeFactory, nameValidator, false);
+            var driverMemento = CreateMemento(driverAttributeFactory, nameValidator, true);
+            _channelCollectionObserver = new CompositeChannelCollectionObserver(modelMemento);
+            Operations = CreateInstrumentOperations(_driverFactory, driverOperations, _notificationCollection);
+            var compositeAttributeSourceManager = new CompositeAttributeSourceManager(
+                new IAttributeSourceManager[] { _channelQueueManager }.Concat(CreateAttributeSourceManagers()).ToList());
+            _updateActionCollection = new UpdateActionCollection();
+
+            ConfigurationLexicon = CreateConfigurationLexicon();
+            var configurationRoot = new ConfigurationRoot(
+                Operations as IConfigurationExchange, driverOperations as IConfigurationExchange);
+
+            _transitionManager = new InstrumentStateTransitionManager<TMementoType, TDriverOperationsType>(
+                Operations,
+                _updateActionCollection,
+                this,
+                compositeAttributeSourceManager,
+                driverMemento,
+                modelMemento,
+                parameters.WorkSequencer,
+                parameters.PollTimer,
+                ConfigurationLexicon,
+                configurationRoot,
+                this);
+            _coordinator = new InstrumentStateCoordinator<TMementoType, TDriverOperationsType>(
+                this, _transitionManager, _updateActionCollection, this);
+
+            if (!string.IsNullOrEmpty(parameters.Configuration))
+            {
+                configurationRoot.ExchangeConfiguration(ConfigurationLexicon, JObject.Parse(parameters.Configuration), false);
+            }
+
+            IsStopped = parameters.IsStopped;
+            if (!IsStopped)
+            {
+                StartInstrument();
+            }
+        }
+
+        /// <summary>Creates the plug-in's memento: the model memento, or the driver memento when <paramref name="isDriverMemento"/> is true.</summary>
+        protected abstract TMementoType CreateMemento(IDriverAttributeFactory driverAttributeFactory, INameValidator nameValidator, bool isDriverMemento);
+
+        /// <summary>Creates the plug-in's operations on its driver.</summary>
+        protected abstract IInstrumentOperations<TMementoType, TDriverOperationsType> CreateInstrumentOperations(
+            IDriverFactory driverFactory, TDriverOperationsType driverOperations, IInstrumentNotificationCollection notificationCollection);
+
+        /// <summary>Creates the lexicon of the plug-in's configuration.</summary>
+        protected abstract IConfigurationLexicon CreateConfigurationLexicon();
+
+        /// <summary>The attribute source managers of the plug-in beside the channel queue.</summary>
+        protected virtual IEnumerable<IAttributeSourceManager> CreateAttributeSourceManagers() => Enumerable.Empty<IAttributeSourceManager>();
+
+        /// <summary>Translates the plug-in's own exceptions into notifications; null when it has none.</summary>
+        protected virtual IExceptionTranslator InstrumentExceptionTranslator => null;
+
+        /// <summary>Whether the notification collection shows the first error rather than the last.</summary>
+        protected virtual bool ShowFirstInsteadOfLastError => false;
+
+        /// <summary>The number of channels the channel queue adds by default.</summary>
+        protected virtual int DefaultNumberOfChannelsToAdd => 1;
+
+        /// <summary>The operations of the plug-in.</summary>
+        protected IInstrumentOperations<TMementoType, TDriverOperationsType> Operations { get; }
+
+        /// <summary>The lexicon of the configuration.</summary>
+        protected IConfigurationLexicon ConfigurationLexicon { get; }
+
+        /// <summary>The model memento of the plug-in.</summary>
+        public TMementoType ModelMemento => _transitionManager.ModelMemento;
+
+        /// <summary>The current state of the instrument.</summary>
+        public InstrumentState State => _coordinator.State;
+
+        /// <inheritdoc/>
+        public IInstrumentMemento Memento => ModelMemento;
+
+        /// <inheritdoc/>
+        public IDeviceManager DeviceManager { get; }
+
+        /// <inheritdoc/>
+        public DeviceListInformation DeviceListInformation { get; }
+
+        /// <inheritdoc/>
+        public IInstrumentNotificationCollection NotificationCollection => _notificationCollection;
+
+        /// <inheritdoc/>
+        public IChannelQueueManager ChannelQueueManager => _channelQueueManager;
+
+        /// <inheritdoc/>
+        public Definition Definition { get; }
+
+        /// <inheritdoc/>
+        public virtual ViewType SupportedViewTypes => ViewType.InstrumentPanel;
+
+        /// <inheritdoc/>
+        public bool CanStartInstrument => _coordinator.CanStartInstrument;
+
+        /// <inheritdoc/>
+        public bool CanStopInstrument => _coordinator.CanStopInstrument;
+
+        /// <inheritdoc/>
+        public bool IsStopped { get; private set; }
+
+        /// <inheritdoc/>
+        public bool InRecoverableState => _coordinator.State != InstrumentState.Unknown;
+
+        /// <inheritdoc/>
+        public bool IsAnyDeviceOffline => false;
+
+        /// <inheritdoc/>
+        public virtual bool ShouldStartAfterMonitorModeChange => !IsStopped;
+
+        /// <inheritdoc/>
+        public virtual bool ShowTargetSelector => true;
+
+        /// <inheritdoc/>
+        public virtual bool SupportsDebugMonitorMode => false;
+
+        /// <inheritdoc/>
+        public virtual bool SupportsExchangeConfigurationInMonitorMode => true;
+
+        /// <inheritdoc/>
+        public virtual bool SupportsSavingRunState => true;
+
+        /// <inheritdoc/>
+        public virtual bool SupportsSelfCalibrationInMax => false;
+
+        /// <inheritdoc/>
+        public bool TestStandEditModeInProgress { get; set; }
+
+        /// <inheritdoc/>
+        public ExternalSessionOverride ExternalSessionOverride => ExternalSessionOverride.Never;
+
+        /// <inheritdoc/>
+        public ExternalSessionStatus ExternalSessionStatus => ExternalSessionStatus.Exists;
+
+        /// <inheritdoc/>
+        public bool IsUpdateListenerRegistered => _updateListenerCount > 0;
+
+        /// <inheritdoc/>
+        public QueryResult<T> QueryService<T>() where T : class
+        {
+            return _instrumentServices != null ? _instrumentServices.QueryService<T>() : QueryResult<T>.FromPair(this as T, null);
+        }
+
+        /// <inheritdoc/>
+        public void UpdateAttribute(IUpdateAction updateAction, IAttribute attribute) => UpdateHardwareWithAction(updateAction);
+
+        /// <inheritdoc/>
+        public void AddAttributeObserver(IInstrumentAttributeObserver attributeObserver) => _attributeObserver.AddObserver(attributeObserver);
+
+        /// <inheritdoc/>
+        public void RemoveAttributeObserver(IInstrumentAttributeObserver attributeObserver) => _attributeObserver.RemoveObserver(attributeObserver);
+
+        /// <inheritdoc/>
+        public void AddChannelCollectionObserver(IChannelCollectionObserver channelCollectionObserver) => _channelCollectionObserver.AddObserver(channelCollectionObserver);
+
+        /// <inheritdoc/>
+        public void RemoveChannelCollectionObserver(IChannelCollectionObserver channelCollectionObserver) => _channelCollectionObserver.RemoveObserver(channelCollectionObserver);
+
+        /// <inheritdoc/>
+        public void AddStateObserver(IInstrumentStateObserver stateObserver) => _stateObserver.AddObserver(stateObserver);
+
+        /// <inheritdoc/>
+        public void RemoveStateObserver(IInstrumentStateObserver stateObserver) => _stateObserver.RemoveObserver(stateObserver);
+
+        /// <summary>Adds an observer of whether interaction is enabled.</summary>
+        public void AddInteractionObserver(IInstrumentInteractionObserver interactionObserver) => _interactionObserver.AddObserver(interactionObserver);
+
+        /// <summary>Removes an observer of whether interaction is enabled.</summary>
+        public void RemoveInteractionObserver(IInstrumentInteractionObserver interactionObserver) => _interactionObserver.RemoveObserver(interactionObserver);
+
+        /// <inheritdoc/>
+        public void StartInstrument()
+        {
+            IsStopped = false;
+            _coordinator.StartInstrument();
+        }
+
+        /// <inheritdoc/>
+        public void StopInstrument()
+        {
+            IsStopped = true;
+            _coordinator.StopInstrument();
+        }
+
+        /// <inheritdoc/>
+        public void StopInstrumentUnconditionally()
+        {
+            IsStopped = true;
+            _coordinator.StopInstrumentUnconditionally();
+        }
+
+        /// <summary>Closes the instrument's driver sessions.</summary>
+        public void CloseInstrument() => _coordinator.CloseInstrument();
+
+        /// <summary>Closes the instrument and shuts it down.</summary>
+        public void Shutdown() => _coordinator.ShutdownInstrument();
+
+        /// <inheritdoc/>
+        public virtual void StartSelfCalibration(ISelfCalibrationObserver selfCalibrationObserver)
+        {
+            throw new NotSupportedException();
+        }
+
+        /// <inheritdoc/>
+        public void UpdateHardwareWithAction(IUpdateAction updateAction) => _coordinator.UpdateInstrumentWithAction(updateAction);
+
+        /// <inheritdoc/>
+        public virtual void CollectDataForDataCapture(IList<IDataItem> dataItems)
+        {
+        }
+
+        /// <inheritdoc/>
+        public void RemoveDevices(IEnumerable<DeviceIdentificationInformation> devicesToRemove)
+        {
+            throw new NotSupportedException();
+        }
+
+        /// <inheritdoc/>
+        public void RelinkDevices(IEnumerable<(DeviceIdentifier oldDevice, DeviceIdentifier newDevice)> devicePairs)
+        {
+            throw new NotSupportedException();
+        }
+
+        /// <inheritdoc/>
+        public void OnMonitorModeChanged(object sender, MonitorMode newMonitorMode) => _coordinator.HandleChangeMonitorModeCallback(newMonitorMode);
+
+        /// <inheritdoc/>
+        public void OnConnectionStatusChanged(object sender, ConnectionStatus newStatus)
+        {
+        }
+
+        /// <inheritdoc/>
+        public void OnSiteFilterSettingsChanged(object sender, int chosenSite) => ModelMemento.ChosenSite = chosenSite;
+
+        /// <inheritdoc/>
+        public void UpdateInstrument() => _coordinator.UpdateInstrumentImmediate();
+
+        /// <inheritdoc/>
+        public void OnUpdateListenerAddedOrRemoved(bool added) => _updateListenerCount += added ? 1 : -1;
+
+        /// <inheritdoc/>
+        public void NotifyStateTransitionStarted(InstrumentState state) => _stateObserver.OnStateTransitionStarted(this, state);
+
+        /// <inheritdoc/>
+        public void NotifyStateTransitionComplete(InstrumentState state) => _stateObserver.OnStateTransitionComplete(this, state);
+
+        /// <inheritdoc/>
+        public void NotifyInitialize() => _stateObserver.OnInitialize(this);
+
+        /// <inheritdoc/>
+        public void NotifyChangeMonitorMode(MonitorMode newMonitorMode) => _stateObserver.OnChangeMonitorMode(this, newMonitorMode);
+
+        /// <inheritdoc/>
+        public void NotifyQueryConfiguration() => _stateObserver.OnQueryConfiguration(this);
+
+        /// <inheritdoc/>
+        public void NotifyUpdateConfiguration() => _stateObserver.OnUpdateConfiguration(this);
+
+        /// <inheritdoc/>
+        public void NotifyExecute()
+        {
+        }
+
+        /// <inheritdoc/>
+        public void NotifyStart() => _stateObserver.OnStart(this);
+
+        /// <inheritdoc/>
+        public void NotifyStop(bool goalStateIsStarted, bool previousStateIsStarted) => _stateObserver.OnStop(this, goalStateIsStarted, previousStateIsStarted);
+
+        /// <inheritdoc/>
+        public void NotifyClose() => _stateObserver.OnClose(this);
+
+        /// <inheritdoc/>
+        public void NotifyError(AggregateException exception) => _stateObserver.OnError(this);
+
+        /// <inheritdoc/>
+        public void NotifyShutdown() => _stateObserver.OnShutdown(this);
+
+        /// <inheritdoc/>
+        public void NotifyIsInteractionEnabledChange() => _interactionObserver.OnInteractionChanged(this, true);
+
+        /// <inheritdoc/>
+        public void NotifyChangeAttributes(IReadOnlyCollection<IAttribute> attributes) => _attributeObserver.OnChangeAttributes(this, attributes);
+
+        /// <inheritdoc/>
+        public void NotifyChangedAttributeSources(
+            IReadOnlyDictionary<IAttributeSourceManager, IEnumerable<IAttributeSource>> addedAttributeSources,
+            IReadOnlyDictionary<IAttributeSourceManager, IEnumerable<IAttributeSource>> removedAttributeSources)
+        {
+            foreach (var pair in removedAttributeSources)
+            {
+                _channelCollectionObserver.OnRemoveAttributeSource(pair.Key, pair.Value);
+            }
+
+            foreach (var pair in addedAttributeSources)
+            {
+                _channelCollectionObserver.OnAddAttributeSource(pair.Key, pair.Value);
+            }
+        }
+
+        /// <inheritdoc/>
+        public void BeginNotifyDynamicChanges() => _dynamicChangesDepth++;
+
+        /// <inheritdoc/>
+        public void EndNotifyDynamicChanges() => _dynamicChangesDepth--;
+
+        /// <inheritdoc/>
+        public IInstrumentErrorStrategy CreateErrorStrategy(AggregateException exception)
+        {
+            return new DefaultInstrumentErrorStrategy(_driverFactory.CreateDriverExceptionTranslator(), InstrumentExceptionTranslator);
+        }
+    }
+}
