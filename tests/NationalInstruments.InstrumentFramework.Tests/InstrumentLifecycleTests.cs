@@ -97,6 +97,57 @@ namespace NationalInstruments.InstrumentFramework.Tests
             }
         }
 
+        [Fact]
+        public void APluginFactoryCreatesTheInstrumentAndItReachesInitialized()
+        {
+            var driverFactory = new PluginDriverFactory();
+            var sequencer = new SynchronousWorkSequencer();
+            var parameters = new InstrumentConstructorParameters(
+                driverFactory, new DeviceManager(driverFactory, null), sequencer, new SynchronousPollTimer(sequencer),
+                string.Empty, null, false, null, false, null);
+
+            var instrument = (PluginInstrument)new PluginInstrumentFactory().CreateInstrument(parameters);
+            var states = Fake<IInstrumentStateObserver>.Create();
+            instrument.AddStateObserver(states);
+            sequencer.RunAllWorkItems();
+
+            Assert.Contains(nameof(IInstrumentStateObserver.OnInitialize), ((Fake<IInstrumentStateObserver>)(object)states).Calls);
+            Assert.Equal(nameof(RecordingOperations.Initialize), instrument.Recorder.Calls.First());
+        }
+
+        private sealed class PluginDriverFactory : TestDriverFactory
+        {
+            public override IDriverOperations CreateDriverOperations(IDeviceManager deviceManager, IInstrumentNotificationCollection notificationCollection, bool shouldCreateHigherPrioritySessions) =>
+                Fake<IDriverOperations>.Create();
+        }
+
+        private sealed class PluginInstrumentFactory : IInstrumentFactory
+        {
+            public IInstrument CreateInstrument(InstrumentConstructorParameters parameters) => new PluginInstrument(parameters);
+        }
+
+        private sealed class PluginInstrument : Instrument<IInstrumentMemento, IDriverOperations>
+        {
+            public PluginInstrument(InstrumentConstructorParameters parameters)
+                : base(parameters)
+            {
+            }
+
+            public RecordingOperations Recorder => (RecordingOperations)Operations;
+
+            protected override IInstrumentMemento CreateMemento(IDriverAttributeFactory driverAttributeFactory, INameValidator nameValidator, bool isDriverMemento) =>
+                Fake<IInstrumentMemento>.Create(
+                    (nameof(IInstrumentMemento.Channels), Enumerable.Empty<IChannel>()),
+                    (nameof(IInstrumentMemento.CanAddChannel), true),
+                    (nameof(IInstrumentMemento.SynchronizedAttributes), new List<IAttribute>()));
+
+            protected override IInstrumentOperations<IInstrumentMemento, IDriverOperations> CreateInstrumentOperations(
+                IDriverFactory driverFactory, IDriverOperations driverOperations, IInstrumentNotificationCollection notificationCollection) =>
+                new RecordingOperations();
+
+            protected override IConfigurationLexicon CreateConfigurationLexicon() => null;
+        }
+
         private static List<InstrumentState> Walk(
             InstrumentStateTransitionManager<IInstrumentMemento, IDriverOperations> manager,
             InstrumentState from,
