@@ -104,7 +104,7 @@ namespace NationalInstruments.InstrumentFramework
             };
         }
 
-        public static IRange GetZoomedRange(ZoomDirection zoomDirection, double fractionChanged, IRange currentRange)
+        public static NationalInstruments.Controls.Primitives.IRange GetZoomedRange(ZoomDirection zoomDirection, double fractionChanged, NationalInstruments.Controls.Primitives.IRange currentRange)
         {
             // This span change is split across the two ends in the ratio fractionChanged : (1 -
             // fractionChanged), so the point under the cursor stays where it is.
@@ -122,11 +122,11 @@ namespace NationalInstruments.InstrumentFramework
             double min = currentRange.GetMin() - (wholeRange * fractionChanged);
             double max = currentRange.GetMax() + (wholeRange * (1.0 - fractionChanged));
 
-            return new Controls.Range<double>(min, max);
+            return new NationalInstruments.Controls.Range<double>(min, max);
 
         }
 
-        public static IRange GetHorizontallyPannedRange(double fractionChanged, IRange horizontalRange, double minLimit, double maxLimit)
+        public static NationalInstruments.Controls.Primitives.IRange GetHorizontallyPannedRange(double fractionChanged, NationalInstruments.Controls.Primitives.IRange horizontalRange, double minLimit, double maxLimit)
         {
             double wholeRange = fractionChanged * horizontalRange.GetSpan();
             double min = horizontalRange.GetMin();
@@ -148,10 +148,10 @@ namespace NationalInstruments.InstrumentFramework
                 wholeRange = maxLimit - max;
 
             range = max + wholeRange;
-            return new Controls.Range<double>(min + wholeRange, range);
+            return new NationalInstruments.Controls.Range<double>(min + wholeRange, range);
         }
 
-        public static IRange GetVerticallyPannedRange(double fractionChanged, IRange horizontalRange, double maxLimit)
+        public static NationalInstruments.Controls.Primitives.IRange GetVerticallyPannedRange(double fractionChanged, NationalInstruments.Controls.Primitives.IRange horizontalRange, double maxLimit)
         {
             double range = horizontalRange.GetSpan();
             double rangeToBePanned = fractionChanged * range;
@@ -164,7 +164,7 @@ namespace NationalInstruments.InstrumentFramework
             if (minRange > maxLimit)
                 minRange = maxLimit;
 
-            return new Controls.Range<double>(minRange - range, minRange);
+            return new NationalInstruments.Controls.Range<double>(minRange - range, minRange);
         }
 
         public static void PanItem(GraphPositionViewModel graphPositionViewModel, bool positionChangeStarted, double newUncoercedPosition)

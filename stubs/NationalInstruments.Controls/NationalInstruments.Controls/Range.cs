@@ -4,7 +4,7 @@ namespace NationalInstruments.Controls
     /// <summary>
     /// A range from a minimum to a maximum.
     /// </summary>
-    public struct Range<T>
+    public struct Range<T> : Primitives.IRange
     {
         /// <summary>
         /// Creates the range.
@@ -24,6 +24,12 @@ namespace NationalInstruments.Controls
         /// Gets the maximum.
         /// </summary>
         public T Maximum { get; }
+
+        /// <inheritdoc/>
+        public object GetMinimum() => Minimum;
+
+        /// <inheritdoc/>
+        public object GetMaximum() => Maximum;
     }
 
     /// <summary>
