@@ -9,5 +9,13 @@ namespace NationalInstruments.InstrumentFramework.Axis.Internal
         {
             Identifier = identifier;
         }
+
+        /// <summary>
+        /// A removed axis is only dequeued for removal; no configuration is made from it.
+        /// </summary>
+        public override AxisConfiguration CreateAxisConfiguration()
+        {
+            throw new System.NotSupportedException();
+        }
     }
 }

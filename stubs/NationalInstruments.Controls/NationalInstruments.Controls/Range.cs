@@ -30,6 +30,24 @@ namespace NationalInstruments.Controls
 
         /// <inheritdoc/>
         public object GetMaximum() => Maximum;
+
+        /// <summary>
+        /// Tells whether two ranges have the same bounds.
+        /// </summary>
+        public static bool operator ==(Range<T> left, Range<T> right) => left.Equals(right);
+
+        /// <summary>
+        /// Tells whether two ranges differ in a bound.
+        /// </summary>
+        public static bool operator !=(Range<T> left, Range<T> right) => !left.Equals(right);
+
+        /// <inheritdoc/>
+        public override bool Equals(object obj) => obj is Range<T> other
+            && System.Collections.Generic.EqualityComparer<T>.Default.Equals(Minimum, other.Minimum)
+            && System.Collections.Generic.EqualityComparer<T>.Default.Equals(Maximum, other.Maximum);
+
+        /// <inheritdoc/>
+        public override int GetHashCode() => System.HashCode.Combine(Minimum, Maximum);
     }
 
     /// <summary>
