@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq.Expressions;
 using System.Windows.Input;
 using NationalInstruments.Core;
-using NationalInstruments.ViewModel;
 
 namespace NationalInstruments.InstrumentFramework
 {
@@ -145,7 +144,7 @@ namespace NationalInstruments.InstrumentFramework
     {
       // The reset goes to hardware as an update action that writes true to the reset attribute,
       // rather than setting the count directly.
-      var action = _resetNumberOfAveragedWaveforms.CreateUpdateAction(true);
+      var action = _resetNumberOfAveragedWaveforms.CreateUpdateAction(true, null);
       _instrumentViewModel.Instrument.UpdateHardwareWithAction(action);
     }
 
