@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using NationalInstruments.InstrumentFramework;
+using NationalInstruments.InstrumentFramework.Converters;
+using NationalInstruments.InstrumentFramework.Internal;
+using Xunit;
+
+namespace NationalInstruments.InstrumentFramework.Tests
+{
+    public class InstrumentLifecycleTests
+    {
+        [Fact]
+        public void StatesWalkFromUnknownToStartedAndOnToShutdown()
+        {
+            var manager = CreateTransitionManager();
+
+            Assert.Equal(
+                new[] { InstrumentState.Initialized, InstrumentState.Updated, InstrumentState.Queried, InstrumentState.Started },
+                Walk(manager, InstrumentState.Unknown, InstrumentState.Started));
+            Assert.Equal(
+                new[] { InstrumentState.Stopped, InstrumentState.Closed, InstrumentState.Shutdown },
+                Walk(manager, InstrumentState.Started, InstrumentState.Shutdown));
+        }
+
+        [Fact]
+        public void StoppedRestartsThroughAnUpdateAndAQuery()
+        {
+            var manager = CreateTransitionManager();
+
+            Assert.Equal(
+                new[] { InstrumentState.Updated, InstrumentState.Queried, InstrumentState.Started },
+                Walk(manager, InstrumentState.Stopped, InstrumentState.Started));
+            Assert.Equal(new[] { InstrumentState.Queried }, Walk(manager, InstrumentState.Stopped, InstrumentState.Queried));
+        }
+
+        [Fact]
+        public void ResetAndMonitorModeChangeHaveTheirOwnSteps()
+        {
+            var manager = CreateTransitionManager();
+
+            Assert.Equal(new[] { InstrumentState.InitializedAndReset },
+                Walk(manager, InstrumentState.Closed, InstrumentState.InitializedAndReset));
+            Assert.Equal(new[] { InstrumentState.MonitorModeChanged, InstrumentState.Queried },
+                Walk(manager, InstrumentState.Initialized, InstrumentState.Queried, firstGoal: InstrumentState.MonitorModeChanged));
+        }
+
+        [Fact]
+        public void ErroredIsReachableFromAnyStateButLeadsNowhere()
+        {
+            var manager = CreateTransitionManager();
+
+            Assert.Equal(InstrumentState.Errored,
+                manager.CreateStateTransition(InstrumentState.Started, InstrumentState.Errored, true, MonitorMode.Standalone, false).NextState);
+            Assert.Throws<ArgumentException>(() =>
+                manager.CreateStateTransition(InstrumentState.Errored, InstrumentState.Initialized, false, MonitorMode.Standalone, false));
+            Assert.Throws<ArgumentException>(() =>
+                manager.CreateStateTransition(InstrumentState.Queried, InstrumentState.Unknown, false, MonitorMode.Standalone, false));
+            Assert.Throws<ArgumentException>(() =>
+                manager.CreateStateTransition(InstrumentState.Unknown, InstrumentState.Shutdown, false, MonitorMode.Standalone, false));
+        }
+
+        [Fact]
+        public void StartRunsTheDriverThenNotifiesAndRefusesAnInstrumentWithoutChannels()
+        {
+            foreach (var canAddChannel in new[] { true, false })
+            {
+                var operations = new RecordingOperations();
+                var notifier = Fake<IInstrumentObserverNotifier>.Create();
+                var memento = Fake<IInstrumentMemento>.Create(
+                    (nameof(IInstrumentMemento.Channels), Enumerable.Empty<IChannel>()),
+                    (nameof(IInstrumentMemento.CanAddChannel), canAddChannel));
+                var sequencer = new SynchronousWorkSequencer();
+                var manager = new InstrumentStateTransitionManager<IInstrumentMemento, IDriverOperations>(
+                    operations, new UpdateActionCollection(), notifier, null, memento, memento,
+                    sequencer, new SynchronousPollTimer(sequencer), null, null, new NullInstrument());
+                var errors = new List<AggregateException>();
+
+                var transition = manager.CreateStateTransition(InstrumentState.Queried, InstrumentState.Started, true, MonitorMode.Standalone, false);
+                sequencer.ScheduleWorkItems(transition.WorkItems, new CallbackWorkObserver(null, null, errors.Add));
+                sequencer.RunAllWorkItems();
+
+                var notified = ((Fake<IInstrumentObserverNotifier>)(object)notifier).Calls;
+                if (canAddChannel)
+                {
+                    Assert.Empty(errors);
+                    Assert.Equal(new[] { nameof(RecordingOperations.Start) }, operations.Calls);
+                    Assert.Equal(new[] { "NotifyStateTransitionStarted", "NotifyStart", "NotifyStateTransitionComplete" }, notified);
+                }
+                else
+                {
+                    Assert.IsType<InstrumentFrameworkException>(Assert.Single(Assert.Single(errors).Flatten().InnerExceptions));
+                    Assert.Empty(operations.Calls);
+                    Assert.DoesNotContain("NotifyStart", notified);
+                }
+            }
+        }
+
+        private static List<InstrumentState> Walk(
+            InstrumentStateTransitionManager<IInstrumentMemento, IDriverOperations> manager,
+            InstrumentState from,
+            InstrumentState goal,
+            InstrumentState? firstGoal = null)
+        {
+            var route = new List<InstrumentState>();
+            var state = from;
+            var nextGoal = firstGoal ?? goal;
+            while (state != goal)
+            {
+                var transition = manager.CreateStateTransition(state, nextGoal, false, MonitorMode.Standalone, false);
+                Assert.NotEmpty(transition.WorkItems);
+                state = transition.NextState;
+                route.Add(state);
+                nextGoal = goal;
+            }
+
+            return route;
+        }
+
+        private static InstrumentStateTransitionManager<IInstrumentMemento, IDriverOperations> CreateTransitionManager()
+        {
+            var sequencer = new SynchronousWorkSequencer();
+            return new InstrumentStateTransitionManager<IInstrumentMemento, IDriverOperations>(
+                new RecordingOperations(), new UpdateActionCollection(), null, null, null, null,
+                sequencer, new SynchronousPollTimer(sequencer), null, null, new NullInstrument());
+        }
+
+        /// <summary>
+        /// Stands in for an interface: records the names of the members called and answers from the given values.
+        /// </summary>
+        public class Fake<T> : DispatchProxy
+        {
+            private Dictionary<string, object> _answers = new Dictionary<string, object>();
+
+            public List<string> Calls { get; } = new List<string>();
+
+            public static T Create(params (string Member, object Value)[] answers)
+            {
+                var proxy = DispatchProxy.Create<T, Fake<T>>();
+                ((Fake<T>)(object)proxy)._answers = answers.ToDictionary(a => a.Member, a => a.Value);
+                return proxy;
+            }
+
+            protected override object Invoke(MethodInfo targetMethod, object[] args)
+            {
+                Calls.Add(targetMethod.Name);
+                var member = targetMethod.Name.StartsWith("get_") ? targetMethod.Name.Substring(4) : targetMethod.Name;
+                if (_answers.TryGetValue(member, out var answer))
+                {
+                    return answer;
+                }
+
+                return targetMethod.ReturnType.IsValueType && targetMethod.ReturnType != typeof(void)
+                    ? Activator.CreateInstance(targetMethod.ReturnType)
+                    : null;
+            }
+        }
+
+        internal sealed class RecordingOperations : IInstrumentOperations<IInstrumentMemento, IDriverOperations>
+        {
+            public List<string> Calls { get; } = new List<string>();
+            public IDriverOperations DriverOperations => null;
+            public IInstrumentNotificationCollection NotificationCollection => null;
+            public ITaskNameProvider TaskNameProvider { get; set; }
+            public IWorkObserver InstrumentWorkObserver { get; set; }
+            public bool Validated => true;
+            public bool StoppingFromMonitorModeChange { get; set; }
+            public void Initialize(IInstrumentMemento instrumentMemento, bool reset) => Calls.Add(nameof(Initialize));
+            public Exception StartError { get; set; }
+            public void Start(IInstrumentMemento instrumentMemento)
+            {
+                Calls.Add(nameof(Start));
+                if (StartError != null)
+                {
+                    throw StartError;
+                }
+            }
+
+            public void Stop(IInstrumentMemento instrumentMemento) => Calls.Add(nameof(Stop));
+            public void ValidateConfiguration(IInstrumentMemento instrumentMemento) => Calls.Add(nameof(ValidateConfiguration));
+            public void ClearConfiguration(IInstrumentMemento instrumentMemento) => Calls.Add(nameof(ClearConfiguration));
+            public void InvalidateConfiguration() => Calls.Add(nameof(InvalidateConfiguration));
+            public void Close(IInstrumentMemento instrumentMemento) => Calls.Add(nameof(Close));
+            public void Abort(IInstrumentMemento instrumentMemento) => Calls.Add(nameof(Abort));
+            public void UpdateConfiguration(IInstrumentMemento instrumentMemento, IUpdateInformation updateInformation) => Calls.Add(nameof(UpdateConfiguration));
+            public bool ShouldClearConfiguration(IUpdateInformation updateInformation) => false;
+            public void QueryConfiguration(IInstrumentMemento instrumentMemento) => Calls.Add(nameof(QueryConfiguration));
+            public IDisposable EnterBatchScope(IInstrumentMemento memento) => null;
+            public bool ShouldStartAfterMonitorModeChange(IInstrumentMemento memento) => false;
+        }
+    }
+}
