@@ -28,11 +28,11 @@ namespace NationalInstruments.InstrumentFramework
         /// A null override cursor hands cursor choice back to the element's own Cursor property.
         /// </summary>
         private static readonly Cursor _standardMouseCursor = null;
-        private static readonly Cursor _horizontalPanHoverMouseCursor = Cursors.SizeWE;
-        private static readonly Cursor _verticalPanHoverMouseCursor = Cursors.SizeNS;
-        private static readonly Cursor _twoDimensionalPanHoverMouseCursor = Cursors.SizeAll;
-        private static readonly Cursor _hoverMouseCursor = Resources.Cursors.PanNormal;
-        private static readonly Cursor _mouseDownMouseCursor = Resources.Cursors.PanMouseDown;
+        private static readonly Cursor _horizontalPanHoverMouseCursor = System.Windows.Input.Cursors.SizeWE;
+        private static readonly Cursor _verticalPanHoverMouseCursor = System.Windows.Input.Cursors.SizeNS;
+        private static readonly Cursor _twoDimensionalPanHoverMouseCursor = System.Windows.Input.Cursors.SizeAll;
+        private static readonly Cursor _hoverMouseCursor = InstrumentFramework.Resources.Cursors.PanNormal;
+        private static readonly Cursor _mouseDownMouseCursor = InstrumentFramework.Resources.Cursors.PanMouseDown;
 
         /// <summary>
         /// Event indicating that the graph has been zoomed.

@@ -9,5 +9,15 @@ namespace NationalInstruments.InstrumentFramework.Controls
         /// Gets whether the item is drawn.
         /// </summary>
         bool Visible { get; }
+
+        /// <summary>
+        /// Gets the item's horizontal position as a share of the plot area's width.
+        /// </summary>
+        double XPosition { get; }
+
+        /// <summary>
+        /// Gets the item's vertical position as a share of the graph's height, from the bottom.
+        /// </summary>
+        double YPosition { get; }
     }
 }
