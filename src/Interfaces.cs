@@ -306,6 +306,27 @@ namespace NationalInstruments.InstrumentFramework
     }
 
     /// <summary>
+    /// The display settings of a graph: how long it keeps earlier traces, and the flag that clears them.
+    /// </summary>
+    public interface IGraphDisplaySettings
+    {
+        /// <summary>
+        /// How long earlier traces stay shown.
+        /// </summary>
+        IEnumAttribute<PersistenceMode> DisplayPersistenceMode { get; }
+
+        /// <summary>
+        /// The flag whose every change clears the kept traces.
+        /// </summary>
+        IBooleanAttribute ClearPersistenceFlag { get; }
+
+        /// <summary>
+        /// Clears the kept traces by changing <see cref="ClearPersistenceFlag"/>.
+        /// </summary>
+        void ToggleClearPersistenceFlag();
+    }
+
+    /// <summary>
     /// A view-model attribute that groups others; Children holds them in display order.
     /// </summary>
     public interface IGroupViewModelAttribute : IViewModelAttribute
