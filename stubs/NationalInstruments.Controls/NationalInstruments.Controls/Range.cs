@@ -4,7 +4,7 @@ namespace NationalInstruments.Controls
     /// <summary>
     /// A range from a minimum to a maximum.
     /// </summary>
-    public struct Range<T>
+    public struct Range<T> : Primitives.IRange
     {
         /// <summary>
         /// Creates the range.
@@ -24,6 +24,30 @@ namespace NationalInstruments.Controls
         /// Gets the maximum.
         /// </summary>
         public T Maximum { get; }
+
+        /// <inheritdoc/>
+        public object GetMinimum() => Minimum;
+
+        /// <inheritdoc/>
+        public object GetMaximum() => Maximum;
+
+        /// <summary>
+        /// Tells whether two ranges have the same bounds.
+        /// </summary>
+        public static bool operator ==(Range<T> left, Range<T> right) => left.Equals(right);
+
+        /// <summary>
+        /// Tells whether two ranges differ in a bound.
+        /// </summary>
+        public static bool operator !=(Range<T> left, Range<T> right) => !left.Equals(right);
+
+        /// <inheritdoc/>
+        public override bool Equals(object obj) => obj is Range<T> other
+            && System.Collections.Generic.EqualityComparer<T>.Default.Equals(Minimum, other.Minimum)
+            && System.Collections.Generic.EqualityComparer<T>.Default.Equals(Maximum, other.Maximum);
+
+        /// <inheritdoc/>
+        public override int GetHashCode() => System.HashCode.Combine(Minimum, Maximum);
     }
 
     /// <summary>
