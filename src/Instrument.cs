@@ -18,7 +18,7 @@ namespace NationalInstruments.InstrumentFramework
     /// <typeparam name="TMementoType">The type of the instrument memento.</typeparam>
     /// <typeparam name="TDriverOperationsType">The type of the driver operations.</typeparam>
     public abstract class Instrument<TMementoType, TDriverOperationsType> :
-        IInstrument,
+        IPollableInstrument<TMementoType>,
         IInstrumentObserverNotifier,
         IInstrumentInternal
         where TMementoType : class, IInstrumentMemento
@@ -49,6 +49,7 @@ namespace NationalInstruments.InstrumentFramework
             DeviceManager = parameters.DeviceManager;
             DeviceListInformation = parameters.DeviceListInformation;
             Definition = parameters.Definition;
+            PollTimer = parameters.PollTimer;
 
             _notificationCollection = new InstrumentNotificationCollection(parameters.WorkSequencer, ShowFirstInsteadOfLastError);
             var driverOperations = (TDriverOperationsType)_driverFactory.CreateDriverOperations(
@@ -130,7 +131,10 @@ namespace NationalInstruments.InstrumentFramework
         /// <summary>The lexicon of the configuration.</summary>
         protected IConfigurationLexicon ConfigurationLexicon { get; }
 
-        /// <summary>The model memento of the plug-in.</summary>
+        /// <inheritdoc/>
+        public IPollTimer PollTimer { get; }
+
+        /// <inheritdoc/>
         public TMementoType ModelMemento => _transitionManager.ModelMemento;
 
         /// <summary>The current state of the instrument.</summary>
@@ -167,10 +171,11 @@ namespace NationalInstruments.InstrumentFramework
         public bool IsStopped { get; private set; }
 
         /// <inheritdoc/>
-        public bool InRecoverableState => _coordinator.State != InstrumentState.Unknown;
+        public bool InRecoverableState => State != InstrumentState.Unknown && State != InstrumentState.Errored && State != InstrumentState.Shutdown;
 
         /// <inheritdoc/>
-        public bool IsAnyDeviceOffline => false;
+        public bool IsAnyDeviceOffline =>
+            DeviceManager != null && ModelMemento.Channels.Any(channel => !DeviceManager.LiveDeviceIdentificationInformations.Contains(channel.DeviceIdInfo));
 
         /// <inheritdoc/>
         public virtual bool ShouldStartAfterMonitorModeChange => !IsStopped;
@@ -279,7 +284,8 @@ namespace NationalInstruments.InstrumentFramework
         /// <inheritdoc/>
         public void RemoveDevices(IEnumerable<DeviceIdentificationInformation> devicesToRemove)
         {
-            throw new NotSupportedException();
+            var devices = devicesToRemove.ToList();
+            _channelQueueManager.RemoveChannels(ModelMemento.Channels.Where(channel => devices.Contains(channel.DeviceIdInfo)).ToList());
         }
 
         /// <inheritdoc/>
@@ -292,9 +298,7 @@ namespace NationalInstruments.InstrumentFramework
         public void OnMonitorModeChanged(object sender, MonitorMode newMonitorMode) => _coordinator.HandleChangeMonitorModeCallback(newMonitorMode);
 
         /// <inheritdoc/>
-        public void OnConnectionStatusChanged(object sender, ConnectionStatus newStatus)
-        {
-        }
+        public void OnConnectionStatusChanged(object sender, ConnectionStatus newStatus) => ModelMemento.ConnectionStatus.CurrentValue = newStatus;
 
         /// <inheritdoc/>
         public void OnSiteFilterSettingsChanged(object sender, int chosenSite) => ModelMemento.ChosenSite = chosenSite;
@@ -344,7 +348,7 @@ namespace NationalInstruments.InstrumentFramework
         public void NotifyShutdown() => _stateObserver.OnShutdown(this);
 
         /// <inheritdoc/>
-        public void NotifyIsInteractionEnabledChange() => _interactionObserver.OnInteractionChanged(this, true);
+        public void NotifyIsInteractionEnabledChange() => _interactionObserver.OnInteractionChanged(this, ModelMemento.IsInteractionEnabled.CurrentValue);
 
         /// <inheritdoc/>
         public void NotifyChangeAttributes(IReadOnlyCollection<IAttribute> attributes) => _attributeObserver.OnChangeAttributes(this, attributes);

@@ -1235,6 +1235,19 @@ namespace NationalInstruments.InstrumentFramework
         void SetInterval(Double interval);
     }
 
+    /// <summary>
+    /// An instrument whose work the poll timer of its constructor parameters can drive.
+    /// </summary>
+    public interface IPollableInstrument<TMementoType> : IInstrument
+        where TMementoType : class, IInstrumentMemento
+    {
+        /// <summary>The poll timer the instrument was created with.</summary>
+        IPollTimer PollTimer { get; }
+
+        /// <summary>The plug-in's model memento.</summary>
+        TMementoType ModelMemento { get; }
+    }
+
     public interface IPollingInstrumentOperations<TMementoType, TDriverOperationsType> :
         ITriggeredInstrumentOperations<TMementoType, TDriverOperationsType>
         where TMementoType : class, IInstrumentMemento
