@@ -17,7 +17,7 @@ namespace NationalInstruments.InstrumentFramework
     /// <summary>
     /// Base memento for all instruments.
     /// </summary>
-    public abstract class BaseInstrumentMemento : IInstrumentMemento
+    public abstract class BaseInstrumentMemento : IInstrumentMemento, IConfigurationExchange
     {
         /// <summary>
         /// Sampling rate sent to Channel Queue Manager for use when a channel is in an on demand (rate is zero) state.

@@ -494,6 +494,12 @@ namespace NationalInstruments.InstrumentFramework
             // Add the device menu items.
             CreateMenuItemsForDevices(menu);
 
+            // The debug settings of the system's debuggable devices, above the separator.
+            if (SupportsDebugMonitorMode && CanConfigureDebugSession)
+            {
+                menu.AddMenu(MenuItemFactory.CreateMenuItem(new RelayCommand(o => ShowDebugSettings()), Strings.ConfigureDebugSessionMenuItem, 1999.8));
+            }
+
             // Add another separator right above Add Device menu.
             menu.AddMenu(MenuItemFactory.CreateSeparator(1999.9));
 
@@ -995,6 +1001,15 @@ namespace NationalInstruments.InstrumentFramework
         {
             var deviceManager = Host.GetSharedExportedValue<UnifiedDeviceManager>();
             return deviceManager.GetDeviceDescriptor(deviceName, server);
+        }
+
+        /// <summary>
+        /// Shows the debug settings of the debuggable devices, polled as often as the debug operations poll the device state.
+        /// </summary>
+        private void ShowDebugSettings()
+        {
+            var viewModel = new DebugSettingsViewModel(Instrument.DeviceManager, Host.GetSharedExportedValue<UnifiedDeviceManager>(), 1000.0);
+            new DebugSettingsView(viewModel).ShowDialog();
         }
 
         /// <summary>

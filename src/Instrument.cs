@@ -4,9 +4,9 @@ using System.Linq;
 using NationalInstruments.Composition;
 using NationalInstruments.Core;
 using NationalInstruments.InstrumentFramework.Converters;
+using NationalInstruments.InstrumentFramework.Debug;
 using NationalInstruments.InstrumentFramework.Internal;
 using NationalInstruments.SourceModel;
-using Newtonsoft.Json.Linq;
 
 namespace NationalInstruments.InstrumentFramework
 {
@@ -20,11 +20,16 @@ namespace NationalInstruments.InstrumentFramework
     public abstract class Instrument<TMementoType, TDriverOperationsType> :
         IPollableInstrument<TMementoType>,
         IInstrumentObserverNotifier,
-        IInstrumentInternal
+        IInstrumentInternal,
+        IMonitorModeChangeObserver,
+        IConnectionStatusChangeObserver,
+        IInstrumentDebugInformation
         where TMementoType : class, IInstrumentMemento
         where TDriverOperationsType : class, IDriverOperations
     {
         private readonly IDriverFactory _driverFactory;
+        private readonly TDriverOperationsType _driverOperations;
+        private readonly CompositeAttributeSourceManager _compositeAttributeSourceManager;
         private readonly InstrumentNotificationCollection _notificationCollection;
         private readonly ChannelQueueManager<TDriverOperationsType> _channelQueueManager;
         private readonly UpdateActionCollection _updateActionCollection;
@@ -37,6 +42,8 @@ namespace NationalInstruments.InstrumentFramework
         private readonly IQueryService _instrumentServices;
         private int _updateListenerCount;
         private int _dynamicChangesDepth;
+        private ISelfCalibrationObserver _selfCalibrationObserver;
+        private bool _startAfterSelfCalibration;
 
         /// <summary>
         /// Builds the instrument from the parameters the instrument manager gives the plug-in's factory, and
@@ -54,6 +61,7 @@ namespace NationalInstruments.InstrumentFramework
             _notificationCollection = new InstrumentNotificationCollection(parameters.WorkSequencer, ShowFirstInsteadOfLastError);
             var driverOperations = (TDriverOperationsType)_driverFactory.CreateDriverOperations(
                 DeviceManager, _notificationCollection, parameters.ShouldCreateHigherPrioritySessions);
+            _driverOperations = driverOperations;
             var nameValidator = _driverFactory.CreateNameValidator();
             var driverAttributeFactory = _driverFactory.CreateDriverAttributeFactory();
 
@@ -66,21 +74,34 @@ namespace NationalInstruments.InstrumentFramework
                 false);
             var modelMemento = CreateMemento(driverAttributeFactory, nameValidator, false);
             var driverMemento = CreateMemento(driverAttributeFactory, nameValidator, true);
+            modelMemento.Initialize(driverOperations);
+            driverMemento.Initialize(driverOperations);
             _channelCollectionObserver = new CompositeChannelCollectionObserver(modelMemento);
             Operations = CreateInstrumentOperations(_driverFactory, driverOperations, _notificationCollection);
-            var compositeAttributeSourceManager = new CompositeAttributeSourceManager(
+            if (Operations is Debug.IInstrumentOperations<TMementoType> debugOperations)
+            {
+                // The debug operations tell the instrument of monitor-mode, connection and external-session changes.
+                debugOperations.MonitorModeChangeObserver = this;
+                debugOperations.ConnectionStatusChangeObserver = this;
+                debugOperations.InstrumentDebugInformation = this;
+            }
+
+            _compositeAttributeSourceManager = new CompositeAttributeSourceManager(
                 new IAttributeSourceManager[] { _channelQueueManager }.Concat(CreateAttributeSourceManagers()).ToList());
+            _compositeAttributeSourceManager.InitializeMementos(modelMemento, driverMemento);
+            _channelQueueManager.AddAttributeSourceObserver(_channelCollectionObserver);
             _updateActionCollection = new UpdateActionCollection();
 
+            // The driver memento holds the instrument configuration and the operations the driver's.
             ConfigurationLexicon = CreateConfigurationLexicon();
             var configurationRoot = new ConfigurationRoot(
-                Operations as IConfigurationExchange, driverOperations as IConfigurationExchange);
+                driverMemento as IConfigurationExchange, Operations as IConfigurationExchange);
 
             _transitionManager = new InstrumentStateTransitionManager<TMementoType, TDriverOperationsType>(
                 Operations,
                 _updateActionCollection,
                 this,
-                compositeAttributeSourceManager,
+                _compositeAttributeSourceManager,
                 driverMemento,
                 modelMemento,
                 parameters.WorkSequencer,
@@ -90,10 +111,12 @@ namespace NationalInstruments.InstrumentFramework
                 this);
             _coordinator = new InstrumentStateCoordinator<TMementoType, TDriverOperationsType>(
                 this, _transitionManager, _updateActionCollection, this);
+            Operations.InstrumentWorkObserver ??= new CallbackWorkObserver(null, null, ((IWorkObserver)_coordinator).OnWorkException);
 
+            // A changed configuration is imported, with its channels, at the next update.
             if (!string.IsNullOrEmpty(parameters.Configuration))
             {
-                configurationRoot.ExchangeConfiguration(ConfigurationLexicon, JObject.Parse(parameters.Configuration), false);
+                modelMemento.Configuration.CurrentValue = parameters.Configuration;
             }
 
             IsStopped = parameters.IsStopped;
@@ -199,10 +222,10 @@ namespace NationalInstruments.InstrumentFramework
         public bool TestStandEditModeInProgress { get; set; }
 
         /// <inheritdoc/>
-        public ExternalSessionOverride ExternalSessionOverride => ExternalSessionOverride.Never;
+        public virtual ExternalSessionOverride ExternalSessionOverride => ExternalSessionOverride.Never;
 
         /// <inheritdoc/>
-        public ExternalSessionStatus ExternalSessionStatus => ExternalSessionStatus.Exists;
+        public ExternalSessionStatus ExternalSessionStatus { get; private set; }
 
         /// <inheritdoc/>
         public bool IsUpdateListenerRegistered => _updateListenerCount > 0;
@@ -267,10 +290,16 @@ namespace NationalInstruments.InstrumentFramework
         /// <summary>Closes the instrument and shuts it down.</summary>
         public void Shutdown() => _coordinator.ShutdownInstrument();
 
-        /// <inheritdoc/>
+        /// <summary>
+        /// Closes the instrument's sessions, self-calibrates the observer's device once they are closed, tells the
+        /// observer the result, and starts the instrument again if it was running.
+        /// </summary>
         public virtual void StartSelfCalibration(ISelfCalibrationObserver selfCalibrationObserver)
         {
-            throw new NotSupportedException();
+            _selfCalibrationObserver = selfCalibrationObserver;
+            _startAfterSelfCalibration = !IsStopped;
+            IsStopped = true;
+            CloseInstrument();
         }
 
         /// <inheritdoc/>
@@ -291,7 +320,25 @@ namespace NationalInstruments.InstrumentFramework
         /// <inheritdoc/>
         public void RelinkDevices(IEnumerable<(DeviceIdentifier oldDevice, DeviceIdentifier newDevice)> devicePairs)
         {
-            throw new NotSupportedException();
+            var pairs = devicePairs.ToList();
+            UpdateHardwareWithAction(new UpdateAction(() =>
+            {
+                // The memento moves the channels of each old device to the new one; the device manager then drops the
+                // old device, and the device list takes the new one.
+                var relinkedChannels = new List<IChannel>();
+                foreach (var (oldDevice, newDevice) in pairs)
+                {
+                    var channels = ModelMemento.Channels.Where(channel => new DeviceIdentifier(channel.DeviceIdInfo) == oldDevice).ToList();
+                    ModelMemento.OnChannelsRelinked(channels, DeviceListInformation, oldDevice.Name, newDevice.Name);
+                    relinkedChannels.AddRange(channels);
+                }
+
+                DeviceManager.RelinkDevices(pairs);
+                foreach (var channel in relinkedChannels.OfType<IHardwareChannel>())
+                {
+                    DeviceListInformation.AddDevice(channel.DeviceIdInfo);
+                }
+            }, UpdateBehavior.ClearAndUpdateThenResume));
         }
 
         /// <inheritdoc/>
@@ -308,6 +355,9 @@ namespace NationalInstruments.InstrumentFramework
 
         /// <inheritdoc/>
         public void OnUpdateListenerAddedOrRemoved(bool added) => _updateListenerCount += added ? 1 : -1;
+
+        /// <inheritdoc/>
+        public void OnExternalSessionStatusChanged(object sender, ExternalSessionStatus externalSessionStatus) => ExternalSessionStatus = externalSessionStatus;
 
         /// <inheritdoc/>
         public void NotifyStateTransitionStarted(InstrumentState state) => _stateObserver.OnStateTransitionStarted(this, state);
@@ -327,9 +377,17 @@ namespace NationalInstruments.InstrumentFramework
         /// <inheritdoc/>
         public void NotifyUpdateConfiguration() => _stateObserver.OnUpdateConfiguration(this);
 
-        /// <inheritdoc/>
+        /// <summary>
+        /// Without a periodic update listener nothing else brings the results of an execution into the model, so
+        /// the instrument updates itself on the main thread.
+        /// </summary>
         public void NotifyExecute()
         {
+            if (!IsUpdateListenerRegistered)
+            {
+                _transitionManager.WorkSequencer?.ScheduleWorkItems(
+                    new[] { WorkItem.CreateMainThreadWorkItem(UpdateInstrument, false) }, _notificationCollection);
+            }
         }
 
         /// <inheritdoc/>
@@ -339,7 +397,15 @@ namespace NationalInstruments.InstrumentFramework
         public void NotifyStop(bool goalStateIsStarted, bool previousStateIsStarted) => _stateObserver.OnStop(this, goalStateIsStarted, previousStateIsStarted);
 
         /// <inheritdoc/>
-        public void NotifyClose() => _stateObserver.OnClose(this);
+        public void NotifyClose()
+        {
+            _stateObserver.OnClose(this);
+            if (_selfCalibrationObserver != null)
+            {
+                SelfCalibrateAsync(_selfCalibrationObserver, _startAfterSelfCalibration);
+                _selfCalibrationObserver = null;
+            }
+        }
 
         /// <inheritdoc/>
         public void NotifyError(AggregateException exception) => _stateObserver.OnError(this);
@@ -357,17 +423,7 @@ namespace NationalInstruments.InstrumentFramework
         public void NotifyChangedAttributeSources(
             IReadOnlyDictionary<IAttributeSourceManager, IEnumerable<IAttributeSource>> addedAttributeSources,
             IReadOnlyDictionary<IAttributeSourceManager, IEnumerable<IAttributeSource>> removedAttributeSources)
-        {
-            foreach (var pair in removedAttributeSources)
-            {
-                _channelCollectionObserver.OnRemoveAttributeSource(pair.Key, pair.Value);
-            }
-
-            foreach (var pair in addedAttributeSources)
-            {
-                _channelCollectionObserver.OnAddAttributeSource(pair.Key, pair.Value);
-            }
-        }
+            => _compositeAttributeSourceManager.NotifyChangedAttributeSources(addedAttributeSources, removedAttributeSources);
 
         /// <inheritdoc/>
         public void BeginNotifyDynamicChanges() => _dynamicChangesDepth++;
@@ -378,7 +434,23 @@ namespace NationalInstruments.InstrumentFramework
         /// <inheritdoc/>
         public IInstrumentErrorStrategy CreateErrorStrategy(AggregateException exception)
         {
+            // A driver with monitor mode handles its debug-session errors.
+            if (_driverOperations is Debug.IDriverOperations debugDriverOperations)
+            {
+                return new DebugInstrumentErrorStrategy(_driverFactory.CreateDriverExceptionTranslator(), debugDriverOperations, InstrumentExceptionTranslator);
+            }
+
             return new DefaultInstrumentErrorStrategy(_driverFactory.CreateDriverExceptionTranslator(), InstrumentExceptionTranslator);
+        }
+
+        private async void SelfCalibrateAsync(ISelfCalibrationObserver selfCalibrationObserver, bool startAfterSelfCalibration)
+        {
+            var result = await selfCalibrationObserver.DeviceModelContent.SelfCalibrateAsync();
+            selfCalibrationObserver.OnSelfCalibrationComplete(result);
+            if (startAfterSelfCalibration)
+            {
+                StartInstrument();
+            }
         }
     }
 }

@@ -18,5 +18,20 @@ namespace NationalInstruments.InstrumentFramework.Debug
         /// <param name="instrumentMemento">The instrument's memento.</param>
         /// <param name="updateInformation">The change information.</param>
         void ChangeMonitorMode(TMementoType instrumentMemento, IUpdateInformation updateInformation);
+
+        /// <summary>
+        /// Gets or sets the observer told when a monitor-mode change is detected outside the monitor-mode workers.
+        /// </summary>
+        IMonitorModeChangeObserver MonitorModeChangeObserver { get; set; }
+
+        /// <summary>
+        /// Gets or sets the observer told when the connection status of the driver session changes.
+        /// </summary>
+        IConnectionStatusChangeObserver ConnectionStatusChangeObserver { get; set; }
+
+        /// <summary>
+        /// Gets or sets the instrument's information about sessions that another program opened.
+        /// </summary>
+        IInstrumentDebugInformation InstrumentDebugInformation { get; set; }
     }
 }

@@ -6,7 +6,7 @@ namespace NationalInstruments.InstrumentFramework.Internal
     /// <summary>
     ///     Observrer observing IChannelCollection.
     /// </summary>
-    internal sealed class CompositeChannelCollectionObserver : IChannelCollectionObserver
+    internal sealed class CompositeChannelCollectionObserver : IChannelCollectionObserver, IAttributeSourceObserver
     {
         private readonly IChannelCollection _channelCollection;
         private readonly ICollection<IChannelCollectionObserver> _observerCollection = new List<IChannelCollectionObserver>();

@@ -139,7 +139,8 @@ namespace NationalInstruments.InstrumentFramework.Tests
                 Fake<IInstrumentMemento>.Create(
                     (nameof(IInstrumentMemento.Channels), Enumerable.Empty<IChannel>()),
                     (nameof(IInstrumentMemento.CanAddChannel), true),
-                    (nameof(IInstrumentMemento.SynchronizedAttributes), new List<IAttribute>()));
+                    (nameof(IInstrumentMemento.SynchronizedAttributes), new List<IAttribute>()),
+                    (nameof(IInstrumentMemento.AttributeSources), new List<IAttributeSource>()));
 
             protected override IInstrumentOperations<IInstrumentMemento, IDriverOperations> CreateInstrumentOperations(
                 IDriverFactory driverFactory, IDriverOperations driverOperations, IInstrumentNotificationCollection notificationCollection) =>
