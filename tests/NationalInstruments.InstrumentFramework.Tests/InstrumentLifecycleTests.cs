@@ -115,6 +115,35 @@ namespace NationalInstruments.InstrumentFramework.Tests
             Assert.Equal(nameof(RecordingOperations.Initialize), instrument.Recorder.Calls.First());
         }
 
+        [Fact]
+        public void AMonitorModeChangeTheDebugOperationsDetectReachesTheInstrumentsRoute()
+        {
+            var driverFactory = new PluginDriverFactory();
+            var sequencer = new SynchronousWorkSequencer();
+            var parameters = new InstrumentConstructorParameters(
+                driverFactory, new DeviceManager(driverFactory, null), sequencer, new SynchronousPollTimer(sequencer),
+                string.Empty, null, true, null, false, null);
+            var operations = new MonitorModeRecordingOperations();
+            var instrument = new PluginInstrument(parameters, operations);
+            sequencer.RunAllWorkItems();
+            Assert.Empty(operations.Calls);
+
+            // The debug operations' workers tell the instrument, which closes and reinitializes on its way to the new mode.
+            operations.MonitorModeChangeObserver.OnMonitorModeChanged(this, MonitorMode.Monitor);
+            sequencer.RunAllWorkItems();
+
+            Assert.Equal(nameof(RecordingOperations.Initialize), operations.Calls.First());
+            Assert.Same(instrument, operations.InstrumentDebugInformation);
+        }
+
+        internal sealed class MonitorModeRecordingOperations : RecordingOperations, Debug.IInstrumentOperations<IInstrumentMemento>
+        {
+            public Debug.IMonitorModeChangeObserver MonitorModeChangeObserver { get; set; }
+            public IConnectionStatusChangeObserver ConnectionStatusChangeObserver { get; set; }
+            public Debug.IInstrumentDebugInformation InstrumentDebugInformation { get; set; }
+            public void ChangeMonitorMode(IInstrumentMemento instrumentMemento, IUpdateInformation updateInformation) => Calls.Add(nameof(ChangeMonitorMode));
+        }
+
         private sealed class PluginDriverFactory : TestDriverFactory
         {
             public override IDriverOperations CreateDriverOperations(IDeviceManager deviceManager, IInstrumentNotificationCollection notificationCollection, bool shouldCreateHigherPrioritySessions) =>
@@ -128,9 +157,24 @@ namespace NationalInstruments.InstrumentFramework.Tests
 
         private sealed class PluginInstrument : Instrument<IInstrumentMemento, IDriverOperations>
         {
+            [ThreadStatic]
+            private static RecordingOperations _operations;
+
             public PluginInstrument(InstrumentConstructorParameters parameters)
                 : base(parameters)
             {
+            }
+
+            public PluginInstrument(InstrumentConstructorParameters parameters, RecordingOperations operations)
+                : base(WithOperations(parameters, operations))
+            {
+                _operations = null;
+            }
+
+            private static InstrumentConstructorParameters WithOperations(InstrumentConstructorParameters parameters, RecordingOperations operations)
+            {
+                _operations = operations;
+                return parameters;
             }
 
             public RecordingOperations Recorder => (RecordingOperations)Operations;
@@ -144,7 +188,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
 
             protected override IInstrumentOperations<IInstrumentMemento, IDriverOperations> CreateInstrumentOperations(
                 IDriverFactory driverFactory, IDriverOperations driverOperations, IInstrumentNotificationCollection notificationCollection) =>
-                new RecordingOperations();
+                _operations ?? new RecordingOperations();
 
             protected override IConfigurationLexicon CreateConfigurationLexicon() => null;
         }
@@ -209,7 +253,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
             }
         }
 
-        internal sealed class RecordingOperations : IInstrumentOperations<IInstrumentMemento, IDriverOperations>
+        internal class RecordingOperations : IInstrumentOperations<IInstrumentMemento, IDriverOperations>
         {
             public List<string> Calls { get; } = new List<string>();
             public IDriverOperations DriverOperations => null;
