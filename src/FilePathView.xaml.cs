@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using NationalInstruments.InstrumentFramework.Controls.Attributes;
 using NationalInstruments.InstrumentFramework.Controls;
 using NationalInstruments.InstrumentFramework.Resources;
 

@@ -8,7 +8,6 @@ using System.Collections.ObjectModel;
 using System.Windows.Input;
 using NationalInstruments.Controls;
 using NationalInstruments.Core;
-using NationalInstruments.Editors;
 using System.Text.RegularExpressions;
 
 namespace NationalInstruments.InstrumentFramework.Internal
