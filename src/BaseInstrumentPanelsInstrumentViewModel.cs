@@ -387,6 +387,10 @@ namespace NationalInstruments.InstrumentFramework
         public virtual void OnPinSiteAwarePreferencesChanged()
         {
             NotifyHeaderPropertiesDelegate?.Invoke();
+            if (SupportsPinSelection)
+            {
+                UpdateForPinAware();
+            }
         }
 
         /// <inheritdoc cref="IInstrumentPanelsInstrumentViewModel.CollectTierTwoInformation"/>
@@ -403,6 +407,10 @@ namespace NationalInstruments.InstrumentFramework
             // handlers read the new value.
             memento.ChosenSite = chosenSite;
             Instrument.OnSiteFilterSettingsChanged(this, chosenSite);
+            if (SupportsPinSelection)
+            {
+                UpdateForPinAware();
+            }
         }
 
         /// <inheritdoc cref="IInstrumentPanelsInstrumentViewModel.CreateHeaderPanelCustomSection"/>

@@ -412,6 +412,12 @@ namespace NationalInstruments.InstrumentFramework
         /// <inheritdoc />
         public virtual void OnChangeAttributes(IInstrument instrument, IReadOnlyCollection<IAttribute> attributes)
         {
+            // A change of an attribute that changes the layout, such as a channel's pin or site,
+            // updates the pin selection.
+            if (SupportsPinSelection && GetAttributesCausingLayoutChange().Any(attributes.Contains))
+            {
+                UpdateForPinAware();
+            }
         }
 
         #endregion // Instrument State Observer implementation
@@ -435,6 +441,41 @@ namespace NationalInstruments.InstrumentFramework
         public virtual void StopInstrument()
         {
             Instrument.StopInstrument();
+        }
+
+        /// <summary>
+        /// Shows the channel selector with the channels of the devices compatible with the instrument, and adds the
+        /// channels the user checks to the instrument.
+        /// </summary>
+        /// <returns>True if the user closed the channel selector with OK.</returns>
+        protected bool ShowChannelSelector()
+        {
+            var viewModel = new ChannelSelectorViewModel(Instrument);
+            var view = new ChannelSelectorView { ChannelSelectorViewModel = viewModel, DataContext = viewModel };
+            if (Application.Current?.MainWindow is { IsVisible: true } owner)
+            {
+                view.Owner = owner;
+            }
+
+            // While it is open, the view follows the devices and hands each change to the view model.
+            Instrument.DeviceManager.AddDeviceDiscoveryObserver(view);
+            try
+            {
+                if (view.ShowDialog() != true)
+                {
+                    return false;
+                }
+            }
+            finally
+            {
+                Instrument.DeviceManager.RemoveDeviceDiscoveryObserver(view);
+            }
+
+            var checkedChannels = viewModel.CheckedChannels.ToList();
+            Instrument.UpdateHardwareWithAction(new UpdateAction(
+                () => checkedChannels.ForEach(Instrument.ChannelQueueManager.AddChannel),
+                UpdateBehavior.UpdateImmediately));
+            return true;
         }
 
         /// <inheritdoc/>

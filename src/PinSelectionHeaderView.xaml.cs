@@ -10,7 +10,7 @@ public partial class PinSelectionHeaderView
     /// </summary>
     public PinSelectionHeaderView()
     {
-        // Loads the XAML content; the markup itself defines no children.
+        // Loads the XAML content: the button that opens the pin selection dialog, bound to a PinSelectionHeaderViewModel as the data context.
         InitializeComponent();
     }
 }
