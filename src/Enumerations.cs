@@ -1,32 +1,6 @@
 namespace NationalInstruments.InstrumentFramework
 {
     /// <summary>
-    /// Represents cursor type.
-    /// </summary>
-    public enum CursorType
-    {
-        /// <summary>
-        /// Moves on X axis of plot.
-        /// </summary>
-        MovesOnXAxis,
-
-        /// <summary>
-        ///  Moves on X axis and tracks plots for output values along the Y axis.
-        /// </summary>
-        MovesOnXAxisAndTracksPlot,
-
-        /// <summary>
-        /// Moves on Y axis of plot.
-        /// </summary>
-        MovesOnYAxis,
-
-        /// <summary>
-        /// Moves on X and Y axes of plot.
-        /// </summary>
-        MovesOnXAndYAxes
-    }
-
-    /// <summary>
     /// Represents a marker mode.
     /// </summary>
     public enum MarkerMode
@@ -45,21 +19,5 @@ namespace NationalInstruments.InstrumentFramework
         /// The marker takes measurements using the delta reference source.
         /// </summary>
         Delta,
-    }
-
-    /// <summary>
-    /// Represents whether to use configuring or one of the cursors.
-    /// </summary>
-    public enum CursorIdentifier
-    {
-        /// <summary>
-        /// Cursor One
-        /// </summary>
-        One,
-
-        /// <summary>
-        /// Cursor Two
-        /// </summary>
-        Two,
     }
 }

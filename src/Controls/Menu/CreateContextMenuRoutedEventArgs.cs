@@ -1,4 +1,5 @@
 using System.Windows;
+using NationalInstruments.Core;
 
 namespace NationalInstruments.InstrumentFramework.Controls.Menu
 {
@@ -7,5 +8,9 @@ namespace NationalInstruments.InstrumentFramework.Controls.Menu
     /// </summary>
     public class CreateContextMenuRoutedEventArgs : RoutedEventArgs
     {
+        /// <summary>
+        /// Gets or sets where the pointer was when the menu was asked for.
+        /// </summary>
+        public PlatformPointerPosition Position { get; set; }
     }
 }

@@ -70,6 +70,10 @@ namespace NationalInstruments.InstrumentFramework.Cursors.Internal
 
         public ITimeDomainCursor CursorTwo => _cursorTwo ?? (_cursorTwo = CreateCursor(Identifier.Two, SourceChannelManager, _yAxisUnits));
 
+        ICursor ICursorCollection.CursorOne => CursorOne;
+
+        ICursor ICursorCollection.CursorTwo => CursorTwo;
+
         public IDoubleAttribute DeltaX { get; }
         public IDoubleAttribute DeltaY { get; }
         public IDoubleAttribute InverseOfDeltaX { get; }

@@ -1,5 +1,6 @@
 // Stand-in for NationalInstruments.Core.PlatformVisual of the maker's core assembly: a visual of the host's UI.
 using System.Windows;
+using System.Windows.Media;
 
 namespace NationalInstruments.Core
 {
@@ -25,5 +26,25 @@ namespace NationalInstruments.Core
         /// The data context of the element.
         /// </summary>
         public object DataContext => AsFrameworkElement?.DataContext;
+
+        /// <summary>
+        /// The visual itself.
+        /// </summary>
+        public FrameworkElement Visual => AsFrameworkElement;
+
+        /// <summary>
+        /// The visual that holds this one.
+        /// </summary>
+        public PlatformVisual Parent => new PlatformVisual(VisualTreeHelper.GetParent(AsFrameworkElement) as FrameworkElement);
+
+        /// <summary>
+        /// The width the visual is laid out at.
+        /// </summary>
+        public float Width => (float)AsFrameworkElement.ActualWidth;
+
+        /// <summary>
+        /// The height the visual is laid out at.
+        /// </summary>
+        public float Height => (float)AsFrameworkElement.ActualHeight;
     }
 }

@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 
-namespace NationalInstruments.InstrumentFramework
+namespace NationalInstruments.InstrumentFramework.Cursors.Internal
 {
     /// <summary>
     /// Manages a list of channels with source cursor information.
     /// </summary>
-    public interface ICursorSourceChannelManager
+    public interface ISourceChannelManager
     {
         /// <summary>
         /// Adds channels to the list.
@@ -29,26 +29,26 @@ namespace NationalInstruments.InstrumentFramework
         /// </summary>
         /// <param name="cursorIdentifier">The cursor identifier.</param>
         /// <returns>The source attribute.</returns>
-        IEnumAttribute<string> GetSourceAttribute(CursorIdentifier cursorIdentifier);
+        IEnumAttribute<string> GetSourceAttribute(Identifier cursorIdentifier);
 
         /// <summary>
         /// Gets the color.
         /// </summary>
         /// <param name="cursorIdentifier">The cursor identifier.</param>
         /// <returns>The color.</returns>
-        string GetColor(CursorIdentifier cursorIdentifier);
+        string GetColor(Identifier cursorIdentifier);
 
         /// <summary>
         /// Gets the actual source.
         /// </summary>
         /// <param name="cursorIdentifier">The cursor identifier.</param>
         /// <returns>The actual source.</returns>
-        string GetActualSource(CursorIdentifier cursorIdentifier);
+        string GetActualSource(Identifier cursorIdentifier);
 
         /// <summary>
         /// Automatically assigns the source attribute.
         /// </summary>
         /// <param name="cursorIdentifier">The cursor identifier.</param>
-        void AutomaticallyAssignSource(CursorIdentifier cursorIdentifier);
+        void AutomaticallyAssignSource(Identifier cursorIdentifier);
     }
 }

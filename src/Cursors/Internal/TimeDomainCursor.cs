@@ -5,7 +5,7 @@ using NationalInstruments;
 using NationalInstruments.Common;
 using NationalInstruments.InstrumentFramework.Converters;
 
-namespace NationalInstruments.InstrumentFramework
+namespace NationalInstruments.InstrumentFramework.Cursors.Internal
 {
     /// <summary>
     /// Represents a time domain cursor.
@@ -23,8 +23,8 @@ namespace NationalInstruments.InstrumentFramework
         /// Chooses the first or second cursor; this also sets which side of centre DefaultPosition
         /// places it.
         /// </summary>
-        private readonly CursorIdentifier cursorIdentifier;
-        private readonly ITimeDomainCursorSourceChannelManager cursorSourceManager;
+        private readonly Identifier cursorIdentifier;
+        private readonly ITimeDomainSourceChannelManager cursorSourceManager;
         private readonly Units verticalUnits;
         private string actualSource;
         private string previousActualSource;
@@ -51,7 +51,7 @@ namespace NationalInstruments.InstrumentFramework
         /// <param name="cursorIdentifier">The cursor identifier associated with this cursor.</param>
         /// <param name="cursorSourceManager">The cursor source manager associated with this cursor.</param>
         /// <param name="verticalUnits">Vertical units for this cursor.</param>
-        public TimeDomainCursor(CursorIdentifier cursorIdentifier, ITimeDomainCursorSourceChannelManager cursorSourceManager, Units verticalUnits)
+        public TimeDomainCursor(Identifier cursorIdentifier, ITimeDomainSourceChannelManager cursorSourceManager, Units verticalUnits)
         {
             this.cursorIdentifier = cursorIdentifier;
             this.cursorSourceManager = cursorSourceManager;
@@ -69,7 +69,7 @@ namespace NationalInstruments.InstrumentFramework
 
             // Time accepts any value; NaN is its "unset" value and makes CenterUnsetCursors place
             // the cursor.
-            Time = AttributeFactory.CreateDoubleAttribute(AttributeAccessBehavior.AlwaysReadWrite, UpdateBehavior.UpdateImmediately, new HelpSource("Cursor.Time"), double.NegativeInfinity, double.PositiveInfinity, double.NaN, topValueFormatter);
+            XValue = AttributeFactory.CreateDoubleAttribute(AttributeAccessBehavior.AlwaysReadWrite, UpdateBehavior.UpdateImmediately, new HelpSource("Cursor.Time"), double.NegativeInfinity, double.PositiveInfinity, double.NaN, topValueFormatter);
 
             DoubleValueFormatter bottomValueFormatter = NumericValueFormatterFactory.CreateSignificantDigitsDoubleValueFormatter(
                 UnitsFactory.CreateMetricUnits(verticalUnits, supportedPrefixesForNumericAttributes),
@@ -77,7 +77,7 @@ namespace NationalInstruments.InstrumentFramework
                 MetricValueFormat.ValueWithPrefix);
 
             YValue = AttributeFactory.CreateDoubleAttribute(AttributeAccessBehavior.AlwaysReadWrite, UpdateBehavior.UpdateImmediately, new HelpSource("Cursor.YValue"), double.NegativeInfinity, double.PositiveInfinity, double.NaN, bottomValueFormatter);
-            SourceMeasurementAtTime = AttributeFactory.CreateDoubleAttribute(AttributeAccessBehavior.AlwaysReadOnly, UpdateBehavior.UpdateImmediately, new HelpSource("Cursor.SourceMeasurementAtTime"), double.NegativeInfinity, double.PositiveInfinity, double.NaN, NumericValueFormatterFactory.CreateSignificantDigitsDoubleValueFormatter(UnitsFactory.CreateMetricUnits(verticalUnits), 3));
+            SourceMeasurementAtX = AttributeFactory.CreateDoubleAttribute(AttributeAccessBehavior.AlwaysReadOnly, UpdateBehavior.UpdateImmediately, new HelpSource("Cursor.SourceMeasurementAtTime"), double.NegativeInfinity, double.PositiveInfinity, double.NaN, NumericValueFormatterFactory.CreateSignificantDigitsDoubleValueFormatter(UnitsFactory.CreateMetricUnits(verticalUnits), 3));
 
             HorizontalPosition = CreatePositionAttribute(Units.Divisions, "Cursor.HorizontalPosition", true, double.MinValue, double.MaxValue);
             // The limit is well past the plus or minus 10 divisions drawn, so a cursor slightly
@@ -85,11 +85,11 @@ namespace NationalInstruments.InstrumentFramework
             VerticalPosition = CreatePositionAttribute(Units.Divisions, "Cursor.VerticalPosition", true, -VerticalPositionLimit, VerticalPositionLimit);
             // Read-only, because it is derived from the measured channel value instead of being
             // dragged by the user.
-            VerticalPositionOfSourceMeasurementAtTime = CreatePositionAttribute(Units.Divisions, "Cursor.VerticalPositionOfSourceMeasurementAtTime", false, double.MinValue, double.MaxValue);
+            VerticalPositionOfSourceMeasurementAtX = CreatePositionAttribute(Units.Divisions, "Cursor.VerticalPositionOfSourceMeasurementAtTime", false, double.MinValue, double.MaxValue);
         }
 
         /// <inheritdoc/>
-        public IDoubleAttribute Time { get; private set; }
+        public IDoubleAttribute XValue { get; private set; }
 
         /// <inheritdoc/>
         public IDoubleAttribute YValue { get; private set; }
@@ -104,7 +104,7 @@ namespace NationalInstruments.InstrumentFramework
         }
 
         /// <inheritdoc/>
-        public IDoubleAttribute SourceMeasurementAtTime { get; private set; }
+        public IDoubleAttribute SourceMeasurementAtX { get; private set; }
 
         /// <inheritdoc/>
         public IDoubleAttribute HorizontalPosition { get; private set; }
@@ -113,7 +113,7 @@ namespace NationalInstruments.InstrumentFramework
         public IDoubleAttribute VerticalPosition { get; private set; }
 
         /// <inheritdoc/>
-        public IDoubleAttribute VerticalPositionOfSourceMeasurementAtTime { get; private set; }
+        public IDoubleAttribute VerticalPositionOfSourceMeasurementAtX { get; private set; }
 
         /// <inheritdoc/>
         public string Color
@@ -131,7 +131,7 @@ namespace NationalInstruments.InstrumentFramework
             {
                 // Cursor 1 sits one division before or below centre and the other one division
                 // after or above it, so new cursors do not overlap.
-                return cursorIdentifier == CursorIdentifier.MarkerCursor1 ? -1 : 1;
+                return cursorIdentifier == Identifier.One ? -1 : 1;
             }
         }
 
@@ -141,7 +141,7 @@ namespace NationalInstruments.InstrumentFramework
             {
                 // Time is read relative to the trigger; for example a Time of 3 ms with the
                 // trigger at 1 ms gives 2 ms.
-                return Time.CurrentValue - timingInfo.TriggerPosition;
+                return XValue.CurrentValue - timingInfo.TriggerPosition;
             }
         }
 
@@ -181,7 +181,7 @@ namespace NationalInstruments.InstrumentFramework
         {
             double value = cursorSourceManager.GetChannelValueAtTime(cursorIdentifier, TimeSinceTrigger, verticalUnits);
             UpdateSourceMeasurementAtTime(value);
-            VerticalPositionOfSourceMeasurementAtTime.CurrentValue = ConvertYValueToVerticalPosition(value);
+            VerticalPositionOfSourceMeasurementAtX.CurrentValue = ConvertYValueToVerticalPosition(value);
         }
 
         /// <inheritdoc/>
@@ -190,7 +190,7 @@ namespace NationalInstruments.InstrumentFramework
             // Putting every value back to NaN makes the next Update choose a source and center the
             // cursor again.
             Source.CurrentValue = Constants.Cursors.SourceNotSet;
-            Time.CurrentValue = double.NaN;
+            XValue.CurrentValue = double.NaN;
             previousActualSource = cursorSourceManager.GetActualSource(cursorIdentifier);
 
             HorizontalPosition.CurrentValue = double.NaN;
@@ -203,25 +203,25 @@ namespace NationalInstruments.InstrumentFramework
         }
 
         /// <inheritdoc/>
-        public void OnEnabledOrTypeChanged(bool newEnabled, CursorType newCursorType)
+        public void OnEnabledOrModeChanged(bool newEnabled, Mode newMode)
         {
             // Each cursor type exposes a different mix of readouts; a disabled cursor or an
             // unknown type exposes none.
             bool timeIsAvailable, yValueIsAvailable, sourceMeasurementAtTimeIsAvailable;
-            switch (newCursorType)
+            switch (newMode)
             {
-                case CursorType.MovesOnXAxis:
-                case CursorType.MovesOnXAxisAndTracksPlot:
+                case Mode.MovesOnXAxis:
+                case Mode.MovesOnXAxisAndTracksPlot:
                     timeIsAvailable = newEnabled;
                     yValueIsAvailable = false;
                     sourceMeasurementAtTimeIsAvailable = newEnabled;
                     break;
-                case CursorType.MovesOnXAndYAxes:
+                case Mode.MovesOnXAndYAxes:
                     timeIsAvailable = newEnabled;
                     yValueIsAvailable = newEnabled;
                     sourceMeasurementAtTimeIsAvailable = false;
                     break;
-                case CursorType.MovesOnYAxis:
+                case Mode.MovesOnYAxis:
                     timeIsAvailable = false;
                     yValueIsAvailable = newEnabled;
                     sourceMeasurementAtTimeIsAvailable = false;
@@ -233,9 +233,9 @@ namespace NationalInstruments.InstrumentFramework
                     break;
             }
 
-            UpdateAttributeAvailability(Time, timeIsAvailable);
+            UpdateAttributeAvailability(XValue, timeIsAvailable);
             UpdateAttributeAvailability(YValue, yValueIsAvailable);
-            UpdateAttributeAvailability(SourceMeasurementAtTime, sourceMeasurementAtTimeIsAvailable);
+            UpdateAttributeAvailability(SourceMeasurementAtX, sourceMeasurementAtTimeIsAvailable);
         }
 
         /// <inheritdoc/>
@@ -243,7 +243,7 @@ namespace NationalInstruments.InstrumentFramework
         {
             return new List<IAttribute>()
             {
-                Time, YValue, Source, SourceMeasurementAtTime, HorizontalPosition, VerticalPosition, VerticalPositionOfSourceMeasurementAtTime
+                XValue, YValue, Source, SourceMeasurementAtX, HorizontalPosition, VerticalPosition, VerticalPositionOfSourceMeasurementAtX
             };
         }
 
@@ -252,7 +252,7 @@ namespace NationalInstruments.InstrumentFramework
         {
             BaseConfigurationLexicon baseLexicon = (BaseConfigurationLexicon)lexicon;
             lexicon.ExchangeConfiguration(container, baseLexicon.CursorSource, Source, export);
-            lexicon.ExchangeConfiguration(container, baseLexicon.CursorTime, Time, export);
+            lexicon.ExchangeConfiguration(container, baseLexicon.CursorTime, XValue, export);
             lexicon.ExchangeConfiguration(container, baseLexicon.CursorYValue, YValue, export);
 
             // Positions are not stored in the configuration, so they are rebuilt from Time and
@@ -318,12 +318,12 @@ namespace NationalInstruments.InstrumentFramework
         {
             // When Time is unavailable neither the position nor Time is changed, so the two can
             // drift apart until Time is available again.
-            if (Time.Available)
+            if (XValue.Available)
             {
                 // Coercion clamps the position to the attribute's range before the time is derived
                 // from it, so Time always matches the stored position.
                 HorizontalPosition.CoerceAndUpdateValue(newHorizontalPosition);
-                Time.CurrentValue = TimePositionConversionUtility.ConvertPositionToTime(timingInfo.TimeOrigin, HorizontalPosition.CurrentValue, timingInfo.TimePerDiv, timingInfo.FetchedAcquisitionTime);
+                XValue.CurrentValue = TimePositionConversionUtility.ConvertPositionToTime(timingInfo.TimeOrigin, HorizontalPosition.CurrentValue, timingInfo.TimePerDiv, timingInfo.FetchedAcquisitionTime);
             }
         }
 
@@ -332,7 +332,7 @@ namespace NationalInstruments.InstrumentFramework
             // Moves the time by the trigger shift so the cursor stays on the same point of the
             // waveform; for example a trigger moving from 1 ms to 3 ms turns a 5 ms time into 7
             // ms.
-            double adjustedTime = Time.CurrentValue + (timingInfo.TriggerPosition - previousTriggerPosition);
+            double adjustedTime = XValue.CurrentValue + (timingInfo.TriggerPosition - previousTriggerPosition);
             double newHorizontalPosition = TimePositionConversionUtility.ConvertTimeToPosition(timingInfo.TimeOrigin, adjustedTime, timingInfo.TimePerDiv, timingInfo.FetchedAcquisitionTime);
             UpdateTimeFromHorizontalPosition(newHorizontalPosition);
         }
@@ -373,7 +373,7 @@ namespace NationalInstruments.InstrumentFramework
 
         private bool HorizontalValuesUnset()
         {
-            return double.IsNaN(HorizontalPosition.CurrentValue) && IsAvailableAndNaN(Time);
+            return double.IsNaN(HorizontalPosition.CurrentValue) && IsAvailableAndNaN(XValue);
         }
 
         private bool VerticalValuesUnset()
@@ -413,10 +413,10 @@ namespace NationalInstruments.InstrumentFramework
         {
             if (double.IsNaN(measurement))
             {
-                SourceMeasurementAtTime.CurrentValue = 0;
+                SourceMeasurementAtX.CurrentValue = 0;
             }
 
-            SourceMeasurementAtTime.CurrentValue = measurement;
+            SourceMeasurementAtX.CurrentValue = measurement;
         }
 
         private void UpdateTimingSettings(TimingInformation timingInformation)
@@ -437,7 +437,7 @@ namespace NationalInstruments.InstrumentFramework
         {
             // Text box scroll steps are a twentieth of a division; for example 1 ms per division
             // gives 50 µs per step.
-            Time.Interval = timingInfo.TimePerDiv / 20;
+            XValue.Interval = timingInfo.TimePerDiv / 20;
             YValue.Interval = channelVerticalInfo.YUnitsPerDiv / 20;
         }
 

@@ -1,16 +1,16 @@
 using System.Collections.Generic;
 
-namespace NationalInstruments.InstrumentFramework
+namespace NationalInstruments.InstrumentFramework.Cursors
 {
     /// <summary>
-    /// A set of attributes which represent a TimeDomainCursor.
+    /// A set of attributes which represent a cursor.
     /// </summary>
-    public interface ITimeDomainCursor : IConfigurationExchange
+    public interface ICursor : IConfigurationExchange
     {
         /// <summary>
-        /// Time
+        /// XValue
         /// </summary>
-        IDoubleAttribute Time { get; }
+        IDoubleAttribute XValue { get; }
 
         /// <summary>
         /// YValue
@@ -23,9 +23,9 @@ namespace NationalInstruments.InstrumentFramework
         IEnumAttribute<string> Source { get; }
 
         /// <summary>
-        /// SourceMeasurementAtTime
+        /// SourceMeasurementAtX
         /// </summary>
-        IDoubleAttribute SourceMeasurementAtTime { get; }
+        IDoubleAttribute SourceMeasurementAtX { get; }
 
         /// <summary>
         /// HorizontalPosition
@@ -38,9 +38,9 @@ namespace NationalInstruments.InstrumentFramework
         IDoubleAttribute VerticalPosition { get; }
 
         /// <summary>
-        /// VerticalPositionOfSourceMeasurementAtTime
+        /// VerticalPositionOfSourceMeasurementAtX
         /// </summary>
-        IDoubleAttribute VerticalPositionOfSourceMeasurementAtTime { get; }
+        IDoubleAttribute VerticalPositionOfSourceMeasurementAtX { get; }
 
         /// <summary>
         /// Color
@@ -53,27 +53,22 @@ namespace NationalInstruments.InstrumentFramework
         double DefaultPosition { get; }
 
         /// <summary>
-        /// This method updates Cursor parameters using Time, Source, HorizontalPosition given by TimingInformation
-        /// </summary>
-        void Update(TimingInformation timingInformation);
-
-        /// <summary>
-        /// This method updates Cursor parameters using Time, Source, HorizontalPosition from the Driver.
+        /// This method updates Cursor parameters using XValue, Source, HorizontalPosition from the Driver.
         /// </summary>
         void UpdateReadbackValues();
 
         /// <summary>
-        /// This method configures 'Time', 'Source', and 'HorizontalPosition' to its default value.
+        /// This method configures 'XValue', 'Source', and 'HorizontalPosition' to its default value.
         /// </summary>
         void ConfigureDefaults();
 
         /// <summary>
-        /// This method disables corresponding cursor type (source or horizontal position or position) when moving represented cursor
+        /// This method disables corresponding cursor mode (source or horizontal position or position) when moving represented cursor
         /// to another position on graph.
         /// </summary>
         /// <param name="newEnabled">new Enabled attributes value</param>
-        /// <param name="newCursorType">new Cursor attributes value</param>
-        void OnEnabledOrTypeChanged(bool newEnabled, CursorType newCursorType);
+        /// <param name="newMode">new Mode attributes value</param>
+        void OnEnabledOrModeChanged(bool newEnabled, Mode newMode);
 
         /// <summary>
         /// This method collects a list of Attributes that are related to this instance.
@@ -83,9 +78,20 @@ namespace NationalInstruments.InstrumentFramework
     }
 
     /// <summary>
-    /// This represents a group of time-domain cursors.
+    /// A cursor whose x-value is a time.
     /// </summary>
-    public interface ITimeDomainCursorCollection : IConfigurationExchange
+    public interface ITimeDomainCursor : ICursor
+    {
+        /// <summary>
+        /// This method updates Cursor parameters using XValue, Source, HorizontalPosition given by TimingInformation
+        /// </summary>
+        void Update(TimingInformation timingInformation);
+    }
+
+    /// <summary>
+    /// This represents a group of cursors.
+    /// </summary>
+    public interface ICursorCollection : IConfigurationExchange
     {
         /// <summary>
         /// Cursors' enabled flag.
@@ -93,22 +99,22 @@ namespace NationalInstruments.InstrumentFramework
         IBooleanAttribute Enabled { get; }
 
         /// <summary>
-        /// Cursors' type.
+        /// Cursors' mode.
         /// </summary>
-        IEnumAttribute<CursorType> CursorType { get; }
+        IEnumAttribute<Mode> Mode { get; }
 
         /// <summary>
         /// Cursor one.
         /// </summary>
-        ITimeDomainCursor CursorOne { get; }
+        ICursor CursorOne { get; }
 
         /// <summary>
         /// Cursor two.
         /// </summary>
-        ITimeDomainCursor CursorTwo { get; }
+        ICursor CursorTwo { get; }
 
         /// <summary>
-        /// Time delta between cursor two and cursor one. The formula is: CursorTwo.Time - CursorOne.Time
+        /// Time delta between cursor two and cursor one. The formula is: CursorTwo.XValue - CursorOne.XValue
         /// </summary>
         IDoubleAttribute DeltaX { get; }
 
@@ -149,20 +155,36 @@ namespace NationalInstruments.InstrumentFramework
 
         /// <summary>
         /// This method configures attributes that belong to the cursor collection to their default value. For example:
-        /// CursorType to MovesOnX.
+        /// Mode to MovesOnX.
         /// </summary>
         void ConfigureDefaults();
-
-        /// <summary>
-        /// This method gives TimingInformation for updating Cursors parameters when Cursor's Time, Source, and
-        /// Horizontal Position attributes changed.
-        /// </summary>
-        /// <param name="timingInformation">timingInformation</param>
-        void Update(TimingInformation timingInformation);
 
         /// <summary>
         /// Collects a list of attributes that are related to this instance.
         /// </summary>
         IEnumerable<IAttribute> CollectSynchronizedAttributes();
+    }
+
+    /// <summary>
+    /// This represents a group of time-domain cursors.
+    /// </summary>
+    public interface ITimeDomainCursorCollection : ICursorCollection
+    {
+        /// <summary>
+        /// Cursor one.
+        /// </summary>
+        new ITimeDomainCursor CursorOne { get; }
+
+        /// <summary>
+        /// Cursor two.
+        /// </summary>
+        new ITimeDomainCursor CursorTwo { get; }
+
+        /// <summary>
+        /// This method gives TimingInformation for updating Cursors parameters when Cursor's XValue, Source, and
+        /// Horizontal Position attributes changed.
+        /// </summary>
+        /// <param name="timingInformation">timingInformation</param>
+        void Update(TimingInformation timingInformation);
     }
 }

@@ -1,10 +1,10 @@
-namespace NationalInstruments.InstrumentFramework
+namespace NationalInstruments.InstrumentFramework.Cursors.Internal
 {
     /// <summary>
     /// Manages a list of channels with cursor source information, powered in this instance by a time-domain (real/complex) source.
     /// </summary>
-    public interface ITimeDomainCursorSourceChannelManager :
-        ICursorSourceChannelManager
+    public interface ITimeDomainSourceChannelManager :
+        ISourceChannelManager
     {
         /// <summary>
         /// Gets the channel's value at a point in time.
@@ -14,7 +14,7 @@ namespace NationalInstruments.InstrumentFramework
         /// <param name="yAxisUnits">Whether to render results in decibels or voltage.</param>
         /// <returns>Value at time for the source provided by the cursor.</returns>
         double GetChannelValueAtTime(
-            CursorIdentifier cursorIdentifier,
+            Identifier cursorIdentifier,
             double timeSinceTrigger,
             Units yAxisUnits);
 
@@ -23,6 +23,6 @@ namespace NationalInstruments.InstrumentFramework
         /// </summary>
         /// <param name="cursorIdentifier">Cursor identifier.</param>
         /// <returns>Vertical positioning information for the source provided by the cursor.</returns>
-        ChannelVerticalInformation GetChannelVerticalInformation(CursorIdentifier cursorIdentifier);
+        ChannelVerticalInformation GetChannelVerticalInformation(Identifier cursorIdentifier);
     }
 }
