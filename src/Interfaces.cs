@@ -327,6 +327,18 @@ namespace NationalInstruments.InstrumentFramework
     }
 
     /// <summary>
+    /// Observes the graph plot binder of a channel view model.
+    /// </summary>
+    public interface IGraphPlotBinderObserver
+    {
+        /// <summary>
+        /// Called when the channel view model's plot is bound to a new binder, or with null when it is unbound.
+        /// </summary>
+        /// <param name="binder">The new binder, or null.</param>
+        void OnBinderChanged(GraphPlotBinder binder);
+    }
+
+    /// <summary>
     /// A view-model attribute that groups others; Children holds them in display order.
     /// </summary>
     public interface IGroupViewModelAttribute : IViewModelAttribute

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using NationalInstruments.Core;
-using NationalInstruments.InstrumentFramework.PlatformFramework;
 using NationalInstruments.Semiconductor.Specifications;
 
 namespace NationalInstruments.InstrumentFramework
