@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace NationalInstruments.InstrumentFramework.Cursors
 {
     /// <summary>
-    /// The <see cref="CursorCollectionFactory"/> is used to create <see cref="ICursorCollection{TGraphValue}"/> instances.
+    /// The <see cref="CursorCollectionFactory"/> is used to create <see cref="ITimeDomainCursorCollection"/> instances.
     /// </summary>
     public static class CursorCollectionFactory
     {
