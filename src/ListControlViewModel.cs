@@ -252,7 +252,7 @@ namespace NationalInstruments.InstrumentFramework
                 {
                     // The index column is one-based and uses the fixed width 20, e.g. row 0 is
                     // shown as 1.
-                    listItems.Add(new DynamicDataGridCellParameters(_itemName, currentRow + 1, 20d, currentColumn++, currentRow));
+                    listItems.Add(new DynamicDataGridCellParameters(_itemName, currentRow + 1, 20d, currentColumn++, currentRow, DataGridCellControlType.TextBlock));
                 }
 
                 // currentColumn++ runs inside Select in the order of the attributes, giving them
@@ -264,7 +264,7 @@ namespace NationalInstruments.InstrumentFramework
                         viewModelAttribute.Access == AttributeAccess.ReadWrite ?
                             DataGridCellControlType.ReadWriteDoubleNumericTextBoxWithAutoWidth :
                             DataGridCellControlType.ReadOnlyDoubleNumericTextBox,
-                        viewModelAttribute.ValueFormatter, viewModelAttribute.RawUnit,
+                        (NumericValueFormatter)viewModelAttribute.ValueFormatter, viewModelAttribute.RawUnit,
                         IsListModeControlEnabled && IsValueOutOfRange(
                             viewModelAttribute.CurrentValue[currentRow], viewModelAttribute.Minimum, viewModelAttribute.Maximum))));
             }

@@ -248,7 +248,7 @@ namespace NationalInstruments.InstrumentFramework
                         viewModelAttributeToColumnMinWidth[viewModelAttribute],
                         columnIndex++,
                         rowIndex,
-                        viewModelAttribute.Access == AttributeAccess.ReadWrite ? DataGridCellControlType.NumericTextBox : DataGridCellControlType.NumericDisplay,
+                        viewModelAttribute.Access == AttributeAccess.ReadWrite ? DataGridCellControlType.ReadWriteDoubleNumericTextBox : DataGridCellControlType.ReadOnlyDoubleNumericTextBox,
                         (NumericValueFormatter)viewModelAttribute.ValueFormatter,
                         viewModelAttribute.RawUnit,
                         IsListModeControlEnabled && IsValueOutOfRange(viewModelAttribute.CurrentValue[rowIndex], viewModelAttribute.Minimum, viewModelAttribute.Maximum))));
@@ -278,7 +278,7 @@ namespace NationalInstruments.InstrumentFramework
 
             foreach (var listModeColParameter in listModeControlColumnParameters)
             {
-                var attribute = (DoubleArrayViewModelAttribute)listModeColParameter.DoubleArrayAttribute.CreateViewModelAttribute(instrumentViewModel.Instrument);
+                var attribute = (DoubleArrayViewModelAttribute)listModeColParameter.DoubleArrayAttribute.CreateViewModelAttribute(instrumentViewModel.Instrument, null);
                 listModeControlViewModelAttributes.Add(attribute);
                 tempViewModelAttributeToColumnMinWidth.Add(attribute, listModeColParameter.ColumnMinWidth);
             }
