@@ -5,7 +5,7 @@ using System.Windows.Media;
 namespace NationalInstruments.InstrumentFramework
 {
     /// <summary>
-    /// Represents a single data cell for the <see cref="Controls.DynamicDataGrid"/>>.
+    /// Represents a single data cell for the <see cref="Controls.DynamicDataGridControl"/>>.
     /// </summary>
     public sealed class DynamicDataGridCellContent : BaseViewModel
     {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace NationalInstruments.InstrumentFramework
 {
     /// <summary>
-    /// Represents a row in the dynamically generated <see cref="Controls.DynamicDataGrid"/>
+    /// Represents a row in the dynamically generated <see cref="Controls.DynamicDataGridControl"/>
     /// This type contains a list of <see cref="DynamicDataGridCellContent"/> objects, each of which
     /// represents a cell in the DataGrid, and the row index on which it is built.
     /// </summary>

@@ -7,7 +7,7 @@ using System.Windows.Controls;
 namespace NationalInstruments.InstrumentFramework
 {
     /// <summary>
-    /// Represents the ViewModel for <see cref="Controls.DynamicDataGrid"/>
+    /// Represents the ViewModel for <see cref="Controls.DynamicDataGridControl"/>
     /// </summary>
     public class DynamicDataGridViewModel : BaseViewModel
     {
