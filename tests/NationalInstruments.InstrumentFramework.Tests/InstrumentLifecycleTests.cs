@@ -136,6 +136,33 @@ namespace NationalInstruments.InstrumentFramework.Tests
             Assert.Same(instrument, operations.InstrumentDebugInformation);
         }
 
+        [Fact]
+        public void ADebugDriverThatSuppressesAnErrorStopsTheInstrumentInsteadOfErroringIt()
+        {
+            foreach (var debugDriver in new[] { true, false })
+            {
+                var driverFactory = new PluginDriverFactory(debugDriver);
+                var sequencer = new SynchronousWorkSequencer();
+                var parameters = new InstrumentConstructorParameters(
+                    driverFactory, new DeviceManager(driverFactory, null), sequencer, new SynchronousPollTimer(sequencer),
+                    string.Empty, null, false, null, false, null);
+                var operations = new RecordingOperations { InitializeError = new TimeoutException("session in use") };
+
+                var instrument = new PluginInstrument(parameters, operations);
+                sequencer.RunAllWorkItems();
+
+                // The debug error strategy of a debug driver stops the instrument; the default one errors it, since an
+                // instrument that failed to initialize cannot recover.
+                Assert.Equal(debugDriver, instrument.State != InstrumentState.Errored);
+                Assert.Equal(debugDriver, instrument.IsStopped);
+            }
+        }
+
+        /// <summary>The driver operations of a driver with monitor mode.</summary>
+        public interface IDebugDriverOperations : IDriverOperations, Debug.IDriverOperations
+        {
+        }
+
         internal sealed class MonitorModeRecordingOperations : RecordingOperations, Debug.IInstrumentOperations<IInstrumentMemento>
         {
             public Debug.IMonitorModeChangeObserver MonitorModeChangeObserver { get; set; }
@@ -146,8 +173,23 @@ namespace NationalInstruments.InstrumentFramework.Tests
 
         private sealed class PluginDriverFactory : TestDriverFactory
         {
+            private readonly bool _debug;
+
+            public PluginDriverFactory(bool debug = false)
+            {
+                _debug = debug;
+            }
+
             public override IDriverOperations CreateDriverOperations(IDeviceManager deviceManager, IInstrumentNotificationCollection notificationCollection, bool shouldCreateHigherPrioritySessions) =>
-                Fake<IDriverOperations>.Create();
+                _debug
+                    ? Fake<IDebugDriverOperations>.Create(
+                        (nameof(Debug.IDriverOperations.GetFlagsForMonitorModeException), MonitorModeExceptionFlags.RequiresExceptionSuppression))
+                    : Fake<IDriverOperations>.Create();
+
+            public override IExceptionTranslator CreateDriverExceptionTranslator() =>
+                new DefaultDriverExceptionTranslator(
+                    Enumerable.Empty<Lazy<IErrorInformationProvider, IErrorInformationProviderMetaData>>(),
+                    Enumerable.Empty<Lazy<IErrorInformationProvider, IErrorInformationProviderMetaData>>());
         }
 
         private sealed class PluginInstrumentFactory : IInstrumentFactory
@@ -184,7 +226,9 @@ namespace NationalInstruments.InstrumentFramework.Tests
                     (nameof(IInstrumentMemento.Channels), Enumerable.Empty<IChannel>()),
                     (nameof(IInstrumentMemento.CanAddChannel), true),
                     (nameof(IInstrumentMemento.SynchronizedAttributes), new List<IAttribute>()),
-                    (nameof(IInstrumentMemento.AttributeSources), new List<IAttributeSource>()));
+                    (nameof(IInstrumentMemento.AttributeSources), new List<IAttributeSource>()),
+                    (nameof(IInstrumentMemento.MonitorMode), Fake<IEnumAttribute<MonitorMode>>.Create((nameof(IEnumAttribute<MonitorMode>.CurrentValue), MonitorMode.Standalone))),
+                    (nameof(IInstrumentMemento.DebugStatus), Fake<IEnumAttribute<DebugStatus>>.Create((nameof(IEnumAttribute<DebugStatus>.CurrentValue), DebugStatus.NotDebugging))));
 
             protected override IInstrumentOperations<IInstrumentMemento, IDriverOperations> CreateInstrumentOperations(
                 IDriverFactory driverFactory, IDriverOperations driverOperations, IInstrumentNotificationCollection notificationCollection) =>
@@ -262,7 +306,16 @@ namespace NationalInstruments.InstrumentFramework.Tests
             public IWorkObserver InstrumentWorkObserver { get; set; }
             public bool Validated => true;
             public bool StoppingFromMonitorModeChange { get; set; }
-            public void Initialize(IInstrumentMemento instrumentMemento, bool reset) => Calls.Add(nameof(Initialize));
+            public Exception InitializeError { get; set; }
+            public void Initialize(IInstrumentMemento instrumentMemento, bool reset)
+            {
+                Calls.Add(nameof(Initialize));
+                if (InitializeError != null)
+                {
+                    throw InitializeError;
+                }
+            }
+
             public Exception StartError { get; set; }
             public void Start(IInstrumentMemento instrumentMemento)
             {
