@@ -345,7 +345,8 @@ namespace NationalInstruments.InstrumentFramework
         public void OnMonitorModeChanged(object sender, MonitorMode newMonitorMode) => _coordinator.HandleChangeMonitorModeCallback(newMonitorMode);
 
         /// <inheritdoc/>
-        public void OnConnectionStatusChanged(object sender, ConnectionStatus newStatus) => ModelMemento.ConnectionStatus.CurrentValue = newStatus;
+        public void OnConnectionStatusChanged(object sender, ConnectionStatus newStatus) =>
+            UpdateHardwareWithAction(ModelMemento.ConnectionStatus.CreateUpdateAction(newStatus, null));
 
         /// <inheritdoc/>
         public void OnSiteFilterSettingsChanged(object sender, int chosenSite) => ModelMemento.ChosenSite = chosenSite;
