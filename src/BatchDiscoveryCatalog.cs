@@ -11,7 +11,7 @@ namespace NationalInstruments.InstrumentFramework
     /// <summary>
     /// This class provides a simple class for batching up similar types of discovery events / devices from a single source.
     /// </summary>
-    public sealed class BatchDiscoveryCatalog : IPollTimerObserver
+    public sealed class BatchDiscoveryCatalog : IPollTimerObserver, IDeviceInformationProducer
     { 
         /// <summary>
         /// A batch is sent only after five further polls with events pending, about 500 ms at the
@@ -20,6 +20,7 @@ namespace NationalInstruments.InstrumentFramework
         private const int MaximumPollsPerBatch = 5;
         private const double BatchIntervalInMilliseconds = 100;
 
+        private readonly IDiscoveredHardwareCollection _discoveredHardwareCollection;
         private IPollTimer _pollTimer;
         private bool _finalized;
         private int _pollCount;
@@ -33,6 +34,7 @@ namespace NationalInstruments.InstrumentFramework
         {
             Verifier.VerifyArgumentIsNotNull(pollTimer, nameof(pollTimer));
 
+            _discoveredHardwareCollection = discoveredHardwareCollection;
             discoveredHardwareCollection.BatchHardwareUpdatesCompleted += OnBatchHardwareUpdatesCompleted;
 
             _pollTimer = pollTimer;
@@ -45,6 +47,24 @@ namespace NationalInstruments.InstrumentFramework
         /// Gets or sets the observer.
         /// </summary>
         public IBatchDiscoveryCatalogObserver Observer { get; set; }
+
+        /// <summary>
+        /// Gets or sets the consumer told of the live devices in each batch.
+        /// </summary>
+        public IDeviceInformationConsumer Consumer { get; set; }
+
+        /// <summary>
+        /// Gets the creation information of the live hardware the collection holds.
+        /// </summary>
+        public IList<IDeviceCreationInformation> DeviceCreationInformations => GetLiveDeviceCreationInformations(_discoveredHardwareCollection.Hardware.ToList());
+
+        /// <summary>
+        /// Stops polling and following the collection.
+        /// </summary>
+        public void FinalizeDeviceInformationProducer()
+        {
+            FinalizeBatchDiscoveryCatalog(_discoveredHardwareCollection);
+        }
 
         /// <summary>
         /// Clear the incoming event cache and stop polling.
@@ -211,7 +231,7 @@ namespace NationalInstruments.InstrumentFramework
                 _incomingEvents.Clear();
             }
 
-            if (Observer == null)
+            if (Observer == null && Consumer == null)
             {
                 return;
             }
@@ -226,8 +246,39 @@ namespace NationalInstruments.InstrumentFramework
                 // an item can appear more than once.
                 topLevelRemovedList.AddRange(removedEventsRemaining.SelectMany(e => e.RemovedChildren));
 
-                Observer.OnHardwareChanged(addedList, renamedList, topLevelRemovedList);
+                Observer?.OnHardwareChanged(addedList, renamedList, topLevelRemovedList);
+                NotifyConsumer(addedList, renamedList, topLevelRemovedList.Distinct().ToList());
             }
+        }
+
+        private void NotifyConsumer(IList<ISystemModelContent> addedList, IList<HardwareRenamedInformation> renamedList, IList<ISystemModelContent> removedList)
+        {
+            if (Consumer == null)
+            {
+                return;
+            }
+
+            if (addedList.Any())
+            {
+                Consumer.OnDevicesAdded(GetLiveDeviceCreationInformations(addedList));
+            }
+
+            if (renamedList.Any())
+            {
+                Consumer.OnDevicesRenamed(DeviceInformationProducerUtilities.GetDeviceRenameInformations(
+                    renamedList, DeviceConnectionMode.Live, renamedList.Select(_ => DevicePresence.Live)).ToList());
+            }
+
+            if (removedList.Any())
+            {
+                Consumer.OnDevicesRemoved(GetLiveDeviceCreationInformations(removedList));
+            }
+        }
+
+        private static IList<IDeviceCreationInformation> GetLiveDeviceCreationInformations(IList<ISystemModelContent> hardware)
+        {
+            return DeviceInformationProducerUtilities.GetDeviceCreationInformations(
+                hardware, DeviceConnectionMode.Live, hardware.Select(_ => DevicePresence.Live)).ToList();
         }
     }
 }

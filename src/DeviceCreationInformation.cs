@@ -47,7 +47,7 @@ namespace NationalInstruments.InstrumentFramework
             Server = server ?? GrpcDeviceServerIdentifier.Default;
             SupportedSoftFrontPanels = supportedSoftFrontPanels;
             SyncDomain = syncDomain;
-            // Every instance starts live; no member shown here changes it.
+            // Every instance starts live; a producer that found another presence sets it.
             DevicePresence = DevicePresence.Live;
         }
 
@@ -154,7 +154,7 @@ namespace NationalInstruments.InstrumentFramework
         /// Gets the device's presence status.
         /// </summary>
         /// <value>Returns the device presence.</value>
-        public DevicePresence DevicePresence { get; }
+        public DevicePresence DevicePresence { get; internal set; }
 
         internal ISystemModelContent Device => _device;
 

@@ -48,7 +48,7 @@ namespace NationalInstruments.InstrumentFramework
 		{
 			get
 			{
-				return this.Envoy.GetDiscoveryCatalog();
+				return SourceModelEnvoyExtensions.GetDiscoveryCatalog(this.Envoy);
 			}
 		}
 

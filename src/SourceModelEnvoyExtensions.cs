@@ -6,6 +6,7 @@ using NationalInstruments.SourceModel.Envoys;
 using NationalInstruments.SystemManagement;
 using NationalInstruments.Desktop.SystemModel;
 using NationalInstruments.SourceModel.Persistence;
+using NationalInstruments.SystemDiagram.Design;
 
 namespace NationalInstruments.InstrumentFramework
 {
@@ -68,7 +69,7 @@ namespace NationalInstruments.InstrumentFramework
 		/// <returns>The collection of hardware devices.</returns>
 		public static IDiscoveredHardwareCollection GetDevSystemHardwareCollection(this Envoy envoy)
 		{
-			return new DevSystemHardwareCollection(envoy.GetDiscoveryCatalog());
+			return new DevSystemHardwareCollection(GetDiscoveryCatalog(envoy));
 		}
 
 		/// <summary>

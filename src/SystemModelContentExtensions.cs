@@ -558,6 +558,57 @@ namespace NationalInstruments.InstrumentFramework
         }
 
         /// <summary>
+        /// Tries to get the device creation information of hardware seen in the given connection mode, carrying the
+        /// presence found for it. The front panel types supported are those of the instrument manager of the
+        /// hardware's host.
+        /// </summary>
+        /// <param name="device">Device.</param>
+        /// <param name="deviceConnectionMode">Whether the hardware is a live or a design target.</param>
+        /// <param name="devicePresence">The presence found for the hardware in that mode.</param>
+        /// <param name="deviceCreationInformation">When this method returns, contains device creation information (if available).</param>
+        /// <returns>True if device creation information can be retrieved, false otherwise.</returns>
+        public static bool TryGetDeviceCreationInformation(
+            this ISystemModelContent device,
+            DeviceConnectionMode deviceConnectionMode,
+            DevicePresence devicePresence,
+            out IDeviceCreationInformation deviceCreationInformation)
+        {
+            if (!device.TryGetDeviceCreationInformation(GrpcDeviceServerIdentifier.FromDevice(device), device.GetHostSupportedSfpTypes(), out deviceCreationInformation))
+            {
+                return false;
+            }
+
+            ((DeviceCreationInformation)deviceCreationInformation).DevicePresence = devicePresence;
+            return true;
+        }
+
+        /// <summary>
+        /// Tries to get the device rename information of hardware seen in the given connection mode, carrying the
+        /// presence found for it.
+        /// </summary>
+        /// <param name="device">Device.</param>
+        /// <param name="deviceConnectionMode">Whether the hardware is a live or a design target.</param>
+        /// <param name="devicePresence">The presence found for the hardware in that mode.</param>
+        /// <param name="newDeviceName">Desired rename device name.</param>
+        /// <param name="deviceRenameInformation">When this method returns, contains device rename information (if available).</param>
+        /// <returns>True if device rename information can be retrieved, false otherwise.</returns>
+        public static bool TryGetDeviceRenameInformation(
+            this ISystemModelContent device,
+            DeviceConnectionMode deviceConnectionMode,
+            DevicePresence devicePresence,
+            string newDeviceName,
+            out IDeviceRenameInformation deviceRenameInformation)
+        {
+            if (!device.TryGetDeviceRenameInformation(newDeviceName, device.GetHostSupportedSfpTypes(), out deviceRenameInformation))
+            {
+                return false;
+            }
+
+            ((DeviceRenameInformation)deviceRenameInformation).DevicePresence = devicePresence;
+            return true;
+        }
+
+        /// <summary>
         /// Gets the display name of desired front panel from a device.
         /// </summary>
         /// <param name="device">Device.</param>
@@ -650,6 +701,11 @@ namespace NationalInstruments.InstrumentFramework
             await deploymentManager.ExecuteAsync(
                 productDeploymentOperations.ReadCalibrationData, 
                 deviceFromRepository);
+        }
+
+        private static IEnumerable<string> GetHostSupportedSfpTypes(this ISystemModelContent device)
+        {
+            return device.Curator?.Host?.GetSharedExportedValueOrDefault<IInstrumentManager>()?.GetSupportedSfpTypes() ?? Enumerable.Empty<string>();
         }
 
         private static SyncDomainInfo GetSyncDomainInfo(this ISystemModelContent device)

@@ -1,6 +1,7 @@
 // Stand-in for NationalInstruments.SourceModel.Envoys.Envoy of the maker's source model: a plain stand-in.
 using System.Collections.Generic;
 using System.Linq;
+using NationalInstruments.Composition;
 
 namespace NationalInstruments.SourceModel.Envoys
 {
@@ -9,6 +10,15 @@ namespace NationalInstruments.SourceModel.Envoys
     /// </summary>
     public class Envoy
     {
+        /// <summary>The envoy of the item that owns this one, or null.</summary>
+        public Envoy Owner { get; set; }
+
+        /// <summary>The composition host of the item's project.</summary>
+        public ICompositionHost Host { get; set; }
+
+        /// <summary>The project the item belongs to.</summary>
+        public Project Project { get; set; }
+
         /// <summary>The services the item offers.</summary>
         public IList<object> Services { get; } = new List<object>();
 

@@ -17,6 +17,9 @@ namespace NationalInstruments.SourceModel.Envoys
         /// <summary>Gets whether the project was never saved, so it has no storage path.</summary>
         public bool IsNewAndUnsaved => string.IsNullOrEmpty(StoragePath);
 
+        /// <summary>Gets or sets the definition of the project's system diagram.</summary>
+        public Element SystemDiagramDefinition { get; set; }
+
         /// <summary>Gets the storage manager, which turns paths relative to the project and back.</summary>
         public ProjectStorageManager StorageManager { get; }
     }

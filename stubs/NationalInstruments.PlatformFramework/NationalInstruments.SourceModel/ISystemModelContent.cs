@@ -1,6 +1,7 @@
 // Stand-in for NationalInstruments.SourceModel.ISystemModelContent of the host's system model.
 using System.Collections.Generic;
 using System.Linq;
+using NationalInstruments.SystemManagement;
 
 namespace NationalInstruments.SourceModel
 {
@@ -13,6 +14,11 @@ namespace NationalInstruments.SourceModel
         /// The name of the item.
         /// </summary>
         string Name { get; }
+
+        /// <summary>
+        /// Gets the name the user gave the item.
+        /// </summary>
+        string AliasName => GetValue(DiscoverySymbols.HardwareAlias);
 
         /// <summary>
         /// Gets the value of the property, if it is set.

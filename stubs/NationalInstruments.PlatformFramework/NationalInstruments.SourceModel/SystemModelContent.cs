@@ -1,13 +1,14 @@
-// Stand-in for the host's system model content: an item with a kind, a parent and a property bag of symbols.
+// Stand-in for the host's system model content: an element with a kind, a parent and a property bag of symbols, which tells its observers of each property change.
 using System.Collections.Generic;
 using System.Xml.Linq;
+using NationalInstruments.SystemManagement;
 
 namespace NationalInstruments.SourceModel
 {
     /// <summary>
     /// An item of the system model whose properties are kept by symbol.
     /// </summary>
-    public class SystemModelContent : ISystemModelContent
+    public class SystemModelContent : Element, ISystemModelContent
     {
         private readonly Dictionary<XName, object> _values = new Dictionary<XName, object>();
 
@@ -34,14 +35,18 @@ namespace NationalInstruments.SourceModel
         public ISystemModelContentCurator Curator { get; set; }
 
         /// <summary>
-        /// Sets the value of the property.
+        /// Sets the value of the property, and tells the observers in a transaction item with the old and new value.
         /// </summary>
         public void SetValue<T>(DynamicPropertySymbol<T> symbol, T value)
         {
+            T oldValue;
             lock (_values)
             {
+                oldValue = TryGetValue(symbol, out var stored) ? stored : symbol.DefaultValue;
                 _values[symbol.Name] = value;
             }
+
+            NotifyPropertyChanged(symbol.Name.ToString(), new DynamicPropertyTransactionItem(new SymbolValueChange(symbol, oldValue, value)));
         }
 
         /// <inheritdoc />

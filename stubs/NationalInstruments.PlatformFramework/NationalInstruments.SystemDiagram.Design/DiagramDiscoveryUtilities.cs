@@ -1,6 +1,7 @@
 // Stand-in for NationalInstruments.SystemDiagram.Design.DiagramDiscoveryUtilities of the host's system diagram.
 using System.Linq;
 using NationalInstruments.SourceModel;
+using NationalInstruments.SystemModel;
 
 namespace NationalInstruments.SystemDiagram.Design
 {
@@ -9,6 +10,14 @@ namespace NationalInstruments.SystemDiagram.Design
     /// </summary>
     public static class DiagramDiscoveryUtilities
     {
+        /// <summary>
+        /// Gets whether the content sits under a remote system.
+        /// </summary>
+        public static bool IsInRemoteSystem(ISystemModelContent content)
+        {
+            return content.AncestorContent.Any(ancestor => ancestor.IsKind<RemoteSystemKind>());
+        }
+
         /// <summary>
         /// Gets the item of the host's discovery catalog with the content's name and kind, or the content itself when
         /// the catalog has none.

@@ -30,4 +30,9 @@ namespace NationalInstruments.SystemModel
     public class AccessorySlotKind
     {
     }
+
+    /// <summary>The kind of a remote system that hardware sits under.</summary>
+    public class RemoteSystemKind
+    {
+    }
 }
