@@ -19,11 +19,11 @@ namespace GrpcDeviceServer
         public override Task<GetCalibrationInformationResponse> GetCalibrationInformation(GetCalibrationInformationRequest request, ServerCallContext context)
         {
             // The device is found by name, product id and serial number together.
-            var id = request.DeviceId ?? new DeviceId();
+            var id = request.DeviceId;
             var device = _content.Devices.FirstOrDefault(d =>
-                (d.Name ?? string.Empty) == id.Name &&
+                d.Name == id.Name &&
                 d.ProductId == id.ProductId &&
-                (d.SerialNumber ?? string.Empty) == id.SerialNumber);
+                d.SerialNumber == id.SerialNumber);
             if (device is null)
             {
                 throw new RpcException(new Status(StatusCode.NotFound, $"No device {id.Name} with product id {id.ProductId} and serial number {id.SerialNumber}."));
@@ -31,11 +31,6 @@ namespace GrpcDeviceServer
 
             var response = new GetCalibrationInformationResponse();
             var calibration = device.Calibration;
-            if (calibration is null)
-            {
-                return Task.FromResult(response);
-            }
-
             if (calibration.SupportsInternalCalibration is bool supportsInternalCalibration)
             {
                 response.SupportsInternalCalibration = supportsInternalCalibration;

@@ -17,8 +17,8 @@ namespace GrpcDeviceServer
         public uint ProductId { get; set; }
 
         /// <summary>
-        /// Gets or sets the device's calibration information, or null when none is known.
+        /// Gets or sets the device's calibration information; an empty one when none is known.
         /// </summary>
-        public Calibration? Calibration { get; set; }
+        public Calibration Calibration { get; set; } = new Calibration();
     }
 }

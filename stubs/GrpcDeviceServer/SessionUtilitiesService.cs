@@ -20,10 +20,10 @@ namespace GrpcDeviceServer
             var response = new EnumerateDevicesResponse();
             response.Devices.AddRange(_content.Devices.Select(device => new DeviceProperties
             {
-                Name = device.Name ?? string.Empty,
-                Model = device.Model ?? string.Empty,
-                Vendor = device.Vendor ?? string.Empty,
-                SerialNumber = device.SerialNumber ?? string.Empty,
+                Name = device.Name,
+                Model = device.Model,
+                Vendor = device.Vendor,
+                SerialNumber = device.SerialNumber,
                 ProductId = device.ProductId
             }));
             return Task.FromResult(response);
@@ -32,13 +32,11 @@ namespace GrpcDeviceServer
         public override Task<EnumerateInstalledSoftwareResponse> EnumerateInstalledSoftware(EnumerateInstalledSoftwareRequest request, ServerCallContext context)
         {
             var response = new EnumerateInstalledSoftwareResponse();
-            response.Software.AddRange(_content.Software
-                .Where(software => request.IncludeHiddenPackages || !software.Hidden)
-                .Select(software => new SoftwareProperties
-                {
-                    PackageId = software.PackageId ?? string.Empty,
-                    PackageVersion = software.PackageVersion ?? string.Empty
-                }));
+            response.Software.AddRange(_content.Software.Select(software => new SoftwareProperties
+            {
+                PackageId = software.PackageId,
+                PackageVersion = software.PackageVersion
+            }));
             return Task.FromResult(response);
         }
     }

@@ -9,10 +9,5 @@ namespace GrpcDeviceServer
         public string PackageId { get; set; } = string.Empty;
 
         public string PackageVersion { get; set; } = string.Empty;
-
-        /// <summary>
-        /// Gets or sets whether the package is listed only when the request includes hidden packages.
-        /// </summary>
-        public bool Hidden { get; set; }
     }
 }
