@@ -12,11 +12,6 @@ namespace SfpAal
         public const int Success = 0;
 
         /// <summary>
-        /// A window, averaging mode, peak type, ramp type or option the library does not know, or a buffer too small.
-        /// </summary>
-        public const int InvalidParameter = -20001;
-
-        /// <summary>
         /// A logarithmic ramp whose first or last value is zero, or whose ends differ in sign.
         /// </summary>
         public const int LogSweepsMustBeNonZero = -20140;
@@ -28,8 +23,6 @@ namespace SfpAal
         {
             switch (errorCode)
             {
-                case InvalidParameter:
-                    return "Invalid parameter.";
                 case LogSweepsMustBeNonZero:
                     return "Logarithmic sweeps must have non-zero ends of the same sign.";
                 default:

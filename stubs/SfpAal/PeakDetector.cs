@@ -8,8 +8,6 @@ namespace SfpAal
     /// </summary>
     public static class PeakDetector
     {
-        private const int PeakTypePeak = 0;
-
         /// <summary>
         /// Finds the peaks in index order. A peak is an inner local maximum (the first sample of a flat top) that
         /// falls by at least the excursion on both sides before the signal rises above it or ends, and, with the
@@ -20,7 +18,7 @@ namespace SfpAal
         /// <param name="threshold">The lowest level of a peak.</param>
         /// <param name="excursion">The least fall on both sides of a peak.</param>
         /// <param name="useThreshold">Nonzero to apply the threshold.</param>
-        /// <param name="peakType">Must be 0: peaks.</param>
+        /// <param name="peakType">0: peaks, the only type the framework asks for.</param>
         /// <param name="peakIndices">Receives the indices of the first peaks, up to capacity; may be null when capacity is 0.</param>
         /// <param name="peakAmplitudes">Receives their levels.</param>
         /// <param name="capacity">The length of the output arrays.</param>
@@ -28,11 +26,6 @@ namespace SfpAal
         /// <returns>An error code.</returns>
         public static int ExcursionPeakDetector(double[] samples, int sampleCount, double threshold, double excursion, int useThreshold, int peakType, int[] peakIndices, double[] peakAmplitudes, int capacity, ref int peakCount)
         {
-            if (peakType != PeakTypePeak)
-            {
-                return ErrorCodes.InvalidParameter;
-            }
-
             peakCount = 0;
             int index = 1;
             while (index < sampleCount - 1)

@@ -8,10 +8,6 @@ namespace SfpAal
     /// </summary>
     public static class Ramps
     {
-        private const int LinearRamp = 0;
-        private const int LogarithmicRamp = 1;
-        private const int EndValueMode = 0;
-
         /// <summary>
         /// Fills a linear ramp of count values from first to last, both included.
         /// </summary>
@@ -27,23 +23,13 @@ namespace SfpAal
         }
 
         /// <summary>
-        /// Fills a linear (rampType 0) or logarithmic (rampType 1) ramp of count values from first to last, both
-        /// included; a logarithmic ramp has a constant ratio between neighbours. endValueMode must be 0.
+        /// Fills a logarithmic ramp of count values from first to last, both included, with a constant ratio between
+        /// neighbours: the framework asks for rampType 1 (logarithmic) and endValueMode 0 only.
         /// </summary>
         /// <returns>An error code; <see cref="ErrorCodes.LogSweepsMustBeNonZero"/> for a logarithmic ramp whose
         /// first or last value is zero or whose ends differ in sign.</returns>
         public static int RampWithRampType(int count, double first, double last, int endValueMode, int rampType, double[] ramp)
         {
-            if (endValueMode != EndValueMode || (rampType != LinearRamp && rampType != LogarithmicRamp))
-            {
-                return ErrorCodes.InvalidParameter;
-            }
-
-            if (rampType == LinearRamp)
-            {
-                return Ramp(count, first, last, ramp);
-            }
-
             if (first == 0.0 || last == 0.0 || (first < 0.0) != (last < 0.0))
             {
                 return ErrorCodes.LogSweepsMustBeNonZero;

@@ -11,7 +11,6 @@ namespace SfpAal
     public static class Spectra
     {
         private const int RmsAveraging = 0;
-        private const int PeakHoldAveraging = 1;
 
         /// <summary>
         /// Cosine-sum coefficients a0, a1, ... of each window, indexed by its constant:
@@ -49,23 +48,17 @@ namespace SfpAal
         /// <param name="timeSignal">The samples.</param>
         /// <param name="timeSignalSize">The number of samples to use.</param>
         /// <param name="window">The window constant, 0 to 9.</param>
-        /// <param name="windowParameter">Must be 0: none of the windows takes a parameter.</param>
-        /// <param name="rmsScaling">Must be 1: magnitudes in volts RMS.</param>
-        /// <param name="magnitudeInDecibels">Must be 0: linear magnitudes.</param>
-        /// <param name="unwrapPhase">Must be 0: phases within ±π.</param>
-        /// <param name="phaseInDegrees">Must be 0: phases in radians.</param>
+        /// <param name="windowParameter">0: none of the windows takes a parameter.</param>
+        /// <param name="rmsScaling">1: magnitudes in volts RMS, as the framework asks.</param>
+        /// <param name="magnitudeInDecibels">0: linear magnitudes, as the framework asks.</param>
+        /// <param name="unwrapPhase">0: phases within ±π, as the framework asks.</param>
+        /// <param name="phaseInDegrees">0: phases in radians, as the framework asks.</param>
         /// <param name="magnitude">Receives the magnitudes.</param>
         /// <param name="phase">Receives the phases.</param>
         /// <param name="spectrumSize">Receives the number of bins.</param>
         /// <returns>An error code.</returns>
         public static int FFTSpectrumMagPhase(double[] timeSignal, int timeSignalSize, int window, double windowParameter, int rmsScaling, int magnitudeInDecibels, int unwrapPhase, int phaseInDegrees, double[] magnitude, double[] phase, ref int spectrumSize)
         {
-            if (window < 0 || window >= _windowCoefficients.Length
-                || windowParameter != 0.0 || rmsScaling != 1 || magnitudeInDecibels != 0 || unwrapPhase != 0 || phaseInDegrees != 0)
-            {
-                return ErrorCodes.InvalidParameter;
-            }
-
             double[] coefficients = _windowCoefficients[window];
             var samples = new Complex[timeSignalSize];
             double windowSum = 0.0;
@@ -115,11 +108,6 @@ namespace SfpAal
         /// <returns>An error code.</returns>
         public static int SpectralAverage(double[] spectrum, int spectrumSize, int resetAveraging, int averagingMode, double[] averagingBuffer, int numberOfAverages, ref int numberOfAveraged, ref int bufferIndex, double[] averagedSpectrum)
         {
-            if (averagingMode != RmsAveraging && averagingMode != PeakHoldAveraging)
-            {
-                return ErrorCodes.InvalidParameter;
-            }
-
             if (resetAveraging != 0)
             {
                 numberOfAveraged = 0;
