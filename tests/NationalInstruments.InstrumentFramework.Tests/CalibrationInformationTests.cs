@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Reflection;
 using System.Threading.Tasks;
 using GrpcDeviceServer;
 using NationalInstruments.InstrumentFramework.Internal;
@@ -142,30 +140,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
             Assert.Equal(Unknown, unknown.NextRecommendedExternalCalibration);
         }
 
-        private static IDeviceInformation Device(string name, ulong productIdentifier, string serialNumber, GrpcDeviceServerIdentifier server)
-        {
-            var device = DispatchProxy.Create<IDeviceInformation, DeviceProxy>();
-            ((DeviceProxy)(object)device).Values = new Dictionary<string, object>
-            {
-                ["get_Name"] = name,
-                ["get_ProductIdentifier"] = productIdentifier,
-                ["get_SerialNumber"] = serialNumber,
-                ["get_Server"] = server
-            };
-            return device;
-        }
-
-        /// <summary>
-        /// A device that answers only what the calibration reads.
-        /// </summary>
-        public class DeviceProxy : DispatchProxy
-        {
-            internal Dictionary<string, object> Values { get; set; }
-
-            protected override object Invoke(MethodInfo targetMethod, object[] args)
-            {
-                return Values.TryGetValue(targetMethod.Name, out var value) ? value : throw new NotSupportedException(targetMethod.Name);
-            }
-        }
+        private static IDeviceInformation Device(string name, ulong productIdentifier, string serialNumber, GrpcDeviceServerIdentifier server) =>
+            Fake<IDeviceInformation>.Create(("Name", name), ("ProductIdentifier", productIdentifier), ("SerialNumber", serialNumber), ("Server", server));
     }
 }

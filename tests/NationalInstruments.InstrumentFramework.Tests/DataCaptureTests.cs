@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
 using NationalInstruments.Core;
 using NationalInstruments.InstrumentFramework.DataCapture;
@@ -141,11 +140,11 @@ namespace NationalInstruments.InstrumentFramework.Tests
         /// </summary>
         private static IInstrument CreateInstrument(string name, string configuration, double[] samples, string source, Action<IList<IDataItem>> collectMore = null)
         {
-            var memento = Fake.Create<IInstrumentMemento>(
-                ("Name", Fake.Create<IStringAttribute>(("CurrentValue", name))),
-                ("Configuration", Fake.Create<IStringAttribute>(("CurrentValue", configuration))));
+            var memento = Fake<IInstrumentMemento>.Create(
+                ("Name", Fake<IStringAttribute>.Create(("CurrentValue", name))),
+                ("Configuration", Fake<IStringAttribute>.Create(("CurrentValue", configuration))));
             IInstrument instrument = null;
-            instrument = Fake.Create<IInstrument>(
+            instrument = Fake<IInstrument>.Create(
                 ("Memento", memento),
                 ("DeviceListInformation", new DeviceListInformation(null, "{}", false)),
                 ("CollectDataForDataCapture", (Action<IList<IDataItem>>)(items =>
@@ -189,31 +188,6 @@ namespace NationalInstruments.InstrumentFramework.Tests
             public Task RunBackgroundActivityAsync(string name, Action activity) => Task.Run(activity);
 
             public Task<T> RunBackgroundActivityAsync<T>(string name, Func<Task<T>> activity) => Task.Run(activity);
-        }
-
-        /// <summary>
-        /// Implements an interface with the given property values and methods; other members return their default.
-        /// </summary>
-        public class Fake : DispatchProxy
-        {
-            private Dictionary<string, object> _members;
-
-            public static T Create<T>(params (string Name, object Value)[] members)
-            {
-                var fake = Create<T, Fake>();
-                ((Fake)(object)fake)._members = members.ToDictionary(m => m.Name, m => m.Value);
-                return fake;
-            }
-
-            protected override object Invoke(MethodInfo targetMethod, object[] args)
-            {
-                var name = targetMethod.Name.StartsWith("get_") ? targetMethod.Name.Substring(4) : targetMethod.Name;
-                if (_members.TryGetValue(name, out var value))
-                {
-                    return value is Delegate method ? method.DynamicInvoke(args) : value;
-                }
-                return targetMethod.ReturnType.IsValueType && targetMethod.ReturnType != typeof(void) ? Activator.CreateInstance(targetMethod.ReturnType) : null;
-            }
         }
     }
 }

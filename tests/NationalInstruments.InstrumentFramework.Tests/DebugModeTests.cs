@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using System.Threading;
 using NationalInstruments.InstrumentFramework.Converters;
 using NationalInstruments.InstrumentFramework.Debug;
 using NationalInstruments.InstrumentFramework.Debug.Internal;
@@ -47,41 +45,6 @@ namespace NationalInstruments.InstrumentFramework.Tests
             public List<MonitorMode> Changes { get; } = new List<MonitorMode>();
 
             public void OnMonitorModeChanged(object sender, MonitorMode newMonitorMode) => Changes.Add(newMonitorMode);
-        }
-
-        public class DebugModeMemento : DispatchProxy
-        {
-            public IEnumAttribute<MonitorMode> MonitorMode { get; set; }
-
-            public IEnumAttribute<DebugStatus> DebugStatus { get; set; }
-
-            protected override object Invoke(MethodInfo targetMethod, object[] args)
-            {
-                switch (targetMethod.Name)
-                {
-                    case "get_MonitorMode": return MonitorMode;
-                    case "get_DebugStatus": return DebugStatus;
-                    default: throw new NotSupportedException(targetMethod.Name);
-                }
-            }
-        }
-
-        public class CurrentValueAttribute<T> : DispatchProxy
-        {
-            public T Value { get; set; }
-
-            protected override object Invoke(MethodInfo targetMethod, object[] args)
-            {
-                if (targetMethod.Name == "get_CurrentValue") return Value;
-                throw new NotSupportedException(targetMethod.Name);
-            }
-        }
-
-        private static IEnumAttribute<T> EnumAttributeWith<T>(T value)
-        {
-            var attribute = DispatchProxy.Create<IEnumAttribute<T>, CurrentValueAttribute<T>>();
-            ((CurrentValueAttribute<T>)(object)attribute).Value = value;
-            return attribute;
         }
 
         private static string ModeOf(DebugStateMachine machine)
@@ -225,21 +188,16 @@ namespace NationalInstruments.InstrumentFramework.Tests
         [Fact]
         public void DeviceStateChangeWatcherPollsTheDriverInMonitorMode()
         {
-            var memento = DispatchProxy.Create<IInstrumentMemento, DebugModeMemento>();
-            var proxy = (DebugModeMemento)(object)memento;
-            proxy.MonitorMode = EnumAttributeWith(MonitorMode.Monitor);
-            proxy.DebugStatus = EnumAttributeWith(DebugStatus.Active);
+            var memento = Fake<IInstrumentMemento>.Create(
+                ("MonitorMode", Fake<IEnumAttribute<MonitorMode>>.Create(("CurrentValue", MonitorMode.Monitor))),
+                ("DebugStatus", Fake<IEnumAttribute<DebugStatus>>.Create(("CurrentValue", DebugStatus.Active))));
             var driver = new TestDriverOperations { StateChanged = true };
             var observer = new MonitorModeChangeRecorder();
             var watcher = new DeviceStateChangeWatcher(WorkSequencer.CreateAsynchronousWorkSequencer(), new NoopWorkObserver(), 10);
 
             // Monitor mode with an active debug status is not standalone, so the debug-mode worker polls the driver.
             watcher.Start(memento, observer, null, driver, null, null);
-            var deadline = DateTime.UtcNow.AddSeconds(5);
-            while (observer.Changes.Count == 0 && DateTime.UtcNow < deadline)
-            {
-                Thread.Sleep(10);
-            }
+            Wait.For(() => observer.Changes.Count > 0);
             watcher.Stop();
 
             Assert.Equal(new[] { MonitorMode.Monitor }, observer.Changes);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Linq;
-using System.Threading;
 using NationalInstruments.Composition;
 using NationalInstruments.SourceModel;
 using NationalInstruments.SourceModel.Envoys;
@@ -56,7 +55,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
 
             Assert.IsType<BatchDiscoveryCatalog>(producer);
             _discovery.Add(Hardware("Chassis1"));
-            WaitFor(() => _consumer.Events.Contains("+Chassis1 Live"));
+            Wait.For(() => _consumer.Events.Contains("+Chassis1 Live"));
             producer.FinalizeDeviceInformationProducer();
         }
 
@@ -170,16 +169,6 @@ namespace NationalInstruments.InstrumentFramework.Tests
         }
 
         private static string Describe(IDeviceCreationInformation information) => information.DeviceName + " " + information.DevicePresence;
-
-        private static void WaitFor(Func<bool> condition)
-        {
-            var deadline = DateTime.UtcNow.AddSeconds(10);
-            while (!condition())
-            {
-                Assert.True(DateTime.UtcNow < deadline, "The consumer was not told in time.");
-                Thread.Sleep(20);
-            }
-        }
 
         private sealed class SystemDiagram : Element
         {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using NationalInstruments.FeatureToggles;
@@ -38,16 +37,16 @@ namespace NationalInstruments.InstrumentFramework.Tests
 
             var device = Device("Dev1", TestDevices.ProductId);
             _discovery.Add(device);
-            WaitFor(() => _observer.Added.Contains("Dev1"));
+            Wait.For(() => _observer.Added.Contains("Dev1"));
             Assert.Equal(new[] { "Dev1" }, manager.Devices.Select(d => d.DeviceName));
 
             _discovery.Rename(device, "Scope");
-            WaitFor(() => _observer.Renamed.Contains("Dev1->Scope"));
+            Wait.For(() => _observer.Renamed.Contains("Dev1->Scope"));
             Assert.Equal(new[] { "Scope" }, manager.Devices.Select(d => d.DeviceName));
             Assert.NotNull(manager.GetDeviceDescriptor("Scope", GrpcDeviceServerIdentifier.Default));
 
             _discovery.Remove(device);
-            WaitFor(() => _observer.Removed.Contains("Scope"));
+            Wait.For(() => _observer.Removed.Contains("Scope"));
             Assert.Empty(manager.Devices);
         }
 
@@ -106,16 +105,6 @@ namespace NationalInstruments.InstrumentFramework.Tests
             device.SetValue(Symbols.HardwareIdentifier, new HardwareIdentifier((int)productId));
             device.SetValue(SoftFrontPanelSymbols.SupportedSoftFrontPanels, new[] { panels });
             return device;
-        }
-
-        private static void WaitFor(Func<bool> condition)
-        {
-            var deadline = DateTime.UtcNow.AddSeconds(10);
-            while (!condition())
-            {
-                Assert.True(DateTime.UtcNow < deadline, "The observers were not told in time.");
-                Thread.Sleep(20);
-            }
         }
 
         [ExportDriverFactory(Panel, "TestDriver")]

@@ -127,14 +127,14 @@ namespace NationalInstruments.InstrumentFramework.Tests
         public void ADriverErrorReachesTheNotificationsAndStopsARecoverableInstrument()
         {
             var collection = new InstrumentNotificationCollection(_sequencer, false);
-            var memento = InstrumentLifecycleTests.Fake<IInstrumentMemento>.Create(
+            var memento = Fake<IInstrumentMemento>.Create(
                 (nameof(IInstrumentMemento.Channels), Enumerable.Empty<IChannel>()),
                 (nameof(IInstrumentMemento.CanAddChannel), true));
-            var instrument = InstrumentLifecycleTests.Fake<IInstrument>.Create(
+            var instrument = Fake<IInstrument>.Create(
                 (nameof(IInstrument.Memento), memento),
                 (nameof(IInstrument.NotificationCollection), collection),
                 (nameof(IInstrument.InRecoverableState), true));
-            var notifier = InstrumentLifecycleTests.Fake<IInstrumentObserverNotifier>.Create(
+            var notifier = Fake<IInstrumentObserverNotifier>.Create(
                 (nameof(IInstrumentObserverNotifier.CreateErrorStrategy), new DefaultInstrumentErrorStrategy(null, null)));
             var operations = new InstrumentLifecycleTests.RecordingOperations { StartError = new TimeoutException("driver timed out") };
             var manager = new InstrumentStateTransitionManager<IInstrumentMemento, IDriverOperations>(
@@ -149,7 +149,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
 
             Assert.Equal(NotificationType.Error, collection.NotificationType);
             Assert.Equal("driver timed out", collection.NotificationDescription);
-            Assert.Contains(nameof(IInstrument.StopInstrumentUnconditionally), ((InstrumentLifecycleTests.Fake<IInstrument>)(object)instrument).Calls);
+            Assert.Contains(nameof(IInstrument.StopInstrumentUnconditionally), ((Fake<IInstrument>)(object)instrument).Calls);
         }
 
         private static INotification Warning(IInstrumentNotificationCollection collection, string text, NotificationIdentifier identifier)

@@ -1,4 +1,3 @@
-using System.Reflection;
 using Xunit;
 
 namespace NationalInstruments.InstrumentFramework.Tests
@@ -28,32 +27,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
             Assert.True(FilePath("a.csv", true, false).HasError());
         }
 
-        private static IFilePathAttribute FilePath(string path, bool isPathValid, bool isContentValid)
-        {
-            var attribute = DispatchProxy.Create<IFilePathAttribute, FilePathAttributeProxy>();
-            var proxy = (FilePathAttributeProxy)(object)attribute;
-            proxy.Path = path;
-            proxy.IsPathValid = isPathValid;
-            proxy.IsContentValid = isContentValid;
-            return attribute;
-        }
-
-        /// <summary>
-        /// An <see cref="IFilePathAttribute"/> with a path and its validity; the framework's FilePathAttribute needs WPF.
-        /// </summary>
-        public class FilePathAttributeProxy : DispatchProxy
-        {
-            public string Path;
-            public bool IsPathValid;
-            public bool IsContentValid;
-
-            protected override object Invoke(MethodInfo targetMethod, object[] args) => targetMethod.Name switch
-            {
-                "get_CurrentValue" => Path,
-                "get_IsPathValid" => IsPathValid,
-                "get_IsContentValid" => IsContentValid,
-                _ => throw new System.NotSupportedException(targetMethod.Name)
-            };
-        }
+        private static IFilePathAttribute FilePath(string path, bool isPathValid, bool isContentValid) =>
+            Fake<IFilePathAttribute>.Create(("CurrentValue", path), ("IsPathValid", isPathValid), ("IsContentValid", isContentValid));
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using NationalInstruments.InstrumentFramework;
 using NationalInstruments.InstrumentFramework.Converters;
 using NationalInstruments.InstrumentFramework.Internal;
@@ -100,13 +99,9 @@ namespace NationalInstruments.InstrumentFramework.Tests
         [Fact]
         public void APluginFactoryCreatesTheInstrumentAndItReachesInitialized()
         {
-            var driverFactory = new PluginDriverFactory();
             var sequencer = new SynchronousWorkSequencer();
-            var parameters = new InstrumentConstructorParameters(
-                driverFactory, new DeviceManager(driverFactory, null), sequencer, new SynchronousPollTimer(sequencer),
-                string.Empty, null, false, null, false, null);
 
-            var instrument = (PluginInstrument)new PluginInstrumentFactory().CreateInstrument(parameters);
+            var instrument = (PluginInstrument)new PluginInstrumentFactory().CreateInstrument(Parameters(new PluginDriverFactory(), sequencer));
             var states = Fake<IInstrumentStateObserver>.Create();
             instrument.AddStateObserver(states);
             sequencer.RunAllWorkItems();
@@ -118,13 +113,9 @@ namespace NationalInstruments.InstrumentFramework.Tests
         [Fact]
         public void AMonitorModeChangeTheDebugOperationsDetectReachesTheInstrumentsRoute()
         {
-            var driverFactory = new PluginDriverFactory();
             var sequencer = new SynchronousWorkSequencer();
-            var parameters = new InstrumentConstructorParameters(
-                driverFactory, new DeviceManager(driverFactory, null), sequencer, new SynchronousPollTimer(sequencer),
-                string.Empty, null, true, null, false, null);
             var operations = new MonitorModeRecordingOperations();
-            var instrument = new PluginInstrument(parameters, operations);
+            var instrument = new PluginInstrument(Parameters(new PluginDriverFactory(), sequencer, isStopped: true), operations);
             sequencer.RunAllWorkItems();
             Assert.Empty(operations.Calls);
 
@@ -141,14 +132,10 @@ namespace NationalInstruments.InstrumentFramework.Tests
         {
             foreach (var debugDriver in new[] { true, false })
             {
-                var driverFactory = new PluginDriverFactory(debugDriver);
                 var sequencer = new SynchronousWorkSequencer();
-                var parameters = new InstrumentConstructorParameters(
-                    driverFactory, new DeviceManager(driverFactory, null), sequencer, new SynchronousPollTimer(sequencer),
-                    string.Empty, null, false, null, false, null);
                 var operations = new RecordingOperations { InitializeError = new TimeoutException("session in use") };
 
-                var instrument = new PluginInstrument(parameters, operations);
+                var instrument = new PluginInstrument(Parameters(new PluginDriverFactory(debugDriver), sequencer), operations);
                 sequencer.RunAllWorkItems();
 
                 // The debug error strategy of a debug driver stops the instrument; the default one errors it, since an
@@ -258,43 +245,17 @@ namespace NationalInstruments.InstrumentFramework.Tests
             return route;
         }
 
+        private static InstrumentConstructorParameters Parameters(PluginDriverFactory driverFactory, SynchronousWorkSequencer sequencer, bool isStopped = false) =>
+            new InstrumentConstructorParameters(
+                driverFactory, new DeviceManager(driverFactory, null), sequencer, new SynchronousPollTimer(sequencer),
+                string.Empty, null, isStopped, null, false, null);
+
         private static InstrumentStateTransitionManager<IInstrumentMemento, IDriverOperations> CreateTransitionManager()
         {
             var sequencer = new SynchronousWorkSequencer();
             return new InstrumentStateTransitionManager<IInstrumentMemento, IDriverOperations>(
                 new RecordingOperations(), new UpdateActionCollection(), null, null, null, null,
                 sequencer, new SynchronousPollTimer(sequencer), null, null, new NullInstrument());
-        }
-
-        /// <summary>
-        /// Stands in for an interface: records the names of the members called and answers from the given values.
-        /// </summary>
-        public class Fake<T> : DispatchProxy
-        {
-            private Dictionary<string, object> _answers = new Dictionary<string, object>();
-
-            public List<string> Calls { get; } = new List<string>();
-
-            public static T Create(params (string Member, object Value)[] answers)
-            {
-                var proxy = DispatchProxy.Create<T, Fake<T>>();
-                ((Fake<T>)(object)proxy)._answers = answers.ToDictionary(a => a.Member, a => a.Value);
-                return proxy;
-            }
-
-            protected override object Invoke(MethodInfo targetMethod, object[] args)
-            {
-                Calls.Add(targetMethod.Name);
-                var member = targetMethod.Name.StartsWith("get_") ? targetMethod.Name.Substring(4) : targetMethod.Name;
-                if (_answers.TryGetValue(member, out var answer))
-                {
-                    return answer;
-                }
-
-                return targetMethod.ReturnType.IsValueType && targetMethod.ReturnType != typeof(void)
-                    ? Activator.CreateInstance(targetMethod.ReturnType)
-                    : null;
-            }
         }
 
         internal class RecordingOperations : IInstrumentOperations<IInstrumentMemento, IDriverOperations>
