@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Linq;
-using System.Threading.Tasks;
 using NationalInstruments.Composition;
 using NationalInstruments.FeatureToggles;
 using NationalInstruments.InstrumentFramework.Internal;
+using NationalInstruments.SourceModel;
 using NationalInstruments.SystemManagement;
 using Xunit;
 
@@ -135,7 +135,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
         private static (IInstrumentManager, RecordingCreateObserver, CountingWorkSequencer) Compose(params Type[] pluginTypes)
         {
             var host = new CompositionHost(new TypeCatalog(pluginTypes.Append(typeof(InstrumentManager))));
-            host.Container.ComposeExportedValue<IDiscoveryManager>(new NoDiscoveryManager());
+            host.Container.ComposeExportedValue<IDiscoveryManager>(new DiscoveryCatalog());
             return (host.GetSharedExportedValue<IInstrumentManager>(), new RecordingCreateObserver(), new CountingWorkSequencer());
         }
 
@@ -232,13 +232,6 @@ namespace NationalInstruments.InstrumentFramework.Tests
             }
 
             public void Shutdown() => Shutdowns++;
-        }
-
-        private sealed class NoDiscoveryManager : IDiscoveryManager
-        {
-            public Task EnsureFirstDiscoveryAsync(string systemId) => Task.CompletedTask;
-
-            public Task RefreshSystemAsync(string systemId) => Task.CompletedTask;
         }
     }
 }

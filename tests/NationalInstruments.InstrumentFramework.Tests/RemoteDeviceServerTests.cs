@@ -311,28 +311,28 @@ namespace NationalInstruments.InstrumentFramework.Tests
         /// </summary>
         public const string Collection = "Remote device servers";
 
-        private readonly CompositionContainer _container;
+        private readonly CompositionHost _host;
 
         public RemoteDeviceServer()
         {
             var catalog = new TypeCatalog(typeof(GrpcDeviceServerManager), typeof(GrpcDeviceServerConnector), typeof(GrpcDeviceServerDiscoveryBackEndFactory), typeof(GrpcDeviceProcessServiceBuilder));
-            _container = new CompositionContainer(catalog);
-            _container.ComposeExportedValue<ICompositionHost>(new Host(_container));
-            _container.ComposeExportedValue<IDiscoveryManager>(Discovery);
-            _container.ComposeExportedValue<IDiscoveryCatalog>(Discovery);
-            _container.ComposeExportedValue<ISupportedDevicesFilter>(Discovery);
-            _container.ComposeExportedValue<IScheduledActivityManager>(Discovery);
-            foreach (var builder in _container.GetExportedValues<IProcessServiceBuilder>())
+            _host = new CompositionHost(catalog);
+            var container = _host.Container;
+            container.ComposeExportedValue<IDiscoveryManager>(Discovery);
+            container.ComposeExportedValue<IDiscoveryCatalog>(Discovery);
+            container.ComposeExportedValue<ISupportedDevicesFilter>(Discovery);
+            container.ComposeExportedValue<IScheduledActivityManager>(Discovery);
+            foreach (var builder in container.GetExportedValues<IProcessServiceBuilder>())
             {
                 builder.Build(Discovery);
             }
 
-            foreach (var factory in _container.GetExportedValues<IDiscoveryBackEndFactory>())
+            foreach (var factory in container.GetExportedValues<IDiscoveryBackEndFactory>())
             {
                 factory.Initialize(Discovery);
             }
 
-            Manager = _container.GetExportedValue<IGrpcDeviceServerManager>();
+            Manager = container.GetExportedValue<IGrpcDeviceServerManager>();
         }
 
         public HostDiscovery Discovery { get; } = new HostDiscovery();
@@ -381,25 +381,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
 
         public void Dispose()
         {
-            _container.Dispose();
-        }
-
-        private sealed class Host : ICompositionHost
-        {
-            private readonly CompositionContainer _container;
-
-            public Host(CompositionContainer container)
-            {
-                _container = container;
-            }
-
-            public bool IsDisposed => false;
-
-            public bool CheckAccess() => true;
-
-            public T GetSharedExportedValue<T>() => _container.GetExportedValue<T>();
-
-            public T GetSharedExportedValueOrDefault<T>() => _container.GetExportedValueOrDefault<T>();
+            _host.Dispose();
         }
     }
 
