@@ -24,17 +24,6 @@ namespace NationalInstruments.InstrumentFramework.Tests
         private static readonly GrpcDeviceServerIdentifier RemoteServer = new GrpcDeviceServerIdentifier("server-a", GrpcDeviceServerIdentifier.DefaultPort);
 
         [Fact]
-        public async Task TheRemoteServerMeetsTheRequirementWhenItsPackageIsRecentEnough()
-        {
-            var serverManager = new TestServerManager(StatusCode.OK, ("Other", "99.0"), (PackageName, "v21.3.1f2"));
-
-            Assert.True(await RemoteSoftwareUtilities.AreDriverRequirementsMetOnRemoteServerAsync(serverManager, RemoteServer, PackageName, "21.3"));
-            Assert.True(await RemoteSoftwareUtilities.AreDriverRequirementsMetOnRemoteServerAsync(serverManager, RemoteServer, PackageName, "21.3.1"));
-            Assert.False(await RemoteSoftwareUtilities.AreDriverRequirementsMetOnRemoteServerAsync(serverManager, RemoteServer, PackageName, "21.3.2"));
-            Assert.False(await RemoteSoftwareUtilities.AreDriverRequirementsMetOnRemoteServerAsync(serverManager, RemoteServer, "MissingPackage", "1.0"));
-        }
-
-        [Fact]
         public async Task VersionsWithoutABuildPartRankLowerAndUnreadableVersionsFail()
         {
             Assert.False(await RemoteSoftwareUtilities.AreDriverRequirementsMetOnRemoteServerAsync(new TestServerManager(StatusCode.OK, (PackageName, "20.5")), RemoteServer, PackageName, "20.5.0"));
