@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using NationalInstruments.Core;
-using NationalInstruments.InstrumentFramework;
 using Xunit;
 
 namespace NationalInstruments.InstrumentFramework.Tests

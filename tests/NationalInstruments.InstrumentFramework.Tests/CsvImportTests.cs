@@ -1,6 +1,4 @@
 using System;
-using System.Linq;
-using NationalInstruments.InstrumentFramework;
 using Xunit;
 
 namespace NationalInstruments.InstrumentFramework.Tests

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using NationalInstruments.Composition;
 using NationalInstruments.InstrumentFramework.Internal;
 using NationalInstruments.SourceModel;
 using Xunit;

@@ -1,8 +1,6 @@
 using System;
-using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Linq;
-using NationalInstruments.InstrumentFramework;
 using NationalInstruments.InstrumentFramework.AALCSharpWrapper;
 using NationalInstruments.InstrumentFramework.Converters;
 using NationalInstruments.InstrumentFramework.Internal;

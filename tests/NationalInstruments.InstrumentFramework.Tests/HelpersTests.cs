@@ -1,4 +1,3 @@
-using NationalInstruments.InstrumentFramework;
 using NationalInstruments.InstrumentFramework.Internal;
 using Xunit;
 

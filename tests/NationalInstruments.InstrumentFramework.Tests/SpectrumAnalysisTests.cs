@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using NationalInstruments.InstrumentFramework;
 using NationalInstruments.InstrumentFramework.AALCSharpWrapper;
 using Xunit;
 

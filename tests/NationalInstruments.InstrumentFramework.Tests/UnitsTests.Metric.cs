@@ -1,4 +1,3 @@
-using NationalInstruments.InstrumentFramework;
 using NationalInstruments.InstrumentFramework.Converters;
 using NationalInstruments.InstrumentFramework.Internal;
 using NationalInstruments.InstrumentFramework.Resources;

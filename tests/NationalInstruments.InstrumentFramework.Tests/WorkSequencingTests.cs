@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using NationalInstruments.InstrumentFramework;
 using NationalInstruments.InstrumentFramework.Internal;
 using Xunit;
 
