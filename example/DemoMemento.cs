@@ -1,8 +1,6 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using NationalInstruments.Core;
-using NationalInstruments.InstrumentFramework.Converters;
 using NationalInstruments.InstrumentFramework.Debug;
 using Newtonsoft.Json.Linq;
 

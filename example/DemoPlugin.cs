@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using NationalInstruments.InstrumentFramework.Converters;
-using NationalInstruments.InstrumentFramework.Debug;
-using NationalInstruments.SystemManagement;
-using Newtonsoft.Json.Linq;
 
 namespace NationalInstruments.InstrumentFramework.Example
 {

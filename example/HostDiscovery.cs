@@ -3,30 +3,21 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using NationalInstruments.Core;
-using NationalInstruments.SourceModel;
 using NationalInstruments.SystemManagement;
 
 namespace NationalInstruments.InstrumentFramework.Example
 {
     /// <summary>
-    /// The host's hardware discovery, as little of it as the framework calls: it keeps the back ends the framework
-    /// registers, discovers nothing, and runs activities at once.
+    /// The host's discovery back ends and activities, as little of them as the framework calls: it keeps the back ends
+    /// the framework registers, and runs activities at once. The discovered hardware is the stubs' DiscoveryCatalog.
     /// </summary>
-    internal sealed class HostDiscovery : IDiscoveryManager, IDiscoveryCatalog, IDiscoveryBackEndManager, IScheduledActivityManager
+    internal sealed class HostDiscovery : IDiscoveryBackEndManager, IScheduledActivityManager
     {
         private readonly List<IDiscoveryBackEnd> _backEnds = new List<IDiscoveryBackEnd>();
-
-        public event EventHandler<BatchHardwareUpdateEventArgs> BatchHardwareUpdatesCompleted;
-
-        public IEnumerable<ISystemModelContent> Hardware => Enumerable.Empty<ISystemModelContent>();
 
         public IEnumerable<IDiscoveryBackEnd> RegisteredBackEnds => _backEnds.ToList();
 
         public bool IsUIThread => true;
-
-        public Task EnsureFirstDiscoveryAsync(string systemId) => Task.CompletedTask;
-
-        public Task RefreshSystemAsync(string systemId) => Task.CompletedTask;
 
         public void RegisterBackEnds(IEnumerable<IDiscoveryBackEnd> backEnds) => _backEnds.AddRange(backEnds);
 

@@ -36,8 +36,9 @@ namespace NationalInstruments.InstrumentFramework.Example
             var catalog = new AggregateCatalog(LoadableTypes(typeof(IInstrumentManager).Assembly), new AssemblyCatalog(typeof(Program).Assembly));
             using var host = new CompositionHost(catalog);
             var discovery = new HostDiscovery();
-            host.Container.ComposeExportedValue<IDiscoveryManager>(discovery);
-            host.Container.ComposeExportedValue<IDiscoveryCatalog>(discovery);
+            var hardware = new DiscoveryCatalog();
+            host.Container.ComposeExportedValue<IDiscoveryManager>(hardware);
+            host.Container.ComposeExportedValue<IDiscoveryCatalog>(hardware);
             host.Container.ComposeExportedValue<IScheduledActivityManager>(discovery);
             host.Container.ComposeExportedValue<ISoftFrontPanelProvider>(new HostPanels());
             foreach (var factory in host.Container.GetExportedValues<IDiscoveryBackEndFactory>())
@@ -49,7 +50,7 @@ namespace NationalInstruments.InstrumentFramework.Example
             Console.WriteLine("Composed: instrument factories [" + string.Join(", ", instrumentManager.InstrumentFactories.Select(f => f.Metadata.InstrumentName)) +
                 "], driver factories [" + string.Join(", ", instrumentManager.DriverFactories.Select(f => f.Metadata.InstrumentName + "/" + f.Metadata.DriverName)) + "]");
 
-            // 3. Connect to the device server and list its devices.
+            // 2. Connect to the device server and list its devices.
             var serverManager = host.GetSharedExportedValue<IGrpcDeviceServerManager>();
             var server = await GrpcDeviceServerIdentifier.CreateAsync(hostname, port, serverManager);
             var info = await serverManager.ConnectAsync(server);
@@ -59,7 +60,7 @@ namespace NationalInstruments.InstrumentFramework.Example
                 Console.WriteLine($"  {device.Name}: {device.Vendor} {device.Model}, serial {device.SerialNumber}, product 0x{device.ProductId:X4}");
             }
 
-            // 4. Create an instrument on the server's devices, run it a little, save its configuration and close it.
+            // 3. Create an instrument on the server's devices, run it a little, save its configuration and close it.
             try
             {
                 var printer = new InstrumentPrinter();
@@ -82,7 +83,7 @@ namespace NationalInstruments.InstrumentFramework.Example
             }
             catch (Exception e)
             {
-                Console.WriteLine($"Step 4 stopped: {e.GetType().Name}: {e.Message.Trim()}");
+                Console.WriteLine($"Step 3 stopped: {e.GetType().Name}: {e.Message.Trim()}");
             }
 
             await serverManager.RemoveServerAsync(server);
