@@ -141,19 +141,8 @@ namespace NationalInstruments.InstrumentFramework.Tests
         public const ulong ProductId = 0x7A12;
 
         public static DeviceCreationInformation Create(string name, ulong productId = ProductId, GrpcDeviceServerIdentifier server = null) =>
-            new DeviceCreationInformation(new TestSystemModelContent(), name, null, DeviceType.Device, productId, "Test Module", "SN-" + name,
+            new DeviceCreationInformation(new SystemModelContent("Test content", null), name, null, DeviceType.Device, productId, "Test Module", "SN-" + name,
                 string.Empty, 0, 0, false, Array.Empty<string>(), server ?? GrpcDeviceServerIdentifier.Default, new SyncDomainInfo(SyncTypes.None, SyncDomain.NoneDomain));
-
-        private sealed class TestSystemModelContent : ISystemModelContent
-        {
-            public string Name => "Test content";
-
-            public bool TryGetValue<T>(DynamicPropertySymbol<T> symbol, out T value)
-            {
-                value = default;
-                return false;
-            }
-        }
     }
 
     /// <summary>

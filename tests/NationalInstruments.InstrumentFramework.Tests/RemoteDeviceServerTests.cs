@@ -396,7 +396,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
         private readonly List<SystemApiResourceChangeService> _services = new List<SystemApiResourceChangeService>();
         private readonly Dictionary<string, List<ISystemModelContent>> _hardware = new Dictionary<string, List<ISystemModelContent>>();
 
-        public ISystemModelContent LocalDevice { get; } = new Content("LocalDevice");
+        public ISystemModelContent LocalDevice { get; } = new SystemModelContent("LocalDevice", null);
 
         public IReadOnlyList<ISystemModelContent> Candidates { get; private set; } = new List<ISystemModelContent>();
 
@@ -437,7 +437,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
 
         public void RegisterService(Type kind, object service) => _services.Add((SystemApiResourceChangeService)service);
 
-        public void SetValue<T>(ISystemModelContent content, DynamicPropertySymbol<T> symbol, T value) => ((Content)content).Values[symbol.Name.ToString()] = value;
+        public void SetValue<T>(ISystemModelContent content, DynamicPropertySymbol<T> symbol, T value) => ((SystemModelContent)content).SetValue(symbol, value);
 
         public Task RunActivityAsync(ActivityResourceAffinities affinities, int priority, string name, Func<Task> activity) => activity();
 
@@ -459,29 +459,10 @@ namespace NationalInstruments.InstrumentFramework.Tests
                 Discovered[systemId] = resources.Select(r => r.Name).ToList();
                 _hardware[systemId] = resources.Select(resource =>
                 {
-                    var content = new Content(resource.Name);
+                    var content = new SystemModelContent(resource.Name, null);
                     _services.ForEach(service => service.UpdateContent(backEnd, content, resource.Bag, this));
                     return (ISystemModelContent)content;
                 }).ToList();
-            }
-        }
-
-        private sealed class Content : ISystemModelContent
-        {
-            public Content(string name)
-            {
-                Name = name;
-            }
-
-            public string Name { get; }
-
-            public Dictionary<string, object> Values { get; } = new Dictionary<string, object>();
-
-            public bool TryGetValue<T>(DynamicPropertySymbol<T> symbol, out T value)
-            {
-                bool found = Values.TryGetValue(symbol.Name.ToString(), out var stored);
-                value = found ? (T)stored : default;
-                return found;
             }
         }
     }
