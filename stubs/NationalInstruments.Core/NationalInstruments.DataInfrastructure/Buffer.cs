@@ -9,7 +9,7 @@ namespace NationalInstruments.DataInfrastructure
     /// <summary>
     /// A readable view of the samples of a waveform or spectrum.
     /// </summary>
-    public sealed class Buffer<T> : IReadOnlyList<T>, IDisposable
+    public sealed class Buffer<T> : IEnumerable<T>, IDisposable
     {
         private readonly T[] _samples;
 
@@ -25,11 +25,6 @@ namespace NationalInstruments.DataInfrastructure
         /// Gets the sample at the index.
         /// </summary>
         public T this[int index] => _samples[index];
-
-        /// <summary>
-        /// Gets the number of samples.
-        /// </summary>
-        public int Count => _samples.Length;
 
         /// <inheritdoc />
         public IEnumerator<T> GetEnumerator() => ((IEnumerable<T>)_samples).GetEnumerator();

@@ -59,18 +59,13 @@ namespace NationalInstruments
             var clone = FromArray1D(SampleArray);
             clone.CopyPropertiesFrom(this);
             clone.PrecisionTiming = PrecisionTiming;
-            foreach (var property in ExtendedProperties)
-            {
-                clone.ExtendedProperties[property.Key] = property.Value;
-            }
-
             return clone;
         }
 
         /// <summary>
         /// The samples of a waveform.
         /// </summary>
-        public sealed class SampleCollection : IReadOnlyList<AnalogWaveformSample<T>>
+        public sealed class SampleCollection : IEnumerable<AnalogWaveformSample<T>>
         {
             private readonly AnalogWaveform<T> _waveform;
 
@@ -85,13 +80,8 @@ namespace NationalInstruments
             public AnalogWaveformSample<T> this[int index] =>
                 new AnalogWaveformSample<T>(_waveform.SampleArray[index], _waveform.PrecisionTiming.GetTimeStamp(index));
 
-            /// <summary>
-            /// Gets the number of samples.
-            /// </summary>
-            public int Count => _waveform.SampleCount;
-
             /// <inheritdoc />
-            public IEnumerator<AnalogWaveformSample<T>> GetEnumerator() => Enumerable.Range(0, Count).Select(i => this[i]).GetEnumerator();
+            public IEnumerator<AnalogWaveformSample<T>> GetEnumerator() => Enumerable.Range(0, _waveform.SampleCount).Select(i => this[i]).GetEnumerator();
 
             IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
         }
