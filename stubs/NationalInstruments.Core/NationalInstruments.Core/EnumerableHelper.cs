@@ -28,13 +28,7 @@ namespace NationalInstruments.Core
         /// <summary>
         /// Adds the items to the collection, in order.
         /// </summary>
-        public static void AddRange<T>(ICollection<T> collection, IEnumerable<T> items)
-        {
-            foreach (var item in items)
-            {
-                collection.Add(item);
-            }
-        }
+        public static void AddRange<T>(ICollection<T> collection, IEnumerable<T> items) => collection.AddRange(items);
 
         /// <summary>
         /// Returns a sequence that holds the one item.
