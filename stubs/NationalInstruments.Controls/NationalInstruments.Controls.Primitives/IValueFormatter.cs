@@ -2,7 +2,7 @@
 namespace NationalInstruments.Controls.Primitives
 {
     /// <summary>
-    /// Turns values into text and back.
+    /// Turns values into text.
     /// </summary>
     public interface IValueFormatter
     {
@@ -10,15 +10,5 @@ namespace NationalInstruments.Controls.Primitives
         /// Formats the value as text.
         /// </summary>
         string Format<TData>(TData value, ValuePresenterArgs args);
-
-        /// <summary>
-        /// Parses the text into a value; throws when it can't.
-        /// </summary>
-        TData Parse<TData>(string value, ValuePresenterArgs args);
-
-        /// <summary>
-        /// Parses the text into a value; returns false when it can't.
-        /// </summary>
-        bool TryParse<TData>(string value, ValuePresenterArgs args, out TData parsedValue);
     }
 }

@@ -14,22 +14,6 @@ namespace NationalInstruments.Controls.Primitives
         /// <summary>
         /// Coerces the value for the control.
         /// </summary>
-        public TValue CoerceValue<TValue, TOffset>(INumericControl<TValue, TOffset> context, TValue value)
-        {
-            return CoerceValueCore(context, value);
-        }
-
-        /// <summary>
-        /// Gets the value <paramref name="multiple"/> increments away.
-        /// </summary>
-        public TValue GetMultipleIncrementValue<TValue, TOffset>(INumericControl<TValue, TOffset> context, TValue value, int multiple)
-        {
-            return GetMultipleIncrementValueCore(context, value, multiple);
-        }
-
-        /// <summary>
-        /// Coerces the value for the control.
-        /// </summary>
         protected abstract TValue CoerceValueCore<TValue, TOffset>(INumericControl<TValue, TOffset> context, TValue value);
 
         /// <summary>
