@@ -39,8 +39,6 @@ namespace NationalInstruments.InstrumentFramework.Example
 
         public Task RunActivityAsync(ActivityResourceAffinities affinities, int priority, string name, Func<Task> activity) => activity();
 
-        public Task RunBackgroundActivityAsync(string name, Func<Task> activity) => activity();
-
         public Task RunBackgroundActivityAsync(string name, Action activity)
         {
             activity();

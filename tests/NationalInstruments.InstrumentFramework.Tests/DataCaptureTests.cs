@@ -184,8 +184,6 @@ namespace NationalInstruments.InstrumentFramework.Tests
 
             public Task RunActivityAsync(ActivityResourceAffinities affinities, int priority, string name, Func<Task> activity) => activity();
 
-            public Task RunBackgroundActivityAsync(string name, Func<Task> activity) => Task.Run(activity);
-
             public Task RunBackgroundActivityAsync(string name, Action activity) => Task.Run(activity);
 
             public Task<T> RunBackgroundActivityAsync<T>(string name, Func<Task<T>> activity) => Task.Run(activity);

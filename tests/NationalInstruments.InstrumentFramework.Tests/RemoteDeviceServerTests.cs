@@ -459,8 +459,6 @@ namespace NationalInstruments.InstrumentFramework.Tests
 
         public Task RunActivityAsync(ActivityResourceAffinities affinities, int priority, string name, Func<Task> activity) => activity();
 
-        public Task RunBackgroundActivityAsync(string name, Func<Task> activity) => activity();
-
         public Task RunBackgroundActivityAsync(string name, Action activity)
         {
             activity();

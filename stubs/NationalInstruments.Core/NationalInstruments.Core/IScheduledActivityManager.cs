@@ -33,9 +33,6 @@ namespace NationalInstruments.Core
         /// <summary>Runs an activity.</summary>
         Task RunActivityAsync(ActivityResourceAffinities affinities, int priority, string name, Func<Task> activity);
 
-        /// <summary>Runs an activity in the background.</summary>
-        Task RunBackgroundActivityAsync(string name, Func<Task> activity);
-
         /// <summary>Runs a synchronous activity in the background.</summary>
         Task RunBackgroundActivityAsync(string name, Action activity);
 
