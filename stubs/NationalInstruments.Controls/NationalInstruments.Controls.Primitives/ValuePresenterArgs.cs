@@ -13,14 +13,8 @@ namespace NationalInstruments.Controls.Primitives
         /// </summary>
         public ValuePresenterArgs(object context, CultureInfo culture)
         {
-            Context = context;
             Culture = culture ?? CultureInfo.CurrentCulture;
         }
-
-        /// <summary>
-        /// Gets the control that presents the value, or null.
-        /// </summary>
-        public object Context { get; }
 
         /// <summary>
         /// Gets the culture to format and parse in.

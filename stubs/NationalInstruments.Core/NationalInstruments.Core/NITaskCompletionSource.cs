@@ -4,21 +4,15 @@ using System.Threading.Tasks;
 namespace NationalInstruments.Core
 {
     /// <summary>
-    /// A task completion source that carries a name for diagnostics.
+    /// A task completion source, named by its creator for diagnostics.
     /// </summary>
     public class NITaskCompletionSource<T> : TaskCompletionSource<T>
     {
         /// <summary>
-        /// Creates a completion source with the given name.
+        /// Creates a completion source; the stand-in keeps no name.
         /// </summary>
         public NITaskCompletionSource(string name)
         {
-            Name = name;
         }
-
-        /// <summary>
-        /// Gets the name of the completion source.
-        /// </summary>
-        public string Name { get; }
     }
 }
