@@ -2,7 +2,7 @@
 namespace NationalInstruments.Core
 {
     /// <summary>
-    /// Hands out the services of type <typeparamref name="T"/> that an object offers.
+    /// Hands out the services that an object offers, by type.
     /// </summary>
     public interface IQueryService
     {
