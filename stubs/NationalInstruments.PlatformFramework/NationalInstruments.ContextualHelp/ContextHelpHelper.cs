@@ -11,21 +11,7 @@ namespace NationalInstruments.ContextualHelp
         /// </summary>
         public static IContextHelpInfoService CreateContextHelpIdInfo(string domain, string id, string topic, string webHelpUrl, string webHelpNIEvernetPath)
         {
-            return new ContextHelpIdInfo(domain, id);
-        }
-
-        private sealed class ContextHelpIdInfo : IContextHelpInfoService
-        {
-            private readonly string _domain;
-            private readonly string _id;
-
-            public ContextHelpIdInfo(string domain, string id)
-            {
-                _domain = domain;
-                _id = id;
-            }
-
-            public string GetHelpId() => string.IsNullOrEmpty(_domain) ? _id : _domain + "/" + _id;
+            return new DefaultContextHelpInfoService(string.IsNullOrEmpty(domain) ? id : domain + "/" + id, null, false, false);
         }
     }
 }

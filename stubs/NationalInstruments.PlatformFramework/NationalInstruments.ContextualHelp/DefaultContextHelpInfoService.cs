@@ -4,31 +4,19 @@ using System.Threading.Tasks;
 namespace NationalInstruments.ContextualHelp
 {
     /// <summary>
-    /// The context help of an item: its help id, its title, and the documentation the user wrote for it.
+    /// The context help of an item: its help id, and the documentation the user wrote for it.
     /// </summary>
     public class DefaultContextHelpInfoService : IContextHelpInfoService
     {
         private readonly string _helpId;
 
         /// <summary>
-        /// Creates the context help with the help id and title.
+        /// Creates the context help with the help id; the stand-in has no help window, so it keeps no title or documentation flags.
         /// </summary>
         public DefaultContextHelpInfoService(string helpId, string helpTitle, bool showsUserCreatedDocumentation, bool isDocumentationHtml)
         {
             _helpId = helpId;
-            HelpTitle = helpTitle;
-            ShowsUserCreatedDocumentation = showsUserCreatedDocumentation;
-            IsDocumentationHtml = isDocumentationHtml;
         }
-
-        /// <summary>Gets the title shown in the help window.</summary>
-        public string HelpTitle { get; }
-
-        /// <summary>Gets whether the help window shows the documentation the user wrote.</summary>
-        public bool ShowsUserCreatedDocumentation { get; }
-
-        /// <summary>Gets whether that documentation is HTML.</summary>
-        public bool IsDocumentationHtml { get; }
 
         /// <inheritdoc />
         public string GetHelpId() => _helpId;

@@ -6,17 +6,5 @@ namespace NationalInstruments.ContextualHelp
     /// </summary>
     public readonly struct UIPosition
     {
-        /// <summary>Creates the position.</summary>
-        public UIPosition(double x, double y)
-        {
-            X = x;
-            Y = y;
-        }
-
-        /// <summary>Gets the horizontal coordinate.</summary>
-        public double X { get; }
-
-        /// <summary>Gets the vertical coordinate.</summary>
-        public double Y { get; }
     }
 }
