@@ -17,22 +17,18 @@ namespace NationalInstruments.CommonModel
         /// Creates a choice.
         /// </summary>
         /// <param name="value">The value the choice stands for.</param>
-        /// <param name="icon">The choice's icon.</param>
+        /// <param name="icon">The choice's icon; the stand-in shows none.</param>
         /// <param name="label">The text shown for the choice.</param>
         /// <param name="isEnabled">Whether the choice can be picked.</param>
         public ChoiceCommandParameterChoice(object value, ImageSource icon, string label, bool isEnabled)
         {
             Value = value;
-            Icon = icon;
             Label = label;
             IsEnabled = isEnabled;
         }
 
         /// <summary>Gets the value the choice stands for.</summary>
         public object Value { get; }
-
-        /// <summary>Gets the choice's icon.</summary>
-        public ImageSource Icon { get; }
 
         /// <summary>Gets the text shown for the choice.</summary>
         public string Label { get; }

@@ -7,8 +7,9 @@ namespace NationalInstruments.DataManagement
     public class FilteredTreeView
     {
         /// <summary>
-        /// Gets or sets a value indicating whether the tree shows only the initially selected items when it opens.
+        /// Gets or sets a value indicating whether the tree shows only the initially selected items when it opens;
+        /// the stand-in always shows them all.
         /// </summary>
-        public bool DisplayInitiallySelectedItems { get; set; } = true;
+        public bool DisplayInitiallySelectedItems { get; set; }
     }
 }

@@ -18,11 +18,7 @@ namespace NationalInstruments.DataManagement
         /// <param name="site">The edit site the dialog is shown from.</param>
         protected FilteredTreeViewDialogViewModel(DocumentEditSite site)
         {
-            Site = site;
         }
-
-        /// <summary>Gets the edit site the dialog is shown from.</summary>
-        protected DocumentEditSite Site { get; }
 
         /// <summary>Gets the dialog's title.</summary>
         public abstract string DialogTitle { get; }
