@@ -1,29 +1,22 @@
 // Stand-in for NationalInstruments.DataManagement.Design.ExportMeasurementValueFormatterFactoryAttribute of the maker's
-// data management assembly: a MEF export of the factory with its identifier as metadata.
+// data management assembly: a MEF export of the factory.
 using System;
 using System.ComponentModel.Composition;
 
 namespace NationalInstruments.DataManagement.Design
 {
     /// <summary>
-    /// Exports an <see cref="IMeasurementValueFormatterFactory"/> under its identifier.
+    /// Exports an <see cref="IMeasurementValueFormatterFactory"/>.
     /// </summary>
-    [MetadataAttribute]
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
     public sealed class ExportMeasurementValueFormatterFactoryAttribute : ExportAttribute
     {
         /// <summary>
-        /// Exports the factory under <paramref name="factoryIdentifier"/>.
+        /// Exports the factory; the stand-in host looks no factory up by its <paramref name="factoryIdentifier"/>.
         /// </summary>
         public ExportMeasurementValueFormatterFactoryAttribute(string factoryIdentifier)
             : base(typeof(IMeasurementValueFormatterFactory))
         {
-            FactoryIdentifier = factoryIdentifier;
         }
-
-        /// <summary>
-        /// Gets the identifier of the factory.
-        /// </summary>
-        public string FactoryIdentifier { get; }
     }
 }

@@ -34,16 +34,10 @@ namespace NationalInstruments.DataManagement.Design
         public IMeasurementValueFormatter CustomYValueFormatter { get; set; }
 
         /// <summary>
-        /// Gets the plot's place in the drawing order.
-        /// </summary>
-        public int ZIndex { get; private set; }
-
-        /// <summary>
-        /// Sets the plot's place in the drawing order.
+        /// Sets the plot's place in the drawing order; the stand-in draws no plot.
         /// </summary>
         public void SetPlotZIndex(int value)
         {
-            ZIndex = value;
         }
     }
 }
