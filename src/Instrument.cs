@@ -41,7 +41,6 @@ namespace NationalInstruments.InstrumentFramework
         private readonly CompositeChannelCollectionObserver _channelCollectionObserver;
         private readonly IQueryService _instrumentServices;
         private int _updateListenerCount;
-        private int _dynamicChangesDepth;
         private ISelfCalibrationObserver _selfCalibrationObserver;
         private bool _startAfterSelfCalibration;
 
@@ -427,10 +426,14 @@ namespace NationalInstruments.InstrumentFramework
             => _compositeAttributeSourceManager.NotifyChangedAttributeSources(addedAttributeSources, removedAttributeSources);
 
         /// <inheritdoc/>
-        public void BeginNotifyDynamicChanges() => _dynamicChangesDepth++;
+        public void BeginNotifyDynamicChanges()
+        {
+        }
 
         /// <inheritdoc/>
-        public void EndNotifyDynamicChanges() => _dynamicChangesDepth--;
+        public void EndNotifyDynamicChanges()
+        {
+        }
 
         /// <inheritdoc/>
         public IInstrumentErrorStrategy CreateErrorStrategy(AggregateException exception)
