@@ -6,8 +6,6 @@ namespace NationalInstruments.InstrumentFramework
     public enum TriggerType
     {
         Immediate,
-        DigitalEdge,
-        Software,
         AnalogEdge,
         AnalogLevel,
         AnalogWindow,
