@@ -25,21 +25,6 @@ namespace NationalInstruments.InstrumentFramework.Tests
             }
         }
 
-        private sealed class TestDriverOperations : Debug.IDriverOperations
-        {
-            public bool StateChanged { get; set; }
-
-            public void ConfigureMonitorMode(MonitorMode newMonitorMode, IEnumerable<string> activeSources) { }
-
-            public void QueryMonitorMode(ref MonitorMode newMonitorMode, out DebugStatus debugStatus) => debugStatus = DebugStatus.NotDebugging;
-
-            public MonitorModeExceptionFlags GetFlagsForMonitorModeException(Exception e) => MonitorModeExceptionFlags.None;
-
-            public bool DeviceStateChanged() => StateChanged;
-
-            public void CloseHardwareSessions() { }
-        }
-
         private sealed class MonitorModeChangeRecorder : IMonitorModeChangeObserver
         {
             public List<MonitorMode> Changes { get; } = new List<MonitorMode>();
@@ -169,7 +154,8 @@ namespace NationalInstruments.InstrumentFramework.Tests
         [Fact]
         public void DebugModeWorkerPollsTheDriverAndReportsOneChangeToMonitor()
         {
-            var driver = new TestDriverOperations();
+            var stateChanged = false;
+            var driver = Fake<Debug.IDriverOperations>.Create(("DeviceStateChanged", (Func<bool>)(() => stateChanged)));
             var observer = new MonitorModeChangeRecorder();
             var worker = new StateChangeWorkerForDebugMode(observer, driver);
             Assert.Null(worker.GetWorkItemsForPollingDeviceStateChanges());
@@ -178,7 +164,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
             foreach (var item in worker.GetWorkItemsForPollingDeviceStateChanges()) item.Work();
             Assert.Empty(observer.Changes);
 
-            driver.StateChanged = true;
+            stateChanged = true;
             foreach (var item in worker.GetWorkItemsForPollingDeviceStateChanges()) item.Work();
             Assert.Equal(new[] { MonitorMode.Monitor }, observer.Changes);
             // After a change is reported, polling stops until the worker is started again.
@@ -191,7 +177,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
             var memento = Fake<IInstrumentMemento>.Create(
                 ("MonitorMode", Fake<IEnumAttribute<MonitorMode>>.Create(("CurrentValue", MonitorMode.Monitor))),
                 ("DebugStatus", Fake<IEnumAttribute<DebugStatus>>.Create(("CurrentValue", DebugStatus.Active))));
-            var driver = new TestDriverOperations { StateChanged = true };
+            var driver = Fake<Debug.IDriverOperations>.Create(("DeviceStateChanged", true));
             var observer = new MonitorModeChangeRecorder();
             var watcher = new DeviceStateChangeWatcher(WorkSequencer.CreateAsynchronousWorkSequencer(), new NoopWorkObserver(), 10);
 

@@ -39,7 +39,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
             Assert.Contains("boom", (string)written.Payload[1]);
         }
 
-        private sealed class Listener : EventListener
+        internal sealed class Listener : EventListener
         {
             private readonly string _name;
 

@@ -11,52 +11,20 @@ namespace NationalInstruments.InstrumentFramework.Tests
 {
     public class UsageLoggingTests
     {
-        /// <summary>
-        /// Collects the usage entries the usage stand-in writes as events: key, data and identifier.
-        /// </summary>
-        private sealed class UsageListener : EventListener
-        {
-            private readonly List<(string Key, string Data, string Identifier)> _entries = new List<(string, string, string)>();
-
-            public IReadOnlyList<(string Key, string Data, string Identifier)> Entries
-            {
-                get { lock (_entries) { return _entries.ToList(); } }
-            }
-
-            protected override void OnEventSourceCreated(EventSource eventSource)
-            {
-                if (eventSource.Name == CoreEventSource.EventSourceName)
-                {
-                    EnableEvents(eventSource, EventLevel.Informational);
-                }
-            }
-
-            protected override void OnEventWritten(EventWrittenEventArgs eventData)
-            {
-                if (eventData.EventName == nameof(CoreEventSource.UsageLogged))
-                {
-                    lock (_entries)
-                    {
-                        _entries.Add(((string)eventData.Payload[0], (string)eventData.Payload[1], (string)eventData.Payload[2]));
-                    }
-                }
-            }
-        }
-
         [Fact]
         public void CeipLoggerRecordsAnActionAndNullLoggerRecordsNothing()
         {
-            using var listener = new UsageListener();
+            using var listener = new EventTracingTests.Listener(CoreEventSource.EventSourceName);
 
             ICeipLogger nullLogger = NullLogger.Instance;
             nullLogger.LogChannelCreated(3);
             nullLogger.LogError(-200);
-            Assert.Empty(listener.Entries);
+            Assert.Empty(Usage(listener));
 
             ICeipLogger logger = new CeipLogger("Scope");
             logger.LogChannelCreated(3);
 
-            var entry = Assert.Single(listener.Entries);
+            var entry = Assert.Single(Usage(listener));
             Assert.Equal("IF_ACTION", entry.Key);
             Assert.Equal("{\"Action\":\"TaskDocument_Channel_Created\",\"NewChannelCount\":\"3\"}", entry.Data);
             Assert.False(string.IsNullOrEmpty(entry.Identifier));
@@ -65,7 +33,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
         [Fact]
         public void ErrorsWarningsAndProductIdentifiersAreLoggedInTheirOwnForm()
         {
-            using var listener = new UsageListener();
+            using var listener = new EventTracingTests.Listener(CoreEventSource.EventSourceName);
             ICeipLogger logger = new CeipLogger("Scope");
 
             logger.LogError(-200);
@@ -73,7 +41,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
             logger.LogMonitorModeChanged(MonitorMode.Standalone, DebugStatus.NotDebugging, "PXI1Slot2", new ulong[] { 255, 4096 });
             logger.LogMonitorModeChanged(MonitorMode.Standalone, DebugStatus.NotDebugging, "PXI1Slot3", null);
 
-            var entries = listener.Entries;
+            var entries = Usage(listener);
             Assert.Equal(4, entries.Count);
             Assert.Equal(("NG_INSTRUMENT_FRAMEWORK_ERRORS", "{\"Error\":-200}"), (entries[0].Key, entries[0].Data));
             Assert.Equal(("NG_INSTRUMENT_FRAMEWORK_WARNINGS", "{\"Warning\":\"00000000-0000-0000-0000-000000000000\"}"), (entries[1].Key, entries[1].Data));
@@ -85,19 +53,26 @@ namespace NationalInstruments.InstrumentFramework.Tests
         [Fact]
         public void UsageThatCarriesNothingIsNotLogged()
         {
-            using var listener = new UsageListener();
+            using var listener = new EventTracingTests.Listener(CoreEventSource.EventSourceName);
             var logger = new CeipLogger("Scope");
 
             logger.LogMeasurementType(42);
             logger.LogRemoteServerCount(0);
             logger.LogLocalDevices(2, Enumerable.Empty<(string, string)>());
             logger.LogInstrumentPickerSearchAndFilter("  ", Strings.InstrumentPickerShowAllDiscoveredPanels, true);
-            Assert.Empty(listener.Entries);
+            Assert.Empty(Usage(listener));
 
             logger.LogMeasurementType(DayOfWeek.Friday);
             logger.LogInstrumentPickerSearchAndFilter("DMM", Strings.InstrumentPickerShowAllDiscoveredPanels, false);
-            Assert.Equal(2, listener.Entries.Count);
-            Assert.Contains("\"NewType\":\"Friday\"", listener.Entries[0].Data);
+            Assert.Equal(2, Usage(listener).Count);
+            Assert.Contains("\"NewType\":\"Friday\"", Usage(listener)[0].Data);
         }
+
+        /// <summary>
+        /// The usage entries the usage stand-in wrote as events: key, data and identifier.
+        /// </summary>
+        private static List<(string Key, string Data, string Identifier)> Usage(EventTracingTests.Listener listener) =>
+            listener.Events.Where(e => e.EventName == nameof(CoreEventSource.UsageLogged))
+                .Select(e => ((string)e.Payload[0], (string)e.Payload[1], (string)e.Payload[2])).ToList();
     }
 }
