@@ -1,20 +1,58 @@
 using System;
+using System.IO;
+using System.Linq;
+using NationalInstruments.Core;
 using Xunit;
 
 namespace NationalInstruments.InstrumentFramework.Tests
 {
-    public sealed partial class CsvImportTests
+    public sealed class CsvImportTests : IDisposable
     {
         private static readonly ICsvParsingStrategy<double> Strategy =
             new CsvColumnMajorParsingStrategy<double>(DataItemParserUtility.TryParseDoubleDataItem, ",");
 
-        [Fact]
-        public void RowsAreSplitIntoColumnsAfterTheHeader()
-        {
-            Assert.True(Strategy.TryParseContents(Lines("time,volts", "0,1.5", "1,2.5", "2,", "", ""), out var columns));
-            Assert.True(Strategy.TryParseVectors(columns, out var parsed));
+        private readonly string _directory = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 
-            Assert.Equal(new[] { new[] { 0.0, 1.0, 2.0 }, new[] { 1.5, 2.5 } }, parsed);
+        public CsvImportTests()
+        {
+            Directory.CreateDirectory(_directory);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_directory, true);
+        }
+
+        [Fact]
+        public void AFileOfRowsIsReadAsColumns()
+        {
+            var path = WriteFile("data.csv", "time,volts", "0,1.5", "1,2.5", "2,", "", "");
+
+            var columns = CreateParser().Parse(new Uri(path)).ToList();
+
+            Assert.Equal(new[] { 0.0, 1.0, 2.0 }, columns[0]);
+            Assert.Equal(new[] { 1.5, 2.5 }, columns[1]);
+        }
+
+        [Fact]
+        public void AStringIsParsedWithCustomDelimiters()
+        {
+            var parser = (IStringParser<double>)new CsvParser<double>(
+                new CsvColumnMajorParsingStrategy<double>(DataItemParserUtility.TryParseDoubleDataItem, ";"));
+
+            var columns = parser.Parse(string.Join(Environment.NewLine, "1;2;3", "4;5;6")).ToList();
+
+            Assert.Equal(new[] { new[] { 1.0, 4.0 }, new[] { 2.0, 5.0 }, new[] { 3.0, 6.0 } }, columns);
+            Assert.Throws<InvalidFileException>(() => parser.Parse("1;2" + Environment.NewLine + "3"));
+        }
+
+        [Fact]
+        public void AMissingEmptyOrMalformedFileGivesInvalidFileException()
+        {
+            var parser = CreateParser();
+            Assert.Throws<InvalidFileException>(() => parser.Parse(new Uri(Path.Combine(_directory, "missing.csv"))));
+            Assert.Throws<InvalidFileException>(() => parser.Parse(new Uri(WriteFile("empty.csv"))));
+            Assert.Throws<InvalidFileException>(() => parser.Parse(new Uri(WriteFile("bad.csv", "1,2", "3,x"))));
         }
 
         [Theory]
@@ -24,21 +62,20 @@ namespace NationalInstruments.InstrumentFramework.Tests
         [InlineData("a,b")]
         public void MalformedTablesAreRejected(params string[] lines)
         {
-            Assert.False(Strategy.TryParseContents(Lines(lines), out var columns));
+            Assert.False(Strategy.TryParseContents(string.Join(Environment.NewLine, lines), out var columns));
             Assert.Empty(columns);
         }
 
-        [Fact]
-        public void AnUnparsableCellRejectsEveryVector()
+        private static IFileParser<double> CreateParser()
         {
-            Assert.True(Strategy.TryParseContents(Lines("1,2", "3,x"), out var columns));
-            Assert.False(Strategy.TryParseVectors(columns, out var parsed));
-            Assert.Empty(parsed);
+            return new CsvParser<double>(Strategy);
         }
 
-        private static string Lines(params string[] lines)
+        private string WriteFile(string name, params string[] lines)
         {
-            return string.Join(Environment.NewLine, lines);
+            var path = Path.Combine(_directory, name);
+            File.WriteAllText(path, string.Join(Environment.NewLine, lines));
+            return path;
         }
     }
 }
