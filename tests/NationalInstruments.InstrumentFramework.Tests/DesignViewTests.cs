@@ -23,13 +23,13 @@ namespace NationalInstruments.InstrumentFramework.Tests
         private readonly CompositionHost _host = new CompositionHost(new TypeCatalog());
         private readonly SystemDiagram _diagram = new SystemDiagram();
         private readonly RecordingConsumer _consumer = new RecordingConsumer();
-        private readonly Curator _curator;
+        private readonly ISystemModelContentCurator _curator;
         private Tree _tree;
 
         public DesignViewTests()
         {
             _host.Container.ComposeExportedValue<IDiscoveryCatalog>(_discovery);
-            _curator = new Curator(_host);
+            _curator = Fake<ISystemModelContentCurator>.Create(("Host", _host));
         }
 
         public void Dispose() => _host.Dispose();
@@ -173,13 +173,6 @@ namespace NationalInstruments.InstrumentFramework.Tests
         private sealed class SystemDiagram : Element
         {
             public void RaiseHardwareMatchesChanged() => NotifyPropertyChanged("HardwareMatchesChanged", new TransactionItem());
-        }
-
-        private sealed class Curator : ISystemModelContentCurator
-        {
-            public Curator(ICompositionHost host) => Host = host;
-
-            public ICompositionHost Host { get; }
         }
 
         private sealed class Validator : INameValidator

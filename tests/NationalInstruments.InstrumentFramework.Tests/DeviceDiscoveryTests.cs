@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Linq;
-using System.Threading.Tasks;
 using System.Xml.Linq;
 using NationalInstruments.FeatureToggles;
 using NationalInstruments.InstrumentFramework.Internal;
@@ -90,8 +89,13 @@ namespace NationalInstruments.InstrumentFramework.Tests
             batch.AddExportedValue<IDiscoveryManager>(_discovery);
             batch.AddExportedValue<IDiscoveryCatalog>(_discovery);
             batch.AddExportedValue<ISoftFrontPanelProvider>(new Panels());
-            batch.AddExportedValue<IInstrumentManager>(new Instruments());
-            batch.AddExportedValue<IGrpcDeviceServerManager>(new LocalServerOnly());
+            batch.AddExportedValue(Fake<IInstrumentManager>.Create(
+                ("InstrumentFactories", new[] { new Lazy<IInstrumentFactory, IInstrumentFactoryInformation>(() => throw new NotSupportedException(), new ExportInstrumentFactoryAttribute(Panel)) }),
+                ("IsInstrument", (Func<string, bool>)(instrumentName => instrumentName == Panel))));
+            batch.AddExportedValue(Fake<IGrpcDeviceServerManager>.Create(
+                ("DefaultServer", GrpcDeviceServerIdentifier.Default),
+                ("GetAllServers", new[] { GrpcDeviceServerIdentifier.Default }),
+                ("GetAllServerInfos", Enumerable.Empty<GrpcDeviceServerInfo>())));
             container.Compose(batch);
             return container.GetExportedValue<UnifiedDeviceManager>();
         }
@@ -126,41 +130,6 @@ namespace NationalInstruments.InstrumentFramework.Tests
 
             public IEnumerable<Lazy<ISoftFrontPanel>> GetSupportedSoftFrontPanels(ISystemModelContent content) =>
                 content.GetSupportedSoftFrontPanels().Contains(Panel) ? SoftFrontPanels : Enumerable.Empty<Lazy<ISoftFrontPanel>>();
-        }
-
-        private sealed class Instruments : IInstrumentManager
-        {
-            public IEnumerable<Lazy<IInstrumentFactory, IInstrumentFactoryInformation>> InstrumentFactories { get; } =
-                new[] { new Lazy<IInstrumentFactory, IInstrumentFactoryInformation>(() => throw new NotSupportedException(), new ExportInstrumentFactoryAttribute(Panel)) };
-
-            public IEnumerable<Lazy<IDriverFactory, IDriverFactoryInformation>> DriverFactories => throw new NotSupportedException();
-
-            public IInstrumentFactory FactoryForInstrument(string instrumentName) => throw new NotSupportedException();
-
-            public bool IsInstrument(string instrumentName) => instrumentName == Panel;
-
-            public void CreateInstrument(InstrumentManagerCreateParameters parameters) => throw new NotSupportedException();
-        }
-
-        private sealed class LocalServerOnly : IGrpcDeviceServerManager
-        {
-            public GrpcDeviceServerIdentifier DefaultServer { get; set; } = GrpcDeviceServerIdentifier.Default;
-
-            public Task<string> ResolveHostnameAsync(string hostname) => throw new NotSupportedException();
-
-            public Task<GrpcDeviceServerInfo> ConnectAsync(GrpcDeviceServerIdentifier server) => throw new NotSupportedException();
-
-            public Task<GrpcDeviceServerInfo> RefreshServerInfoAsync(GrpcDeviceServerIdentifier server) => throw new NotSupportedException();
-
-            public IEnumerable<GrpcDeviceServerIdentifier> GetAllServers() => new[] { DefaultServer };
-
-            public IEnumerable<GrpcDeviceServerInfo> GetAllServerInfos() => Enumerable.Empty<GrpcDeviceServerInfo>();
-
-            public GrpcDeviceServerInfo GetAlreadyConnectedServerInfo(GrpcDeviceServerIdentifier server) => null;
-
-            public bool IsServerConnected(GrpcDeviceServerIdentifier server) => false;
-
-            public Task RemoveServerAsync(GrpcDeviceServerIdentifier server) => throw new NotSupportedException();
         }
 
         private sealed class RecordingObserver : IUnifiedDeviceDiscoveryObserver

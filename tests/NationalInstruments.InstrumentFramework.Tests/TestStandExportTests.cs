@@ -109,16 +109,9 @@ namespace NationalInstruments.InstrumentFramework.Tests
         private static CompositionHost CreateHost(IPinMapService pinMapService)
         {
             var host = new CompositionHost(new TypeCatalog(typeof(ConfigurationFileJsonOperations)));
-            host.Container.ComposeExportedValue<IApplicationFeatureSet>(new FeatureSet());
+            host.Container.ComposeExportedValue(Fake<IApplicationFeatureSet>.Create(("ApplicationNameIdentifier", "Studio"), ("ApplicationVersion", new Version(1, 2))));
             host.Container.ComposeExportedValue(pinMapService);
             return host;
-        }
-
-        private sealed class FeatureSet : IApplicationFeatureSet
-        {
-            public string ApplicationNameIdentifier => "Studio";
-
-            public Version ApplicationVersion => new Version(1, 2);
         }
 
         private sealed class Launcher : ITestStandApplicationLauncher
