@@ -5,7 +5,7 @@ using Xunit;
 
 namespace NationalInstruments.InstrumentFramework.Tests
 {
-    public partial class SpectrumAnalysisTests
+    public class SpectrumAnalysisTests
     {
         private const int SampleCount = 1000;
         private const double SampleRate = 10000.0;
