@@ -11,7 +11,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
     /// </summary>
     public class ChannelsAndTimingTests
     {
-        private static DeviceListInformation CreateDeviceList(params (string Name, ulong ProductId, string Presence)[] devices)
+        internal static DeviceListInformation CreateDeviceList(params (string Name, ulong ProductId, string Presence)[] devices)
         {
             var lexicon = new DeviceListLexicon();
             var json = new JObject

@@ -11,7 +11,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
     /// </summary>
     public class ConfigurationJsonTests
     {
-        private static readonly GrpcDeviceServerIdentifier _serverA = new GrpcDeviceServerIdentifier("server-a", 31763);
+        private static readonly GrpcDeviceServerIdentifier _serverA = new GrpcDeviceServerIdentifier("server-a", GrpcDeviceServerIdentifier.DefaultPort);
         private static readonly GrpcDeviceServerIdentifier _serverB = new GrpcDeviceServerIdentifier("server-b", 5000);
 
         private static DeviceManager CreateDeviceManager()
@@ -100,14 +100,8 @@ namespace NationalInstruments.InstrumentFramework.Tests
         {
             var lexicon = new DeviceListLexicon();
             Assert.Contains(lexicon.CompatibleVersions, version => version.FormatVersion == 1 && version.ApplicationVersion == 18);
-            var json = new JObject
-            {
-                [lexicon.FormatVersion] = 1,
-                [lexicon.ApplicationFormatVersion] = 18.0,
-                [lexicon.Devices] = new JArray(new JObject { [lexicon.DeviceName] = "Dev3", [lexicon.ProductId] = 0x7A4, [lexicon.DevicePresence] = "Missing" }),
-            };
 
-            var deviceList = new DeviceListInformation(new DeviceManager(new TestDriverFactory(), null), json.ToString(), true);
+            var deviceList = ChannelsAndTimingTests.CreateDeviceList(("Dev3", 0x7A4, "Missing"));
 
             var device = Assert.Single(deviceList.DeviceIdentifiers);
             Assert.Equal(new DeviceIdentifier("Dev3", GrpcDeviceServerIdentifier.Default), device);
