@@ -19,17 +19,14 @@ namespace NationalInstruments.SourceModel
     }
 
     /// <summary>
-    /// Builds a <see cref="DynamicPropertySymbol{T}"/>.
+    /// Builds a <see cref="DynamicPropertySymbol{T}"/>. It keeps the name and the default value; nothing here saves the
+    /// model, so the semantic, persistence and sealing flags and the serializer are taken and not kept.
     /// </summary>
     public sealed class DynamicPropertySymbolBuilder<T>
     {
         private readonly string _name;
         private readonly XNamespace _xmlNamespace;
-        private bool _isSemantic = true;
-        private bool _isPersistent = true;
-        private bool _isSealed;
         private T _defaultValue;
-        private PropertySerializer<T> _serializer;
 
         internal DynamicPropertySymbolBuilder(string name, XNamespace xmlNamespace)
         {
@@ -42,7 +39,6 @@ namespace NationalInstruments.SourceModel
         /// </summary>
         public DynamicPropertySymbolBuilder<T> AsNonSemantic()
         {
-            _isSemantic = false;
             return this;
         }
 
@@ -51,7 +47,6 @@ namespace NationalInstruments.SourceModel
         /// </summary>
         public DynamicPropertySymbolBuilder<T> AsNonPersistent()
         {
-            _isPersistent = false;
             return this;
         }
 
@@ -69,7 +64,6 @@ namespace NationalInstruments.SourceModel
         /// </summary>
         public DynamicPropertySymbolBuilder<T> WithSerializer(PropertySerializer<T> serializer)
         {
-            _serializer = serializer;
             return this;
         }
 
@@ -78,7 +72,6 @@ namespace NationalInstruments.SourceModel
         /// </summary>
         public DynamicPropertySymbolBuilder<T> AsSealed()
         {
-            _isSealed = true;
             return this;
         }
 
@@ -87,12 +80,7 @@ namespace NationalInstruments.SourceModel
         /// </summary>
         public DynamicPropertySymbol<T> ToSymbol()
         {
-            return new DynamicPropertySymbol<T>(_xmlNamespace + _name, _isSemantic, _isPersistent)
-            {
-                DefaultValue = _defaultValue,
-                Serializer = _serializer,
-                IsSealed = _isSealed
-            };
+            return new DynamicPropertySymbol<T>(_xmlNamespace + _name, _defaultValue);
         }
     }
 
@@ -101,11 +89,10 @@ namespace NationalInstruments.SourceModel
     /// </summary>
     public sealed class DynamicPropertySymbol<T>
     {
-        internal DynamicPropertySymbol(XName name, bool isSemantic, bool isPersistent)
+        internal DynamicPropertySymbol(XName name, T defaultValue)
         {
             Name = name;
-            IsSemantic = isSemantic;
-            IsPersistent = isPersistent;
+            DefaultValue = defaultValue;
         }
 
         /// <summary>
@@ -114,28 +101,8 @@ namespace NationalInstruments.SourceModel
         public XName Name { get; }
 
         /// <summary>
-        /// Gets whether changes of the property change the meaning of the model.
-        /// </summary>
-        public bool IsSemantic { get; }
-
-        /// <summary>
-        /// Gets whether the property is saved.
-        /// </summary>
-        public bool IsPersistent { get; }
-
-        /// <summary>
         /// Gets the value the property has when it is not set.
         /// </summary>
-        public T DefaultValue { get; internal init; }
-
-        /// <summary>
-        /// Gets the serializer the value is saved with, or null.
-        /// </summary>
-        public PropertySerializer<T> Serializer { get; internal init; }
-
-        /// <summary>
-        /// Gets whether other namespaces cannot redefine the property.
-        /// </summary>
-        public bool IsSealed { get; internal init; }
+        public T DefaultValue { get; }
     }
 }
