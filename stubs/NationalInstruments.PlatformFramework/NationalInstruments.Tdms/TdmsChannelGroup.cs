@@ -21,9 +21,6 @@ namespace NationalInstruments.Tdms
         /// <summary>Gets the group name.</summary>
         public string Name { get; }
 
-        /// <summary>Gets the group properties, as the text they were written as.</summary>
-        public IReadOnlyDictionary<string, string> Properties => _properties;
-
         /// <summary>
         /// Sets a group property.
         /// </summary>
@@ -37,29 +34,22 @@ namespace NationalInstruments.Tdms
         /// </summary>
         public TdmsChannel AddChannel(string name, TdmsDataType dataType)
         {
-            return AddChannel(name, dataType, string.Empty, string.Empty);
-        }
-
-        /// <summary>
-        /// Adds a channel with a description and unit, or gets the channel of that name already in the group.
-        /// </summary>
-        public TdmsChannel AddChannel(string name, TdmsDataType dataType, string description, string unit)
-        {
             var channel = _channels.FirstOrDefault(c => c.Name == name);
             if (channel == null)
             {
                 channel = new TdmsChannel(name, dataType);
-                if (!string.IsNullOrEmpty(description))
-                {
-                    channel.AddProperty("description", TdmsPropertyDataType.String, description);
-                }
-                if (!string.IsNullOrEmpty(unit))
-                {
-                    channel.AddProperty("unit_string", TdmsPropertyDataType.String, unit);
-                }
                 _channels.Add(channel);
             }
             return channel;
+        }
+
+        /// <summary>
+        /// Adds a channel, or gets the channel of that name already in the group. The description and unit are not
+        /// kept: the callers write them as channel properties of their own.
+        /// </summary>
+        public TdmsChannel AddChannel(string name, TdmsDataType dataType, string description, string unit)
+        {
+            return AddChannel(name, dataType);
         }
 
         /// <summary>

@@ -30,7 +30,7 @@ namespace NationalInstruments.Tdms
     }
 
     /// <summary>
-    /// The format and access a file is opened with.
+    /// The format and access a file is opened with; the stand-in writes its one plain format whatever the format.
     /// </summary>
     public sealed class TdmsFileOptions
     {
@@ -39,12 +39,8 @@ namespace NationalInstruments.Tdms
         /// </summary>
         public TdmsFileOptions(TdmsFileFormat format, TdmsFileAccess access)
         {
-            Format = format;
             Access = access;
         }
-
-        /// <summary>Gets the file format.</summary>
-        public TdmsFileFormat Format { get; }
 
         /// <summary>Gets the file access.</summary>
         public TdmsFileAccess Access { get; }
