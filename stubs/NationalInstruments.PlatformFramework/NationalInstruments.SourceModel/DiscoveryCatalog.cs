@@ -1,4 +1,4 @@
-// Stand-in for the host's hardware discovery: holds the hardware that callers or back ends add, and raises its events.
+// Stand-in for the host's hardware discovery: holds the hardware that its callers add, and raises its events.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,7 +8,7 @@ using NationalInstruments.SystemManagement;
 namespace NationalInstruments.SourceModel
 {
     /// <summary>
-    /// The discovered hardware of the system: what callers or back ends add, rename and remove.
+    /// The discovered hardware of the system: what its callers add, rename and remove.
     /// </summary>
     public class DiscoveryCatalog : IDiscoveryCatalog, IDiscoveryManager
     {
@@ -47,14 +47,9 @@ namespace NationalInstruments.SourceModel
         /// </summary>
         public void Rename(SystemModelContent hardware, string newAlias)
         {
-            var change = hardware.TryGetValue(DiscoverySymbols.HardwareAlias, out var oldAlias)
-                ? new[] { new SymbolValueChange(DiscoverySymbols.HardwareAlias, oldAlias, newAlias) }
-                : Array.Empty<SymbolValueChange>();
-            var addition = change.Length == 0
-                ? new[] { new SymbolValueChange(DiscoverySymbols.HardwareAlias, null, newAlias) }
-                : Array.Empty<SymbolValueChange>();
+            hardware.TryGetValue(DiscoverySymbols.HardwareAlias, out var oldAlias);
             hardware.SetValue(DiscoverySymbols.HardwareAlias, newAlias);
-            Raise(new HardwareModifiedEventArgs(hardware, change, addition));
+            Raise(new HardwareModifiedEventArgs(hardware, new[] { new SymbolValueChange(DiscoverySymbols.HardwareAlias, oldAlias, newAlias) }, Array.Empty<SymbolValueChange>()));
         }
 
         /// <summary>

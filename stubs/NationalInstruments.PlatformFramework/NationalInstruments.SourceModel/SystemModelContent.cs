@@ -29,7 +29,7 @@ namespace NationalInstruments.SourceModel
         public object Kind { get; }
 
         /// <inheritdoc />
-        public ISystemModelContent Parent { get; set; }
+        public ISystemModelContent Parent { get; }
 
         /// <inheritdoc />
         public ISystemModelContentCurator Curator { get; set; }
