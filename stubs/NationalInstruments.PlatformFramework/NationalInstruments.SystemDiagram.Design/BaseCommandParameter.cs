@@ -1,6 +1,4 @@
 // Stand-in for NationalInstruments.SystemDiagram.Design.BaseCommandParameter of the host's UI shell: a command parameter carrying services.
-using System.Collections.Generic;
-
 namespace NationalInstruments.SystemDiagram.Design
 {
     /// <summary>
@@ -8,9 +6,9 @@ namespace NationalInstruments.SystemDiagram.Design
     /// </summary>
     public class BaseCommandParameter
     {
-        private readonly List<object> _services = new List<object>();
-
-        /// <summary>Attaches a service.</summary>
-        public void AttachService(object service) => _services.Add(service);
+        /// <summary>Attaches a service; the stand-in host's commands use none, so it is not kept.</summary>
+        public void AttachService(object service)
+        {
+        }
     }
 }

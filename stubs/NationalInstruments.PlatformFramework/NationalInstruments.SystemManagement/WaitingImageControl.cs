@@ -8,9 +8,6 @@ namespace NationalInstruments.SystemManagement
     /// </summary>
     public enum SpinningImageState
     {
-        /// <summary>The image does not spin.</summary>
-        Paused,
-
         /// <summary>The image spins.</summary>
         Resumed
     }
