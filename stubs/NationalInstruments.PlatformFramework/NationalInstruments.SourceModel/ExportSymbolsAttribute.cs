@@ -16,12 +16,6 @@ namespace NationalInstruments.SourceModel
         public ExportSymbolsAttribute(string namespaceName)
             : base(typeof(SymbolsExport))
         {
-            NamespaceName = namespaceName;
         }
-
-        /// <summary>
-        /// Gets the namespace of the symbols.
-        /// </summary>
-        public string NamespaceName { get; }
     }
 }

@@ -38,13 +38,7 @@ namespace NationalInstruments.SystemApi.SystemManagement
         public ProcessServiceBuilderAttribute(string namespaceName)
             : base(typeof(IProcessServiceBuilder))
         {
-            NamespaceName = namespaceName;
         }
-
-        /// <summary>
-        /// Gets the system model namespace.
-        /// </summary>
-        public string NamespaceName { get; }
     }
 
     /// <summary>

@@ -18,13 +18,7 @@ namespace NationalInstruments.SystemApi.SystemManagement
         /// </summary>
         protected SystemApiDiscoveryBackEndBase(ICompositionHost host)
         {
-            Host = host;
         }
-
-        /// <summary>
-        /// Gets the host.
-        /// </summary>
-        protected ICompositionHost Host { get; }
 
         /// <inheritdoc />
         public abstract string PersistentSystemId { get; }

@@ -17,13 +17,7 @@ namespace NationalInstruments.Utilities
         /// <param name="assembly">The assembly that defines the namespace.</param>
         protected NamespaceSchema(Assembly assembly)
         {
-            Assembly = assembly;
         }
-
-        /// <summary>
-        /// Gets the assembly that defines the namespace.
-        /// </summary>
-        public Assembly Assembly { get; }
 
         /// <summary>
         /// Gets or sets the current version of the namespace.
