@@ -91,7 +91,8 @@ namespace NationalInstruments.Tdms
         }
 
         /// <summary>
-        /// Formats a value as culture-invariant text that reads back to the same value.
+        /// Formats a value as culture-invariant text that reads back to the same value (the shortest round-trip form
+        /// of a floating-point number, which is how .NET formats one by default).
         /// </summary>
         internal static string FormatValue(object value)
         {
@@ -99,10 +100,6 @@ namespace NationalInstruments.Tdms
             {
                 case null:
                     return string.Empty;
-                case double d:
-                    return d.ToString("R", CultureInfo.InvariantCulture);
-                case float f:
-                    return f.ToString("R", CultureInfo.InvariantCulture);
                 case IFormattable formattable:
                     return formattable.ToString(null, CultureInfo.InvariantCulture);
                 default:
