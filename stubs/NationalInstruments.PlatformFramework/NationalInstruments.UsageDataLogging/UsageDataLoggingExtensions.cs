@@ -11,17 +11,10 @@ namespace NationalInstruments.UsageDataLogging
     public static class UsageDataLoggingExtensions
     {
         /// <summary>
-        /// Logs a usage entry under the key, with the identifier that goes with the key.
+        /// Logs a usage entry under the key, with the identifier that goes with the key; its values are text, or
+        /// numbers, flags, lists and text.
         /// </summary>
-        public static void LogUsage(this CoreEventSource eventSource, string key, IDictionary<string, string> data, string identifier)
-        {
-            eventSource.UsageLogged(key, JsonSerializer.Serialize(data), identifier);
-        }
-
-        /// <summary>
-        /// Logs a usage entry whose values are numbers, flags, lists or text.
-        /// </summary>
-        public static void LogUsage(this CoreEventSource eventSource, string key, IDictionary<string, object> data, string identifier)
+        public static void LogUsage<T>(this CoreEventSource eventSource, string key, IDictionary<string, T> data, string identifier)
         {
             eventSource.UsageLogged(key, JsonSerializer.Serialize(data), identifier);
         }
