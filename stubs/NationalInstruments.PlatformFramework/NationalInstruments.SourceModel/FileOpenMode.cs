@@ -6,9 +6,6 @@ namespace NationalInstruments.SourceModel
     /// </summary>
     public enum FileOpenMode
     {
-        /// <summary>Opens the file for reading and writing, creating it if it does not exist.</summary>
-        OpenOrCreate,
-
         /// <summary>Creates the file, replacing any file at the path.</summary>
         CreateOrReplace
     }
