@@ -72,7 +72,9 @@ namespace NationalInstruments.InstrumentFramework
 
             set
             {
-                _units = value ?? throw new ArgumentNullException(nameof(value));
+                // Any value is accepted here, including null, which would make later reads of
+                // Units.BaseUnits fail.
+                _units = value;
             }
         }
         #endregion
