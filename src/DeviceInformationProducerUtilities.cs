@@ -75,7 +75,7 @@ namespace NationalInstruments.InstrumentFramework
 		{
 			// Zip pairs items by position, so presences must follow the order of the hardware;
 			// items whose creation info is not available are skipped.
-			foreach (var hardwareContentDevicePresencePair in EnumerableHelper.Zip(hardwareContent, devicePresences))
+			foreach (var hardwareContentDevicePresencePair in hardwareContent.Zip(devicePresences))
 			{
 				var deviceOrChassis = hardwareContentDevicePresencePair.Key;
 				var devicePresence = hardwareContentDevicePresencePair.Value;
@@ -103,7 +103,7 @@ namespace NationalInstruments.InstrumentFramework
 		{
 			// As with creation information, pairs are positional and entries without rename
 			// information are dropped.
-			foreach (var renamedInformationDevicePresencePair in EnumerableHelper.Zip(hardwareRenamedInformation, devicePresences))
+			foreach (var renamedInformationDevicePresencePair in hardwareRenamedInformation.Zip(devicePresences))
 			{
 				IDeviceRenameInformation deviceRenameInfo;
 				var renamedInformation = renamedInformationDevicePresencePair.Key;

@@ -20,7 +20,7 @@ namespace NationalInstruments.Core
         /// <summary>
         /// Pairs the items of two sequences by position, as key and value; the shorter sequence ends the pairing.
         /// </summary>
-        public static IEnumerable<KeyValuePair<TFirst, TSecond>> Zip<TFirst, TSecond>(IEnumerable<TFirst> first, IEnumerable<TSecond> second)
+        public static IEnumerable<KeyValuePair<TFirst, TSecond>> Zip<TFirst, TSecond>(this IEnumerable<TFirst> first, IEnumerable<TSecond> second)
         {
             return Enumerable.Zip(first, second, (key, value) => new KeyValuePair<TFirst, TSecond>(key, value));
         }
