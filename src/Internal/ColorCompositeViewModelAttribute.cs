@@ -66,10 +66,13 @@ namespace NationalInstruments.InstrumentFramework.Internal
         }
 
         /// <inheritdoc />
-        public bool GradientEnabled
+        public bool GradientEnabled => ColorViewModelAttributes.All(
+            attribute => attribute.GradientEnabled == ColorViewModelAttributes.First().GradientEnabled) && ColorViewModelAttributes.First().GradientEnabled;
+
+        /// <inheritdoc />
+        bool IColorViewModelAttribute.GradientEnabled
         {
-            get => ColorViewModelAttributes.All(
-                attribute => attribute.GradientEnabled == ColorViewModelAttributes.First().GradientEnabled) && ColorViewModelAttributes.First().GradientEnabled;
+            get => GradientEnabled;
             set => ColorViewModelAttributes.ToList().ForEach(attribute => attribute.GradientEnabled = value);
         }
 
