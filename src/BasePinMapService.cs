@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using NationalInstruments.Common;
 using NationalInstruments.InstrumentFramework.TestStandIntegration;
 using NationalInstruments.Semiconductor.Specifications;
 

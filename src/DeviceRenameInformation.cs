@@ -1,4 +1,5 @@
 using NationalInstruments.DataManagement.Design;
+using NationalInstruments.Design;
 using NationalInstruments.SourceModel;
 
 namespace NationalInstruments.InstrumentFramework

@@ -1,4 +1,6 @@
 using NationalInstruments.Core;
+using NationalInstruments.DataManagement;
+using NationalInstruments.SourceModel;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;

@@ -4,6 +4,7 @@ using NationalInstruments.InstrumentFramework.Controls;
 
 namespace NationalInstruments.InstrumentFramework
 {
+    using Shell;
     using NationalInstruments.Shell;
 
     /// <summary>

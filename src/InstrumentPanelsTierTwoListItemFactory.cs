@@ -1,5 +1,6 @@
 namespace NationalInstruments.InstrumentFramework
 {
+    using Internal;
     using Shell;
     using System.Linq;
 

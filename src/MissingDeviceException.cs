@@ -1,4 +1,5 @@
 using System;
+using NationalInstruments.SourceModel;
 
 namespace NationalInstruments.InstrumentFramework
 {

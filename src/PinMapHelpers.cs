@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using NationalInstruments.DataManagement;
 using NationalInstruments.Semiconductor.Specifications;
 
 namespace NationalInstruments.InstrumentFramework

@@ -1,6 +1,9 @@
 using System.Collections.Generic;
+using NationalInstruments.Controls.Shell;
+using NationalInstruments.DataManagement;
 using NationalInstruments.Core;
 using NationalInstruments.Core.IO;
+using NationalInstruments.Shell;
 
 namespace NationalInstruments.InstrumentFramework;
 

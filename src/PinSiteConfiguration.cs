@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Newtonsoft.Json.Linq;
+using NationalInstruments.InstrumentFramework.Controls;
 using NationalInstruments.InstrumentFramework.Resources;
 using NationalInstruments.Semiconductor.Specifications;
 

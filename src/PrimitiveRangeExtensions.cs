@@ -1,3 +1,5 @@
+using NationalInstruments.Controls.Primitives;
+
 namespace NationalInstruments.InstrumentFramework
 {
     /// <summary>

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using NationalInstruments.CommonModel;
 using NationalInstruments.InstrumentFramework.Internal;
 using NationalInstruments.InstrumentFramework.Controls.Menu;
 using NationalInstruments.Shell;

@@ -1,4 +1,5 @@
 using System.Windows;
+using NationalInstruments.CommonModel;
 using NationalInstruments.Shell;
 
 namespace NationalInstruments.InstrumentFramework.Shell

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using NationalInstruments.Foundation;
 using NationalInstruments.InstrumentFramework.Resources;
+using NationalInstruments.SourceModel.Persistence;
 using NationalInstruments.Utilities;
 
 namespace NationalInstruments.InstrumentFramework.SystemModel

@@ -3,6 +3,7 @@ using NationalInstruments.Composition;
 using NationalInstruments.Core;
 using NationalInstruments.Core.IO;
 using NationalInstruments.FeatureToggles;
+using NationalInstruments.SourceModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
