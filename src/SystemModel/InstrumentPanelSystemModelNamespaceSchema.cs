@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Reflection;
-using NationalInstruments.Foundation;
+using Foundation;
 using NationalInstruments.InstrumentFramework.Resources;
 using NationalInstruments.SourceModel.Persistence;
 using NationalInstruments.Utilities;

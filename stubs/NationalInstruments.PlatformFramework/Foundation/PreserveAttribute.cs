@@ -1,7 +1,7 @@
-// Stand-in for NationalInstruments.Foundation.PreserveAttribute of the maker's platform: keeps a type's members from being trimmed.
+// Stand-in for Foundation.PreserveAttribute, which the system model schema names: keeps a type's members from being trimmed.
 using System;
 
-namespace NationalInstruments.Foundation
+namespace Foundation
 {
     /// <summary>
     /// Marks a type whose members must be kept.
