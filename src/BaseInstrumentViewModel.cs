@@ -451,11 +451,7 @@ namespace NationalInstruments.InstrumentFramework
         protected bool ShowChannelSelector()
         {
             var viewModel = new ChannelSelectorViewModel(Instrument);
-            var view = new ChannelSelectorView { ChannelSelectorViewModel = viewModel, DataContext = viewModel };
-            if (Application.Current?.MainWindow is { IsVisible: true } owner)
-            {
-                view.Owner = owner;
-            }
+            var view = new ChannelSelectorView { ChannelSelectorViewModel = viewModel, DataContext = viewModel, Owner = Application.Current.MainWindow };
 
             // While it is open, the view follows the devices and hands each change to the view model.
             Instrument.DeviceManager.AddDeviceDiscoveryObserver(view);
