@@ -20,13 +20,7 @@ namespace NationalInstruments.InstrumentFramework.Example
 
         public IInstrumentNotificationCollection NotificationCollection { get; }
 
-        public ITaskNameProvider TaskNameProvider { get; set; }
-
         public IWorkObserver InstrumentWorkObserver { get; set; }
-
-        public bool Validated => true;
-
-        public bool StoppingFromMonitorModeChange { get; set; }
 
         public void Initialize(DemoMemento instrumentMemento, bool reset) => DriverOperations.Initialize(instrumentMemento.Name.CurrentValue, reset);
 

@@ -180,12 +180,7 @@ namespace NationalInstruments.InstrumentFramework
     {
         IEnumViewModelAttribute CreateEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy);
         IEnumViewModelAttribute CreateEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name, EnumControlType controlType);
-        IEnumViewModelAttribute CreateEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name, EnumControlType controlType, ViewModelAttributeOptions viewModelAttributeOptions);
-        IEnumViewModelAttribute CreateEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name, EnumControlType controlType, IEnumViewModelAttributeStrategy strategy);
-        IEnumViewModelAttribute CreateEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name, EnumControlType controlType, IEnumViewModelAttributeStrategy strategy, ViewModelAttributeOptions viewModelAttributeOptions);
         IEnumViewModelAttribute CreateReadOnlyEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy);
-        IEnumViewModelAttribute CreateReadOnlyEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name);
-        IEnumViewModelAttribute CreateReadOnlyEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name, ViewModelAttributeOptions viewModelAttributeOptions);
     }
 
     /// <summary>
@@ -270,7 +265,6 @@ namespace NationalInstruments.InstrumentFramework
         Boolean IsPathValid { get; }
         Boolean IsContentValid { get; }
         String FileName { get; }
-        void UpdateFilePathInformationAttribute(Boolean isPathValid, Boolean isContentValid);
     }
 
     /// <summary>
@@ -306,24 +300,10 @@ namespace NationalInstruments.InstrumentFramework
     }
 
     /// <summary>
-    /// The display settings of a graph: how long it keeps earlier traces, and the flag that clears them.
+    /// The display settings of a graph.
     /// </summary>
     public interface IGraphDisplaySettings
     {
-        /// <summary>
-        /// How long earlier traces stay shown.
-        /// </summary>
-        IEnumAttribute<PersistenceMode> DisplayPersistenceMode { get; }
-
-        /// <summary>
-        /// The flag whose every change clears the kept traces.
-        /// </summary>
-        IBooleanAttribute ClearPersistenceFlag { get; }
-
-        /// <summary>
-        /// Clears the kept traces by changing <see cref="ClearPersistenceFlag"/>.
-        /// </summary>
-        void ToggleClearPersistenceFlag();
     }
 
     /// <summary>
@@ -344,8 +324,6 @@ namespace NationalInstruments.InstrumentFramework
     public interface IGroupViewModelAttribute : IViewModelAttribute
     {
         IEnumerable<IViewModelAttribute> Children { get; set; }
-        Boolean IsDefault { get; }
-        Boolean IsDocumentation { get; }
     }
 
     /// <summary>
@@ -614,41 +592,11 @@ namespace NationalInstruments.InstrumentFramework
         /// <summary>Whether the instrument supports the unified layout.</summary>
         bool SupportsUnifiedLayout { get; }
 
-        /// <summary>The localized name of the instrument.</summary>
-        string LocalizedName { get; }
-
-        /// <summary>The description of the instrument.</summary>
-        string Description { get; }
-
-        /// <summary>The signal type of the instrument.</summary>
-        string SignalType { get; }
-
-        /// <summary>The assembly type of the image resources.</summary>
-        Type? ImageResourceAssemblyType { get; }
-
-        /// <summary>The small icon resource path.</summary>
-        string IconSmallResourcePath { get; }
-
-        /// <summary>The large icon resource path.</summary>
-        string IconLargeResourcePath { get; }
-
-        /// <summary>Whether the instrument has input channels.</summary>
-        bool HasInputChannels { get; }
-
-        /// <summary>Whether the instrument has output channels.</summary>
-        bool HasOutputChannels { get; }
-
-        /// <summary>The weight that orders the instruments in lists.</summary>
-        double Weight { get; }
-
         /// <summary>The panel presentations the instrument supports.</summary>
         PanelPresentation SupportedPanelPresentations { get; }
 
         /// <summary>The expansion the instrument supports.</summary>
         ExpansionSupportType ExpansionSupport { get; }
-
-        /// <summary>Whether usage logging is on for the instrument.</summary>
-        bool EnableUsageLogger { get; }
     }
 
     /// <summary>
@@ -656,7 +604,6 @@ namespace NationalInstruments.InstrumentFramework
     /// </summary>
     public interface IInstrumentInformation
     {
-        String GetChannelAlias(String internalChannelName);
     }
 
     /// <summary>
@@ -690,16 +637,6 @@ namespace NationalInstruments.InstrumentFramework
         IEnumerable<Lazy<IDriverFactory, IDriverFactoryInformation>> DriverFactories { get; }
 
         /// <summary>
-        /// Gets the instrument factory for the named instrument.
-        /// </summary>
-        IInstrumentFactory FactoryForInstrument(string instrumentName);
-
-        /// <summary>
-        /// Whether a plug-in makes the named instrument.
-        /// </summary>
-        bool IsInstrument(string instrumentName);
-
-        /// <summary>
         /// Creates an instrument and reports it to the parameters' observer.
         /// </summary>
         void CreateInstrument(InstrumentManagerCreateParameters parameters);
@@ -710,18 +647,12 @@ namespace NationalInstruments.InstrumentFramework
     /// </summary>
     public interface IInstrumentNotificationCollection
     {
-        IInstrumentNotificationCollectionObserver Observer { get; }
         NotificationType NotificationType { get; }
         String NotificationDescription { get; }
-        String NotificationTitle { get; }
         void AddInstrumentNotificationCollectionObserver(IInstrumentNotificationCollectionObserver observer);
         void RemoveInstrumentNotificationCollectionObserver(IInstrumentNotificationCollectionObserver observer);
         void Add(INotification newNotification);
-        Boolean Contains(INotification notification);
-        void Clear();
         void Remove(INotification notification);
-        void Remove(NotificationIdentifier identifier);
-        void RemoveAndAdd(NotificationIdentifier identifierToRemove, INotification notificationToAdd);
         void RemoveCurrentNotification();
         void ShowMessage(String title, String message);
     }
@@ -770,23 +701,8 @@ namespace NationalInstruments.InstrumentFramework
         where TMementoType : class, IInstrumentMemento
         where TDriverOperationsType : class, IDriverOperations
     {
-        /// <summary>The driver operations.</summary>
-        TDriverOperationsType DriverOperations { get; }
-
-        /// <summary>The notifications of the instrument.</summary>
-        IInstrumentNotificationCollection NotificationCollection { get; }
-
-        /// <summary>Names the driver tasks.</summary>
-        ITaskNameProvider TaskNameProvider { get; set; }
-
         /// <summary>Hears about the work of the instrument.</summary>
         IWorkObserver InstrumentWorkObserver { get; set; }
-
-        /// <summary>Whether the configuration was validated since it last changed.</summary>
-        bool Validated { get; }
-
-        /// <summary>Whether the instrument is stopping because its monitor mode changes.</summary>
-        bool StoppingFromMonitorModeChange { get; set; }
 
         /// <summary>Opens the driver session.</summary>
         void Initialize(TMementoType instrumentMemento, bool reset);
@@ -834,14 +750,6 @@ namespace NationalInstruments.InstrumentFramework
     /// </summary>
     public interface IInstrumentPanelsGroupViewModelAttribute : IGroupViewModelAttribute
     {
-        /// <summary>The context menu service of the group's visuals.</summary>
-        ContextMenuService ContextMenuService { get; set; }
-
-        /// <summary>A new custom visual of the group; null if it has none.</summary>
-        FrameworkElement CustomVisual { get; }
-
-        /// <summary>Makes the custom visuals of the group.</summary>
-        VisualFactory CustomVisualFactory { get; }
     }
 
     /// <summary>
@@ -903,23 +811,6 @@ namespace NationalInstruments.InstrumentFramework
     /// </summary>
     public interface IInstrumentPanelsTierTwoListItem
     {
-        /// <summary>The display name.</summary>
-        string DisplayName { get; }
-
-        /// <summary>The unique identifier.</summary>
-        string UniqueIdentifier { get; }
-
-        /// <summary>Whether this is a separator.</summary>
-        bool IsSeparator { get; }
-
-        /// <summary>Creates the view model attributes of the item.</summary>
-        ViewModelAttributeListCreatorDelegate ViewModelAttributeListCreator { get; }
-
-        /// <summary>Creates the view model attributes of the item that do not scroll.</summary>
-        ViewModelAttributeListCreatorDelegate NonScrollableViewModelAttributeListCreator { get; }
-
-        /// <summary>Whether the items that do not scroll are shown above the others.</summary>
-        bool DisplayNonScrollableItemsOnTop { get; }
     }
 
     /// <summary>
@@ -967,9 +858,6 @@ namespace NationalInstruments.InstrumentFramework
         String FormattedValueWithUnits { get; }
         String FormattedUnits { get; }
         void UpdateRangeAndValue(Int64 value, Int64 minimum, Int64 maximum, IUnits units);
-        void UpdateRange(Int64 minimum, Int64 maximum, IUnits units);
-        void CoerceAndUpdateValue(Int64 value);
-        void UpdateIntervalBasedOnCurrentValue();
         IIntegerAttribute Duplicate();
     }
 
@@ -989,10 +877,7 @@ namespace NationalInstruments.InstrumentFramework
     {
         IIntegerViewModelAttribute CreateIntegerViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy);
         IIntegerViewModelAttribute CreateIntegerViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name);
-        IIntegerViewModelAttribute CreateIntegerViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name, ViewModelAttributeOptions viewModelAttributeOptions);
         IIntegerViewModelAttribute CreateReadOnlyIntegerViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy);
-        IIntegerViewModelAttribute CreateReadOnlyIntegerViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name);
-        IIntegerViewModelAttribute CreateReadOnlyIntegerViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name, ViewModelAttributeOptions viewModelAttributeOptions);
     }
 
     /// <summary>
@@ -1012,9 +897,6 @@ namespace NationalInstruments.InstrumentFramework
     public interface IKeyedEnumViewModelAttributeFactory
     {
         IKeyedEnumViewModelAttribute CreateKeyedEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy);
-        IKeyedEnumViewModelAttribute CreateKeyedEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name);
-        IKeyedEnumViewModelAttribute CreateReadOnlyKeyedEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy);
-        IKeyedEnumViewModelAttribute CreateReadOnlyKeyedEnumViewModelAttribute(IAttributeUpdateStrategy attributeUpdateStrategy, IGroupViewModelAttribute parent, String name);
     }
 
     /// <summary>
@@ -1022,13 +904,10 @@ namespace NationalInstruments.InstrumentFramework
     /// </summary>
     public interface ILexicon
     {
-        Int32 CanonicalVersion { get; }
-        IEnumerable<CompatibleLexiconVersion> CompatibleVersions { get; }
         Int32 Version { get; }
         Double ApplicationVersion { get; }
         String FormatVersion { get; }
         String ApplicationFormatVersion { get; }
-        Int32 GetFormatVersionFromJson(JContainer container);
     }
 
     /// <summary>
@@ -1044,15 +923,9 @@ namespace NationalInstruments.InstrumentFramework
     /// </summary>
     public interface IModelAttributeActionList
     {
-        NotifyPropertyChangedDelegate NotifyPropertyChanged { get; set; }
-        void NotifyAllAttributeObservers();
-        void NotifyChangedAttributeObservers(IReadOnlyCollection<IAttribute> changedAttributes);
         void Add(IAttribute attribute, Action action);
-        void Add(IViewModelAttributeActionList attributeActionList);
         void Add<T>(IAttribute attribute, System.Linq.Expressions.Expression<Func<T>> expression);
         void AddMany(IAttribute attribute, params String[] propertyNames);
-        void Remove(IAttribute attribute);
-        void Clear();
     }
 
     /// <summary>
@@ -1253,11 +1126,6 @@ namespace NationalInstruments.InstrumentFramework
     public interface IPollableInstrument<TMementoType> : IInstrument
         where TMementoType : class, IInstrumentMemento
     {
-        /// <summary>The poll timer the instrument was created with.</summary>
-        IPollTimer PollTimer { get; }
-
-        /// <summary>The plug-in's model memento.</summary>
-        TMementoType ModelMemento { get; }
     }
 
     public interface IPollingInstrumentOperations<TMementoType, TDriverOperationsType> :
@@ -2027,11 +1895,6 @@ namespace NationalInstruments.InstrumentFramework
     /// </summary>
     public interface IViewModelAttributeActionAggregator
     {
-        /// <summary>Adds a list of view model attribute actions.</summary>
-        void AddAttributeActionList(IViewModelAttributeActionList attributeActionList);
-
-        /// <summary>Removes a list of view model attribute actions.</summary>
-        void RemoveAttributeActionList(IViewModelAttributeActionList attributeActionList);
     }
 
     /// <summary>
@@ -2042,7 +1905,6 @@ namespace NationalInstruments.InstrumentFramework
         void Add(IViewModelAttribute attribute, Action action);
         void Add<T>(IViewModelAttribute attribute, System.Linq.Expressions.Expression<Func<T>> expression);
         void AddMany(IViewModelAttribute attribute, params String[] propertyNames);
-        void Remove(IViewModelAttribute attribute);
     }
 
     public interface IViewModelAttributeActionListProvider

@@ -146,10 +146,6 @@ namespace NationalInstruments.InstrumentFramework.Tests
 
             public IEnumerable<Lazy<IDriverFactory, IDriverFactoryInformation>> DriverFactories => throw new NotSupportedException();
 
-            public IInstrumentFactory FactoryForInstrument(string instrumentName) => throw new NotSupportedException();
-
-            public bool IsInstrument(string instrumentName) => instrumentName == Panel;
-
             public void CreateInstrument(InstrumentManagerCreateParameters parameters) => throw new NotSupportedException();
         }
 

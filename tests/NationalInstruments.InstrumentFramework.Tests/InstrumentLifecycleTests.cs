@@ -300,11 +300,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
         internal class RecordingOperations : IInstrumentOperations<IInstrumentMemento, IDriverOperations>
         {
             public List<string> Calls { get; } = new List<string>();
-            public IDriverOperations DriverOperations => null;
-            public IInstrumentNotificationCollection NotificationCollection => null;
-            public ITaskNameProvider TaskNameProvider { get; set; }
             public IWorkObserver InstrumentWorkObserver { get; set; }
-            public bool Validated => true;
             public bool StoppingFromMonitorModeChange { get; set; }
             public Exception InitializeError { get; set; }
             public void Initialize(IInstrumentMemento instrumentMemento, bool reset)
