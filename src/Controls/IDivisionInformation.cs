@@ -5,14 +5,5 @@ namespace NationalInstruments.InstrumentFramework.Controls
     /// </summary>
     public interface IDivisionInformation
     {
-        /// <summary>
-        /// Gets the number of horizontal divisions.
-        /// </summary>
-        double HorizontalDivisions { get; }
-
-        /// <summary>
-        /// Gets the number of vertical divisions.
-        /// </summary>
-        double VerticalDivisions { get; }
     }
 }

@@ -14,11 +14,6 @@ namespace NationalInstruments.InstrumentFramework.Debug
         IEnumAttribute<InstrumentDebugState> InstrumentDebugState { get; }
 
         /// <summary>
-        /// The attributes whose change changes the panel's layout.
-        /// </summary>
-        IEnumerable<IAttribute> GetAttributesCausingLayoutChange();
-
-        /// <summary>
         /// The attributes kept in step with the driver.
         /// </summary>
         IEnumerable<IAttribute> CollectSynchronizedAttributes();

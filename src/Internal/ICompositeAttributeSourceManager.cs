@@ -8,11 +8,6 @@ namespace NationalInstruments.InstrumentFramework.Internal
     internal interface ICompositeAttributeSourceManager
     {
         /// <summary>
-        /// Gives every manager the model and driver mementos.
-        /// </summary>
-        void InitializeMementos(IInstrumentMemento modelMemento, IInstrumentMemento driverMemento);
-
-        /// <summary>
         /// Adds the queued attribute sources and returns them per manager.
         /// </summary>
         IReadOnlyDictionary<IAttributeSourceManager, IEnumerable<IAttributeSource>> HandleAddedAttributeSources();
@@ -21,13 +16,6 @@ namespace NationalInstruments.InstrumentFramework.Internal
         /// Removes the queued attribute sources and returns them per manager.
         /// </summary>
         IReadOnlyDictionary<IAttributeSourceManager, IEnumerable<IAttributeSource>> HandleRemovedAttributeSources();
-
-        /// <summary>
-        /// Tells every manager which of its attribute sources were added and removed.
-        /// </summary>
-        void NotifyChangedAttributeSources(
-            IReadOnlyDictionary<IAttributeSourceManager, IEnumerable<IAttributeSource>> addedSourceDictionary,
-            IReadOnlyDictionary<IAttributeSourceManager, IEnumerable<IAttributeSource>> removedSourceDictionary);
 
         /// <summary>
         /// Drops the queued additions and removals.

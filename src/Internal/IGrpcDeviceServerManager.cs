@@ -24,19 +24,9 @@ namespace NationalInstruments.InstrumentFramework.Internal
         Task<GrpcDeviceServerInfo> ConnectAsync(GrpcDeviceServerIdentifier server);
 
         /// <summary>
-        /// Reads the devices and software of the server again, reconnecting if needed.
-        /// </summary>
-        Task<GrpcDeviceServerInfo> RefreshServerInfoAsync(GrpcDeviceServerIdentifier server);
-
-        /// <summary>
         /// Gets the known servers.
         /// </summary>
         IEnumerable<GrpcDeviceServerIdentifier> GetAllServers();
-
-        /// <summary>
-        /// Gets the state of each known server.
-        /// </summary>
-        IEnumerable<GrpcDeviceServerInfo> GetAllServerInfos();
 
         /// <summary>
         /// Gets the connection to a connected server.

@@ -14,11 +14,6 @@ namespace NationalInstruments.InstrumentFramework.Internal
         IEnumerable<Point> Points { get; }
 
         /// <summary>
-        /// Gets the number of points.
-        /// </summary>
-        int Count { get; }
-
-        /// <summary>
         /// Appends a point.
         /// </summary>
         void Append(Point point);

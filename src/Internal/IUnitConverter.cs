@@ -1,5 +1,3 @@
-using System;
-
 namespace NationalInstruments.InstrumentFramework.Internal
 {
     /// <summary>
@@ -7,10 +5,5 @@ namespace NationalInstruments.InstrumentFramework.Internal
     /// </summary>
     internal interface IUnitConverter
     {
-        Units FromUnits { get; }
-
-        Units ToUnits { get; }
-
-        Func<double, double> Convert { get; }
     }
 }

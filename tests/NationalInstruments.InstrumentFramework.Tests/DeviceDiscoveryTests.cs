@@ -157,11 +157,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
 
             public Task<GrpcDeviceServerInfo> ConnectAsync(GrpcDeviceServerIdentifier server) => throw new NotSupportedException();
 
-            public Task<GrpcDeviceServerInfo> RefreshServerInfoAsync(GrpcDeviceServerIdentifier server) => throw new NotSupportedException();
-
             public IEnumerable<GrpcDeviceServerIdentifier> GetAllServers() => new[] { DefaultServer };
-
-            public IEnumerable<GrpcDeviceServerInfo> GetAllServerInfos() => Enumerable.Empty<GrpcDeviceServerInfo>();
 
             public GrpcDeviceServerInfo GetAlreadyConnectedServerInfo(GrpcDeviceServerIdentifier server) => null;
 

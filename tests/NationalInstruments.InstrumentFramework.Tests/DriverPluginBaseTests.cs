@@ -158,11 +158,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
 
             public bool IsServerConnected(GrpcDeviceServerIdentifier server) => true;
 
-            public Task<GrpcDeviceServerInfo> RefreshServerInfoAsync(GrpcDeviceServerIdentifier server) => ConnectAsync(server);
-
             public IEnumerable<GrpcDeviceServerIdentifier> GetAllServers() => new[] { RemoteServer };
-
-            public IEnumerable<GrpcDeviceServerInfo> GetAllServerInfos() => GetAllServers().Select(GetAlreadyConnectedServerInfo);
 
             public Task RemoveServerAsync(GrpcDeviceServerIdentifier server) => Task.CompletedTask;
         }
