@@ -353,7 +353,7 @@ namespace NationalInstruments.InstrumentFramework
     /// An instrument: the memento of its settings, its devices and channels, and the state machine that
     /// applies the settings to the hardware and runs it. The host and the view models work through it.
     /// </summary>
-    public interface IInstrument : NationalInstruments.Core.IQueryService, IAttributeUpdateStrategy
+    public interface IInstrument : NationalInstruments.Core.IQueryService, IAttributeUpdateStrategy, Debug.IMonitorModeChangeObserver, IConnectionStatusChangeObserver
     {
         /// <summary>
         /// The settings of the instrument and its channels.
@@ -529,16 +529,6 @@ namespace NationalInstruments.InstrumentFramework
         /// Moves the instrument from each old device to its new device.
         /// </summary>
         void RelinkDevices(IEnumerable<(DeviceIdentifier oldDevice, DeviceIdentifier newDevice)> devicePairs);
-
-        /// <summary>
-        /// Tells the instrument that its monitor mode changed.
-        /// </summary>
-        void OnMonitorModeChanged(object sender, MonitorMode newMonitorMode);
-
-        /// <summary>
-        /// Tells the instrument that its connection status changed.
-        /// </summary>
-        void OnConnectionStatusChanged(object sender, ConnectionStatus newStatus);
 
         /// <summary>
         /// Tells the instrument that the site chosen in the site filter changed.
@@ -823,7 +813,7 @@ namespace NationalInstruments.InstrumentFramework
     /// <summary>
     /// The view model of an instrument.
     /// </summary>
-    public interface IInstrumentViewModel
+    public interface IInstrumentViewModel : IViewModelAttributeActionAggregator
     {
         /// <summary>The instrument.</summary>
         IInstrument Instrument { get; }
@@ -833,12 +823,6 @@ namespace NationalInstruments.InstrumentFramework
 
         /// <summary>Whether changes of the channel selection are held back.</summary>
         bool DisableChannelSelectionUpdate { get; set; }
-
-        /// <summary>Adds a list of view model attribute actions.</summary>
-        void AddAttributeActionList(IViewModelAttributeActionList attributeActionList);
-
-        /// <summary>Removes a list of view model attribute actions.</summary>
-        void RemoveAttributeActionList(IViewModelAttributeActionList attributeActionList);
 
         /// <summary>Adds an observer that is told when the view model is finalized.</summary>
         void AddFinalizeObserver(IFinalizeViewModelObserver observer);
@@ -1895,6 +1879,11 @@ namespace NationalInstruments.InstrumentFramework
     /// </summary>
     public interface IViewModelAttributeActionAggregator
     {
+        /// <summary>Adds a list of view model attribute actions.</summary>
+        void AddAttributeActionList(IViewModelAttributeActionList attributeActionList);
+
+        /// <summary>Removes a list of view model attribute actions.</summary>
+        void RemoveAttributeActionList(IViewModelAttributeActionList attributeActionList);
     }
 
     /// <summary>
