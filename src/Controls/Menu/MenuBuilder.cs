@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using NationalInstruments.Shell;
 
 namespace NationalInstruments.InstrumentFramework.Controls.Menu
 {
@@ -43,23 +44,7 @@ namespace NationalInstruments.InstrumentFramework.Controls.Menu
         {
             AddMenu(menuItem);
             _openGroups.Push(menuItem);
-            return new GroupScope(this);
-        }
-
-        private sealed class GroupScope : IDisposable
-        {
-            private MenuBuilder _builder;
-
-            public GroupScope(MenuBuilder builder)
-            {
-                _builder = builder;
-            }
-
-            public void Dispose()
-            {
-                _builder?._openGroups.Pop();
-                _builder = null;
-            }
+            return new BuilderScope(() => _openGroups.Pop());
         }
     }
 }
