@@ -553,7 +553,7 @@ namespace NationalInstruments.InstrumentFramework
     public interface IInstrumentErrorStrategy
     {
         /// <summary>
-        /// Reports the error; returns true when the instrument was stopped to recover.
+        /// Reports or handles the error; returns false when the instrument is to go to its errored state.
         /// </summary>
         Boolean HandleInstrumentWithError(IInstrument instrument, AggregateException error);
         Boolean UpdateInstrumentErrorHandler(IInstrument instrument);
