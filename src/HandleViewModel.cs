@@ -8,6 +8,7 @@ namespace NationalInstruments.InstrumentFramework
     /// </summary>
     public sealed class HandleViewModel : GraphPositionViewModel
     {
+        private readonly IDoubleAttribute _backingModelAttribute;
         private readonly IDoubleViewModelAttribute _backingAttribute;
         private readonly Func<double, double> _backingValueToPosition;
         private readonly Func<double, double> _positionToBackingValue;
@@ -30,6 +31,7 @@ namespace NationalInstruments.InstrumentFramework
         {
             _backingValueToPosition = backingValueToPosition;
             _positionToBackingValue = positionToBackingValue;
+            _backingModelAttribute = backingAttribute;
             _backingAttribute = backingAttribute.CreateDoubleViewModelAttribute(instrumentViewModel.Instrument);
 
             foreach (IViewModelAttributeActionList attributeActionList in _backingAttribute.CreateViewModelAttributeActionLists())
@@ -92,6 +94,10 @@ namespace NationalInstruments.InstrumentFramework
 
         private void UpdatePositionFromBackingValue()
         {
+            // A drag keeps the handle within the attribute's range.
+            PositionRange = new NationalInstruments.Controls.Range<double>(
+                _backingValueToPosition(_backingModelAttribute.Minimum), _backingValueToPosition(_backingModelAttribute.Maximum));
+
             // While the user drags, the handle stays under the mouse; it takes the attribute's value when the drag ends.
             if (!_positionChanging)
             {
