@@ -146,10 +146,6 @@ namespace NationalInstruments.InstrumentFramework.Tests
 
             public IEnumerable<Lazy<IDriverFactory, IDriverFactoryInformation>> DriverFactories => throw new NotSupportedException();
 
-            public IInstrumentFactory FactoryForInstrument(string instrumentName) => throw new NotSupportedException();
-
-            public bool IsInstrument(string instrumentName) => instrumentName == Panel;
-
             public void CreateInstrument(InstrumentManagerCreateParameters parameters) => throw new NotSupportedException();
         }
 
@@ -161,11 +157,7 @@ namespace NationalInstruments.InstrumentFramework.Tests
 
             public Task<GrpcDeviceServerInfo> ConnectAsync(GrpcDeviceServerIdentifier server) => throw new NotSupportedException();
 
-            public Task<GrpcDeviceServerInfo> RefreshServerInfoAsync(GrpcDeviceServerIdentifier server) => throw new NotSupportedException();
-
             public IEnumerable<GrpcDeviceServerIdentifier> GetAllServers() => new[] { DefaultServer };
-
-            public IEnumerable<GrpcDeviceServerInfo> GetAllServerInfos() => Enumerable.Empty<GrpcDeviceServerInfo>();
 
             public GrpcDeviceServerInfo GetAlreadyConnectedServerInfo(GrpcDeviceServerIdentifier server) => null;
 
