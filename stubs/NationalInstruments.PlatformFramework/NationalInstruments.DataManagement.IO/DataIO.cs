@@ -59,10 +59,8 @@ namespace NationalInstruments.DataManagement.IO
     {
         public IDataIOSession NewSession(string path, FileOpenMode mode)
         {
-            if (mode == FileOpenMode.CreateOrReplace)
-            {
-                File.Delete(path);
-            }
+            // CreateOrReplace, the only mode: an existing file is replaced.
+            File.Delete(path);
             return new Session(new TdmsFile(path, new TdmsFileOptions(TdmsFileFormat.Version2018, TdmsFileAccess.Update)));
         }
 
