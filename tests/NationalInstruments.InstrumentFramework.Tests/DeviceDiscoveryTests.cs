@@ -90,12 +90,10 @@ namespace NationalInstruments.InstrumentFramework.Tests
             batch.AddExportedValue<IDiscoveryCatalog>(_discovery);
             batch.AddExportedValue<ISoftFrontPanelProvider>(new Panels());
             batch.AddExportedValue(Fake<IInstrumentManager>.Create(
-                ("InstrumentFactories", new[] { new Lazy<IInstrumentFactory, IInstrumentFactoryInformation>(() => throw new NotSupportedException(), new ExportInstrumentFactoryAttribute(Panel)) }),
-                ("IsInstrument", (Func<string, bool>)(instrumentName => instrumentName == Panel))));
+                ("InstrumentFactories", new[] { new Lazy<IInstrumentFactory, IInstrumentFactoryInformation>(() => throw new NotSupportedException(), new ExportInstrumentFactoryAttribute(Panel)) })));
             batch.AddExportedValue(Fake<IGrpcDeviceServerManager>.Create(
                 ("DefaultServer", GrpcDeviceServerIdentifier.Default),
-                ("GetAllServers", new[] { GrpcDeviceServerIdentifier.Default }),
-                ("GetAllServerInfos", Enumerable.Empty<GrpcDeviceServerInfo>())));
+                ("GetAllServers", new[] { GrpcDeviceServerIdentifier.Default })));
             container.Compose(batch);
             return container.GetExportedValue<UnifiedDeviceManager>();
         }
