@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics.Tracing;
 using System.Linq;
 using NationalInstruments.Core;
 using NationalInstruments.InstrumentFramework.Converters;
