@@ -1,5 +1,6 @@
 using System.IO;
 using System.Reflection;
+using NationalInstruments.Core;
 using Xunit;
 
 namespace NationalInstruments.InstrumentFramework.Tests
@@ -37,6 +38,32 @@ namespace NationalInstruments.InstrumentFramework.Tests
                 ProtectedPreferences.Current.AdditionalPluginsLocation = string.Empty;
                 ProtectedPreferences.ForceSaveProtectedPreferences = false;
                 File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void ChosenPinMapIsCommittedAndClearedAgain()
+        {
+            var path = Path.Combine(Directory.CreateTempSubdirectory("prefs").FullName, "Board.pinmap");
+            File.WriteAllText(path, PinMapTests.PinMapXml);
+            try
+            {
+                var page = new PinSiteAwarePreferences();
+                page.DefaultPinMapFullFilePath.CurrentValue = path;
+                Assert.True(page.CommitChanges());
+                Assert.Equal(path, new PinSiteAwarePreferences().DefaultPinMapFullFilePath.CurrentValue);
+                Assert.True(PinSiteAwarePreferences.IsPinSiteAwareViewEnabled);
+                Assert.True(GlobalPreferencesPinMapService.Instance.FileExists);
+
+                page.ResetToDefaults();
+                Assert.True(page.CommitChanges());
+                Assert.False(PinSiteAwarePreferences.IsPinSiteAwareViewEnabled);
+                Assert.False(page.CommitChanges());
+            }
+            finally
+            {
+                PreferencesHelper.ClearPreference(typeof(PinSiteAwarePreferences), PinSiteAwarePreferences.DefaultPinMapFullFilePathKey);
+                Directory.Delete(Path.GetDirectoryName(path), true);
             }
         }
     }
