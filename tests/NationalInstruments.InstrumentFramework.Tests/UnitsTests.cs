@@ -32,10 +32,10 @@ namespace NationalInstruments.InstrumentFramework.Tests
 
             Assert.Equal(25.0, volts.ScaleValueAndForceMetrixPrefix(0.025, 3), 9);
             Assert.Equal(1000.0, volts.ValueMultiplier);
-            Assert.Equal(Strings.Milli + Strings.V, volts.FormattedUnits);
+            Assert.Equal("mV", volts.FormattedUnits);
 
             Assert.Equal(0.9997, volts.ScaleValueAndForceMetrixPrefix(999.7, 3), 9);
-            Assert.Equal(Strings.Kilo + Strings.V, volts.FormattedUnits);
+            Assert.Equal("kV", volts.FormattedUnits);
 
             Assert.Equal(42.0, volts.ScaleValueAndForceMetrixPrefix(42.0, 3));
             Assert.Equal(Strings.V, volts.FormattedUnits);
