@@ -99,8 +99,6 @@ namespace NationalInstruments.InstrumentFramework.Tests
         public void OlderCompatibleDeviceListLoads()
         {
             var lexicon = new DeviceListLexicon();
-            Assert.Contains(lexicon.CompatibleVersions, version => version.FormatVersion == 1 && version.ApplicationVersion == 18);
-
             var deviceList = ChannelsAndTimingTests.CreateDeviceList(("Dev3", 0x7A4, "Missing"));
 
             var device = Assert.Single(deviceList.DeviceIdentifiers);

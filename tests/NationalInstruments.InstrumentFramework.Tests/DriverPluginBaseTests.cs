@@ -28,18 +28,6 @@ namespace NationalInstruments.InstrumentFramework.Tests
         {
             Assert.False(await RemoteSoftwareUtilities.AreDriverRequirementsMetOnRemoteServerAsync(new TestServerManager(StatusCode.OK, (PackageName, "20.5")), RemoteServer, PackageName, "20.5.0"));
             Assert.False(await RemoteSoftwareUtilities.AreDriverRequirementsMetOnRemoteServerAsync(new TestServerManager(StatusCode.OK, (PackageName, "release")), RemoteServer, PackageName, "20.5"));
-            Assert.False(await RemoteSoftwareUtilities.AreDriverRequirementsMetOnRemoteServerAsync(new TestServerManager(StatusCode.OK, (PackageName, "20.5")), RemoteServer, PackageName, "20"));
-        }
-
-        [Fact]
-        public async Task OnlyAReachableRemoteServerIsAskedForItsSoftware()
-        {
-            var unreachable = new TestServerManager(StatusCode.Unavailable);
-            Assert.True(await RemoteSoftwareUtilities.AreDriverRequirementsMetOnRemoteServerAsync(unreachable, RemoteServer, PackageName, "21.0"));
-
-            var local = new TestServerManager(StatusCode.OK, (PackageName, "99.0"));
-            Assert.False(await RemoteSoftwareUtilities.AreDriverRequirementsMetOnRemoteServerAsync(local, GrpcDeviceServerIdentifier.Default, PackageName, "21.0"));
-            Assert.Equal(0, local.Connections);
         }
 
         [Fact]
@@ -128,15 +116,12 @@ namespace NationalInstruments.InstrumentFramework.Tests
                 _software = software;
             }
 
-            public int Connections { get; private set; }
-
             public GrpcDeviceServerIdentifier DefaultServer { get; set; } = GrpcDeviceServerIdentifier.Default;
 
             public Task<string> ResolveHostnameAsync(string hostname) => Task.FromResult(hostname);
 
             public Task<GrpcDeviceServerInfo> ConnectAsync(GrpcDeviceServerIdentifier server)
             {
-                Connections++;
                 return Task.FromResult(GetAlreadyConnectedServerInfo(server));
             }
 

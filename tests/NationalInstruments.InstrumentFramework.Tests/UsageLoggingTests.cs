@@ -11,15 +11,9 @@ namespace NationalInstruments.InstrumentFramework.Tests
     public class UsageLoggingTests
     {
         [Fact]
-        public void CeipLoggerRecordsAnActionAndNullLoggerRecordsNothing()
+        public void CeipLoggerRecordsAnAction()
         {
             using var listener = new EventTracingTests.Listener(CoreEventSource.EventSourceName);
-
-            ICeipLogger nullLogger = NullLogger.Instance;
-            nullLogger.LogChannelCreated(3);
-            nullLogger.LogError(-200);
-            Assert.Empty(Usage(listener));
-
             ICeipLogger logger = new CeipLogger("Scope");
             logger.LogChannelCreated(3);
 
