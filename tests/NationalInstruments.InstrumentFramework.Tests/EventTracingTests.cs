@@ -33,10 +33,10 @@ namespace NationalInstruments.InstrumentFramework.Tests
             Assert.Contains("NI-InstrumentFramework", manifest);
 
             using var listener = new Listener(InstrumentFrameworkEventSource.EventSourceName);
-            InstrumentFrameworkEventSource.Log.ExceptionOccurred(new InvalidOperationException("boom"), "Caller");
-            var written = listener.Events.Single(e => e.EventName == "ExceptionOccurred");
+            var exception = new InvalidOperationException("boom in EventIdsAndPayloadsMatchTheirDeclarations");
+            InstrumentFrameworkEventSource.Log.ExceptionOccurred(exception, "Caller");
+            var written = listener.Events.Single(e => e.EventName == "ExceptionOccurred" && ((string)e.Payload[1]).Contains(exception.Message));
             Assert.Equal("Caller", written.Payload[0]);
-            Assert.Contains("boom", (string)written.Payload[1]);
         }
 
         internal sealed class Listener : EventListener

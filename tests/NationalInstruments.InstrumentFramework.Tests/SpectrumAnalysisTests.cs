@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using NationalInstruments.InstrumentFramework.AALCSharpWrapper;
 using Xunit;
@@ -43,14 +44,21 @@ namespace NationalInstruments.InstrumentFramework.Tests
         }
 
         [Fact]
-        public void EveryWindowKeepsTheLevelOfASineOnABin()
+        public void EveryWindowKeepsTheLevelOfASineOnABinAndSpreadsItToItsNeighboursItsOwnWay()
         {
+            var neighbourLevels = new List<double>();
             foreach (FFTWindow window in Enum.GetValues(typeof(FFTWindow)))
             {
                 var fft = new FFTDataCollection(Sine(3.0, 2000.0), window, Units.VoltsRMS, SampleRate, 10.0).GetRawData();
                 Assert.Equal(200, HighestBin(fft));
                 Assert.Equal(3.0 / Math.Sqrt(2.0), fft[200], 9);
+                neighbourLevels.Add(Math.Round(fft[201] / fft[200], 6));
             }
+
+            // What reaches the next bin tells the windows apart: nothing without a window, half under Hanning.
+            Assert.Equal(neighbourLevels.Count, neighbourLevels.Distinct().Count());
+            Assert.Equal(0.0, neighbourLevels[(int)FFTWindow.Rectangular]);
+            Assert.Equal(0.5, neighbourLevels[(int)FFTWindow.Hanning]);
         }
 
         [Fact]

@@ -11,6 +11,8 @@ namespace NationalInstruments.InstrumentFramework.Tests
 {
     public class WorkSequencingTests
     {
+        private static readonly TimeSpan TimeLimit = TimeSpan.FromSeconds(10);
+
         [Fact]
         public void WorkItemsRunInOrderOnTheirContexts()
         {
@@ -33,30 +35,37 @@ namespace NationalInstruments.InstrumentFramework.Tests
         }
 
         [Fact]
-        public void CancelledSequenceSkipsTheRestButRunsUnconditionalItems()
+        public async Task CancelledSequenceSkipsTheRestButRunsUnconditionalItems()
         {
-            var sequencer = new SynchronousWorkSequencer();
+            using var mainContext = new SingleThreadContext();
+            var sequencer = mainContext.Invoke(() => WorkSequencer.CreateAsynchronousWorkSequencer());
             var ran = new List<string>();
             var observer = new RecordingObserver();
+            var scheduled = new TaskCompletionSource<IWorkSequenceToken>();
             var token = sequencer.ScheduleWorkItems(new[]
             {
-                WorkItem.CreateMainThreadWorkItem(() => ran.Add("first")),
+                WorkItem.CreateMainThreadWorkItem(() =>
+                {
+                    ran.Add("first");
+                    scheduled.Task.Result.CancelWork();
+                }),
                 WorkItem.CreateMainThreadWorkItem(() => ran.Add("skipped")),
                 WorkItem.CreateMainThreadWorkItem(() => ran.Add("cleanup"), executeUnconditionally: true),
             }, observer);
+            scheduled.SetResult(token);
 
-            sequencer.RunNextWorkItem();
-            token.CancelWork();
-            sequencer.RunAllWorkItems();
+            await Task.Run(token.WaitForCompletion).WaitAsync(TimeLimit);
 
             Assert.Equal(new[] { "first", "cleanup" }, ran);
             Assert.Equal(new[] { "canceled" }, observer.Events);
+            sequencer.Shutdown();
         }
 
         [Fact]
-        public void ExceptionsAreAggregatedAndReachTheObserver()
+        public async Task ExceptionsAreAggregatedAndReachTheObserver()
         {
-            var sequencer = new SynchronousWorkSequencer();
+            using var mainContext = new SingleThreadContext();
+            var sequencer = mainContext.Invoke(() => WorkSequencer.CreateAsynchronousWorkSequencer());
             var observer = new RecordingObserver();
             var skipped = false;
             sequencer.ScheduleWorkItems(new[]
@@ -66,52 +75,47 @@ namespace NationalInstruments.InstrumentFramework.Tests
                 WorkItem.CreateMainThreadWorkItem(() => throw new TimeoutException("cleanup"), executeUnconditionally: true),
             }, observer);
 
-            sequencer.RunAllWorkItems();
+            await observer.ExceptionHeard.Task.WaitAsync(TimeLimit);
 
             Assert.False(skipped);
             Assert.Equal(new[] { "exception" }, observer.Events);
             var messages = observer.Exception.Flatten().InnerExceptions.Select(e => e.Message).OrderBy(m => m);
             Assert.Equal(new[] { "cleanup", "work" }, messages);
+            sequencer.Shutdown();
         }
 
         [Fact]
-        public void ObserverThatFailsOnCompletionHearsItAsAnException()
+        public async Task ObserverThatFailsOnCompletionHearsItAsAnException()
         {
-            var sequencer = new SynchronousWorkSequencer();
+            using var mainContext = new SingleThreadContext();
+            var sequencer = mainContext.Invoke(() => WorkSequencer.CreateAsynchronousWorkSequencer());
             var observer = new RecordingObserver { ThrowOnComplete = true };
             sequencer.ScheduleWorkItems(new[] { WorkItem.CreateMainThreadWorkItem(() => { }) }, observer);
 
-            sequencer.RunAllWorkItems();
+            await observer.ExceptionHeard.Task.WaitAsync(TimeLimit);
 
             Assert.Equal(new[] { "complete", "exception" }, observer.Events);
+            sequencer.Shutdown();
         }
 
         [Fact]
-        public void PollTimerProducesWorkOnItsTicks()
+        public async Task PollTimerPollsOnItsTicksUntilStoppedAndCancelsThePollInFlight()
         {
-            var sequencer = new SynchronousWorkSequencer();
-            var timer = new SynchronousPollTimer(sequencer);
+            using var mainContext = new SingleThreadContext();
+            var sequencer = mainContext.Invoke(() => WorkSequencer.CreateAsynchronousWorkSequencer());
+            var timer = PollTimer.CreateAsynchronousPollTimer(sequencer, true);
             var pollObserver = new PollObserver();
             timer.Observer = pollObserver;
-
-            timer.Tick();
-            Assert.False(sequencer.HasWorkItems);
+            timer.SetInterval(1);
 
             timer.Start();
-            timer.Tick();
-            timer.Tick();
-            sequencer.RunAllWorkItems();
-            Assert.Equal(1, pollObserver.Polls);
-
-            timer.Tick();
-            sequencer.RunAllWorkItems();
-            Assert.Equal(2, pollObserver.Polls);
-
-            timer.Tick();
+            await pollObserver.ThirdPollRunning.Task.WaitAsync(TimeLimit);
             timer.Stop();
-            sequencer.RunAllWorkItems();
-            Assert.Equal(2, pollObserver.Polls);
+
+            Assert.Equal(3, pollObserver.Polls);
+            Assert.Equal(2, pollObserver.PollsFinished);
             Assert.Equal(1, pollObserver.Cancels);
+            sequencer.Shutdown();
         }
 
         private sealed class RecordingObserver : IWorkObserver
@@ -119,6 +123,8 @@ namespace NationalInstruments.InstrumentFramework.Tests
             public List<string> Events { get; } = new List<string>();
 
             public AggregateException Exception { get; private set; }
+
+            public TaskCompletionSource ExceptionHeard { get; } = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
 
             public bool ThrowOnComplete { get; set; }
 
@@ -137,21 +143,47 @@ namespace NationalInstruments.InstrumentFramework.Tests
             {
                 Events.Add("exception");
                 Exception = exception;
+                ExceptionHeard.SetResult();
             }
         }
 
         private sealed class PollObserver : IPollTimerObserver
         {
-            public int Polls { get; private set; }
+            private readonly ManualResetEventSlim _canceled = new ManualResetEventSlim();
+            private int _polls;
+            private int _pollsFinished;
+
+            public int Polls => _polls;
+
+            public int PollsFinished => _pollsFinished;
 
             public int Cancels { get; private set; }
 
+            public TaskCompletionSource ThirdPollRunning { get; } = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
+
             public IReadOnlyList<WorkItem> OnCreatePollWorkItems(IPollTimer timer)
             {
-                return new[] { WorkItem.CreateBackgroundWorkItem(() => Polls++) };
+                return new[]
+                {
+                    WorkItem.CreateBackgroundWorkItem(() =>
+                    {
+                        // The third poll is still running when the timer is stopped, until it hears of the cancel;
+                        // the rest of its batch is then skipped.
+                        if (Interlocked.Increment(ref _polls) == 3)
+                        {
+                            ThirdPollRunning.SetResult();
+                            _canceled.Wait(TimeLimit);
+                        }
+                    }),
+                    WorkItem.CreateBackgroundWorkItem(() => Interlocked.Increment(ref _pollsFinished)),
+                };
             }
 
-            public void OnCancel(IPollTimer timer) => Cancels++;
+            public void OnCancel(IPollTimer timer)
+            {
+                Cancels++;
+                _canceled.Set();
+            }
 
             public void OnException(IPollTimer timer, AggregateException exception) => throw exception;
         }
