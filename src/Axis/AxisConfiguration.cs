@@ -200,8 +200,9 @@ namespace NationalInstruments.InstrumentFramework.Axis
       /// <param name="unitConverterDelegate">The unit converter delegate.</param>
       protected void UpdateToNewUnits(Units newUnits, UnitConverterDelegate unitConverterDelegate)
       {
-         // Only the units value changes; the converter argument is not applied to any stored
-         // value.
+         // The offset is converted to the new units with the converter argument before the units
+         // value changes.
+         Offset.CurrentValue = unitConverterDelegate(Units.CurrentValue, newUnits, Offset.CurrentValue);
          Units.CurrentValue = newUnits;
       }
 
