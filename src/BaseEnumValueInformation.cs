@@ -103,9 +103,9 @@ namespace NationalInstruments.InstrumentFramework
         /// <returns>A hash code for this instance, suitable for use in hashing algorithms and data structures like a hash table. </returns>
         public override int GetHashCode()
         {
-            // The hash uses only Group and ValueAsString. Because Equals ignores case, values that
-            // differ only in case can still hash differently.
-            return Group.GetHashCode() ^ ValueAsString.GetHashCode();
+            // The hash uses only Group and ValueAsString. Because Equals ignores case, the string
+            // is hashed without regard to case as well.
+            return Group.GetHashCode() ^ StringComparer.OrdinalIgnoreCase.GetHashCode(ValueAsString);
         }
 
         /// <summary>
