@@ -957,6 +957,11 @@ namespace NationalInstruments.InstrumentFramework
                 systemModelContent = deviceDescriptor.HelpSource.SystemModelContent;
             }
 
+            if (systemModelContent == null)
+            {
+                return;
+            }
+
             // If calibration view was already opened, reference it.
             if (_calibrationViewForDevice.TryGetValue(systemModelContent, out var calibrationView))
             {
@@ -983,6 +988,13 @@ namespace NationalInstruments.InstrumentFramework
                     await systemModelContent.RefreshCalibrationInformationAsync();
                     calibrationInformation = new CalibrationInformation(systemModelContent);
                 }
+            }
+
+            // A window may have been opened by another request while this one was awaiting.
+            if (_calibrationViewForDevice.TryGetValue(systemModelContent, out calibrationView))
+            {
+                calibrationView.Focus();
+                return;
             }
 
             var viewModel = new HardwareCalibrationViewModel(calibrationInformation, Instrument, systemModelContent, deviceInformation, Host);
