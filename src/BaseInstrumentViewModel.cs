@@ -176,11 +176,12 @@ namespace NationalInstruments.InstrumentFramework
             get => _canConfigureChannel;
             set
             {
-                // No property change is raised here, so a binding picks up a new value only when
-                // it next reads the property.
+                // A property change is raised only when the value differs, so bindings refresh
+                // when the state actually changes.
                 if (_canConfigureChannel != value)
                 {
                     _canConfigureChannel = value;
+                    NotifyPropertyChanged(nameof(CanConfigureChannel));
                 }
             }
         }
