@@ -118,7 +118,7 @@ namespace NationalInstruments.InstrumentFramework
             {
                 // On export the key is overwritten if present. A null value serializes as a JSON
                 // null token.
-                root[key] = JToken.FromObject(value);
+                root[key] = value == null ? JValue.CreateNull() : JToken.FromObject(value);
                 return;
             }
 
