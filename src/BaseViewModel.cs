@@ -141,17 +141,17 @@ namespace NationalInstruments.InstrumentFramework
         // This method is called at 5Hz while notifications are pending.
         private static void NotificationTimerTick(object sender, EventArgs e)
         {
-            foreach (var propertyNotification in _throttledNotificationList)
-            {
-                // A handler that throttles again during this loop would modify the list while it
-                // is being enumerated and throw.
-                propertyNotification.ViewModel.NotifyPropertyChanged(propertyNotification.PropertyName);
-            }
-
+            var pendingNotifications = new List<PropertyNotificationInformation>(_throttledNotificationList);
             _throttledNotificationHashSet.Clear();
             _throttledNotificationList.Clear();
             // The timer stops once the queue is empty and only restarts when a new notice arrives.
             _notificationTimer.Stop();
+
+            foreach (var propertyNotification in pendingNotifications)
+            {
+                // A handler that throttles again during this loop queues its notice for a later tick.
+                propertyNotification.ViewModel.NotifyPropertyChanged(propertyNotification.PropertyName);
+            }
         }
     }
 }
