@@ -256,15 +256,17 @@ namespace NationalInstruments.InstrumentFramework.Charting
       protected double GetAxisStartTimeAsDouble()
       {
          var axisStartTimeAsDouble = ZeroAxisStartTime;
+         var axisStartTimeSet = false;
 
          foreach (var chart in ChartViewModels.Cast<IChartViewModel>().Where(chart => chart.IsInUse))
          {
             if (chart.DoesChartContainData())
             {
                var chartStartTimeAsDouble = chart.GetEarliestChartDataTimeAsDouble();
-               // Zero doubles as "not yet set", so the first chart with data seeds the minimum; if
-               // a chart really starts at 0 and a later one at 3, the result becomes 3, not 0.
-               axisStartTimeAsDouble = axisStartTimeAsDouble == ZeroAxisStartTime ? chartStartTimeAsDouble : axisStartTimeAsDouble;
+               // The first chart with data seeds the minimum; if a chart starts at 0 and a later
+               // one at 3, the result is 0.
+               axisStartTimeAsDouble = axisStartTimeSet ? axisStartTimeAsDouble : chartStartTimeAsDouble;
+               axisStartTimeSet = true;
                // Example: charts starting at 4.0 and 2.5 give 4.0 and then min(4.0, 2.5) = 2.5.
                axisStartTimeAsDouble = Math.Min(axisStartTimeAsDouble, chartStartTimeAsDouble);
             }
