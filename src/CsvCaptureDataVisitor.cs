@@ -24,6 +24,10 @@ namespace NationalInstruments.InstrumentFramework
         /// the same group write values only.
         /// </summary>
         private readonly IList<string> metadatagroupIds = new List<string>();
+        /// <summary>
+        /// Builders created for items without both an instrument and a data group identifier.
+        /// </summary>
+        private readonly IList<CsvBuilder> ungroupedCsvBuilders = new List<CsvBuilder>();
 
         /// <summary>
         /// Initializes a new instance of the <see cref="CsvCaptureDataVisitor"/> class.
@@ -97,9 +101,14 @@ namespace NationalInstruments.InstrumentFramework
         /// <inheritdoc />
         public void Dispose()
         {
-            // Only grouped builders are disposed here; builders made for ungrouped items are not
-            // kept in the dictionary and are not disposed by this loop.
+            // Grouped builders are disposed here; builders made for ungrouped items are not
+            // kept in the dictionary and are disposed by the second loop.
             foreach (var csvBuilder in groupIdToCsvBuilder.Values)
+            {
+                csvBuilder.Dispose();
+            }
+
+            foreach (var csvBuilder in ungroupedCsvBuilders)
             {
                 csvBuilder.Dispose();
             }
@@ -135,18 +144,19 @@ namespace NationalInstruments.InstrumentFramework
                 var fileName = GetFileNameFromHeaderAnnotation(dataItem);
                 // A new builder on every call: two ungrouped items with the same header target the
                 // same path.
-                return new CsvBuilder(Core.IO.LongPath.Combine(commonPath, csvFilePrefix + " " + fileName + DataCaptureUtilities.CsvFileExtension));
+                var ungroupedCsvBuilder = new CsvBuilder(Core.IO.LongPath.Combine(commonPath, csvFilePrefix + " " + fileName + DataCaptureUtilities.CsvFileExtension));
+                ungroupedCsvBuilders.Add(ungroupedCsvBuilder);
+                return ungroupedCsvBuilder;
             }
 
             CsvBuilder csvBuilder = null;
-            if (!groupIdToCsvBuilder.TryGetValue(dataGroupId, out csvBuilder))
+            // The file name is prefix, a space, instrument identifier, separator and group
+            // identifier; it keys the builder, so each instrument and group pair gets its own file.
+            var csvFileName = csvFilePrefix + " " + instrumentId + Resources.Strings.DataCaptureGroupNameSeparator + dataGroupId;
+            if (!groupIdToCsvBuilder.TryGetValue(csvFileName, out csvBuilder))
             {
-                // The file name is prefix, a space, instrument identifier, separator and group
-                // identifier; the instrument identifier is taken from whichever item first opens
-                // the group.
-                var csvFileName = csvFilePrefix + " " + instrumentId + Resources.Strings.DataCaptureGroupNameSeparator + dataGroupId;
                 csvBuilder = new CsvBuilder(Core.IO.LongPath.Combine(commonPath, csvFileName + DataCaptureUtilities.CsvFileExtension));
-                groupIdToCsvBuilder[dataGroupId] = csvBuilder;
+                groupIdToCsvBuilder[csvFileName] = csvBuilder;
             }
 
             return csvBuilder;
