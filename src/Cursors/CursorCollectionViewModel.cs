@@ -214,8 +214,8 @@ namespace NationalInstruments.InstrumentFramework.Cursors
             // Dividing by the visual's size turns pixels into fractions, for example a click at
             // 150 of 500 pixels gives 0.3. A zero width or height gives infinity or NaN rather
             // than an exception.
-            float x = clickedPoint.X / sourring.Width;
-            float y = clickedPoint.Y / sourring.Height;
+            double x = clickedPoint.X / sourring.Width;
+            double y = clickedPoint.Y / sourring.Height;
 
             return (x, y);
         }
