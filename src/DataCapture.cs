@@ -329,6 +329,8 @@ namespace NationalInstruments.InstrumentFramework
 
             public void OnWorkException(AggregateException exception)
             {
+                OnWorkComplete();
+                dataCapture.OnWorkException(exception);
             }
         }
     }
