@@ -100,7 +100,7 @@ namespace NationalInstruments.InstrumentFramework.DataCapture
         protected static string[] SplitToLines(string contents)
         {
             // Valid separators for new lines
-            return contents.Split(new[] { Environment.NewLine }, StringSplitOptions.None);
+            return contents.Split(new[] { "\r\n", "\r", "\n" }, StringSplitOptions.None);
         }
 
         /// <summary>
