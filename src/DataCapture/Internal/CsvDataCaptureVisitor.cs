@@ -15,8 +15,8 @@ namespace NationalInstruments.InstrumentFramework.DataCapture.Internal
         private readonly string _commonPath;
         private readonly string _csvFilePrefix;
         /// <summary>
-        /// Builders are keyed only by group identifier. A second instrument with the same group id
-        /// writes into the first builder, and therefore the first instrument's file.
+        /// Builders are keyed by file name, which combines instrument and group identifier, so each
+        /// instrument and group pair gets its own builder and file.
         /// </summary>
         private readonly IDictionary<string, CsvBuilder> _groupIdToCsvBuilder = new Dictionary<string, CsvBuilder>();
         /// <summary>
@@ -149,12 +149,12 @@ namespace NationalInstruments.InstrumentFramework.DataCapture.Internal
             }
 
             CsvBuilder csvBuilder = null;
-            if (!_groupIdToCsvBuilder.TryGetValue(groupIdentifier, out csvBuilder))
+            // For example, prefix "Run" gives "Run <instrument><separator><group>.csv".
+            var csvFileNameWithoutExtension = $"{_csvFilePrefix} {instrumentIdentifier}{Strings.DataCaptureGroupNameSeparator}{groupIdentifier}";
+            if (!_groupIdToCsvBuilder.TryGetValue(csvFileNameWithoutExtension, out csvBuilder))
             {
-                // For example, prefix "Run" gives "Run <instrument><separator><group>.csv".
-                var csvFileNameWithoutExtension = $"{_csvFilePrefix} {instrumentIdentifier}{Strings.DataCaptureGroupNameSeparator}{groupIdentifier}";
                 csvBuilder = new CsvBuilder(LongPath.Combine(this._commonPath, csvFileNameWithoutExtension + DataCaptureUtilities.CsvFileExtension));
-                _groupIdToCsvBuilder[groupIdentifier] = csvBuilder;
+                _groupIdToCsvBuilder[csvFileNameWithoutExtension] = csvBuilder;
             }
             return csvBuilder;
         }
