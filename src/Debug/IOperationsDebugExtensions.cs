@@ -355,9 +355,9 @@ namespace NationalInstruments.InstrumentFramework.Debug
             // One cache is shared by both queries below so device session information is looked up
             // once per call.
             var sessionInfoCache = new DeviceIdToSessionInfoCache();
-            // Auto-launch is signalled only when the instrument must use hardware;
-            // SimulateIfUnavailable, used on the first update, never triggers it.
-            if (preferredSessionType == SessionType.HardwareOnly
+            // Auto-launch is signalled only when the instrument is neither hardware-only nor
+            // simulated-only, such as SimulateIfUnavailable used on the first update.
+            if (preferredSessionType != SessionType.HardwareOnly && preferredSessionType != SessionType.SimulatedOnly
                 && SessionTypeInformation.ShouldAutoLaunchToMonitorMode(instrumentMemento.Server.CurrentValue, deviceIdentifiers, sessionInfoCache)) 
                 throw new StartInMonitorModeUponLaunchException();
 
