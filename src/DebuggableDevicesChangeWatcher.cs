@@ -81,6 +81,8 @@ namespace NationalInstruments.InstrumentFramework
                         // We have watched search for instruments fail just after the Stop() Scj call.
                         // Since we don't restart the watcher in that scenario, and don't know yet how to replicate it,
                         // we just return for now.
+                        _foundDebuggableDevicesBySfpType.Clear();
+                        _lostDebuggableDevicesBySfpType.Clear();
                         return;
                     }
                     
