@@ -34,6 +34,11 @@ namespace NationalInstruments.InstrumentFramework
                 notification = NotificationFactory.AnnounceFromException(flattenException, Strings.DriverErrorTitle, _driverExceptionTranslator.ErrorDelegate,
                     instrumentInfo, instrument.NotificationCollection, _driverExceptionTranslator.NotificationIdentifier(flattenException));
             }
+            else if (_instrumentExceptionTranslator?.CanTranslate(flattenException) ?? false)
+            {
+                notification = NotificationFactory.AnnounceFromException(flattenException, Strings.GenericErrorTitle, _instrumentExceptionTranslator.ErrorDelegate,
+                    instrumentInfo, instrument.NotificationCollection, _instrumentExceptionTranslator.NotificationIdentifier(flattenException));
+            }
             else
             {
                 // We also handle all known exceptions using this exception translator.  Just a clearer way to structure it to me.
