@@ -242,9 +242,10 @@ namespace NationalInstruments.InstrumentFramework
 		public void FinalizeDeviceInformationProducer()
 		{
 			UnregisterAsTreeModelObserver(this.envoy.DesignHardwareRootTree);
-			// Only validated hardware has its observer removed, and its entries are dropped from
+			this.systemDiagramDefinition.RemoveObserver(this);
+			// All registered hardware has its observer removed, and its entries are dropped from
 			// the status maps.
-			UnregisterDesignHardwareOnTarget(this.validatedDesignHardwareOnTarget);
+			UnregisterDesignHardwareOnTarget(this.DesignHardwareOnTarget);
 		}
 
 		/// <summary>
