@@ -351,9 +351,26 @@ namespace NationalInstruments.InstrumentFramework
         /// </summary>
         public void UpdateJsonString(string deviceListJsonString)
         {
-            // The new JSON replaces the old without the version check or default population done
-            // in the constructor.
-            _deviceListJsonObject = BaseLexicon.ParseJson(deviceListJsonString);
+            // The new JSON replaces the old after the same version check and default population
+            // done in the constructor.
+            JObject deviceListJsonObject = BaseLexicon.ParseJson(deviceListJsonString);
+
+            if (_supportsOfflineDevices)
+            {
+                if (_lexicon.GetFormatVersionFromJson(deviceListJsonObject) > _lexicon.Version)
+                {
+                    throw new MinimumApplicationVersionException();
+                }
+
+                if (!deviceListJsonObject.IsPropertyPresent(_lexicon.FormatVersion) || !deviceListJsonObject.IsPropertyPresent(_lexicon.Devices) || !deviceListJsonObject.IsPropertyPresent(_lexicon.ApplicationFormatVersion))
+                {
+                    deviceListJsonObject[_lexicon.FormatVersion] = _lexicon.Version;
+                    deviceListJsonObject[_lexicon.ApplicationFormatVersion] = _lexicon.ApplicationVersion;
+                    deviceListJsonObject[_lexicon.Devices] = new JArray();
+                }
+            }
+
+            _deviceListJsonObject = deviceListJsonObject;
         }
 
         /// <summary>
