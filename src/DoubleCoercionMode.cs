@@ -64,6 +64,10 @@ namespace NationalInstruments.InstrumentFramework
                     doubleValue = doubleAttribute.Maximum;
                 }
 
+                if (typeof(TValue) == typeof(NationalInstruments.FuseControls.DynamicNumber))
+                {
+                    return (TValue)(object)new NationalInstruments.FuseControls.DynamicNumber(doubleValue);
+                }
                 return (TValue)Convert.ChangeType(doubleValue, typeof(TValue));
             }
 
