@@ -50,8 +50,8 @@ namespace NationalInstruments.InstrumentFramework
         /// <inheritdoc />
         public override bool EqualsValue(AnalogWaveform<double> otherValue)
         {
-            // The base check has to pass first; past that point only irregular-interval waveforms
-            // can compare equal.
+            // The base check has to pass first; past that point irregular-interval waveforms
+            // also compare sample values and timestamps.
             if (!base.EqualsValue(otherValue))
             {
                 return false;
@@ -77,8 +77,10 @@ namespace NationalInstruments.InstrumentFramework
                 return true;
             }
 
-            // Regular-interval waveforms that pass the base check still count as unequal here.
-            return false;
+            // Regular-interval waveforms that pass the base check count as equal when their start
+            // time and sample interval match too.
+            return CurrentValueInternal.PrecisionTiming.StartTime == otherValue.PrecisionTiming.StartTime &&
+                CurrentValueInternal.PrecisionTiming.SampleInterval.Equals(otherValue.PrecisionTiming.SampleInterval);
         }
     }
 }
