@@ -65,7 +65,7 @@ namespace NationalInstruments.InstrumentFramework
       // LabVIEW returns array indices instead of string "values". The EnumAttribute class doesn't accept array indices as update values (the instrument framework requires
       // a string "value" to update an attribute), so convert the value back to the type expected by the attribute.
       KeyValuePair<TEnumType, IEnumValueInformation> validEnumValue = _attribute.SupportedEnumValueInformationPairs.FirstOrDefault(kvp =>
-        string.Equals((string?)value, kvp.Value.ValueAsString, System.StringComparison.OrdinalIgnoreCase));
+        string.Equals(value as string, kvp.Value.ValueAsString, System.StringComparison.OrdinalIgnoreCase));
       // A default pair means no supported value matched the input ignoring case, so the raw text
       // is passed on as given and the creator delegate must deal with it; a non-string input
       // becomes null there.
