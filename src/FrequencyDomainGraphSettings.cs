@@ -357,9 +357,9 @@ using NationalInstruments.InstrumentFramework.Axis;
                 }
                 else if (FFTUnits.CurrentValue == Units.VoltsPerRootHertz)
                 {
-                    // Volts per root hertz divides the RMS full scale by the square root of the
-                    // bin width. At 100 Hz RBW that is a tenth of the volts value.
-                    attributeSetter.AddSetter(dBmRefLevel / Math.Sqrt(rbw), Range);
+                    // The conversion above has already divided the RMS full scale by the square
+                    // root of the bin width. At 100 Hz RBW that is a tenth of the volts value.
+                    attributeSetter.AddSetter(dBmRefLevel, Range);
                 }
                 else
                 {
