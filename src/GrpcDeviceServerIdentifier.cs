@@ -57,10 +57,10 @@ namespace NationalInstruments.InstrumentFramework
         /// Initializes a new instance of the <see cref="GrpcDeviceServerIdentifier"/> class.
         /// </summary>
         public GrpcDeviceServerIdentifier(GrpcDeviceServerIdentifier other)
-            : this(other.Hostname, other.Port, other.HostnameIdentifier,  other.IsValid)
+            : this(other.Hostname, other.Port, other.HostnameIdentifier,  other.IsValid && other.IsRemote)
         {
             // Copying Default gives a non-Default instance with empty fields, because the copy is
-            // built with IsValid true. An error is logged for that case.
+            // built with IsValid false so the checks are skipped. An error is logged for that case.
             if (!IsRemote)
             {
                 Log.ReportError(0u,
