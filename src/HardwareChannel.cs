@@ -323,7 +323,7 @@ namespace NationalInstruments.InstrumentFramework
             // pin map source update code, and performance will also suffer.
             // We need to update the cached alias value when the hardware has loaded, but not when
             // deserializing configuration.
-            if (updateInformation.ChangedDriverAttributes.Contains(Alias))
+            if (updateInformation?.ChangedDriverAttributes.Contains(Alias) == true)
             {
                 UpdatePinSiteCachedAlias();
             }
