@@ -85,8 +85,8 @@ namespace NationalInstruments.InstrumentFramework.Internal
                 startTime,
                 _sampleInterval,
                 samples,
-                double.NegativeInfinity,
-                double.PositiveInfinity,
+                Minimum,
+                Maximum,
                 Units,
                 Name);
         }
