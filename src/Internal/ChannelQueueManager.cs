@@ -230,7 +230,7 @@ namespace NationalInstruments.InstrumentFramework.Internal
                         //We can remove names based on sources, because we are a native system and we know we only care about present devices.
                         //In non-native system, where we also want to know about absent devices, we should instead call a method on an IDeviceManager interface
                         //to do the refcounting or look at the model memento. Those approaches will take into account which devices are in other instruments too.
-                        if (!_removeDeviceListInformationOnlyIfNotReferenced || ModelMemento.Channels.Any(modelChannel => modelChannel.DeviceIdInfo.Name.Equals(channel.DeviceIdInfo.Name)))
+                        if (!_removeDeviceListInformationOnlyIfNotReferenced || !ModelMemento.Channels.Any(modelChannel => modelChannel.DeviceIdInfo.Name.Equals(channel.DeviceIdInfo.Name)))
                         {
                             _deviceListInformation.RemoveDevice(channel.DeviceIdInfo);
                         }
