@@ -687,7 +687,7 @@ namespace NationalInstruments.InstrumentFramework.Internal
                 return;
 
             string selectedFunction = firstReservedChannelViewModel.Function;
-            var orderedChannelFunctionInformation = !string.IsNullOrEmpty(selectedFunction) ? this.orderedChannelFunctionsInformation.First(cfi => cfi.Key == selectedFunction) : null;
+            var orderedChannelFunctionInformation = !string.IsNullOrEmpty(selectedFunction) ? this.orderedChannelFunctionsInformation.FirstOrDefault(cfi => cfi.Key == selectedFunction) : null;
             if (orderedChannelFunctionInformation != null)
             {
                 List<ChoiceCommandParameterChoice> choiceCommandParameterChoices = this.ChannelFunctions.ToList();
@@ -1009,9 +1009,11 @@ namespace NationalInstruments.InstrumentFramework.Internal
                 {
                     foreach (var function in channelViewModel.SupportedFunctions)
                     {
-                        // First throws if a channel supports a function whose key was never added
-                        // to orderedChannelFunctionsInformation.
-                        this.orderedChannelFunctionsInformation.First(cfi => cfi.Key == function).Enabled = true;
+                        // Functions whose key was never added to orderedChannelFunctionsInformation
+                        // are skipped.
+                        var functionInformation = this.orderedChannelFunctionsInformation.FirstOrDefault(cfi => cfi.Key == function);
+                        if (functionInformation != null)
+                            functionInformation.Enabled = true;
                     }
 
                     // No need to loop through the rest of the channels if all supported functions already are identified:
