@@ -120,9 +120,24 @@ namespace NationalInstruments.InstrumentFramework.Internal
             stream.WriteLine(header);
             foreach (List<string> row in rowsToWrite)
             {
-                string line = string.Join(columnSeparator, row);
+                string line = string.Join(columnSeparator, row.Select(EscapeField));
                 stream.WriteLine(line);
             }
+        }
+
+        private string EscapeField(string field)
+        {
+            if (field == null)
+            {
+                return field;
+            }
+
+            if ((!string.IsNullOrEmpty(columnSeparator) && field.Contains(columnSeparator)) || field.Contains("\"") || field.Contains("\n") || field.Contains("\r"))
+            {
+                return "\"" + field.Replace("\"", "\"\"") + "\"";
+            }
+
+            return field;
         }
 
         /// <summary>

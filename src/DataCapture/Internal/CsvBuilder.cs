@@ -168,11 +168,26 @@ namespace NationalInstruments.InstrumentFramework.DataCapture.Internal
             stream.WriteLine(header);
             foreach (var dataRow in rowsToWrite)
             {
-                // Cells are joined without quoting, so a value containing the list separator or a
-                // line break shifts the columns.
-                string writeString = String.Join(_columnSeparator, dataRow);
+                // Cells holding the list separator, a quote or a line break are quoted, so they
+                // keep their column.
+                string writeString = String.Join(_columnSeparator, dataRow.Select(EscapeField));
                 stream.WriteLine(writeString);
             }
+        }
+
+        private string EscapeField(string field)
+        {
+            if (field == null)
+            {
+                return field;
+            }
+
+            if ((!string.IsNullOrEmpty(_columnSeparator) && field.Contains(_columnSeparator)) || field.Contains("\"") || field.Contains("\n") || field.Contains("\r"))
+            {
+                return "\"" + field.Replace("\"", "\"\"") + "\"";
+            }
+
+            return field;
         }
 
         /// <summary>
