@@ -193,8 +193,8 @@ namespace NationalInstruments.InstrumentFramework.Internal
     }
 
     /// <summary>
-    /// When both devices carry the simulated product identifier, each reports itself greater, so
-    /// their relative order is not determined by this method.
+    /// When both devices carry the simulated product identifier, they are ordered by the remaining
+    /// rules of this method.
     /// </summary>
     public int CompareTo(IDeviceInformation otherInformation)
     {
@@ -219,10 +219,12 @@ namespace NationalInstruments.InstrumentFramework.Internal
       // Simulated
       if (ProductIdentifier == SimDevProductNumber)
       {
-        return 1;
+        if (otherInformation.ProductIdentifier != SimDevProductNumber)
+        {
+          return 1;
+        }
       }
-
-      if (otherInformation.ProductIdentifier == SimDevProductNumber)
+      else if (otherInformation.ProductIdentifier == SimDevProductNumber)
       {
         return -1;
       }
@@ -232,8 +234,8 @@ namespace NationalInstruments.InstrumentFramework.Internal
       if (CompatibleBusType == otherInformation.CompatibleBusType)
       {
         // With a shared compatible bus and chassis, devices order by slot; otherwise by chassis
-        // name. An empty chassis name falls through to the name-based rules below.
-        if (!string.IsNullOrEmpty(ChassisOrParentName))
+        // name. An empty chassis name on either side falls through to the name-based rules below.
+        if (!string.IsNullOrEmpty(ChassisOrParentName) && !string.IsNullOrEmpty(otherInformation.ChassisOrParentName))
         {
           if (ChassisOrParentName.Equals(otherInformation.ChassisOrParentName))
           {
