@@ -88,7 +88,12 @@ namespace NationalInstruments.InstrumentFramework.Internal
       {
         var sourceIdentificationInformation = new SourceIdentificationInformation(sourceInformation, deviceInformationToRemove.ProductIdentifier, deviceInformationToRemove.Server);
 
-        _sourcesToDeviceInformation.Remove(sourceIdentificationInformation);
+        IDeviceInformation mappedDeviceInformation;
+        if (_sourcesToDeviceInformation.TryGetValue(sourceIdentificationInformation, out mappedDeviceInformation) &&
+            mappedDeviceInformation.Equals(deviceInformationToRemove))
+        {
+          _sourcesToDeviceInformation.Remove(sourceIdentificationInformation);
+        }
       }
     }
 
