@@ -263,7 +263,10 @@ namespace NationalInstruments.InstrumentFramework.Internal
 				{
 					if (TryCreateDeviceInformationForOtherDevice(creationInformation, out deviceInformation))
 					{
-						_otherDeviceInformationCollection.Add(deviceInformation);
+						lock (_deviceLock)
+						{
+							_otherDeviceInformationCollection.Add(deviceInformation);
+						}
 					}
 
 					continue;
