@@ -27,7 +27,7 @@ namespace NationalInstruments.InstrumentFramework.Internal
         {
             get
             {
-                var firstValue = _doubleViewModelAttributes.First().CurrentValue;
+                var firstValue = DoubleViewModelAttributes.First().CurrentValue;
                 var firstUnits = _doubleViewModelAttributes.First().RawUnit;
                 // Both the value and the unit must agree. For example, 1 V and 1 A have equal
                 // numbers but must not show as one value.
@@ -49,7 +49,7 @@ namespace NationalInstruments.InstrumentFramework.Internal
                 // update.
                 using (new InstrumentUpdateLock(Instrument))
                 {
-                    foreach (var viewModel in _doubleViewModelAttributes)
+                    foreach (var viewModel in DoubleViewModelAttributes)
                     {
                         viewModel.CurrentValue = value;
                     }
@@ -61,7 +61,7 @@ namespace NationalInstruments.InstrumentFramework.Internal
         {
             get
             {
-                var rawUnits = _doubleViewModelAttributes.First().RawUnit;
+                var rawUnits = DoubleViewModelAttributes.First().RawUnit;
                 // If the base units differ, a mismatch text is shown in place of a unit.
                 return !_doubleViewModelAttributes.All(attribute => attribute.RawUnit == rawUnits)
                     ? Strings.UnitMismatch
@@ -73,7 +73,7 @@ namespace NationalInstruments.InstrumentFramework.Internal
         {
             get
             {
-                var firstCurrentValue = _doubleViewModelAttributes.First().FormattedValue;
+                var firstCurrentValue = DoubleViewModelAttributes.First().FormattedValue;
                 // Members that format differently give an empty string, which leaves the cell
                 // blank.
                 return _doubleViewModelAttributes.All(attribute => attribute.FormattedValue == firstCurrentValue)
@@ -86,7 +86,7 @@ namespace NationalInstruments.InstrumentFramework.Internal
         {
             get
             {
-                var firstUnits = _doubleViewModelAttributes.First().FormattedUnits;
+                var firstUnits = DoubleViewModelAttributes.First().FormattedUnits;
                 // If the formatted units differ, this falls back to RawUnit, which then gives
                 // either the shared base unit or the mismatch text.
                 return _doubleViewModelAttributes.All(attribute => attribute.FormattedUnits == firstUnits)
@@ -99,7 +99,7 @@ namespace NationalInstruments.InstrumentFramework.Internal
         {
             get
             {
-                var firstCurrentValueWithUnit = _doubleViewModelAttributes.First().FormattedValueWithUnits;
+                var firstCurrentValueWithUnit = DoubleViewModelAttributes.First().FormattedValueWithUnits;
                 return _doubleViewModelAttributes.All(attribute => attribute.FormattedValueWithUnits == firstCurrentValueWithUnit)
                     ? firstCurrentValueWithUnit
                     : String.Empty;
@@ -114,7 +114,7 @@ namespace NationalInstruments.InstrumentFramework.Internal
 
         public INumericValueFormatter ValueFormatter
         {
-            get { return _doubleViewModelAttributes.First().ValueFormatter; }
+            get { return DoubleViewModelAttributes.First().ValueFormatter; }
         }
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace NationalInstruments.InstrumentFramework.Internal
         {
             get
             {
-                var firstRawUnit = _doubleViewModelAttributes.First().RawUnit;
+                var firstRawUnit = DoubleViewModelAttributes.First().RawUnit;
                 return base.Available
                     && _doubleViewModelAttributes.All(attribute => attribute.RawUnit == firstRawUnit);
             }
