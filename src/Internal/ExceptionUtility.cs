@@ -22,13 +22,6 @@ namespace NationalInstruments.InstrumentFramework.Internal
         /// <param name="formatter">Instructions on how to format the exception into a string</param>
         public static String FormatExceptionAsString(Exception e, ExceptionFormatter formatter)
         {
-            // The formatter is compared to StackTraceFormatter by delegate equality, and a match
-            // returns an empty string.
-            if (formatter == StackTraceFormatter)
-            {
-                return string.Empty;
-            }
-
             // An AggregateException is formatted as the list of its flattened inner exceptions.
             if (e is AggregateException)
             {
