@@ -130,11 +130,27 @@ namespace NationalInstruments.InstrumentFramework.Internal
 
             // Get the available devices on the server.
             // If DeviceCentral lost connection with the server, the gRPC calls may throw an exception.
-            var (status, devices, software) = await GetServerDevicesAndSoftwareAsync(info.SessionClient);
+            global::Grpc.Core.Status status;
+            IEnumerable<DeviceProperties> devices;
+            IEnumerable<SoftwareProperties> software;
+            try
+            {
+                (status, devices, software) = await GetServerDevicesAndSoftwareAsync(info.SessionClient);
+            }
+            catch (Exception e)
+            {
+                lock (_connectingServers)
+                {
+                    _connectingServers.Remove(info.Server);
+                }
 
-            // This path has no try/finally, so an exception before this point leaves the entry in
-            // place and its completion source never finishes, making later callers for this server
-            // wait indefinitely.
+                // Signals any awaiters that an exception was encountered during the refresh.
+                newConnectionCompletionSource.SetException(e);
+                throw;
+            }
+
+            // An exception before this point removes the entry and is passed on to any waiting
+            // callers for this server.
             lock (_connectingServers)
             {
                 _connectingServers.Remove(info.Server);
