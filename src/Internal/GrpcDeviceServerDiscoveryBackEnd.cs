@@ -74,7 +74,7 @@ namespace NationalInstruments.InstrumentFramework.Internal
                 // Matches the resource to a device by its driver item name, which is the serial
                 // number or a random GUID when the serial is empty.
                 return bags.FirstOrDefault(
-                    b => b[AttributeTag.DriverItemName0] == resourceApi.Bag[AttributeTag.DriverItemName0]);
+                    b => object.Equals(b[AttributeTag.DriverItemName0], resourceApi.Bag[AttributeTag.DriverItemName0]));
             }
 
             // Resources that are not SystemApiResource get the first device's bag, or null when
