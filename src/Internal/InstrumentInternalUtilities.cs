@@ -715,11 +715,13 @@ namespace NationalInstruments.InstrumentFramework.Internal
             if (driverFactory == null)
             {
                 InstrumentFrameworkEventSource.Log.NoDriverPluginRecognizesDevice(probedDevice.DeviceName, instrumentModelDefintionType);
+                specializedModelInfo = new SpecializedModelInformation();
+                return false;
             }
 
             var driver = driverFactory.Value;
-            // Remote devices are refused by drivers without remote support. This is the only false
-            // path, and it leaves deviceInformationForSfp null.
+            // Remote devices are refused by drivers without remote support, which leaves
+            // deviceInformationForSfp null.
             if (probedDevice.Server.IsRemote && driver.SupportsRemoteDevices == false)
             {
                 specializedModelInfo = new SpecializedModelInformation();
@@ -732,10 +734,11 @@ namespace NationalInstruments.InstrumentFramework.Internal
             if (!driver.TryCreateDeviceInformation(deviceManager, probedDevice, out deviceInformationForSfp))
             {
                 InstrumentFrameworkEventSource.Log.DriverPluginDoesNotSupportDevice(probedDevice.DeviceName, instrumentModelDefintionType, driverFactory.Metadata.DriverName);
+                specializedModelInfo = new SpecializedModelInformation();
+                return false;
             }
 
-            // Runs even when TryCreateDeviceInformation above reported failure, in which case
-            // deviceInformationForSfp may be null.
+            // Runs only after TryCreateDeviceInformation above has succeeded.
             driver.TryGetSpecializedPanelType(deviceInformationForSfp, out specializedModelInfo);
 
             var driverMetadata = driverFactory.Metadata;
