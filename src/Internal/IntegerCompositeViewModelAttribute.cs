@@ -22,12 +22,11 @@ namespace NationalInstruments.InstrumentFramework.Internal
             get
             {
                 // First() throws on an empty set, so a composite needs at least one attribute.
-                // Reads the backing field directly, which is null until IntegerViewModelAttributes
-                // has been read once.
-                long? currentValue = _integerViewModelAttributes.First().CurrentValue;
+                // Reads through IntegerViewModelAttributes, which builds the cached list on first use.
+                long? currentValue = IntegerViewModelAttributes.First().CurrentValue;
                 // A single shared value is shown; if any attribute differs, null is returned so
                 // the view shows an indeterminate value.
-                if (_integerViewModelAttributes.All(attribute => attribute.CurrentValue == currentValue))
+                if (IntegerViewModelAttributes.All(attribute => attribute.CurrentValue == currentValue))
                     return currentValue;
 
                 return null;
@@ -42,7 +41,7 @@ namespace NationalInstruments.InstrumentFramework.Internal
                     // of one update per attribute.
                     using (new InstrumentUpdateLock(Instrument))
                     {
-                        foreach (var attribute in _integerViewModelAttributes)
+                        foreach (var attribute in IntegerViewModelAttributes)
                         {
                             attribute.CurrentValue = value;
                         }
@@ -56,8 +55,8 @@ namespace NationalInstruments.InstrumentFramework.Internal
             get
             {
                 // Mixed units yield an empty string rather than the first attribute's units.
-                string formattedUnits = _integerViewModelAttributes.First().FormattedUnits;
-                if (_integerViewModelAttributes.All(attribute => attribute.FormattedUnits == formattedUnits))
+                string formattedUnits = IntegerViewModelAttributes.First().FormattedUnits;
+                if (IntegerViewModelAttributes.All(attribute => attribute.FormattedUnits == formattedUnits))
                     return formattedUnits;
 
                 return string.Empty;
@@ -67,7 +66,7 @@ namespace NationalInstruments.InstrumentFramework.Internal
         public IUnits Units
         {
             // Only the first attribute's units are used, like its formatter.
-            get { return _integerViewModelAttributes.First().Units; }
+            get { return IntegerViewModelAttributes.First().Units; }
         }
 
         public INumericValueFormatter ValueFormatter
@@ -75,7 +74,7 @@ namespace NationalInstruments.InstrumentFramework.Internal
             get
             {
                 // Only the first attribute's formatter is used, even when the attributes differ.
-                return _integerViewModelAttributes.First().ValueFormatter;
+                return IntegerViewModelAttributes.First().ValueFormatter;
             }
         }
 
@@ -105,8 +104,8 @@ namespace NationalInstruments.InstrumentFramework.Internal
         {
             get
             {
-                string formattedValueWithUnits = _integerViewModelAttributes.First().FormattedValueWithUnits;
-                if (_integerViewModelAttributes.All(attribute => attribute.FormattedValueWithUnits == formattedValueWithUnits))
+                string formattedValueWithUnits = IntegerViewModelAttributes.First().FormattedValueWithUnits;
+                if (IntegerViewModelAttributes.All(attribute => attribute.FormattedValueWithUnits == formattedValueWithUnits))
                     return formattedValueWithUnits;
 
                 return string.Empty;
