@@ -141,9 +141,12 @@ namespace NationalInstruments.InstrumentFramework.Internal
         public void ExchangeConfiguration(IConfigurationLexicon lexicon, JContainer container, bool export)
         {
             var concreteLexicon = (BaseConfigurationLexicon)lexicon;
-            // Only the enum is exchanged; on import the strings are not refreshed here, so Units
-            // and UnitsLabel can lag behind UnitEnum until Initialize runs again.
+            // Only the enum is exchanged; on import the strings are rebuilt from it by Initialize.
             lexicon.ExchangeConfiguration(container, concreteLexicon.UnitNumerator, ref _unitEnum, export);
+            if (!export)
+            {
+                Initialize(_unitEnum);
+            }
         }
 
         #endregion
