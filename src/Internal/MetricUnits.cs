@@ -1243,9 +1243,8 @@ namespace NationalInstruments.InstrumentFramework.Internal
         /// <param name="supportedEntryPrefixes">The prefixes supported by the units, where null indicates all prefixes are supported.</param>
         public void UpdateSupportedEntryPrefixes(IEnumerable<MetricPrefix> supportedEntryPrefixes)
         {
-            // A null argument throws here. Unlike in the constructors, null does not mean all
-            // prefixes.
-            _supportedEntryPrefixes = supportedEntryPrefixes.ToList();
+            // A null argument allows every prefix.
+            _supportedEntryPrefixes = (supportedEntryPrefixes ?? AllEntryPrefixes).ToList();
         }
 
         /// <summary>
