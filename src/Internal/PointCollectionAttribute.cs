@@ -86,9 +86,9 @@ namespace NationalInstruments.InstrumentFramework.Internal
 
         protected override void DeepCopyAttribute(Attribute<IPointCollection> other)
         {
-            // Takes the other attribute's collection reference, not a copy, so both attributes
-            // then share the same point list.
-            ForceCurrentValue(other.CurrentValue);
+            // Stores a fresh copy of the other attribute's points, so each attribute keeps its
+            // own point list.
+            ForceCurrentValue(new PointCollection(other.CurrentValue));
         }
 
         protected override void ReformatFromValue(IPointCollection value)
