@@ -42,11 +42,11 @@ namespace NationalInstruments.InstrumentFramework.Internal
         {
             // Any other object sorts this cell first.
             var returnValue = -1;
-            if (obj is ITableDataNumericLongValue viewModelAttribute)
+            if (obj is TableDataButton viewModelAttribute)
             {
-                // Only long-valued cells compare. Both casts throw if either value is null, which
+                // Only button cells compare. Both casts throw if either value is null, which
                 // happens when an attribute is unavailable.
-                returnValue = ((bool)TableDataButtonValue).CompareTo((bool)viewModelAttribute.TableDataNumericValue);
+                returnValue = ((bool)TableDataButtonValue).CompareTo((bool)viewModelAttribute.TableDataButtonValue);
             }
             return returnValue;
         }
