@@ -60,9 +60,8 @@ namespace NationalInstruments.InstrumentFramework.Internal
             var returnValue = -1;
             if (obj is ITableDataNumericDoubleValue viewModelAttribute)
             {
-                // The unboxing casts throw NullReferenceException when either side is unavailable,
-                // because the value is then null.
-                returnValue = ((double)this.TableDataNumericValue).CompareTo((double)viewModelAttribute.TableDataNumericValue);
+                // An unavailable side yields null, which ranks before any available value.
+                returnValue = Nullable.Compare((double?)this.TableDataNumericValue, (double?)viewModelAttribute.TableDataNumericValue);
             }
             return returnValue;
         }
