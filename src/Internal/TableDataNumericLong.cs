@@ -59,9 +59,8 @@ namespace NationalInstruments.InstrumentFramework.Internal
             var returnValue = -1;
             if (obj is ITableDataNumericLongValue viewModelAttribute)
             {
-                // Both values must be present. A null value from an unavailable attribute makes
-                // the long cast throw.
-                returnValue = ((long)this.TableDataNumericValue).CompareTo((long)viewModelAttribute.TableDataNumericValue);
+                // A null value from an unavailable attribute sorts before any present value.
+                returnValue = Nullable.Compare((long?)this.TableDataNumericValue, (long?)viewModelAttribute.TableDataNumericValue);
             }
             return returnValue;
         }
