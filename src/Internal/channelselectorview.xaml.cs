@@ -118,11 +118,12 @@ internal partial class ChannelSelectorView : BaseWindow, IDeviceDiscoveryObserve
         {
             return;
         }
-        // CreateGroup runs on load and after every device event, and each call adds another
-        // PropertyGroupDescription without clearing the existing ones, so group descriptions
-        // accumulate on the default view.
+        // CreateGroup runs on load and after every device event, and each call clears the existing
+        // group descriptions before adding one PropertyGroupDescription, so the default view keeps
+        // a single grouping.
         var collectionViewSource = CollectionViewSource.GetDefaultView(DeviceModuleListView.ItemsSource)!;
         var groupDescription2 = new PropertyGroupDescription(groupDescription);
+        collectionViewSource.GroupDescriptions.Clear();
         collectionViewSource.GroupDescriptions.Add(groupDescription2);
     }
 
