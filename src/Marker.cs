@@ -408,9 +408,9 @@ namespace NationalInstruments.InstrumentFramework
 
             var spectrumValues = spectrum.GetBuffer(false);
             var frequencyIncrement = sourceChannel.Waveform.CurrentValue.FrequencyIncrement;
-            // Converts the frequency into a fractional sample position using the increment alone.
-            // For example, 1000 Hz with a 10 Hz increment gives index 100.0.
-            var approximateIndex = frequency / frequencyIncrement;
+            // Converts the frequency into a fractional sample position relative to the start frequency.
+            // For example, 1000 Hz with a 0 Hz start and a 10 Hz increment gives index 100.0.
+            var approximateIndex = (frequency - spectrum.StartFrequency) / frequencyIncrement;
             return CalculateLevelValueBetweenAdjacentSamples(spectrumValues, approximateIndex);
         }
 
