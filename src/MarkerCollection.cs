@@ -250,8 +250,9 @@ namespace NationalInstruments.InstrumentFramework
                     PeakExcursion.ConvertUnits(prevUnits, newPeakExcursionUnits, UnitConverterUtility.NoopUnitConverter);
 
                     // On the first unit assignment there is no earlier setting to carry over, so
-                    // the attribute defaults are left as they are.
-                    if (prevUnits != Units.None)
+                    // the attribute defaults are left as they are, except that voltage units
+                    // take the voltage defaults computed above.
+                    if (prevUnits != Units.None || FrequencyDomainGraphSettings.IsVoltageUnit(newUnits))
                     {
                         PeakThreshold.CurrentValue = peakThresholdValue;
                         PeakExcursion.CurrentValue = peakExcursionValue;

@@ -265,8 +265,9 @@ namespace NationalInstruments.InstrumentFramework.Markers.Internal
                     PeakThreshold.ConvertUnits(previousUnits, peakThresholdUnits, UnitConverterUtility.NoopUnitConverter);
                     PeakExcursion.ConvertUnits(previousUnits, peakExcursionUnits, UnitConverterUtility.NoopUnitConverter);
                     // On the first update from Units.None the units are relabelled but the
-                    // constructor defaults are kept.
-                    if (previousUnits != Units.None)
+                    // constructor defaults are kept, except that voltage units take the voltage
+                    // defaults computed above.
+                    if (previousUnits != Units.None || FrequencyDomainGraphSettings.IsVoltageUnit(currentUnits))
                     {
                         PeakThreshold.CurrentValue = peakThresholdValue;
                         PeakExcursion.CurrentValue = peakExcursionValue;
