@@ -308,10 +308,10 @@ namespace NationalInstruments.InstrumentFramework.Markers.Internal
             }
 
             var samples = waveform.GetBuffer(false);
-            // Treats the frequency as an offset from zero; with a 10 Hz increment, 25 Hz gives
-            // index 2.5.
+            // Treats the frequency as an offset from the start frequency; with a start of 0 and a
+            // 10 Hz increment, 25 Hz gives index 2.5.
             var frequencyIncrement = sourceChannel.Waveform.CurrentValue.FrequencyIncrement;
-            var approximateIndex = frequency / frequencyIncrement;
+            var approximateIndex = (frequency - waveform.StartFrequency) / frequencyIncrement;
 
             return CalculateLevelValueBetweenAdjacentSamples(samples, approximateIndex);
         }
