@@ -66,10 +66,19 @@ namespace NationalInstruments.InstrumentFramework
 
             if (ProtectedPreferences.Current.AdditionalPluginsLocation != AdditionalPluginsLocation.CurrentValue)
             {
+                var previousPluginsLocation = ProtectedPreferences.Current.AdditionalPluginsLocation;
                 ProtectedPreferences.Current.AdditionalPluginsLocation = AdditionalPluginsLocation.CurrentValue;
-                // This throws InvalidOperationException when the process is not elevated, and then
-                // the in-memory protected value has already changed.
-                ProtectedPreferences.Save();
+                // This throws InvalidOperationException when the process is not elevated, so the
+                // in-memory protected value is restored before the exception propagates.
+                try
+                {
+                    ProtectedPreferences.Save();
+                }
+                catch
+                {
+                    ProtectedPreferences.Current.AdditionalPluginsLocation = previousPluginsLocation;
+                    throw;
+                }
                 commitComplete = true;
             }
 
