@@ -131,7 +131,12 @@ namespace NationalInstruments.InstrumentFramework
         /// </summary>
         public void OnWorkException(AggregateException exception)
         {
-            // After an exception the token is also left set; only OnWorkComplete clears it.
+            // After an exception the token is cleared as well, so the next PollEvent can schedule again.
+            lock (PollWorkTokenLock)
+            {
+                ResetPollControlObjects();
+            }
+
             NotifyException(exception);
         }
 
