@@ -108,8 +108,8 @@ namespace NationalInstruments.InstrumentFramework.Resources
         private static void GifSourcePropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             GifImage ctrl = (GifImage)d;
-            // The default value is an empty string, so NewValue is expected to be non-null here.
-            ctrl.GifSourceChanged(e.NewValue.ToString());
+            // The default value is an empty string; a null value is treated the same as an empty one.
+            ctrl.GifSourceChanged((string)e.NewValue);
         }
         private static void FrameRatePropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
