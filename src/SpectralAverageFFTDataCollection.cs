@@ -68,9 +68,9 @@ namespace NationalInstruments.InstrumentFramework
 
             bool numberOfSamplesToAverageChanged = false;
             // The averaging buffer holds currentNumberOfAverages spectra of fftData.Length points
-            // each, for example 10 averages of 1024 points is 10240 doubles. It only grows here; a
-            // smaller request reuses the larger buffer without a reset.
-            if (currentNumberOfAverages * fftData.Length > _averagingBuffer.Length)
+            // each, for example 10 averages of 1024 points is 10240 doubles. It grows here when too
+            // small and is rebuilt when the FFT length changes; fewer averages reuse the larger buffer.
+            if (fftData.Length != _numberOfSamplesToAverage || currentNumberOfAverages * fftData.Length > _averagingBuffer.Length)
             {
                 // The FFT length becomes the new number of samples to average, and the averaged
                 // count starts again at zero.
@@ -81,7 +81,7 @@ namespace NationalInstruments.InstrumentFramework
             if (fftData.Length != _fftAveragedBuffer.Length)
             {
                 // Keeps the output buffer matched to the incoming spectrum length, including when
-                // it shrinks, which the averaging-buffer check does not cover.
+                // it shrinks, which resetting the averaging buffer does not cover.
                 Array.Resize(ref _fftAveragedBuffer, fftData.Length);
             }
 
