@@ -392,8 +392,8 @@ namespace NationalInstruments.InstrumentFramework.Cursors.Internal
             // time.
             double centerPosition = timingInfo.MainGraphCenterTime / timingInfo.TimePerDiv;
             double centerTime = TimePositionConversionUtility.ConvertPositionToTime(timingInfo.TimeOrigin, centerPosition, timingInfo.TimePerDiv, timingInfo.FetchedAcquisitionTime);
-            double timeWithOffset = centerTime + DefaultPosition;
-            UpdateTimeFromHorizontalPosition(timeWithOffset);
+            double positionWithOffset = TimePositionConversionUtility.ConvertTimeToPosition(timingInfo.TimeOrigin, centerTime, timingInfo.TimePerDiv, timingInfo.FetchedAcquisitionTime) + DefaultPosition;
+            UpdateTimeFromHorizontalPosition(positionWithOffset);
         }
 
         private void CenterVerticalCursor()
