@@ -400,7 +400,7 @@ namespace NationalInstruments.InstrumentFramework.Timing
         }
 
         /// <summary>
-        /// Auto-managed timing locks every attribute. In manual mode the timing mode is also
+        /// Auto-managed timing locks every attribute. In manual mode the input timing mode is also
         /// locked, and its help changed, when the rate is at or above the continuous cutoff.
         /// </summary>
         private void UpdateAttributeAccess()
@@ -419,7 +419,7 @@ namespace NationalInstruments.InstrumentFramework.Timing
                 DesiredSampleRate.UpdateReadWriteAccess();
                 SampleCount.UpdateReadWriteAccess();
                 SampleRate.UpdateReadWriteAccess();
-                if (SampleRate.CurrentValue >= ContinuousCutoff)
+                if (SampleRate.CurrentValue >= ContinuousCutoff && TimingDirection == Direction.Read)
                 {
                     SampleTimingMode.MarkReadOnly();
                     SampleTimingMode.HelpSource.UpdateIdentifier(SampleTimingFixedFiniteHelp);
