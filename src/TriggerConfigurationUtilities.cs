@@ -38,9 +38,10 @@ namespace NationalInstruments.InstrumentFramework
                 // Update the current value
                 var prevTriggerSource = triggerSourceAttribute.CurrentValue;
                 var newTriggerSource = UpdateTriggerSourceForNewName(prevTriggerSource, oldDeviceName, newDeviceName);
-                // The supported values are rebuilt only when the current value changes, and only
-                // in that case does the method report true.
-                if (prevTriggerSource != newTriggerSource)
+                // The supported values are rebuilt when the current value or any supported value
+                // changes, and only in that case does the method report true.
+                if (prevTriggerSource != newTriggerSource ||
+                    SupportedSourcesNeedRename(triggerSourceAttribute, oldDeviceName, newDeviceName))
                 {
                     var prevSrcValues = triggerSourceAttribute.SupportedEnumValueInformationPairs;
                     IDictionary<string, IEnumValueInformation> newSrcValues = new Dictionary<string, IEnumValueInformation>();
@@ -71,6 +72,23 @@ namespace NationalInstruments.InstrumentFramework
             }
 
             return triggerSourceRenamed;
+        }
+
+        private static bool SupportedSourcesNeedRename(
+            IEnumAttribute<string> triggerSourceAttribute,
+            string oldDeviceName,
+            string newDeviceName)
+        {
+            foreach (var pair in triggerSourceAttribute.SupportedEnumValueInformationPairs)
+            {
+                if (UpdateTriggerSourceForNewName(pair.Key, oldDeviceName, newDeviceName) != pair.Key ||
+                    UpdateTriggerSourceForNewName(pair.Value.ValueAsString, oldDeviceName, newDeviceName) != pair.Value.ValueAsString)
+                {
+                    return true;
+                }
+            }
+
+            return false;
         }
 
         /// <summary>
