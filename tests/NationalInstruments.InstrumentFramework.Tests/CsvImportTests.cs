@@ -32,6 +32,10 @@ namespace NationalInstruments.InstrumentFramework.Tests
 
             Assert.Equal(new[] { 0.0, 1.0, 2.0 }, columns[0]);
             Assert.Equal(new[] { 1.5, 2.5 }, columns[1]);
+
+            // Rows may end in a line feed or a carriage-return pair, whichever system wrote them.
+            Assert.True(Strategy.TryParseContents("0,1.5\n1,2.5\r\n2,\r\n", out var mixed));
+            Assert.Equal(new[] { "1.5", "2.5" }, mixed.ToList()[1]);
         }
 
         [Fact]

@@ -105,6 +105,20 @@ namespace NationalInstruments.InstrumentFramework.Tests
         }
 
         [Fact]
+        public async Task ACellHoldingTheListSeparatorOrAQuoteIsQuoted()
+        {
+            var instrument = CreateInstrument("Scope", "{}", new[] { 1.0 }, $"Dev1/ai0{_separator}ai1", items =>
+                items.Add(CreateWaveformItem("Dev1/\"ai2\"", new[] { 2.0 })));
+
+            await DataCaptureUtilities.CreateDataCapture(new ActivityManager(), null, "Run",
+                new[] { DataCaptureUtilities.CreateCsvDataCaptureWorkProvider(_directory, "Run") }).CaptureDataAsync(new[] { instrument });
+
+            var lines = File.ReadAllLines(Path.Combine(_directory, $"Run Scope{Strings.DataCaptureGroupNameSeparator}Waveforms.csv"));
+            Assert.Equal(Row($"\"Dev1/ai0{_separator}ai1\"", "\"Dev1/\"\"ai2\"\"\""), lines[6]);
+            Assert.Equal(Row("1", "2"), lines[7]);
+        }
+
+        [Fact]
         public async Task ItemWithoutItsGroupFailsTheCapture()
         {
             var instrument = CreateInstrument("Scope", "{}", new[] { 1.0 }, "Dev1/ai0", items =>

@@ -95,6 +95,14 @@ namespace NationalInstruments.InstrumentFramework.Tests
             await Assert.ThrowsAsync<InvalidOperationException>(() => failing);
             await Assert.ThrowsAsync<InvalidOperationException>(() => waiting);
             Assert.Equal(StatusCode.OK, (await connector.GetServerConnectionInfoAsync(id)).Status.StatusCode);
+
+            // So with a refresh: its failure reaches its caller, and the next refresh runs.
+            var info = new GrpcDeviceServerInfo(third, Enumerable.Empty<IDeviceDescriptor>());
+            requester.Close(new InvalidOperationException("lost"));
+            var refreshing = connector.GetUpdatedServerInfoAsync(info);
+            requester.Open();
+            await Assert.ThrowsAsync<InvalidOperationException>(() => refreshing);
+            Assert.Equal(StatusCode.OK, (await connector.GetUpdatedServerInfoAsync(info).WaitAsync(TimeSpan.FromSeconds(10))).Status.StatusCode);
         }
 
         [Fact]

@@ -128,6 +128,14 @@ namespace NationalInstruments.InstrumentFramework.Tests
             Assert.Equal(2, resets);
             Assert.Equal(1, average.NumberOfAveragedFFTWaveforms);
             Assert.Equal(second.GetRawData()[100], average.GetRawData()[100], 12);
+
+            // A shorter spectrum is not averaged with the longer ones before it.
+            var shorter = new FFTDataCollection(Sine(5.0, 1000.0).Take(SampleCount / 2).ToArray(), FFTWindow.Hanning, Units.VoltsRMS, SampleRate / 2, 10.0);
+            average.ApplySpectralAverage(shorter, FFTAveragingMode.RMS, 8);
+
+            Assert.Equal(3, resets);
+            Assert.Equal(1, average.NumberOfAveragedFFTWaveforms);
+            Assert.Equal(shorter.GetRawData(), average.GetRawData());
         }
 
         // Peaks at indexes 1 (5), 3 (3), 5 (8) and 7 (6), at 100 Hz plus 10 Hz an index.

@@ -118,6 +118,24 @@ namespace NationalInstruments.InstrumentFramework.Tests
             sequencer.Shutdown();
         }
 
+        [Fact]
+        public async Task PollTimerPollsAgainAfterAPollFails()
+        {
+            using var mainContext = new SingleThreadContext();
+            var sequencer = mainContext.Invoke(() => WorkSequencer.CreateAsynchronousWorkSequencer());
+            var timer = PollTimer.CreateAsynchronousPollTimer(sequencer, true);
+            var pollObserver = new FailingPollObserver();
+            timer.Observer = pollObserver;
+            timer.SetInterval(1);
+
+            timer.Start();
+            await pollObserver.SecondPollRan.Task.WaitAsync(TimeLimit);
+            timer.Stop();
+
+            Assert.Equal("first", Assert.Single(pollObserver.Exceptions).InnerException.Message);
+            sequencer.Shutdown();
+        }
+
         private sealed class RecordingObserver : IWorkObserver
         {
             public List<string> Events { get; } = new List<string>();
@@ -186,6 +204,37 @@ namespace NationalInstruments.InstrumentFramework.Tests
             }
 
             public void OnException(IPollTimer timer, AggregateException exception) => throw exception;
+        }
+
+        private sealed class FailingPollObserver : IPollTimerObserver
+        {
+            private int _polls;
+
+            public ConcurrentQueue<AggregateException> Exceptions { get; } = new ConcurrentQueue<AggregateException>();
+
+            public TaskCompletionSource SecondPollRan { get; } = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
+
+            public IReadOnlyList<WorkItem> OnCreatePollWorkItems(IPollTimer timer)
+            {
+                return new[]
+                {
+                    WorkItem.CreateBackgroundWorkItem(() =>
+                    {
+                        if (Interlocked.Increment(ref _polls) == 1)
+                        {
+                            throw new InvalidOperationException("first");
+                        }
+
+                        SecondPollRan.TrySetResult();
+                    }),
+                };
+            }
+
+            public void OnCancel(IPollTimer timer)
+            {
+            }
+
+            public void OnException(IPollTimer timer, AggregateException exception) => Exceptions.Enqueue(exception);
         }
 
         /// <summary>
