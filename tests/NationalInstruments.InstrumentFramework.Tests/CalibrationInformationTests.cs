@@ -7,7 +7,7 @@ using Xunit;
 namespace NationalInstruments.InstrumentFramework.Tests
 {
     /// <summary>
-    /// J14: the calibration information of a remote device, from the stand-in server's calibration call, and of a local
+    /// The calibration information of a remote device, from the stand-in server's calibration call, and of a local
     /// one, from what discovery read.
     /// </summary>
     [Collection(RemoteDeviceServer.Collection)]

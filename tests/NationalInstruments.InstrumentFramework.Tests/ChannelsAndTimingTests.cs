@@ -6,7 +6,7 @@ using Xunit;
 namespace NationalInstruments.InstrumentFramework.Tests
 {
     /// <summary>
-    /// J6 and J10: the channel specification read from a saved configuration, and the trigger sources renamed with
+    /// The channel specification read from a saved configuration, and the trigger sources renamed with
     /// their device.
     /// </summary>
     public class ChannelsAndTimingTests

@@ -6,7 +6,7 @@ using Xunit;
 namespace NationalInstruments.InstrumentFramework.Tests
 {
     /// <summary>
-    /// J7: the device list saved with an instrument's configuration, as the instrument manager builds it over the
+    /// The device list saved with an instrument's configuration, as the instrument manager builds it over the
     /// instrument's device manager.
     /// </summary>
     public class ConfigurationJsonTests

@@ -14,7 +14,7 @@ using Xunit;
 namespace NationalInstruments.InstrumentFramework.Tests
 {
     /// <summary>
-    /// J12's design view: the host hands in the envoy of a panel on a target, and the device information producer
+    /// The design view: the host hands in the envoy of a panel on a target, and the device information producer
     /// tells its consumer of the target's hardware as the project changes.
     /// </summary>
     public sealed class DesignViewTests : IDisposable

@@ -16,7 +16,7 @@ using Xunit;
 namespace NationalInstruments.InstrumentFramework.Tests
 {
     /// <summary>
-    /// J12: the unified device manager, built by MEF, follows the host's discovery and keeps the devices a plug-in's
+    /// The unified device manager, built by MEF, follows the host's discovery and keeps the devices a plug-in's
     /// instrument may use.
     /// </summary>
     [Collection(FeatureToggleCollection.Name)]

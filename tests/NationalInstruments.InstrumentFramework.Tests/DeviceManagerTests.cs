@@ -8,7 +8,7 @@ using Xunit;
 namespace NationalInstruments.InstrumentFramework.Tests
 {
     /// <summary>
-    /// J11: the per-instrument device registry, fed by a driver plug-in built on BaseDriverFactory.
+    /// The per-instrument device registry, fed by a driver plug-in built on BaseDriverFactory.
     /// </summary>
     public class DeviceManagerTests
     {

@@ -15,7 +15,7 @@ using Xunit;
 namespace NationalInstruments.InstrumentFramework.Tests
 {
     /// <summary>
-    /// J2: the driver plug-in base: the minimum driver version checks and the export-file path.
+    /// The driver plug-in base: the minimum driver version checks and the export-file path.
     /// </summary>
     public class DriverPluginBaseTests
     {

@@ -5,7 +5,7 @@ using PrimitiveRange = NationalInstruments.Controls.Primitives.IRange;
 namespace NationalInstruments.InstrumentFramework.Tests
 {
     /// <summary>
-    /// J22: the range maths behind panning and zooming a graph.
+    /// The range maths behind panning and zooming a graph.
     /// </summary>
     public class GraphPanZoomTests
     {

@@ -13,7 +13,7 @@ using Xunit;
 namespace NationalInstruments.InstrumentFramework.Tests
 {
     /// <summary>
-    /// J1: the host composes the instrument manager with the plug-ins' factories and creates an instrument.
+    /// The host composes the instrument manager with the plug-ins' factories and creates an instrument.
     /// </summary>
     [Collection(FeatureToggleCollection.Name)]
     public class InstrumentManagerTests

@@ -24,7 +24,7 @@ using static NationalInstruments.Grpc.Device.SessionUtilities;
 namespace NationalInstruments.InstrumentFramework.Tests
 {
     /// <summary>
-    /// J13: remote gRPC device servers, against the stand-in server started in this process; and J2's remote check.
+    /// Remote gRPC device servers, against the stand-in server started in this process; and the driver plug-in's remote check.
     /// </summary>
     [Collection(RemoteDeviceServer.Collection)]
     public class RemoteDeviceServerTests
