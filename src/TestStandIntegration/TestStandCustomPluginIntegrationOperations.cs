@@ -76,7 +76,7 @@ namespace NationalInstruments.InstrumentFramework.TestStandIntegration
             {
                 new TestStandPotentialSession(CustomPanelType,
                                               string.Empty,
-                                              314,
+                                              TestStandFileDefinition.InstrumentIdentifierCustomPanel,
                                               string.Empty,
                                               string.Empty,
                                               "",
