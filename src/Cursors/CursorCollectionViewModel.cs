@@ -203,19 +203,19 @@ namespace NationalInstruments.InstrumentFramework.Cursors
         {
             // The cast throws InvalidCastException when the source is not a PlatformVisual, so
             // callers must raise the menu from a platform visual.
-            var sourring = (PlatformVisual)contextMenuRoutedEventArgs.Source;
+            var sourceVisual = (PlatformVisual)contextMenuRoutedEventArgs.Source;
             // A click that lands on a cursor line is measured against the line's parent, so the
             // percentages are relative to the plot area and not to the thin line itself.
-            if (sourring.Visual is Line)
+            if (sourceVisual.Visual is Line)
             {
-                sourring = sourring.Parent;
+                sourceVisual = sourceVisual.Parent;
             }
-            var clickedPoint = contextMenuRoutedEventArgs.Position.GetPosition(sourring);
+            var clickedPoint = contextMenuRoutedEventArgs.Position.GetPosition(sourceVisual);
             // Dividing by the visual's size turns pixels into fractions, for example a click at
             // 150 of 500 pixels gives 0.3. A zero width or height gives infinity or NaN rather
             // than an exception.
-            double x = clickedPoint.X / sourring.Width;
-            double y = clickedPoint.Y / sourring.Height;
+            double x = clickedPoint.X / sourceVisual.Width;
+            double y = clickedPoint.Y / sourceVisual.Height;
 
             return (x, y);
         }

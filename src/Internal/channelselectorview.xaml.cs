@@ -122,9 +122,9 @@ internal partial class ChannelSelectorView : BaseWindow, IDeviceDiscoveryObserve
         // group descriptions before adding one PropertyGroupDescription, so the default view keeps
         // a single grouping.
         var collectionViewSource = CollectionViewSource.GetDefaultView(DeviceModuleListView.ItemsSource)!;
-        var groupDescription2 = new PropertyGroupDescription(groupDescription);
+        var propertyGroupDescription = new PropertyGroupDescription(groupDescription);
         collectionViewSource.GroupDescriptions.Clear();
-        collectionViewSource.GroupDescriptions.Add(groupDescription2);
+        collectionViewSource.GroupDescriptions.Add(propertyGroupDescription);
     }
 
     private void OnPhysicalChannelsCheckBoxClick(object sender, RoutedEventArgs e)
