@@ -15,10 +15,10 @@ namespace NationalInstruments.InstrumentFramework
         private readonly string commonPath;
         private readonly string csvFilePrefix;
         /// <summary>
-        /// Keyed by data group identifier only, so items from different instruments that share a
-        /// group identifier are written into the file created for whichever instrument came first.
+        /// Keyed by file name, which combines instrument and group identifier, so each instrument and
+        /// group pair gets its own file.
         /// </summary>
-        private readonly IDictionary<string, CsvBuilder> groupIdToCsvBuilder = new Dictionary<string, CsvBuilder>();
+        private readonly IDictionary<string, CsvBuilder> fileNameToCsvBuilder = new Dictionary<string, CsvBuilder>();
         /// <summary>
         /// Group identifiers whose metadata headers have already been written once; later items in
         /// the same group write values only.
@@ -103,7 +103,7 @@ namespace NationalInstruments.InstrumentFramework
         {
             // Grouped builders are disposed here; builders made for ungrouped items are not
             // kept in the dictionary and are disposed by the second loop.
-            foreach (var csvBuilder in groupIdToCsvBuilder.Values)
+            foreach (var csvBuilder in fileNameToCsvBuilder.Values)
             {
                 csvBuilder.Dispose();
             }
@@ -153,10 +153,10 @@ namespace NationalInstruments.InstrumentFramework
             // The file name is prefix, a space, instrument identifier, separator and group
             // identifier; it keys the builder, so each instrument and group pair gets its own file.
             var csvFileName = csvFilePrefix + " " + instrumentId + Resources.Strings.DataCaptureGroupNameSeparator + dataGroupId;
-            if (!groupIdToCsvBuilder.TryGetValue(csvFileName, out csvBuilder))
+            if (!fileNameToCsvBuilder.TryGetValue(csvFileName, out csvBuilder))
             {
                 csvBuilder = new CsvBuilder(Core.IO.LongPath.Combine(commonPath, csvFileName + DataCaptureUtilities.CsvFileExtension));
-                groupIdToCsvBuilder[csvFileName] = csvBuilder;
+                fileNameToCsvBuilder[csvFileName] = csvBuilder;
             }
 
             return csvBuilder;

@@ -18,7 +18,7 @@ namespace NationalInstruments.InstrumentFramework.DataCapture.Internal
         /// Builders are keyed by file name, which combines instrument and group identifier, so each
         /// instrument and group pair gets its own builder and file.
         /// </summary>
-        private readonly IDictionary<string, CsvBuilder> _groupIdToCsvBuilder = new Dictionary<string, CsvBuilder>();
+        private readonly IDictionary<string, CsvBuilder> _fileNameToCsvBuilder = new Dictionary<string, CsvBuilder>();
         /// <summary>
         /// Remembers which metadata header groups have written their header row, so later items in
         /// the same group add only a values row.
@@ -101,7 +101,7 @@ namespace NationalInstruments.InstrumentFramework.DataCapture.Internal
 
         public void Dispose()
         {
-            foreach (var builder in _groupIdToCsvBuilder.Values)
+            foreach (var builder in _fileNameToCsvBuilder.Values)
             {
                 // Disposing each builder is what writes its file; nothing reaches disk before
                 // this.
@@ -151,10 +151,10 @@ namespace NationalInstruments.InstrumentFramework.DataCapture.Internal
             CsvBuilder csvBuilder = null;
             // For example, prefix "Run" gives "Run <instrument><separator><group>.csv".
             var csvFileNameWithoutExtension = $"{_csvFilePrefix} {instrumentIdentifier}{Strings.DataCaptureGroupNameSeparator}{groupIdentifier}";
-            if (!_groupIdToCsvBuilder.TryGetValue(csvFileNameWithoutExtension, out csvBuilder))
+            if (!_fileNameToCsvBuilder.TryGetValue(csvFileNameWithoutExtension, out csvBuilder))
             {
                 csvBuilder = new CsvBuilder(LongPath.Combine(this._commonPath, csvFileNameWithoutExtension + DataCaptureUtilities.CsvFileExtension));
-                _groupIdToCsvBuilder[csvFileNameWithoutExtension] = csvBuilder;
+                _fileNameToCsvBuilder[csvFileNameWithoutExtension] = csvBuilder;
             }
             return csvBuilder;
         }
