@@ -351,26 +351,9 @@ namespace NationalInstruments.InstrumentFramework
         /// </summary>
         public void UpdateJsonString(string deviceListJsonString)
         {
-            // The new JSON replaces the old after the same version check and default population
-            // done in the constructor.
-            JObject deviceListJsonObject = BaseLexicon.ParseJson(deviceListJsonString);
-
-            if (_supportsOfflineDevices)
-            {
-                if (_lexicon.GetFormatVersionFromJson(deviceListJsonObject) > _lexicon.Version)
-                {
-                    throw new MinimumApplicationVersionException();
-                }
-
-                if (!deviceListJsonObject.IsPropertyPresent(_lexicon.FormatVersion) || !deviceListJsonObject.IsPropertyPresent(_lexicon.Devices) || !deviceListJsonObject.IsPropertyPresent(_lexicon.ApplicationFormatVersion))
-                {
-                    deviceListJsonObject[_lexicon.FormatVersion] = _lexicon.Version;
-                    deviceListJsonObject[_lexicon.ApplicationFormatVersion] = _lexicon.ApplicationVersion;
-                    deviceListJsonObject[_lexicon.Devices] = new JArray();
-                }
-            }
-
-            _deviceListJsonObject = deviceListJsonObject;
+            // The new JSON goes through the constructor's version check and default population, so
+            // a newer-format list is rejected and the old one kept.
+            _deviceListJsonObject = new DeviceListInformation(_deviceManager, deviceListJsonString, _supportsOfflineDevices)._deviceListJsonObject;
         }
 
         /// <summary>

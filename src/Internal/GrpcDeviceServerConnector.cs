@@ -130,33 +130,26 @@ namespace NationalInstruments.InstrumentFramework.Internal
 
             // Get the available devices on the server.
             // If DeviceCentral lost connection with the server, the gRPC calls may throw an exception.
-            global::Grpc.Core.Status status;
-            IEnumerable<DeviceProperties> devices;
-            IEnumerable<SoftwareProperties> software;
+            GrpcServerConnectionInfo connectionInfo;
             try
             {
-                (status, devices, software) = await GetServerDevicesAndSoftwareAsync(info.SessionClient);
+                var (status, devices, software) = await GetServerDevicesAndSoftwareAsync(info.SessionClient);
+                connectionInfo = new GrpcServerConnectionInfo(info.Server, info.Channel, info.SessionClient, devices, software, status);
             }
             catch (Exception e)
             {
-                lock (_connectingServers)
-                {
-                    _connectingServers.Remove(info.Server);
-                }
-
                 // Signals any awaiters that an exception was encountered during the refresh.
                 newConnectionCompletionSource.SetException(e);
                 throw;
             }
-
-            // An exception before this point removes the entry and is passed on to any waiting
-            // callers for this server.
-            lock (_connectingServers)
+            finally
             {
-                _connectingServers.Remove(info.Server);
+                // Removed on success and failure alike, so a failed refresh does not hold back the next.
+                lock (_connectingServers)
+                {
+                    _connectingServers.Remove(info.Server);
+                }
             }
-
-            var connectionInfo = new GrpcServerConnectionInfo(info.Server, info.Channel, info.SessionClient, devices, software, status);
 
             newConnectionCompletionSource.SetResult(connectionInfo);
 
