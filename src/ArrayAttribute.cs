@@ -125,7 +125,7 @@ namespace NationalInstruments.InstrumentFramework
             }
             else
             {
-                Length++;
+                Length = newSize;
             }
 
             // Shifts elements right from the end so none is overwritten before it moves; when
@@ -257,9 +257,9 @@ namespace NationalInstruments.InstrumentFramework
         protected override void DeepCopyAttribute(Attribute<TValueType[]> other)
         {
             var typedOther = (ArrayAttribute<TValueType>)other;
-            // Adopts the other attribute's backing array and its Length, so any spare capacity
-            // carries over.
-            ForceCurrentValue(typedOther.CurrentValueInternal);
+            // Adopts a copy of the other attribute's backing array and its Length, so any spare
+            // capacity carries over and edits to either attribute never reach the other.
+            ForceCurrentValue((TValueType[])typedOther.CurrentValueInternal.Clone());
             Length = typedOther.Length;
         }
 
