@@ -318,7 +318,16 @@ namespace NationalInstruments.InstrumentFramework
                 return;
             }
 
-            var color = BrushConverter.ConvertFromString(PlotColor.CurrentValue);
+            object color;
+            try
+            {
+                color = BrushConverter.ConvertFromString(PlotColor.CurrentValue);
+            }
+            catch (System.Exception exception) when (exception is System.FormatException || exception is System.NotSupportedException)
+            {
+                // The converter throws for a null or unreadable string.
+                color = null;
+            }
 
             // A string the converter can't read leaves the previous colour on the plot.
             if (color == null)

@@ -315,17 +315,18 @@ namespace NationalInstruments.InstrumentFramework.Axis
         private void UpdateAttributeValuesFromRange(Range<double> range)
         {
             // Each flag is set only for a limit that really changed; an unchanged limit raises no
-            // notification that would clear it.
+            // notification that would clear it. The flag is set before the write, as the change
+            // handler may run while the value is written.
             if (Maximum.CurrentValue != range.Maximum)
             {
-                Maximum.CurrentValue = range.Maximum;
                 _maximumValueUpdatedFromRange = true;
+                Maximum.CurrentValue = range.Maximum;
             }
 
             if (Minimum.CurrentValue != range.Minimum)
             {
-                Minimum.CurrentValue = range.Minimum;
                 _minimumValueUpdatedFromRange = true;
+                Minimum.CurrentValue = range.Minimum;
             }
         }
     }

@@ -43,7 +43,12 @@ namespace NationalInstruments.InstrumentFramework.Internal
             }
             set
             {
-                UpdateAttribute(DoubleAttribute, value.Value);
+                // Null, from a cleared cell or from the composite when members differ, writes
+                // nothing.
+                if (value.HasValue)
+                {
+                    UpdateAttribute(DoubleAttribute, value.Value);
+                }
             }
         }
 

@@ -30,6 +30,8 @@ namespace NationalInstruments.InstrumentFramework.Internal
             // The base was given one result of the delegate during construction; later reads go
             // through this field instead.
             doubleAttribute = dynamicDoubleAttribute;
+            LiveUpdate = liveUpdate;
+            ParticipatesInMultiselect = participatesInMultiselect;
         }
 
         /// <summary>

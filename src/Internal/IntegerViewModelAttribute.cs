@@ -40,9 +40,13 @@ namespace NationalInstruments.InstrumentFramework.Internal
                 // Null when the attribute is unavailable, so callers must handle a missing value.
                 return Available ? IntegerAttribute.CurrentValue : (long?) null;
             }
-            // value.Value throws InvalidOperationException when null is assigned; the composite
-            // setter passes null through when children disagree.
-            set { UpdateAttribute(IntegerAttribute, value.Value); }
+            // Null, from a cleared cell or from the composite when children disagree, writes
+            // nothing.
+            set
+            {
+                if (value.HasValue)
+                    UpdateAttribute(IntegerAttribute, value.Value);
+            }
         }
 
         public string FormattedUnits

@@ -38,8 +38,13 @@ namespace NationalInstruments.InstrumentFramework.Internal
             
             set
             {
-                // An unmatched key yields default(TEnumType), so an unknown string writes the
-                // enum's default value rather than failing.
+                // A key that matches no supported value, such as the empty key of a disagreeing
+                // composite, writes nothing.
+                if (!_enumAttribute.SupportedEnumValueInformationPairs.Keys.Any(key => ConvertValueToKeyString(key).Equals(value)))
+                {
+                    return;
+                }
+
                 TEnumType attributeValue = _enumAttribute.SupportedEnumValueInformationPairs.Keys
                     .FirstOrDefault(key => ConvertValueToKeyString(key).Equals(value));
                 
