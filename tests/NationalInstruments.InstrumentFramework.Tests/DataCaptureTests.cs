@@ -119,6 +119,24 @@ namespace NationalInstruments.InstrumentFramework.Tests
         }
 
         [Fact]
+        public async Task EachConfigurationItemOfAnInstrumentGetsItsOwnJsonFile()
+        {
+            var instrument = CreateInstrument("Scope", "{\"id\":1}", new[] { 1.0 }, "Dev1/ai0", items =>
+            {
+                var plugInConfiguration = new ScalarDataItem<string>("Plug-in", "{\"id\":2}");
+                plugInConfiguration.Annotations.Add(new KeyValuePair<AnnotationKey, string>(AnnotationKey.Configuration, "{\"id\":2}"));
+                items.Add(plugInConfiguration);
+            });
+
+            await DataCaptureUtilities.CreateDataCapture(new ActivityManager(), null, "Run",
+                new[] { DataCaptureUtilities.CreateCsvDataCaptureWorkProvider(_directory, "Run") }).CaptureDataAsync(new[] { instrument });
+
+            var prefix = Path.Combine(_directory, $"Run Scope{Strings.DataCaptureGroupNameSeparator}{Strings.SFPConfiguration}");
+            Assert.Equal("{\"id\":1}", File.ReadAllText(prefix + ".json").Trim());
+            Assert.Equal("{\"id\":2}", File.ReadAllText(prefix + " (2).json").Trim());
+        }
+
+        [Fact]
         public async Task ItemWithoutItsGroupFailsTheCapture()
         {
             var instrument = CreateInstrument("Scope", "{}", new[] { 1.0 }, "Dev1/ai0", items =>

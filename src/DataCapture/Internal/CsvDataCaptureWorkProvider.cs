@@ -64,13 +64,15 @@ namespace NationalInstruments.InstrumentFramework.DataCapture.Internal
         /// <param name="configurationDataItemsForInstrument"></param>
         private void CaptureConfigurationJson(IEnumerable<IDataItem> configurationDataItemsForInstrument)
         {
+            var configurationNumber = 0;
             foreach (var dataItem in configurationDataItemsForInstrument)
             {
                 // write configuration data into json file
                 var instrumentIdentifier = dataItem.GetAnnotation(AnnotationKey.InstrumentIdentifier);
-                // Every configuration item of an instrument uses the same path, so only the last
-                // one written remains.
-                var path = LongPath.Combine(_dataCaptureDirectory, $"{_csvFilePathPrefix} {instrumentIdentifier}{Strings.DataCaptureGroupNameSeparator}{Strings.SFPConfiguration}{DataCaptureUtilities.JsonFileExtension}");
+                // A further configuration item of the instrument gets a numbered file, as a
+                // duplicate instrument name does, so none overwrites another.
+                var suffix = ++configurationNumber > 1 ? $" ({configurationNumber})" : string.Empty;
+                var path = LongPath.Combine(_dataCaptureDirectory, $"{_csvFilePathPrefix} {instrumentIdentifier}{Strings.DataCaptureGroupNameSeparator}{Strings.SFPConfiguration}{suffix}{DataCaptureUtilities.JsonFileExtension}");
                 using (var sw = new StreamWriter(path, false))
                 {
                     sw.WriteLine(dataItem.GetAnnotation(AnnotationKey.Configuration));
