@@ -12,8 +12,8 @@ namespace NationalInstruments.InstrumentFramework
         /// if the value is valid.</param>
         public ValidationResult(string errorMessage)
         {
-            // Null and any non-empty text both stand for a failed result here; only the Success
-            // instance counts as valid, as IsValid shows.
+            // Null stands for a valid result, as does the Success instance; any other text,
+            // even empty, stands for a failed one, as IsValid shows.
             ErrorMessage = errorMessage;
         }
 

@@ -12,9 +12,9 @@ namespace NationalInstruments.InstrumentFramework
         /// <returns>Whether the instance was valid or not</returns>
         public static bool IsValid(this ValidationResult validationResult)
         {
-            // This is a reference comparison with the singleton. A new ValidationResult(null) or
-            // one holding an empty string is still reported as not valid.
-            return validationResult == ValidationResult.Success;
+            // The singleton, or a result without an error message, is valid. A new result holding
+            // an empty string is still reported as not valid.
+            return validationResult == ValidationResult.Success || validationResult.ErrorMessage == null;
         }
     }
 }

@@ -103,6 +103,8 @@ namespace NationalInstruments.InstrumentFramework.Tests
             try
             {
                 Assert.True(PinMapServiceHelpers.TryValidate(valid).IsValid());
+                // A result without an error message is valid, as its constructor documents.
+                Assert.True(new ValidationResult(null).IsValid());
                 var result = PinMapServiceHelpers.TryValidate(invalid);
                 Assert.False(result.IsValid());
                 Assert.Contains("CLK", result.ErrorMessage);
