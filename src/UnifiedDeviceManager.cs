@@ -227,15 +227,15 @@ namespace NationalInstruments.InstrumentFramework
                 return _noOp;
             }
 
-            // originalNameList keeps an old name for every entry in the input. newDeviceNames only
-            // gets a name for items whose rename information could be built, so the two lists can
-            // differ in length.
-            var items = hardwareRenamedInformationList.Select(renamedDeviceInformation => renamedDeviceInformation.Hardware).ToList();
-            var originalNameList = hardwareRenamedInformationList.Select(renamedDeviceInformation => renamedDeviceInformation.OldName).ToList();
+            // The renamed hardware, the old names and the new names are kept only for items whose
+            // rename information could be built, so the lists stay aligned with that information.
+            var renamedHardwareList = new List<HardwareRenamedInformation>();
+            var originalNameList = new List<string>();
             var renamedDeviceInformationList = new List<IDeviceRenameInformation>();
             var newDeviceNames = new List<string>();
-            foreach (var item in items)
+            foreach (var hardwareRenamedInformation in hardwareRenamedInformationList)
             {
+                var item = hardwareRenamedInformation.Hardware;
                 var newDeviceName = item.GetUserAlias();
                 IDeviceRenameInformation extendedDeviceRenamedInformation;
                 // Rename information is only built against the SFP types the instrument manager
@@ -243,6 +243,8 @@ namespace NationalInstruments.InstrumentFramework
                 // lists.
                 if (item.TryGetDeviceRenameInformation(newDeviceName, InstrumentManager.GetSupportedSfpTypes(), out extendedDeviceRenamedInformation))
                 {
+                    renamedHardwareList.Add(hardwareRenamedInformation);
+                    originalNameList.Add(hardwareRenamedInformation.OldName);
                     renamedDeviceInformationList.Add(extendedDeviceRenamedInformation);
                     newDeviceNames.Add(newDeviceName);
                 }
@@ -250,7 +252,7 @@ namespace NationalInstruments.InstrumentFramework
 
             IReadOnlyList<IDeviceDescriptor> renamedDevices = null;
             IReadOnlyList<IDeviceDescriptor> updatedChildDevices = null;
-            var observers = _sharedData.Value.RenameDevices(hardwareRenamedInformationList, renamedDeviceInformationList, out renamedDevices, out updatedChildDevices);
+            var observers = _sharedData.Value.RenameDevices(renamedHardwareList, renamedDeviceInformationList, out renamedDevices, out updatedChildDevices);
 
             return () => NotifyRenamedDevices(observers, renamedDevices, originalNameList, newDeviceNames, updatedChildDevices);
         }

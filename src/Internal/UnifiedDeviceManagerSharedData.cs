@@ -208,9 +208,8 @@ namespace NationalInstruments.InstrumentFramework.Internal
 
             foreach (var candidateItem in candidateItems)
             {
-                // Runs without taking the data lock, while adding to the experimental set just
-                // below; callers running this alongside other members share that set without a
-                // lock.
+                // Runs without taking the data lock; only the experimental set just below is
+                // shared, and it is changed under the lock.
                 if (_deviceDiscoveryHelper.TryIdentifySystemContentItem(
                         candidateItem,
                         AllFactoriesAndManagersForSfpTypeSnapshot,
@@ -220,7 +219,10 @@ namespace NationalInstruments.InstrumentFramework.Internal
                     // neither Reset nor FinalizeData clears this set.
                     if (identifiedDeviceDescriptor.IsExperimental)
                     {
-                        _experimentalDevicesSystemModelContent.Add(candidateItem);
+                        lock (_dataLock)
+                        {
+                            _experimentalDevicesSystemModelContent.Add(candidateItem);
+                        }
                     }
 
                     deviceList.Add(identifiedDeviceDescriptor);
@@ -319,17 +321,19 @@ namespace NationalInstruments.InstrumentFramework.Internal
                     // UpdateDeviceName changes it.
                     TryGetUpdatedChildDevices(originalName, newDeviceName, out updatedChildDevices);
 
-                    // For a PXI backplane the new name must end in digits; with no trailing digits
-                    // the group value is empty and ulong.Parse throws while the lock is held.
+                    // For a PXI backplane the chassis number is read from the trailing digits of
+                    // the new name; a name without them leaves the chassis numbers as they are.
                     if (SystemModelContentExtensions.IsPxiBackplane(originalRenamedInformation.Hardware))
                     {
                         var chassisNumberRegex = new Regex("(?<chassisNumber>\\d+)$");
-                        var chassisNumber = ulong.Parse(chassisNumberRegex.Match(newDeviceName).Groups["chassisNumber"].Value);
-                        // The chassis number is given to every child and to the backplane device
-                        // itself.
-                        foreach (var updatedChildDevice in updatedChildDevices.Append(renamedDevice))
+                        if (ulong.TryParse(chassisNumberRegex.Match(newDeviceName).Groups["chassisNumber"].Value, out var chassisNumber))
                         {
-                            updatedChildDevice.UpdateChassisNumber(chassisNumber);
+                            // The chassis number is given to every child and to the backplane
+                            // device itself.
+                            foreach (var updatedChildDevice in updatedChildDevices.Append(renamedDevice))
+                            {
+                                updatedChildDevice.UpdateChassisNumber(chassisNumber);
+                            }
                         }
                     }
 

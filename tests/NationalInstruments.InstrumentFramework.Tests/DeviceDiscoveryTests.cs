@@ -6,6 +6,7 @@ using System.Linq;
 using System.Xml.Linq;
 using NationalInstruments.FeatureToggles;
 using NationalInstruments.InstrumentFramework.Internal;
+using NationalInstruments.Pxi.SystemModel;
 using NationalInstruments.SoftFrontPanel.Design;
 using NationalInstruments.SoftFrontPanel.SystemModel;
 using NationalInstruments.SourceModel;
@@ -35,18 +36,31 @@ namespace NationalInstruments.InstrumentFramework.Tests
             Assert.Empty(manager.AddObserver(_observer));
 
             var device = Device("Dev1", TestDevices.ProductId);
+            var other = Device("Other", TestDevices.ProductId, panels: "OtherPanel");
+            _discovery.Add(other);
             _discovery.Add(device);
             Wait.For(() => _observer.Added.Contains("Dev1"));
             Assert.Equal(new[] { "Dev1" }, manager.Devices.Select(d => d.DeviceName));
 
+            // One batch, whose first rename is of hardware that no panel here supports.
+            _discovery.Rename(other, "Meter");
             _discovery.Rename(device, "Scope");
-            Wait.For(() => _observer.Renamed.Contains("Dev1->Scope"));
+            Wait.For(() => _observer.Renamed.Count > 0);
+            Assert.Equal(new[] { "Dev1->Scope" }, _observer.Renamed);
             Assert.Equal(new[] { "Scope" }, manager.Devices.Select(d => d.DeviceName));
             Assert.NotNull(manager.GetDeviceDescriptor("Scope", GrpcDeviceServerIdentifier.Default));
 
             _discovery.Remove(device);
             Wait.For(() => _observer.Removed.Contains("Scope"));
             Assert.Empty(manager.Devices);
+
+            // A chassis name without a trailing number gives no chassis number, and the rename still goes through.
+            var chassis = new SystemModelContent("PXI1", new PxiChassisKind());
+            chassis.SetValue(DiscoverySymbols.HardwareAlias, "PXI1");
+            _discovery.Add(chassis);
+            Wait.For(() => _observer.Added.Contains("PXI1"));
+            _discovery.Rename(chassis, "Rack");
+            Wait.For(() => _observer.Renamed.Contains("PXI1->Rack"));
         }
 
         [Fact]
